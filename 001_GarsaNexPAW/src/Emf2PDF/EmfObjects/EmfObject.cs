@@ -1,0 +1,15 @@
+namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+{
+  public class EmfObject : EmBaseObject
+  {
+    protected EmfObject(EMFXmlWriter parent, string name) : base(parent, name)
+    {
+    }
+
+    public override string ToString()
+    {
+      string s = base.ToString();
+      return s.Substring(s.LastIndexOf('.') + 1);
+    }
+  }
+}

@@ -1,0 +1,36 @@
+using System.Drawing;
+
+namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+{
+    internal class EmfPlusARGB : EmBaseObject
+    {
+        public Color ARBGColor
+        {
+            get { return Color.FromArgb(GetInt32Attribute("Alpha"), GetInt32Attribute("Red"), GetInt32Attribute("Green"), GetInt32Attribute("Blue")); }
+        }
+        public int Alpha
+        {
+            get { return GetInt32Attribute("Alpha"); }
+        }
+        public int Red
+        {
+            get { return GetInt32Attribute("Red"); }
+        }
+        public int Green
+        {
+            get { return GetInt32Attribute("Green"); }
+        }
+        public int Blue
+        {
+            get { return GetInt32Attribute("Blue"); }
+        }
+        public EmfPlusARGB(EMFXmlWriter parent, string name)
+            : base(parent, name)
+        {
+            this["Blue"] = GetByte();
+            this["Green"] = GetByte();
+            this["Red"] = GetByte();
+            this["Alpha"] = GetByte();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using GarsaNex.PAW.Emf2PDF.EmfObjects;
+
+
+namespace GarsaNex.PAW.Emf2PDF.EmfRecords
+{
+    class EMR_POLYLINE16 : EmRecord
+    {
+        public EMR_POLYLINE16(EMFXmlWriter parent)
+            : base(parent)
+        {
+            this["Bounds"] = new RectL(this, "Bounds");
+            uint NumberOfPolylinePoints = GetUINT32();
+            this["Count"] = NumberOfPolylinePoints;
+            for (int i = 0; i < NumberOfPolylinePoints; i++)
+            {
+                string attributeName = "aPoints" + i.ToString();
+                this[attributeName] = new PointS(this, attributeName);
+            }
+
+        }
+
+
+        protected override bool WritePDF()
+        {
+            uint NumberOfPolylinePoints = GetUINT32Attribute("Count");
+            for (int i = 0; i < NumberOfPolylinePoints; i++)
+            {
+                string attributeName = "aPoints" + i.ToString();
+                PointS p = (this[attributeName] as PointS);
+                if (i == 0)
+                {
+                    GSObject.MoveTo(p.X, p.Y);
+                }
+                else
+                {
+                    GSObject.LineTo(p.X, p.Y);
+                }
+            }
+            GSObject.ClosePath();
+            GSObject.Strock();
+
+            return true;
+        }
+
+
+    }
+}

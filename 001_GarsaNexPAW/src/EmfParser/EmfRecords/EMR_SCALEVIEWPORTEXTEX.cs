@@ -1,0 +1,40 @@
+using log4net;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+using GarsaNex.PAW.EmfParser;
+using GarsaNex.PAW.EmfParser.EmfObjects;
+
+
+namespace GarsaNex.PAW.EmfParser.EmfRecords
+{
+    internal class EMR_SCALEVIEWPORTEXTEX : EmRecord
+    {
+
+        int xNum, xDenom, yNum, yDenom;
+
+        public EMR_SCALEVIEWPORTEXTEX(EMFXmlWriter parent)
+            : base(parent)
+        {
+            xNum = GetInt32();
+            this["xNum"] = xNum;
+            xDenom = GetInt32();
+            this["xDenom"] = xDenom;
+            yNum = GetInt32();
+            this["yNum"] = yNum;
+            yDenom = GetInt32();
+            this["yDenom"] = yDenom;
+
+        }
+        protected override bool WritePDF()
+        {
+            if (GSObject.MapMode == enMapMode.MM_ANISOTROPIC || GSObject.MapMode == enMapMode.MM_ISOTROPIC)
+            {
+                GSObject.extentVx = (int)(GSObject.extentVx * ((float)xNum / (float)xDenom));
+                GSObject.extentVy = (int)(GSObject.extentVy * ((float)yNum / (float)yDenom));
+            }
+            return true;
+        }
+    }
+
+}

@@ -1,0 +1,20 @@
+namespace GarsaNex.PAW.EmfParser
+{
+    /// <summary>
+    /// Sets the stroke colour from an iTextSharp colour object.
+    /// </summary>
+    class PDFCommandSetColorStroke : PDFCommand
+    {
+        public iTextSharp.text.Color color;
+
+        public PDFCommandSetColorStroke(iTextSharp.text.Color aColor)
+        {
+            color = aColor;
+        }
+
+        public override void Execute()
+        {
+            writer.GraphicsContent.SetColorStroke(color);
+        }
+    }
+}

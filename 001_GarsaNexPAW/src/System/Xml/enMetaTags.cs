@@ -1,0 +1,548 @@
+#region Using directives
+
+using System.ComponentModel; 
+
+#endregion
+
+namespace System.Xml
+{
+    /// <summary>
+    /// Enum that stores the order of attributes in XML, this should
+    /// avoid the phisycal memory referece between 2 arrays.
+    /// </summary>
+    public enum enMetaTags
+    {
+        /// <summary>
+        /// Members count up from ID = 0 with no gaps, so each value equals its position in this
+        /// list. Inserting, removing or moving a member renumbers every member after it. The
+        /// Description text, not the member name, is the attribute name in the markup. Renaming a
+        /// member leaves the XML unchanged, and editing a Description changes it.
+        /// </summary>
+        [Description("ID")]
+        ID = 0,
+        [Description("GID")]
+        GID,
+        [Description("LinkType")]
+        LinkType,
+        /// <summary>
+        /// The markup name is "pageNo", which shares no spelling with the member name. Search for
+        /// the Description when tracing this attribute in XML.
+        /// </summary>
+        [Description("pageNo")]
+        PAGE_NUMBER,
+        [Description("artifact")]
+        Artifact,
+        [Description("formula")]
+        Formula,
+        /// <summary>
+        /// alt-text needs to be extracted from the PDF [original]
+        /// </summary>
+        [Description("plainAltText")]
+        PlainAltText,
+        /// <summary>
+        /// PDF alt tag
+        /// </summary>
+        [Description("pdfAltText")]
+        PDFAltText,
+        [Description("inline")]
+        Inline,
+        /// <summary>
+        /// The member reads Validated, but the attribute written is "validate".
+        /// </summary>
+        [Description("validate")]
+        Validated,
+        [Description("start")]
+        Start,
+        [Description("end")]
+        End,
+        [Description("story")]
+        Story,
+        [Description("type")]
+        Type,
+        [Description("indent")]
+        Indent,
+        [Description("index")]
+        Index,
+        [Description("text")]
+        Text,
+        [Description("cleanup")]
+        Cleanup,
+        [Description("listLevelNumber")]
+        ListLevelNumber,
+        [Description("listNumbering")]
+        ListNumbering,
+        [Description("listType")]
+        ListType,
+        [Description("name")]
+        Name,
+        [Description("left")]
+        Left,
+        [Description("top")]
+        Top,
+        [Description("right")]
+        Right,
+        [Description("bottom")]
+        Bottom,
+        [Description("label")]
+        Label,
+        [Description("pages")]
+        Pages,
+        [Description("author")]
+        Author,
+        /// <summary>
+        /// The casing differs from the lowercase "author" above. XML names are case-sensitive, so
+        /// the markup must match each Description exactly.
+        /// </summary>
+        [Description("LastAuthor")]
+        LastAuthor,
+        [Description("subject")]
+        Subject,
+        [Description("title")]
+        Title,
+        [Description("keywords")]
+        Keywords,
+        /// <summary>
+        /// XML names are case-sensitive, so "language" here and "Lang" further down are two
+        /// separate attributes.
+        /// </summary>
+        [Description("language")]
+        Language,
+        [Description("subaddress")]
+        Subaddress,
+        [Description("address")]
+        Address,
+        [Description("xPath")]
+        xPath,
+        [Description("yPath")]
+        yPath,
+        [Description("isChart")]
+        isChart,
+        [Description("layer")]
+        Layer,
+        [Description("dataType")]
+        DataType,
+        [Description("textLength")]
+        TextLength,
+        [Description("printOrder")]
+        PrintOrder,
+        /// <summary>
+        /// "FieldName" and "FieldType" are distinct from the lowercase "name" and "type" attributes
+        /// listed above.
+        /// </summary>
+        [Description("FieldName")]
+        FieldName,
+        [Description("FieldType")]
+        FieldType,
+        /// <summary>
+        /// value of an TextField (non-form based use)
+        /// </summary>
+        [Description("value")]
+        Value,
+        [Description("defaultValue")]
+        DefaultValue,
+        [Description("MaxLen")]
+        MaxLen,
+        [Description("xtop")]
+        xtop,
+        [Description("xbottom")]
+        xbottom,
+        [Description("xleft")]
+        xleft,
+        [Description("xright")]
+        xright,
+        [Description("FontName")]
+        FontName,
+        [Description("FontSize")]
+        FontSize,
+        [Description("FontBold")]
+        FontBold,
+        [Description("FontItalic")]
+        FontItalic,
+        [Description("ToolTip")]
+        ToolTip,
+        [Description("FontColor")]
+        FontColor,
+        [Description("BgColor")]
+        BgColor,
+        [Description("SubmitType")]
+        SubmitType,
+        /// <summary>
+        /// for google indexing, the submit url need to be provided
+        /// </summary>
+        [Description("SubmitURL")]
+        SubmitURL,
+        [Description("tleft")]
+        tleft,
+        [Description("Parts")]
+        Parts,
+        [Description("Order")]
+        Order,
+        [Description("Artifact_Type")]
+        Artifact_Type,
+        [Description("Artifact_Subtype")]
+        Artifact_Subtype,
+        /// <summary>
+        /// Indicates whether the artifact has been attached to a neighbor or not. For Example : a header content may be spread across different paragraphs
+        /// </summary>
+        [Description("Attached")]
+        Attached,
+        [Description("PageWidth")]
+        PageWidth,
+        [Description("PageHeight")]
+        PageHeight,
+        /// <summary>
+        /// "pdftag" is a separate attribute from the plain "tag" further down.
+        /// </summary>
+        [Description("pdftag")]
+        PDFTag,
+        [Description("TextAlignment")]
+        TextAlignment,
+        [Description("Empty")]
+        Empty,
+        [Description("bookmark")]
+        Bookmark,
+        [Description("isBookmarkSet")]
+        isBookmarkSet,
+        /// <summary>
+        /// language of text
+        /// </summary>
+        [Description("Lang")]
+        Lang,
+        /// <summary>
+        /// Identification of for a repeated region.
+        /// </summary>
+        [Description("Section")]
+        Section,
+        /// <summary>
+        /// Inset/InLine placement for extracted Alt-Text
+        /// </summary>
+        [Description("Placement")]
+        Placement,
+        /// <summary>
+        /// No Tag
+        /// </summary>
+        [Description("NoTag")]
+        NoTag,
+        /// <summary>
+        /// PageBackground ID is specified on the page else (if ID=-1 otherwise)
+        /// </summary>
+        [Description("PageBackground")]
+        PageBackground,
+        /// <summary>
+        /// Header/Footer cell usage
+        /// </summary>
+        [Description("Used")]
+        Used,
+        /// <summary>
+        /// GirdBefore value from the table structure
+        /// </summary>
+        [Description("GridBefore")]
+        GridBefore,
+        /// <summary>
+        /// Row index for a paritcular cell
+        /// </summary>
+        [Description("Row")]
+        Row,
+        /// <summary>
+        /// Coloum index for a paritcular cell
+        /// </summary>
+        [Description("Col")]
+        Col,
+        /// <summary>
+        /// Bool specifies whether the row or column should be excluded, mainly done to
+        /// exclude footers
+        /// </summary>
+        [Description("Exclude")]
+        Exclude,
+        /// <summary>
+        /// CellID of header cell, if there are two header for a particular cell, the ids will be specified
+        /// in this attribute along with ';' as delimmiter
+        /// </summary>
+        [Description("LinkedHeaders")]
+        LinkedHeaders,
+        /// <summary>
+        /// Cell ID
+        /// </summary>
+        [Description("CellID")]
+        CellID,
+        [Description("Completed")]
+        Completed,
+        /// <summary>
+        /// Help text to be considered by the user while filling up the text.
+        /// </summary>
+        [Description("HelpText")]
+        HelpText,
+        /// <summary>
+        /// Width of the Form Control.
+        /// </summary>
+        [Description("Width")]
+        Width,
+        /// <summary>
+        /// Height of the Form Control.
+        /// </summary>
+        [Description("Height")]
+        Height,
+        /// <summary>
+        /// Unit in which the width and the Height of the form control is specified.
+        /// Eg. Pixels, Percentage etc.
+        /// </summary>
+        [Description("Unit")]
+        Unit,
+        /// <summary>
+        /// What type if event is to be associated with the form control, i.e.
+        /// eg. on click, on hit, etc.
+        /// </summary>
+        [Description("ActionType")]
+        ActionType,
+        /// <summary>
+        /// Script to be associated with the event for the form control, so as to
+        /// produce required behaviour of the control when the event is fired.
+        /// </summary>
+        [Description("ActionScript")]
+        ActionScript,
+        [Description("style")]
+        Style,
+        [Description("Header")]
+        Header,
+        [Description("Scope")]
+        Scope,
+        /// <summary>
+        /// Range of cells applicable for a header cell
+        /// </summary>
+        [Description("Range")]
+        Range,
+        /// <summary>
+        /// No of columns actually reperesented by the Column header, this may be bigger than the colspan of the column.
+        /// </summary>
+        [Description("HCols")]
+        HCols,
+        /// <summary>
+        /// No of rows actually reperesented by the Row header, this may be bigger than the rowspan of the column.
+        /// </summary>
+        [Description("HRows")]
+        HRows,
+        [Description("Verified")]
+        Verified,
+        /// <summary>
+        /// speak text
+        /// </summary>
+        [Description("SpeakText")]
+        SpeakText,
+        /// <summary>
+        /// These are the layout spans of a cell. The header extents HCols and HRows above are kept
+        /// separately and may be larger.
+        /// </summary>
+        [Description("ColSpan")]
+        ColSpan,
+        [Description("RowSpan")]
+        RowSpan,
+        [Description("bgID")]
+        bgID,
+        [Description("ParentID")]
+        ParentID,
+        [Description("Group")]
+        Group,
+        [Description("PP")]
+        PP,
+        [Description("XPalinAltText")]
+        XPalinAltText,
+        [Description("HasKids")]
+        HasKids,
+        /// <summary>
+        /// to be used by the PDF tag extractor
+        /// </summary>
+        [Description("ActualText")]
+        ActualText,      
+        /// <summary>
+        /// annotation quadPoints
+        /// </summary>
+        [Description("quadPoints")]
+        quadPoints,
+        [Description("rectangle")]
+        rectangle,
+        /// <summary>
+        /// When string matching is performed using speach text, we need XPATH
+        /// as well as the XML order
+        /// </summary>
+        [Description("SortOrder")]
+        SortOrder,
+        /// <summary>
+        /// Rotation specified for a content
+        /// </summary>
+        [Description("Rotation")]
+        Rotation,
+        /// <summary>
+        /// RotationCenterX can be specified if Rotation is given in the document
+        /// </summary>
+        [Description("RotationCenterX")]
+        RotationCenterX,
+        /// <summary>
+        /// RotationCenterY can be specified if Rotation is given in the document
+        /// </summary>
+        [Description("RotationCenterY")]
+        RotationCenterY,
+        [Description("Options")]
+        Options,
+        [Description("verifiers")]
+        Verifiers,
+        /// <summary>
+        /// Unicode value stored, for combined letter the unicode value will be stored
+        /// </summary>
+        [Description("unicode")]
+        UNICODE,
+        /// <summary>
+        /// This is its own attribute, apart from both "pdftag" and "type".
+        /// </summary>
+        [Description("tag")]
+        Tag,
+        /// <summary>
+        /// A colon cannot appear in a C# identifier, so the member uses an underscore while the
+        /// Description keeps the prefixed name "w:val".
+        /// </summary>
+        [Description("w:val")]
+        w_val,
+        [Description("Summary")]
+        Summary,
+        [Description("Caption")]
+        Caption,
+        [Description("TableLinerizing")]
+        TableLinerizing,
+        [Description("GroupID")]
+        GroupID,
+        [Description("AttProcessed")]
+        AttProcessed,
+        [Description("date")]
+        Date,
+        [Description("standardName")]
+        StandardName,
+        /// <summary>
+        /// attribute denoting whether a paragraph has a hyperlink or not
+        /// </summary>
+        [Description("hasHyperLink")]
+        HasHyperLink,
+        /// <summary>
+        /// denotes the number of whitespace characters in the beginning
+        /// </summary>
+        [Description("BeginSapces")]
+        BeginSapces,
+        /// <summary>
+        /// denotes the number of whitespace characters in the end
+        /// </summary>
+        [Description("EndSpaces")]
+        EndSpaces,
+        /// <summary>
+        /// used while printing content related to memory usage
+        /// </summary>
+        [Description("ParentPath")]
+        ParentPath,
+        /// <summary>
+        /// used while printing content related to memory usage
+        /// </summary>
+        [Description("CallSatck")]
+        CallStack,
+        /// <summary>
+        /// rectangle containing all text and its spaces
+        /// </summary>
+        [Description("FullRectangle")]
+        FullRectangle,
+        /// <summary>
+        /// Form field type
+        /// </summary>
+        [Description("FormFieldType")]
+        FormFieldType,
+        /// <summary>
+        /// to group checkbox and radio items, in the case there are not forms
+        /// </summary>
+        [Description("FillerSpan")]
+        FillerSpan,
+        /// <summary>
+        /// check is this form field is inside a table
+        /// </summary>
+        [Description("WithinTable")]
+        WithinTable,
+        /// <summary>
+        /// under X-PA for Placement of DropDownList Spin Options
+        /// in FormField 
+        /// </summary>
+        [Description("FormFieldSpinLocation")]
+        FormFieldSpinLocation,
+        /// <summary>
+        /// under X-PA for Width of DropDownList Spin in FormField 
+        /// </summary>
+        [Description("FormFieldSpinWidth")]
+        FormFieldSpinWidth,
+        /// <summary>
+        /// under X-PA for Alignment of CheckBox in FormField 
+        /// </summary>
+        [Description("FormFieldChkbxAlign")]
+        FormFieldChkbxAlign,
+        /// <summary>
+        /// under X-PA for Form Class Name
+        /// in FormField 
+        /// </summary>
+        [Description("FormClassType")]
+        FormClassType,
+        [Description("LegacyFormFieldType")]
+        LegacyFormFieldType,
+        /// <summary>
+        /// under X-PA TableType
+        /// </summary>
+        [Description("TableType")]
+        TableType,
+        /// <summary>
+        /// add back or footer text at the end of page
+        /// </summary>
+        [Description("AddAtEndOfPage")]
+        AddAtEndOfPage,
+        /// <summary>
+        /// determines the order of each dataElement
+        /// </summary>
+        [Description("DataElementOrder")]
+        DataElementOrder,
+        /// <summary>
+        /// Parent figure id
+        /// </summary>
+        [Description("ParentFigureID")]
+        ParentFigureID,
+        /// <summary>
+        /// In case of Annotation Line, this attribute will contains the 
+        /// information about the end points of the line. 
+        /// </summary>
+        [Description("Anchor")]
+        Anchor,
+        /// <summary>
+        /// If set to true, it will not bring the tag/attribute while
+        /// extracting xml from the binder.
+        /// </summary>
+        [Description("Ignore")]
+        Ignore,
+        /// <summary>
+        /// In case of Annotation FreeText & Textbox, space before. 
+        /// </summary>
+        [Description("SpaceBefore")]
+        SpaceBefore,
+        /// <summary>
+        /// This attribute specifies the width of a bounding box. 
+        /// </summary>
+        [Description("LineWidth")]
+        LineWidth,
+        /// <summary>
+        /// This attribute specifies the shape attribute while generating xform. 
+        /// </summary>
+        [Description("ShapeID")]
+        ShapeID,
+        /// <summary>
+        /// This attribute is used to present the for visually impaired.
+        /// </summary>
+        [Description("IsVitalContent")]
+        IsVitalContent,
+        /// <summary>
+        /// This attribute is used to determine whether action attribute
+        /// will be associated with Annotation or Link.
+        /// <bool>0</bool> for Link, <bool>1</bool> for Annotations.
+        /// </summary>
+        [Description("AnnotationFirst")]
+        AnnotationFirst
+
+    }
+}
