@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.Globals;
+using static GarsaNex.PAW.Common.Globals;
 
 namespace GarsaNex.PAW.Converters.ConverterManager
 {

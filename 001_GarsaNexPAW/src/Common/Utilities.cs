@@ -3,7 +3,7 @@ using System.Text;
 using System.Security.Cryptography;
 using System.IO;
 
-namespace CLOUpdateManager
+namespace GarsaNex.PAW.Common
 {
     public static class Utilities
     {
