@@ -6,12 +6,11 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Core;
 
 /// <summary>
-/// Text is the default member, so the range converts to its string.
+/// The indexer (Item) is the default member; Text holds the range's string.
 /// </summary>
 [ComImport]
 [TypeIdentifier]
 [Guid("000C0397-0000-0000-C000-000000000046")]
-[DefaultMember("Text")]
 public interface TextRange2 : _IMsoDispObj, IEnumerable
 {
     /// <summary>If a text range is contained in a shape, gets and sets the text in the shape. Read/write.</summary>
@@ -54,4 +53,14 @@ public interface TextRange2 : _IMsoDispObj, IEnumerable
         [DispId(15)]
         get;
     }
+
+    int Start { get; }
+    int Length { get; }
+    float BoundWidth { get; }
+    float BoundHeight { get; }
+    Font2 Font { get; }
+    ParagraphFormat2 ParagraphFormat { get; }
+    TextRange2 this[int Index] { get; }
+    TextRange2 get_Runs(int Start = -1, int Length = -1);
+    void Select();
 }
