@@ -48,7 +48,7 @@ namespace PowerPointStandIn
     {
         internal readonly PowerPointApp App;
         internal readonly List<SlideImpl> SlideList = new List<SlideImpl>();
-        internal readonly XmlParts Parts = new XmlParts(null);
+        internal readonly XmlParts Parts = new XmlParts(new List<XmlPartImpl>());
         readonly PropBag props = new PropBag();
         readonly SlideCollection slides;
 
@@ -82,7 +82,7 @@ namespace PowerPointStandIn
                     {
                         var x = new XmlDocument();
                         x.Load(s);
-                        Parts.List.Add(new XmlPartImpl(x, Parts.List));
+                        Parts.Root.Add(new XmlPartImpl(x, Parts.Root));
                     }
                 var pk = doc.PackageProperties;
                 props.Set("Title", pk.Title); props.Set("Subject", pk.Subject); props.Set("Author", pk.Creator);
@@ -112,7 +112,7 @@ namespace PowerPointStandIn
             {
                 var pp = doc.PresentationPart;
                 pp.DeleteParts(pp.CustomXmlParts.ToList());
-                foreach (XmlPartImpl p in Parts.List)
+                foreach (XmlPartImpl p in Parts.Root)
                 {
                     var part = pp.AddCustomXmlPart(CustomXmlPartType.CustomXml);
                     using (var s = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(p.Doc.OuterXml)))
@@ -200,25 +200,26 @@ namespace PowerPointStandIn
         public object Value { get; set; }
     }
 
+    /// <summary>The presentation's custom XML parts, or those of one namespace (a live view of the same list).</summary>
     class XmlParts : O.CustomXMLParts
     {
-        internal readonly List<XmlPartImpl> List;
-        public XmlParts(List<XmlPartImpl> list) { List = list ?? new List<XmlPartImpl>(); }
+        internal readonly List<XmlPartImpl> Root;
+        readonly string ns;
+        public XmlParts(List<XmlPartImpl> root, string ns = null) { Root = root; this.ns = ns; }
+        List<XmlPartImpl> List => Root.Where(p => ns == null || p.Doc.DocumentElement?.NamespaceURI == ns).ToList();
         public int Count => List.Count;
         public O.CustomXMLPart this[object Index] => List[Convert.ToInt32(Index) - 1];
-        public O.CustomXMLParts SelectByNamespace(string NamespaceURI)
-            => new XmlParts(List.Where(p => p.Doc.DocumentElement?.NamespaceURI == NamespaceURI).ToList());
+        public O.CustomXMLParts SelectByNamespace(string NamespaceURI) => new XmlParts(Root, NamespaceURI);
         public O.CustomXMLPart Add(string XML, object SchemaCollection)
         {
             var doc = new XmlDocument();
             if (!string.IsNullOrEmpty(XML))
                 doc.LoadXml(XML);
-            // A part added through a selection still belongs to the presentation's list.
-            var part = new XmlPartImpl(doc, List);
-            List.Add(part);
+            var part = new XmlPartImpl(doc, Root);
+            Root.Add(part);
             return part;
         }
-        public IEnumerator GetEnumerator() => List.ToList().GetEnumerator();
+        public IEnumerator GetEnumerator() => List.GetEnumerator();
     }
 
     class XmlPartImpl : O.CustomXMLPart

@@ -94,7 +94,7 @@ namespace PowerPointStandIn
 
             w.Write(37); w.Write(12); w.Write(unchecked((int)0x8000000D));      // select the stock SYSTEM_FONT
             w.Write(40); w.Write(12); w.Write(1);                               // EMR_DELETEOBJECT
-            return 4;
+            return 5;
         }
 
         /// <summary>Draws the shapes' fills and outlines (an area of the slide from left/top) into a PNG or JPEG file.</summary>

@@ -89,7 +89,24 @@ namespace PowerPointStandIn
         RunProps Props => body.RunAt(start);
         Para Par => body.ParaAt(start);
 
-        public string Text { get => body.Text.Substring(start, length); set { } }
+        /// <summary>Setting replaces the range's text; the run and paragraph it starts in take the new text.</summary>
+        public string Text
+        {
+            get => body.Text.Substring(start, length);
+            set
+            {
+                int end = start + length, d = value.Length - length;
+                int Map(int pos) => pos >= end ? pos + d : pos > start ? start + value.Length : pos;
+                body.Text = body.Text.Remove(start, length).Insert(start, value);
+                foreach (var r in body.Runs)
+                    (r.Start, r.Length) = (Map(r.Start), Map(r.Start + r.Length) - Map(r.Start));
+                foreach (var p in body.Paras)
+                    (p.Start, p.Length) = (Map(p.Start), Map(p.Start + p.Length) - Map(p.Start));
+                if (body.Runs.Count > 1)
+                    body.Runs.RemoveAll(r => r.Length == 0);
+                body.Owner.Owner.Slide.Presentation.Saved = O.MsoTriState.msoFalse;
+            }
+        }
         public int Start => start + 1;
         public int Length => length;
         public int Count { get; }
