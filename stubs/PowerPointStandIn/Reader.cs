@@ -82,9 +82,6 @@ namespace PowerPointStandIn
                         s.Rotation = (xfrm?.Rotation?.Value ?? 0) / 60000f;
                         if (ph != null)
                             s.Placeholder = PlaceholderType(ph);
-                        if (sh.ShapeProperties?.GetFirstChild<A.PresetGeometry>()?.Preset?.Value == A.ShapeTypeValues.Ellipse)
-                            s.AutoShape = O.MsoAutoShapeType.msoShapeOval;
-                        Fills(s, sh.ShapeProperties);
                         break;
                     case P.ConnectionShape cx:
                         s = New(into, nv, O.MsoShapeType.msoAutoShape);
@@ -96,6 +93,13 @@ namespace PowerPointStandIn
                         s = New(into, nv, movie || sound ? O.MsoShapeType.msoMedia : O.MsoShapeType.msoPicture);
                         s.Media = movie ? PP.PpMediaType.ppMediaTypeMovie : sound ? PP.PpMediaType.ppMediaTypeSound : s.Media;
                         (off, ext) = (pic.ShapeProperties?.Transform2D?.Offset, pic.ShapeProperties?.Transform2D?.Extents);
+                        if (pic.BlipFill?.SourceRectangle is A.SourceRectangle src && ext != null)
+                        {
+                            // srcRect gives the crop in 1/1000 % of the picture; the shape shows the rest.
+                            double l = src.Left ?? 0, t = src.Top ?? 0, r = src.Right ?? 0, b = src.Bottom ?? 0;
+                            double w = ext.Cx * xf.Kx / Math.Max(1 - (l + r) / 1e5, 1e-3), h = ext.Cy * xf.Ky / Math.Max(1 - (t + b) / 1e5, 1e-3);
+                            s.Crop = new[] { (float)(l / 1e5 * w), (float)(t / 1e5 * h), (float)(r / 1e5 * w), (float)(b / 1e5 * h) };
+                        }
                         break;
                     case P.GraphicFrame gf:
                         var table = gf.Descendants<A.Table>().FirstOrDefault();
@@ -115,6 +119,10 @@ namespace PowerPointStandIn
                 }
                 if (s == null)
                     continue;
+                var spPr = (el as P.Shape)?.ShapeProperties ?? (el as P.Picture)?.ShapeProperties;
+                if (spPr?.GetFirstChild<A.PresetGeometry>()?.Preset?.Value == A.ShapeTypeValues.Ellipse)
+                    s.AutoShape = O.MsoAutoShapeType.msoShapeOval;
+                Fills(s, spPr);
                 s.Parent = group;
                 s.Left = off == null ? 0 : xf.X(off.X);
                 s.Top = off == null ? 0 : xf.Y(off.Y);

@@ -207,10 +207,11 @@ namespace PowerPointStandIn
         public PP.FillFormat Fill => FillFmt;
         public PP.LineFormat Line => LineFmt;
         public PP.PictureFormat PictureFormat => this;
-        public float CropLeft => 0;
-        public float CropTop => 0;
-        public float CropRight => 0;
-        public float CropBottom => 0;
+        internal float[] Crop = new float[4];
+        public float CropLeft => Crop[0];
+        public float CropTop => Crop[1];
+        public float CropRight => Crop[2];
+        public float CropBottom => Crop[3];
         public O.MsoAutoShapeType AutoShapeType => AutoShape;
         public O.MsoShapeStyleIndex ShapeStyle => O.MsoShapeStyleIndex.msoShapeStyleNotAPreset;
         public PP.PpMediaType MediaType => Media;
