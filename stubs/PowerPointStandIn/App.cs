@@ -84,6 +84,7 @@ namespace PowerPointStandIn
                         x.Load(s);
                         Parts.Root.Add(new XmlPartImpl(x, Parts.Root));
                     }
+                HasVBProject = pp.VbaProjectPart != null;
                 var pk = doc.PackageProperties;
                 props.Set("Title", pk.Title); props.Set("Subject", pk.Subject); props.Set("Author", pk.Creator);
                 props.Set("Keywords", pk.Keywords); props.Set("Comments", pk.Description);
@@ -103,7 +104,7 @@ namespace PowerPointStandIn
         public float SlideWidth { get; } = 720;
         public float SlideHeight { get; } = 540;
         public O.MsoLanguageID DefaultLanguageID { get; set; }
-        public bool HasVBProject => FullName.EndsWith(".pptm", StringComparison.OrdinalIgnoreCase);
+        public bool HasVBProject { get; }
 
         /// <summary>Writes the custom XML parts and the built-in properties back into the file.</summary>
         public void Save()

@@ -230,7 +230,7 @@ namespace PowerPointStandIn
             };
             if (action.StartsWith("ppaction://hlinkshowjump"))
                 link.Kind = jumps.TryGetValue(action.Substring(action.IndexOf('=') + 1), out var k) ? k : PP.PpActionType.ppActionNone;
-            else if (action.StartsWith("ppaction://hlinksldjump") && id != null && part.GetPartById(id) is SlidePart target)
+            else if (action.StartsWith("ppaction://hlinksldjump") && part.Parts.FirstOrDefault(p => p.RelationshipId == id)?.OpenXmlPart is SlidePart target)
             {
                 int i = slideParts.IndexOf(target);
                 var title = target.Slide.Descendants<P.Shape>().FirstOrDefault(x => x.Descendants<P.PlaceholderShape>()
@@ -299,7 +299,7 @@ namespace PowerPointStandIn
                 foreach (var el in paras[i].ChildElements)
                 {
                     string t = el is A.Run r ? r.Text?.Text : el is A.Field f ? f.Text?.Text : el is A.Break ? "\v" : null;
-                    if (t == null)
+                    if (string.IsNullOrEmpty(t))
                         continue;
                     var rp = el.GetFirstChild<A.RunProperties>();
                     body.Runs.Add(new Run { Start = text.Length, Length = t.Length, Props = Props(rp, title) });

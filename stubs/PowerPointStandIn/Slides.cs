@@ -96,6 +96,7 @@ namespace PowerPointStandIn
             {
                 list.Items.Remove(s);
                 s.Owner = g.Children;
+                s.Parent = g;
                 g.Children.Items.Add(s);
             }
             list.Items.Insert(Math.Min(at, list.Items.Count), g);
@@ -284,7 +285,7 @@ namespace PowerPointStandIn
             yield return this;
             var inner = Cells?.Cast<ShapeImpl>().Distinct() ?? Children.Items.SelectMany(c => c.Flatten());
             foreach (var s in inner)
-                if (!s.Hidden)
+                if (s != null && !s.Hidden)
                     yield return s;
         }
     }
