@@ -683,7 +683,7 @@ namespace PAW_Addin
                 }
 
                 // When appType is Unknown, url is still empty and the dialog opens with no page.
-                InfoDialog portal = new InfoDialog(title, url);
+                InformationForm portal = new InformationForm(title, url);
                 portal.ShowDialog();
             }
             catch (Exception ex)
@@ -716,7 +716,7 @@ namespace PAW_Addin
                     url = RegistryUtility.GetValue("VerifiersLocation") + @"help/Excel/excel_access_guidelines.htm";
                     title = "Guidelines to Accessible Excel Documents";
                 }
-                InfoDialog portal = new InfoDialog(title, url);
+                InformationForm portal = new InformationForm(title, url);
                 portal.ShowDialog();
             }
             catch (Exception ex)

@@ -178,6 +178,7 @@ namespace GarsaNex.PAW.Common
 				if (val < _top) _top = val;
 				if (val > _bottom) _bottom = val;
 			}
+			_height = Math.Abs(_bottom - _top); _width = Math.Abs(_right - _left);
 		}
 
         /// <summary>

@@ -63,6 +63,7 @@ namespace GarsaNex.PAW.Common
 			if (IsAborting)
 			{
 				Close();
+				return;
 			}
 			this.Update();
 			this.BringToFront();

@@ -6,8 +6,7 @@ namespace GarsaNex.PAW.Common
     {
         /// <summary>
         /// A hidden 1x1 owner form placed past the virtual screen's edge and made top-most, so a
-        /// message box owned by it comes up above other windows. The location uses Bottom for X and
-        /// Right for Y.
+        /// message box owned by it comes up above other windows.
         /// </summary>
         private static Form GetParentForm()
         {
@@ -18,7 +17,7 @@ namespace GarsaNex.PAW.Common
             };
 
             var monitorAreaRect = SystemInformation.VirtualScreen;
-            parent.Location = new System.Drawing.Point(monitorAreaRect.Bottom + 10, monitorAreaRect.Right + 10);
+            parent.Location = new System.Drawing.Point(monitorAreaRect.Right + 10, monitorAreaRect.Bottom + 10);
 
             parent.Show();
             parent.Focus();

@@ -7,14 +7,15 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Xsl;
+using static GarsaNex.PAW.Common.PropertiesForm;
 
 namespace GarsaNex.PAW.Common.VerifierContainer
 {
     public partial class VerifierParent : UserControl
     {
         #region Private Var
-        private readonly static Font BoldFont = new Font("TreeFontName", 8.25f, FontStyle.Bold);
-        private readonly static Font RegularFont = new Font("TreeFontName", 8.25f, FontStyle.Regular);
+        private readonly static Font BoldFont = new Font(_treeFontName, 8.25f, FontStyle.Bold);
+        private readonly static Font RegularFont = new Font(_treeFontName, 8.25f, FontStyle.Regular);
         private Dictionary<IVerifier, bool> _verifierState = new Dictionary<IVerifier, bool>();
         private bool isEditMode = false;
         private const string _treeFontName = "Microsoft Sans Serif";
@@ -305,7 +306,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                                     // then null. Navigation skips such nodes because only tags
                                     // that are IPlugin count as checkpoints.
                                     plugin = new Plugin(verifierType);
-                                    if (plugin.Type != Plugin.PluginType.Verifier)
+                                    if (plugin.Type != PluginType.Verifier)
                                     {
                                         TopMostMessageBoxEx.Show(string.Format(ResourceManager.GetString("ERROR_VERIFIER_NOT_LOADED"), verifierType.FullName), ResourceManager.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                         ErrorLogger.LogError("Error loading Verifier " + verifierType.FullName + ".");
@@ -456,7 +457,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                 if (node.Tag is Plugin)
                 {
                     Plugin plugin = node.Tag as Plugin;
-                    if (plugin.Type == Plugin.PluginType.Verifier)
+                    if (plugin.Type == PluginType.Verifier)
                     {
                         VerifierBase verifier = plugin.PluginInterface as VerifierBase;
                         verifier.ResetTaskCounter();
@@ -473,13 +474,13 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                 if (node.Tag is Plugin)
                 {
                     Plugin plugin = node.Tag as Plugin;
-                    if (plugin.Type == Plugin.PluginType.Verifier)
+                    if (plugin.Type == PluginType.Verifier)
                     {
                         VerifierBase verifier = plugin.PluginInterface as VerifierBase;
                         verifier.Resetting = false;
                     }
                 }
-                ResetTasksInNodes(node.Nodes);
+                ResetResettingFlag(node.Nodes);
             }
         }
         /// <summary>
@@ -580,7 +581,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                         if (node.Tag is Plugin)
                         {
                             Plugin plugin = node.Tag as Plugin;
-                            if (plugin.Type == Plugin.PluginType.Verifier)
+                            if (plugin.Type == PluginType.Verifier)
                             {
                                 IVerifier verifier = plugin.PluginInterface as IVerifier;
                                 verifier.Initialize(_verificationDataXmlDoc);
@@ -836,7 +837,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
             if (CurrentNode != null && CurrentNode.Tag is Plugin)
             {
                 Plugin plugin = CurrentNode.Tag as Plugin;
-                if (plugin.Type != Plugin.PluginType.Verifier)
+                if (plugin.Type != PluginType.Verifier)
                     return null;
 
                 return plugin.PluginInterface as IVerifier;
@@ -1126,7 +1127,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                 else
                     strUrl = verifiersLocation + @"help\" + GetSelectedVerifier().VerifierInfo.HelpFile;
 
-                InfoDialog info = new InfoDialog(strTitle, strUrl);
+                InformationForm info = new InformationForm(strTitle, strUrl);
                 info.ShowDialog();
             }
             catch (Exception ex)
@@ -1250,7 +1251,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                         strURL = verifiersLocation + @"help\" + app + @"checkpoint_preferences.htm";
                         break;
                 }
-                InfoDialog info = new InfoDialog(strTitle, strURL);
+                InformationForm info = new InformationForm(strTitle, strURL);
                 info.ShowDialog();
             }
             catch (Exception ex)
@@ -1388,7 +1389,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                     if (node.Tag is Plugin)
                     {
                         Plugin plugin = node.Tag as Plugin;
-                        if (plugin.Type == Plugin.PluginType.Verifier)
+                        if (plugin.Type == PluginType.Verifier)
                         {
                             IVerifier verifier = plugin.PluginInterface as IVerifier;
                             if (verifier.IsApplicable)

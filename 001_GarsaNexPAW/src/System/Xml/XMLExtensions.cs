@@ -145,7 +145,7 @@ namespace System.Xml
         }
         private static string ReplaceHexadecimalSymbols(string txt)
         {
-            string s = @"[^\u0000]";
+            string s = @"[\u0000-\u0008\u000B\u000C\u000E-\u001F]";
 
             return Regex.Replace(txt, s, "", RegexOptions.Compiled);
         }

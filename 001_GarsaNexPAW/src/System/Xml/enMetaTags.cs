@@ -542,7 +542,12 @@ namespace System.Xml
         /// <bool>0</bool> for Link, <bool>1</bool> for Annotations.
         /// </summary>
         [Description("AnnotationFirst")]
-        AnnotationFirst
+        AnnotationFirst,
+        /// <summary>
+        /// When the accessibility report was generated (verification data root).
+        /// </summary>
+        [Description("timestamp")]
+        TimeStamp
 
     }
 }

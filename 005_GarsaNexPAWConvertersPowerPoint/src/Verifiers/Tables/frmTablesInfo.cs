@@ -651,7 +651,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
                             break;
                     }
 
-                    InfoDialog dlg = new InfoDialog(desc, helpFile);
+                    InformationForm dlg = new InformationForm(desc, helpFile);
                     dlg.ShowDialog();
 
                 }

@@ -973,7 +973,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables
                                 url = url + verifierInfo.HelpFile + "#other_table";
                                 break;
                         }
-                        var helpform = new InfoDialog(title, url);
+                        var helpform = new InformationForm(title, url);
                         helpform.ShowDialog();
                     }
                 }
