@@ -104,10 +104,8 @@ namespace GarsaNex.PAW.Common
             FormBorderStyle = FormBorderStyle.None;
             Dock = DockStyle.Fill;
             if (Parent != workingArea)
-            {
-                workingArea.Controls.Clear();
                 workingArea.Controls.Add(this);
-            }
+            BringToFront();
             Show();
         }
 
