@@ -192,6 +192,15 @@ namespace Microsoft.Office.Interop.Word
         string WordOpenXML { get; }
         Window ActiveWindow { get; }
         Application Application { get; }
+        Bookmarks Bookmarks { get; }
+    }
+
+    [ComImport, Guid("51861649-1D13-57EC-A4B3-4B6C15ED7B2F")]
+    public interface Bookmarks : IEnumerable
+    {
+        int Count { get; }
+        Bookmark this[object Index] { get; }
+        bool Exists(string Name);
     }
 
     [ComImport, Guid("DE62C2C2-C272-5A29-AC25-0C5B174A89D5")]
