@@ -6,18 +6,6 @@ using System.Collections;
 
 namespace Microsoft.Office.Core
 {
-    // The linked decompiled files carry [TypeIdentifier] (a marker for interop types embedded into a caller). Built into
-    // this assembly, that marker would hide them from every referencing project, so inside this namespace the name
-    // resolves to this plain attribute instead.
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class TypeIdentifierAttribute : Attribute
-    {
-        public TypeIdentifierAttribute() { }
-        public TypeIdentifierAttribute(string scope, string identifier) { }
-    }
-
-    public interface _IMsoDispObj { }
-
     public interface CustomXMLParts : IEnumerable
     {
         int Count { get; }
@@ -47,11 +35,6 @@ namespace Microsoft.Office.Core
         void AppendChildNode(string Name = "", string NamespaceURI = "",
             MsoCustomXMLNodeType NodeType = MsoCustomXMLNodeType.msoCustomXMLNodeElement, string NodeValue = "");
         void Delete();
-    }
-
-    public interface DocumentProperties
-    {
-        DocumentProperty this[object Index] { get; }
     }
 
     public interface ColorFormat2
@@ -113,13 +96,6 @@ namespace Microsoft.Office.Core
         void HrCreateDoc(string pwchFileName);
         void HrAddPageFromEmf(byte[] emf);
         void HrFinalize();
-    }
-
-    public enum MsoShapeType
-    {
-        msoAutoShape = 1, msoChart = 3, msoGroup = 6, msoEmbeddedOLEObject = 7, msoOLEControlObject = 12,
-        msoPicture = 13, msoPlaceholder = 14, msoTextEffect = 15, msoMedia = 16, msoTextBox = 17, msoTable = 19,
-        msoSmartArt = 24
     }
 
     public enum MsoShapeStyleIndex { msoShapeStyleMixed = -2, msoShapeStyleNotAPreset = 0 }
