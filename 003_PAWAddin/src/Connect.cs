@@ -33,7 +33,7 @@ namespace PAW_Addin
         private object applicationObject;
         private object addInInstance;
 
-        private Globals.enOfficeAppType appType = Globals.enOfficeAppType.Unknown;
+        private Globals.enOfficeAppType appType = Globals.enOfficeAppType.UNKNOWN;
         private readonly AutoResetEvent mWaitForThread = new AutoResetEvent(false);
 
         #endregion
@@ -48,6 +48,7 @@ namespace PAW_Addin
             CommonLogManager.GetLogger().Info(">Connect");
 
             AppDomain currentDomain = AppDomain.CurrentDomain;
+            currentDomain.AssemblyResolve += currentDomain_AssemblyResolve;
 
             // Pins number formatting to "." as the decimal separator on this thread, so values
             // parsed or formatted here do not depend on the user's regional settings. Other
@@ -63,18 +64,15 @@ namespace PAW_Addin
         /// Resolves a failed assembly load by looking the simple name up in this assembly's
         /// reference list and loading the matching DLL from the "VerifiersLocation" folder in the
         /// registry. The name is everything before the first comma, so a full name like "Foo,
-        /// Version=…" matches a reference named "Foo". The resolve event is never subscribed in the
-        /// shown code.
+        /// Version=…" matches a reference named "Foo".
         /// </summary>
         private Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             var path = "";
 
-            // A name with no comma makes IndexOf return -1, so Substring throws
-            // ArgumentOutOfRangeException instead of skipping the entry.
             foreach (var assembly in Assembly.GetExecutingAssembly().GetReferencedAssemblies()
                                              .Where(assembly => assembly.FullName.Substring(0, assembly.FullName.IndexOf(","))
-                                                                 == args.Name.Substring(0, args.Name.IndexOf(","))))
+                                                                 == new AssemblyName(args.Name).Name))
             {
                 // This throws NullReferenceException if the key or value is absent, because
                 // OpenSubKey and GetValue both return null when nothing is found.
@@ -84,13 +82,12 @@ namespace PAW_Addin
                 // have to yield one separator before the file name.
                 if (!path.EndsWith("\\")) path += "\\";
 
-                path += args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+                path += new AssemblyName(args.Name).Name + ".dll";
                 break;
             }
 
-            // If no referenced assembly matched, path is still empty and Assembly.LoadFrom throws,
-            // so the event handler fails instead of returning null.
-            return Assembly.LoadFrom(path);
+            // If no referenced assembly matched, the load is left to others.
+            return path == "" ? null : Assembly.LoadFrom(path);
         }
 
         /// <summary>
@@ -255,13 +252,13 @@ namespace PAW_Addin
 
                 // Every callback name in this XML (onLoad, GetLabel, getVisibleState, GetImage and
                 // the onAction handlers) must match a public method of this class, or Office
-                // reports a ribbon error. The built-in print preview groups are hidden, and the
-                // PAW groups are added to that tab. Both tabs use their own button ids, ending in
+                // reports a ribbon error. The built-in print preview groups are hidden while the
+                // pane is open, and the PAW groups are added to that tab. Both tabs use their own button ids, ending in
                 // 1 or 2, because ribbon ids must be unique, and the Id switches below list both
                 // forms. The print preview update button calls ButtonCLOCheckUpdatesClicked, which
                 // skips the license check, while the PAW tab's button calls
                 // ButtonCheckUpdatesClicked.
-                strRibbonFileName = @"<?xml version=""1.0"" encoding=""UTF-8""?><customUI xmlns=""http://schemas.microsoft.com/office/2006/01/customui"" onLoad=""onLoad"">   <ribbon>       <officeMenu>           <splitButton idMso=""FilePrintMenu"">               <menu>                   <toggleButton idMso=""FilePrintPreview"" onAction=""OnToggelPrintPreview"" getVisible=""getVisibleState"" />               </menu>           </splitButton>       </officeMenu>       <tabs>           <tab idMso=""TabPrintPreview"" label='CommonLook Office' >               <group idMso=""GroupPrintPreviewPrint"" visible=""false"" />               <group idMso=""GroupPrintPreviewPageSetup"" visible=""false"" />               <group idMso=""GroupPrintPreviewPreview"" visible=""false"" />               <group idMso=""GroupZoom"" visible=""false"" />               <group id=""PAWPrintPreviewTabGroup"" getLabel=""GetLabel"" getVisible=""getVisibleState"">                   <button id=""ClosePAW"" onAction=""ButtonClosePAWClicked"" getLabel=""GetLabel"" showImage=""true"" getSupertip=""GetSupertip"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWPreferences1"" onAction=""ButtonPAWSettingClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>               <group id=""PAWHelpTabGroup"" getLabel=""GetLabel"" getVisible=""getVisibleState"">                   <button id=""btnGuide1"" onAction=""ButtonPAWGuideClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWOverview1"" onAction=""ButtonPAWOverview"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWAbout1"" onAction=""ButtonPAWAbout"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>              <group id=""PAWUpdateTabGroup"" getLabel=""GetLabel"">                   <button id=""btnCheckUpdates"" onAction=""ButtonCLOCheckUpdatesClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>           </tab>           <tab id=""PAWTab"" getLabel=""GetLabel"">               <group id=""PAWGroup"" getLabel=""GetLabel"">                   <button id=""btnStartPAW"" onAction=""ButtonStartPawClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWPreferences2"" onAction=""ButtonPAWSettingClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>               <group id=""PAWHelpGroup"" getLabel=""GetLabel"">                   <button id=""btnGuide2"" onAction=""ButtonPAWGuideClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWOverview2"" onAction=""ButtonPAWOverview"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWAbout2"" onAction=""ButtonPAWAbout"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>              <group id=""PAWUpdateGroup"" getLabel=""GetLabel"">                   <button id=""btnCheckUpdates2"" onAction=""ButtonCheckUpdatesClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>           </tab>       </tabs>   </ribbon></customUI>";
+                strRibbonFileName = @"<?xml version=""1.0"" encoding=""UTF-8""?><customUI xmlns=""http://schemas.microsoft.com/office/2006/01/customui"" onLoad=""OnLoad"">   <ribbon>       <officeMenu>           <splitButton idMso=""FilePrintMenu"">               <menu>                   <toggleButton idMso=""FilePrintPreview"" onAction=""OnToggelPrintPreview"" getVisible=""getVisibleState"" />               </menu>           </splitButton>       </officeMenu>       <tabs>           <tab idMso=""TabPrintPreview"" label='CommonLook Office' >               <group idMso=""GroupPrintPreviewPrint"" getVisible=""getVisibleState"" />               <group idMso=""GroupPrintPreviewPageSetup"" getVisible=""getVisibleState"" />               <group idMso=""GroupPrintPreviewPreview"" getVisible=""getVisibleState"" />               <group idMso=""GroupZoom"" getVisible=""getVisibleState"" />               <group id=""PAWPrintPreviewTabGroup"" getLabel=""GetLabel"" getVisible=""getVisibleState"">                   <button id=""ClosePAW"" onAction=""ButtonClosePAWClicked"" getLabel=""GetLabel"" showImage=""true"" getSupertip=""GetSupertip"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWPreferences1"" onAction=""ButtonPAWSettingClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>               <group id=""PAWHelpTabGroup"" getLabel=""GetLabel"" getVisible=""getVisibleState"">                   <button id=""btnGuide1"" onAction=""ButtonPAWGuideClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWOverview1"" onAction=""ButtonPAWOverview"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWAbout1"" onAction=""ButtonPAWAbout"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>              <group id=""PAWUpdateTabGroup"" getLabel=""GetLabel"">                   <button id=""btnCheckUpdates"" onAction=""ButtonCLOCheckUpdatesClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>           </tab>           <tab id=""PAWTab"" getLabel=""GetLabel"">               <group id=""PAWGroup"" getLabel=""GetLabel"">                   <button id=""btnStartPAW"" onAction=""ButtonStartPawClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWPreferences2"" onAction=""ButtonPAWSettingClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>               <group id=""PAWHelpGroup"" getLabel=""GetLabel"">                   <button id=""btnGuide2"" onAction=""ButtonPAWGuideClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWOverview2"" onAction=""ButtonPAWOverview"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>                   <button id=""btnPAWAbout2"" onAction=""ButtonPAWAbout"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>              <group id=""PAWUpdateGroup"" getLabel=""GetLabel"">                   <button id=""btnCheckUpdates2"" onAction=""ButtonCheckUpdatesClicked"" getLabel=""GetLabel"" getSupertip=""GetSupertip"" showImage=""true"" size=""large"" getImage=""GetImage""/>               </group>           </tab>       </tabs>   </ribbon></customUI>";
             }
             catch (Exception ex)
             {
@@ -617,13 +614,23 @@ namespace PAW_Addin
                 var isError = false;
                 // ConnectServer runs on a separate thread, but WaitOne blocks the calling UI
                 // thread until it finishes. The form therefore does not repaint during the
-                // connect, and an exception on that thread means Set is never called, so WaitOne
-                // waits forever.
+                // connect.
                 new Thread(() =>
                 {
                     Thread.CurrentThread.IsBackground = true;
-                    updateManager.ConnectServer(ref isError); // 50%
-                    mWaitForThread.Set();
+                    try
+                    {
+                        updateManager.ConnectServer(ref isError); // 50%
+                    }
+                    catch (Exception e)
+                    {
+                        ErrorLogger.LogException(e);
+                        isError = true;
+                    }
+                    finally
+                    {
+                        mWaitForThread.Set();
+                    }
                 }).Start();
 
                 // The auto-reset event reverts to unset after releasing this wait, so the next
@@ -673,7 +680,7 @@ namespace PAW_Addin
                 }
                 else if (appType == Globals.enOfficeAppType.PowerPoint)
                 {
-                     url = "https://manuals.vendor.example/resources/manuals/office-global-access-for-ms-word/";
+                     url = "https://manuals.vendor.example/resources/manuals/office-global-access-for-ms-powerpoint/";
                 }
                 else if (appType == Globals.enOfficeAppType.Excel)
                 {
@@ -706,7 +713,7 @@ namespace PAW_Addin
                 }
                 else if (appType == Globals.enOfficeAppType.PowerPoint)
                 {
-                    url = "https://manuals.vendor.example/user-guide-office-word/accessibility-guidelines-for-ms-word/";
+                    url = "https://manuals.vendor.example/user-guide-office-powerpoint/accessibility-guidelines-for-ms-powerpoint/";
                     title = "Guidelines to Accessible PowerPoint Documents";
                 }
                 else if (appType == Globals.enOfficeAppType.Excel)
@@ -741,6 +748,7 @@ namespace PAW_Addin
 
         private void OfficeActivate()
         {
+            Globals.CONVERTER?.OfficeActivate();
         }
 
         public void ButtonClosePAWClicked(IRibbonControl control)
