@@ -21,6 +21,7 @@ namespace PAW_Addin
         private ICTPFactory ctpFactory;
         private CustomTaskPane ctp;
         private VerifierParent pane;
+        private IDocumentConverter converter;
         private StatusForm status;
         private GarsaNex.PAW.Common.LicenseManager.LicenseManager licenseManager;
         private bool shutDown;
@@ -73,16 +74,16 @@ namespace PAW_Addin
                 return;
             LicenseManager.SetTimerIsActive();
 
-            IDocumentConverter converter = DocumentConverterFactory.LoadConverter(application);
-            if (converter == null)
+            IDocumentConverter loaded = DocumentConverterFactory.LoadConverter(application);
+            if (loaded == null)
             {
                 LicenseManager.StopTimerIsActive();
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("MSG_NO_DOCUMENT"), ResourceManager.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            if (Globals.CONVERTER != converter)
-                converter.CloseEvent += (s, e) => { closePAW(); ribbon?.Invalidate(); };
-            Globals.CONVERTER = converter;
+            if (converter != loaded)
+                loaded.CloseEvent += (s, e) => { closePAW(); ribbon?.Invalidate(); };
+            Globals.CONVERTER = converter = loaded;
 
             string error = "";
             if (!converter.ValidateDocument(ref error))
@@ -120,7 +121,7 @@ namespace PAW_Addin
             pane.Dock = DockStyle.Fill;
             ((Control)ctp.ContentControl).Controls.Add(pane);
             pane.AddVerificationListener(OnVerification);
-            pane.AddClearVerificationListener((s, e) => Globals.CONVERTER.ResetVerificationData());
+            pane.AddClearVerificationListener((s, e) => converter.ResetVerificationData());
             pane.ShowVerificationRest = true;
             pane.Initialize(verificationData);
             ctp.Visible = true;
@@ -141,8 +142,6 @@ namespace PAW_Addin
             ((Control)ctp.ContentControl).Controls.Remove(closing);
             closing.Dispose();
             Globals.IsClosed = true;
-
-            IDocumentConverter converter = Globals.CONVERTER;
             converter.RestoreUserView();
             converter.SaveOfficeDoc(false);
             converter.CloseDocument();
@@ -178,7 +177,7 @@ namespace PAW_Addin
             licenseManager?.Disconnect();
             status?.Dispose();
             status = null;
-            Globals.CONVERTER?.CleanUpGlobalDocumentData();
+            converter?.CleanUpGlobalDocumentData();
             application = null;
         }
 
@@ -203,7 +202,6 @@ namespace PAW_Addin
         /// </summary>
         private void OnVerification(object sender, EventArgs e)
         {
-            IDocumentConverter converter = Globals.CONVERTER;
             if (pane == null || pane.ClosePAW)
             {
                 closePAW();
