@@ -51,21 +51,21 @@ namespace WordStandIn
         public event ApplicationEvents4_DocumentOpenEventHandler DocumentOpen;
     }
 
-    internal class WDocuments : Coll<Document>, Documents
+    public class WDocuments : Coll<Document>, Documents
     {
-        public WDocuments(IEnumerable<Document> d) : base(d) { }
-        public Document this[object Index] => Index is string s ? Items.First(d => d.Name == s || d.FullName == s) : this[Convert.ToInt32(Index)];
+        internal WDocuments(IEnumerable<Document> d) : base(d) { }
+        public Document this[object Index] => Index is string s ? Items.First(d => d.Name == s || d.FullName == s) : base[Convert.ToInt32(Index)];
     }
 
-    internal class WOptions : Options { public bool Pagination { get; set; } = true; }
-    internal class WSystem : WordSystem { public WdCursorType Cursor { get; set; } = WdCursorType.wdCursorNormal; }
-    internal class WView : View { public WdViewType Type { get; set; } = WdViewType.wdPrintView; public bool Magnifier { get; set; } }
+    public class WOptions : Options { public bool Pagination { get; set; } = true; }
+    public class WSystem : WordSystem { public WdCursorType Cursor { get; set; } = WdCursorType.wdCursorNormal; }
+    public class WView : View { public WdViewType Type { get; set; } = WdViewType.wdPrintView; public bool Magnifier { get; set; } }
 
-    internal class WWindow : Window
+    public class WWindow : Window
     {
         readonly WDocument doc;
         readonly WPane pane;
-        public WWindow(WDocument d) { doc = d; pane = new WPane(d); }
+        internal WWindow(WDocument d) { doc = d; pane = new WPane(d); }
         public Application Application => doc.App;
         public Document Document => doc;
         public Panes Panes => new WPanes(new[] { pane });
@@ -74,21 +74,21 @@ namespace WordStandIn
         public void ScrollIntoView(object obj, ref object Start) { }
     }
 
-    internal class WPanes : Coll<Pane>, Panes { public WPanes(IEnumerable<Pane> p) : base(p) { } }
+    public class WPanes : Coll<Pane>, Panes { internal WPanes(IEnumerable<Pane> p) : base(p) { } }
 
-    internal class WPane : Pane
+    public class WPane : Pane
     {
         readonly WDocument doc;
-        public WPane(WDocument d) { doc = d; }
+        internal WPane(WDocument d) { doc = d; }
         public Pages Pages => new WPages(doc.Layout.Pages.Select(p => (Page)new WPage(doc, p)));
     }
 
-    internal class WPages : Coll<Page>, Pages { public WPages(IEnumerable<Page> p) : base(p) { } }
+    public class WPages : Coll<Page>, Pages { internal WPages(IEnumerable<Page> p) : base(p) { } }
 
-    internal class WPage : Page
+    public class WPage : Page
     {
         readonly WDocument doc; readonly PageM page;
-        public WPage(WDocument d, PageM p) { doc = d; page = p; }
+        internal WPage(WDocument d, PageM p) { doc = d; page = p; }
         public int Left => 0;
         public int Top => 0;
         public int Width => (int)Math.Round(doc.M.PageW);
@@ -99,15 +99,15 @@ namespace WordStandIn
         public Application Application => doc.App;
     }
 
-    internal class WBreaks : Coll<Break>, Breaks { public WBreaks(IEnumerable<Break> b) : base(b) { } }
-    internal class WBreak : Break { public WBreak(WRangeType r) { Range = r; } public WRangeType Range { get; } }
+    public class WBreaks : Coll<Break>, Breaks { internal WBreaks(IEnumerable<Break> b) : base(b) { } }
+    public class WBreak : Break { internal WBreak(WRangeType r) { Range = r; } public WRangeType Range { get; } }
 
-    internal class WRectangles : Coll<Rectangle>, Rectangles { public WRectangles(IEnumerable<Rectangle> r) : base(r) { } }
+    public class WRectangles : Coll<Rectangle>, Rectangles { internal WRectangles(IEnumerable<Rectangle> r) : base(r) { } }
 
-    internal class WRectangle : Rectangle
+    public class WRectangle : Rectangle
     {
         readonly WDocument doc; readonly RectM r; readonly int page;
-        public WRectangle(WDocument d, RectM rect, int pageNo) { doc = d; r = rect; page = pageNo; }
+        internal WRectangle(WDocument d, RectM rect, int pageNo) { doc = d; r = rect; page = pageNo; }
         public int Left => (int)Math.Round(r.Left);
         public int Top => (int)Math.Round(r.Top);
         public int Width => (int)Math.Round(r.Width);
@@ -117,12 +117,12 @@ namespace WordStandIn
         public Lines Lines => new WLines(r.Lines.Select(l => (Line)new WLine(doc, l, page)));
     }
 
-    internal class WLines : Coll<Line>, Lines { public WLines(IEnumerable<Line> l) : base(l) { } }
+    public class WLines : Coll<Line>, Lines { internal WLines(IEnumerable<Line> l) : base(l) { } }
 
-    internal class WLine : Line
+    public class WLine : Line
     {
         readonly WDocument doc; readonly LineBox l; readonly int page;
-        public WLine(WDocument d, LineBox line, int pageNo) { doc = d; l = line; page = pageNo; }
+        internal WLine(WDocument d, LineBox line, int pageNo) { doc = d; l = line; page = pageNo; }
         public int Left => (int)Math.Round(l.Left);
         public int Top => (int)Math.Round(l.Top);
         public int Width => (int)Math.Round(l.Width);
@@ -133,7 +133,7 @@ namespace WordStandIn
     }
 
     /// <summary>The one document: stories read from the .docx and laid out in pages.</summary>
-    internal class WDocument : Document
+    public class WDocument : Document
     {
         internal readonly WordApplication App;
         internal readonly DocModel M;
@@ -142,7 +142,7 @@ namespace WordStandIn
         internal readonly WWindow Window;
         readonly string fullName;
 
-        public WDocument(WordApplication app, string path)
+        internal WDocument(WordApplication app, string path)
         {
             App = app; fullName = path;
             M = new DocModel(path);
@@ -220,10 +220,10 @@ namespace WordStandIn
         public Bookmarks Bookmarks => new WBookmarks(this, Main.Marks);
     }
 
-    internal class WProperties : DocumentProperties
+    public class WProperties : DocumentProperties
     {
         readonly Dictionary<string, string> props;
-        public WProperties(Dictionary<string, string> p) { props = p; }
+        internal WProperties(Dictionary<string, string> p) { props = p; }
         public DocumentProperty this[object Index]
         {
             get
@@ -234,17 +234,17 @@ namespace WordStandIn
         }
     }
 
-    internal class WProperty : DocumentProperty
+    public class WProperty : DocumentProperty
     {
         readonly Dictionary<string, string> props; readonly string key;
-        public WProperty(Dictionary<string, string> p, string k) { props = p; key = k; }
+        internal WProperty(Dictionary<string, string> p, string k) { props = p; key = k; }
         public object Value { get { string v; return props.TryGetValue(key, out v) ? v ?? "" : ""; } set { props[key] = Convert.ToString(value); } }
     }
 
-    internal class WSelection : Selection
+    public class WSelection : Selection
     {
         WRange r;
-        public WSelection(WRange range) { r = range; }
+        internal WSelection(WRange range) { r = range; }
         internal void Set(WRange range) { r = (WRange)range.Duplicate; }
         public int End { get { return r.End; } set { r.End = value; } }
         public void Copy() { }
@@ -262,10 +262,10 @@ namespace WordStandIn
     }
 
     /// <summary>A fixed list with Word's 1-based indexing.</summary>
-    internal class Coll<T> : IEnumerable
+    public class Coll<T> : IEnumerable
     {
         protected readonly List<T> Items;
-        public Coll(IEnumerable<T> items) { Items = items.ToList(); }
+        internal Coll(IEnumerable<T> items) { Items = items.ToList(); }
         public int Count => Items.Count;
         public T this[int Index]
         {

@@ -11,14 +11,14 @@ using WRangeType = Microsoft.Office.Interop.Word.Range;
 
 namespace WordStandIn
 {
-    internal class WRange : WRangeType
+    public class WRange : WRangeType
     {
         internal readonly WDocument Doc;
         internal readonly Story S;
         int start, end;
         internal string FixedText;   // a field code: text that is not part of the story
 
-        public WRange(WDocument d, Story s, int st, int en)
+        internal WRange(WDocument d, Story s, int st, int en)
         {
             Doc = d; S = s;
             start = Math.Max(0, Math.Min(st, s.Length)); end = Math.Max(start, Math.Min(en, s.Length));
@@ -109,7 +109,8 @@ namespace WordStandIn
             set { foreach (var r in S.Runs.Where(Overlaps)) r.F.Lang = (int)value; }
         }
         public PageSetup PageSetup => new WPageSetup(Doc.M);
-        public Find Find => new WFind(this);
+        WFind find;
+        public Find Find => find ?? (find = new WFind(this));
         public WRangeType Duplicate => new WRange(Doc, S, start, end) { FixedText = FixedText };
         public Document Document => Doc;
         public Application Application => Doc.App;
@@ -135,28 +136,28 @@ namespace WordStandIn
         public void InsertXML(string XML, ref object Transform) { }
     }
 
-    internal class WInformation : RangeInformation
+    public class WInformation : RangeInformation
     {
         readonly WRange r;
-        public WInformation(WRange range) { r = range; }
+        internal WInformation(WRange range) { r = range; }
         public dynamic this[WdInformation Type] => r.Info(Type);
     }
 
-    internal class WCharacters : Coll<WRangeType>, Characters
+    public class WCharacters : Coll<WRangeType>, Characters
     {
-        public WCharacters(IEnumerable<WRangeType> c) : base(c) { }
+        internal WCharacters(IEnumerable<WRangeType> c) : base(c) { }
         public WRangeType First => Items.FirstOrDefault();
         public WRangeType Last => Items.LastOrDefault();
     }
-    internal class WWords : Coll<WRangeType>, Words { public WWords(IEnumerable<WRangeType> c) : base(c) { } }
-    internal class WSentences : Coll<WRangeType>, Sentences { public WSentences(IEnumerable<WRangeType> c) : base(c) { } public WRangeType First => Items.FirstOrDefault(); }
-    internal class WParagraphs : Coll<Paragraph>, Paragraphs { public WParagraphs(IEnumerable<Paragraph> c) : base(c) { } }
-    internal class WListParagraphs : Coll<Paragraph>, ListParagraphs { public WListParagraphs(IEnumerable<Paragraph> c) : base(c) { } }
+    public class WWords : Coll<WRangeType>, Words { internal WWords(IEnumerable<WRangeType> c) : base(c) { } }
+    public class WSentences : Coll<WRangeType>, Sentences { internal WSentences(IEnumerable<WRangeType> c) : base(c) { } public WRangeType First => Items.FirstOrDefault(); }
+    public class WParagraphs : Coll<Paragraph>, Paragraphs { internal WParagraphs(IEnumerable<Paragraph> c) : base(c) { } }
+    public class WListParagraphs : Coll<Paragraph>, ListParagraphs { internal WListParagraphs(IEnumerable<Paragraph> c) : base(c) { } }
 
-    internal class WParagraph : Paragraph
+    public class WParagraph : Paragraph
     {
         readonly WDocument doc; readonly Story s; readonly ParaM p;
-        public WParagraph(WDocument d, Story st, ParaM para) { doc = d; s = st; p = para; }
+        internal WParagraph(WDocument d, Story st, ParaM para) { doc = d; s = st; p = para; }
         public WRangeType Range => doc.R(s, p.Start, p.End);
         public ParagraphFormat Format { get { return new WParagraphFormat(p); } set { } }
         public dynamic get_Style() { return doc.Style(p.StyleId); }
@@ -167,20 +168,20 @@ namespace WordStandIn
         public WdReadingOrder ReadingOrder { get { return p.Rtl ? WdReadingOrder.wdReadingOrderRtl : WdReadingOrder.wdReadingOrderLtr; } set { p.Rtl = value == WdReadingOrder.wdReadingOrderRtl; } }
     }
 
-    internal class WParagraphFormat : ParagraphFormat
+    public class WParagraphFormat : ParagraphFormat
     {
         readonly ParaM p;
-        public WParagraphFormat(ParaM para) { p = para; }
+        internal WParagraphFormat(ParaM para) { p = para; }
         public WdParagraphAlignment Alignment { get { return p.Align; } set { p.Align = value; } }
         public float FirstLineIndent { get { return p.First; } set { p.First = value; } }
         public float SpaceBefore { get { return p.Before; } set { p.Before = value; } }
         public float SpaceAfter { get { return p.After; } set { p.After = value; } }
     }
 
-    internal class WFont : Font
+    public class WFont : Font
     {
         readonly RunFmt f;
-        public WFont(RunFmt fmt) { f = fmt; }
+        internal WFont(RunFmt fmt) { f = fmt; }
         public string Name { get { return f.Name; } set { f.Name = value; } }
         public float Size { get { return f.Size; } set { f.Size = value; } }
         public int Bold { get { return f.Bold ? -1 : 0; } set { f.Bold = value != 0; } }
@@ -192,7 +193,7 @@ namespace WordStandIn
         public WdLigatures Ligatures { get; set; }
     }
 
-    internal class WShading : Shading
+    public class WShading : Shading
     {
         public WdColor BackgroundPatternColor { get; set; } = WdColor.wdColorAutomatic;
         public WdColorIndex BackgroundPatternColorIndex { get; set; } = WdColorIndex.wdAuto;
@@ -200,40 +201,40 @@ namespace WordStandIn
         public WdTextureIndex Texture { get; set; }
     }
 
-    internal class WStyle : Style
+    public class WStyle : Style
     {
         readonly WDocument doc; readonly string id;
-        public WStyle(WDocument d, string styleId) { doc = d; id = styleId; }
+        internal WStyle(WDocument d, string styleId) { doc = d; id = styleId; }
         public string NameLocal { get { string n; return doc.M.StyleNames.TryGetValue(id, out n) ? n : id; } }
         public dynamic BaseStyle { get { string b; return doc.M.BasedOn.TryGetValue(id, out b) ? doc.Style(b) : null; } }
         dynamic _StyleBase.get_BaseStyle() { return BaseStyle; }
         public override string ToString() { return NameLocal; }
     }
 
-    internal class WTables : Coll<Table>, Tables { public WTables(IEnumerable<Table> c) : base(c) { } }
-    internal class WRows : Coll<RowM>, Rows { public WRows(IEnumerable<RowM> c) : base(c) { } }
-    internal class WColumns : Coll<int>, Columns { public WColumns(int n) : base(Enumerable.Range(1, n)) { } }
-    internal class WCells : Coll<Cell>, Cells { public WCells(IEnumerable<Cell> c) : base(c) { } }
+    public class WTables : Coll<Table>, Tables { internal WTables(IEnumerable<Table> c) : base(c) { } }
+    public class WRows : Coll<int>, Rows { internal WRows(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WColumns : Coll<int>, Columns { internal WColumns(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WCells : Coll<Cell>, Cells { internal WCells(IEnumerable<Cell> c) : base(c) { } }
 
-    internal class WTable : Table
+    public class WTable : Table
     {
         readonly WDocument doc; readonly Story s; readonly TableM t;
-        public WTable(WDocument d, Story st, TableM table) { doc = d; s = st; t = table; }
+        internal WTable(WDocument d, Story st, TableM table) { doc = d; s = st; t = table; }
         public string ID { get { return t.Id; } set { t.Id = value ?? ""; } }
         public WRangeType Range => doc.R(s, t.Start, t.End);
         public Application Application => doc.App;
         public void Select() { ((WRange)Range).Select(); }
         public Shading Shading { get; } = new WShading();
         public Borders Borders { get; set; } = new WBorders();
-        public Rows Rows => new WRows(t.Rows);
+        public Rows Rows => new WRows(t.Rows.Count);
         public Columns Columns => new WColumns(t.Cols);
         public Tables Tables => new WTables(s.Tables.Where(x => x.Parent != null && x.Parent.Table == t).Select(x => (Table)new WTable(doc, s, x)));
     }
 
-    internal class WCell : Cell
+    public class WCell : Cell
     {
         readonly WDocument doc; readonly Story s; readonly CellM c;
-        public WCell(WDocument d, Story st, CellM cell) { doc = d; s = st; c = cell; Width = PreferredWidth = c.Width > 0 ? c.Width : (d.M.PageW - d.M.MLeft - d.M.MRight) / Math.Max(1, c.Table.Cols); }
+        internal WCell(WDocument d, Story st, CellM cell) { doc = d; s = st; c = cell; Width = PreferredWidth = c.Width > 0 ? c.Width : (d.M.PageW - d.M.MLeft - d.M.MRight) / Math.Max(1, c.Table.Cols); }
         public WRangeType Range => doc.R(s, c.Start, c.End);
         public int RowIndex => c.Row;
         public int ColumnIndex => c.Col;
@@ -245,12 +246,12 @@ namespace WordStandIn
         public Tables Tables => new WTables(s.Tables.Where(x => x.Parent == c).Select(x => (Table)new WTable(doc, s, x)));
     }
 
-    internal class WFields : Coll<Field>, Fields { public WFields(IEnumerable<Field> c) : base(c) { } public int Update() { return 0; } }
+    public class WFields : Coll<Field>, Fields { internal WFields(IEnumerable<Field> c) : base(c) { } public int Update() { return 0; } }
 
-    internal class WField : Field
+    public class WField : Field
     {
         readonly WDocument doc; readonly Story s; readonly FieldM f;
-        public WField(WDocument d, Story st, FieldM field) { doc = d; s = st; f = field; }
+        internal WField(WDocument d, Story st, FieldM field) { doc = d; s = st; f = field; }
         public WdFieldType Type => f.Type;
         public WRangeType Code { get { return new WRange(doc, s, f.Start, f.Start) { FixedText = f.Code }; } set { } }
         public WRangeType Result { get { return doc.R(s, f.Start, f.End); } set { } }
@@ -260,16 +261,16 @@ namespace WordStandIn
         public void Select() { ((WRange)Result).Select(); }
     }
 
-    internal class WFormFields : Coll<FormField>, FormFields
+    public class WFormFields : Coll<FormField>, FormFields
     {
-        public WFormFields(IEnumerable<FormField> c) : base(c) { }
-        public FormField this[object Index] => Index is string n ? Items.First(f => f.Name == n) : this[Convert.ToInt32(Index)];
+        internal WFormFields(IEnumerable<FormField> c) : base(c) { }
+        public FormField this[object Index] => Index is string n ? Items.First(f => f.Name == n) : base[Convert.ToInt32(Index)];
     }
 
-    internal class WFormField : FormField
+    public class WFormField : FormField
     {
         readonly WDocument doc; readonly Story s; readonly FieldM f;
-        public WFormField(WDocument d, Story st, FieldM field) { doc = d; s = st; f = field; }
+        internal WFormField(WDocument d, Story st, FieldM field) { doc = d; s = st; f = field; }
         public string Name { get { return f.Form.Name; } set { f.Form.Name = value; } }
         public WdFieldType Type => f.Type;
         public WRangeType Range => doc.R(s, f.Start, f.End);
@@ -282,36 +283,36 @@ namespace WordStandIn
         public void Select() { ((WRange)Range).Select(); }
     }
 
-    internal class WCheckBox : CheckBox
+    public class WCheckBox : CheckBox
     {
         readonly FormM f;
-        public WCheckBox(FormM form) { f = form; }
+        internal WCheckBox(FormM form) { f = form; }
         public bool Value { get { return f.Checked; } set { f.Checked = value; } }
         public bool Default { get { return f.CheckDefault; } set { f.CheckDefault = value; } }
         public float Size { get { return f.Size; } set { f.Size = value; } }
     }
 
-    internal class WTextInput : TextInput
+    public class WTextInput : TextInput
     {
         readonly FormM f;
-        public WTextInput(FormM form) { f = form; }
+        internal WTextInput(FormM form) { f = form; }
         public string Default { get { return f.Default; } set { f.Default = value; } }
         public int Width { get { return f.Width; } set { f.Width = value; } }
     }
 
-    internal class WDropDown : DropDown
+    public class WDropDown : DropDown
     {
         readonly FormM f;
-        public WDropDown(FormM form) { f = form; }
+        internal WDropDown(FormM form) { f = form; }
         public ListEntries ListEntries => new WListEntries(f.Entries.Select(e => (ListEntry)new WListEntry { Name = e }));
     }
-    internal class WListEntries : Coll<ListEntry>, ListEntries { public WListEntries(IEnumerable<ListEntry> c) : base(c) { } }
-    internal class WListEntry : ListEntry { public string Name { get; set; } }
+    public class WListEntries : Coll<ListEntry>, ListEntries { internal WListEntries(IEnumerable<ListEntry> c) : base(c) { } }
+    public class WListEntry : ListEntry { public string Name { get; set; } }
 
-    internal class WHyperlinks : Coll<Hyperlink>, Hyperlinks
+    public class WHyperlinks : Coll<Hyperlink>, Hyperlinks
     {
         readonly WDocument doc; readonly Story s;
-        public WHyperlinks(WDocument d, Story st, IEnumerable<Hyperlink> c) : base(c) { doc = d; s = st; }
+        internal WHyperlinks(WDocument d, Story st, IEnumerable<Hyperlink> c) : base(c) { doc = d; s = st; }
         public Hyperlink Add(object Anchor, ref object Address, ref object SubAddress, ref object ScreenTip, ref object TextToDisplay, ref object Target)
         {
             var r = (WRange)Anchor;
@@ -322,10 +323,10 @@ namespace WordStandIn
         static string Str(object o) { return o == null || o == Type.Missing ? "" : o.ToString(); }
     }
 
-    internal class WHyperlink : Hyperlink
+    public class WHyperlink : Hyperlink
     {
         readonly WDocument doc; readonly Story s; readonly LinkM l;
-        public WHyperlink(WDocument d, Story st, LinkM link) { doc = d; s = st; l = link; }
+        internal WHyperlink(WDocument d, Story st, LinkM link) { doc = d; s = st; l = link; }
         public string Name => l.Address != "" ? l.Address + (l.Sub != "" ? "#" + l.Sub : "") : l.Sub;
         public string Address { get { return l.Address; } set { l.Address = value ?? ""; } }
         public string SubAddress { get { return l.Sub; } set { l.Sub = value ?? ""; } }
@@ -336,27 +337,27 @@ namespace WordStandIn
         public Shape Shape => null;
     }
 
-    internal class WBookmarks : Coll<Bookmark>, Bookmarks
+    public class WBookmarks : Coll<Bookmark>, Bookmarks
     {
-        public WBookmarks(WDocument d, IEnumerable<MarkM> m) : base(m.Select(x => (Bookmark)new WBookmark(d, x))) { }
-        public Bookmark this[object Index] => Index is string n ? Items.First(b => string.Equals(b.Name, n, StringComparison.OrdinalIgnoreCase)) : this[Convert.ToInt32(Index)];
+        internal WBookmarks(WDocument d, IEnumerable<MarkM> m) : base(m.Select(x => (Bookmark)new WBookmark(d, x))) { }
+        public Bookmark this[object Index] => Index is string n ? Items.First(b => string.Equals(b.Name, n, StringComparison.OrdinalIgnoreCase)) : base[Convert.ToInt32(Index)];
         public bool Exists(string Name) { return Items.Any(b => string.Equals(b.Name, Name, StringComparison.OrdinalIgnoreCase)); }
     }
 
-    internal class WBookmark : Bookmark
+    public class WBookmark : Bookmark
     {
         readonly WDocument doc; readonly MarkM m;
-        public WBookmark(WDocument d, MarkM mark) { doc = d; m = mark; }
+        internal WBookmark(WDocument d, MarkM mark) { doc = d; m = mark; }
         public string Name => m.Name;
         public WRangeType Range => doc.R(doc.Main, m.Start, m.End);
     }
 
-    internal class WInlineShapes : Coll<InlineShape>, InlineShapes { public WInlineShapes(IEnumerable<InlineShape> c) : base(c) { } }
+    public class WInlineShapes : Coll<InlineShape>, InlineShapes { internal WInlineShapes(IEnumerable<InlineShape> c) : base(c) { } }
 
-    internal class WInlineShape : InlineShape
+    public class WInlineShape : InlineShape
     {
         readonly WDocument doc; readonly Story s; readonly PicM p;
-        public WInlineShape(WDocument d, Story st, PicM pic) { doc = d; s = st; p = pic; }
+        internal WInlineShape(WDocument d, Story st, PicM pic) { doc = d; s = st; p = pic; }
         public WRangeType Range => doc.R(s, p.Start, p.End);
         public WdInlineShapeType Type => WdInlineShapeType.wdInlineShapePicture;
         public string AlternativeText { get { return p.Alt; } set { p.Alt = value ?? ""; } }
@@ -371,22 +372,22 @@ namespace WordStandIn
         public void Select() { ((WRange)Range).Select(); }
     }
 
-    internal class WTextEffect : TextEffectFormat { public MsoPresetTextEffect PresetTextEffect { get; set; } = MsoPresetTextEffect.msoTextEffectMixed; }
+    public class WTextEffect : TextEffectFormat { public MsoPresetTextEffect PresetTextEffect { get; set; } = MsoPresetTextEffect.msoTextEffectMixed; }
 
-    internal class WBorders : Coll<int>, Borders
+    public class WBorders : Coll<int>, Borders
     {
-        public WBorders() : base(new int[0]) { }
+        internal WBorders() : base(new int[0]) { }
         public WdLineWidth OutsideLineWidth { get; set; } = WdLineWidth.wdLineWidth050pt;
         public WdColor InsideColor { get; set; } = WdColor.wdColorAutomatic;
         public WdColor OutsideColor { get; set; } = WdColor.wdColorAutomatic;
     }
 
-    internal class WShapes : Coll<Shape>, Shapes { public WShapes(IEnumerable<Shape> c) : base(c) { } public Shape this[object Index] => this[Convert.ToInt32(Index)]; }
+    public class WShapes : Coll<Shape>, Shapes { internal WShapes(IEnumerable<Shape> c) : base(c) { } public Shape this[object Index] => base[Convert.ToInt32(Index)]; }
 
     // Floating shapes are not read: a range's ShapeRange is always empty.
-    internal class WShapeRange : Coll<Shape>, ShapeRange
+    public class WShapeRange : Coll<Shape>, ShapeRange
     {
-        public WShapeRange() : base(new Shape[0]) { }
+        internal WShapeRange() : base(new Shape[0]) { }
         public WRangeType Anchor => null;
         public MsoShapeType Type => MsoShapeType.msoShapeTypeMixed;
         public TextFrame TextFrame => null;
@@ -398,33 +399,33 @@ namespace WordStandIn
         public void Select(ref object Replace) { }
     }
 
-    internal class WFootnotes : Coll<Footnote>, Footnotes { public WFootnotes(IEnumerable<Footnote> c) : base(c) { } }
-    internal class WEndnotes : Coll<Endnote>, Endnotes { public WEndnotes(IEnumerable<Endnote> c) : base(c) { } }
-    internal class WFrames : Coll<Frame>, Frames { public WFrames(IEnumerable<Frame> c) : base(c) { } }
+    public class WFootnotes : Coll<Footnote>, Footnotes { internal WFootnotes(IEnumerable<Footnote> c) : base(c) { } }
+    public class WEndnotes : Coll<Endnote>, Endnotes { internal WEndnotes(IEnumerable<Endnote> c) : base(c) { } }
+    public class WFrames : Coll<Frame>, Frames { internal WFrames(IEnumerable<Frame> c) : base(c) { } }
 
-    internal class WNoteOptions : FootnoteOptions, EndnoteOptions
+    public class WNoteOptions : FootnoteOptions, EndnoteOptions
     {
-        public WNoteOptions(WdNoteNumberStyle style) { NumberStyle = style; }
+        internal WNoteOptions(WdNoteNumberStyle style) { NumberStyle = style; }
         public WdNoteNumberStyle NumberStyle { get; set; }
         public int StartingNumber { get; set; } = 1;
     }
 
-    internal class WSections : Coll<Section>, Sections { public WSections(IEnumerable<Section> c) : base(c) { } }
+    public class WSections : Coll<Section>, Sections { internal WSections(IEnumerable<Section> c) : base(c) { } }
 
-    internal class WSection : Section
+    public class WSection : Section
     {
         readonly WDocument doc;
-        public WSection(WDocument d) { doc = d; }
+        internal WSection(WDocument d) { doc = d; }
         public WRangeType Range => doc.Whole();
         public HeadersFooters Headers => new WHeadersFooters(doc, true);
         public HeadersFooters Footers => new WHeadersFooters(doc, false);
         public PageSetup PageSetup { get { return new WPageSetup(doc.M); } set { } }
     }
 
-    internal class WHeadersFooters : Coll<HeaderFooter>, HeadersFooters
+    public class WHeadersFooters : Coll<HeaderFooter>, HeadersFooters
     {
         readonly WDocument doc; readonly bool header;
-        public WHeadersFooters(WDocument d, bool isHeader) : base(new HeaderFooter[0]) { doc = d; header = isHeader; }
+        internal WHeadersFooters(WDocument d, bool isHeader) : base(new HeaderFooter[0]) { doc = d; header = isHeader; }
         public new int Count => 3;
         public HeaderFooter this[WdHeaderFooterIndex Index]
         {
@@ -439,11 +440,11 @@ namespace WordStandIn
         }
     }
 
-    internal class WHeaderFooter : HeaderFooter { public WHeaderFooter(WRangeType r) { Range = r; } public WRangeType Range { get; } }
+    public class WHeaderFooter : HeaderFooter { internal WHeaderFooter(WRangeType r) { Range = r; } public WRangeType Range { get; } }
 
-    internal class WPageSetup : PageSetup
+    public class WPageSetup : PageSetup
     {
-        public WPageSetup(DocModel m) { TopMargin = m.MTop; BottomMargin = m.MBottom; LeftMargin = m.MLeft; RightMargin = m.MRight; PageWidth = m.PageW; PageHeight = m.PageH; }
+        internal WPageSetup(DocModel m) { TopMargin = m.MTop; BottomMargin = m.MBottom; LeftMargin = m.MLeft; RightMargin = m.MRight; PageWidth = m.PageW; PageHeight = m.PageH; }
         public float TopMargin { get; set; }
         public float BottomMargin { get; set; }
         public float LeftMargin { get; set; }
@@ -454,13 +455,13 @@ namespace WordStandIn
         public LineNumbering LineNumbering { get; set; } = new WLineNumbering();
     }
 
-    internal class WLineNumbering : LineNumbering { public int Active { get; set; } }
-    internal class WTextColumns : Coll<TextColumn>, TextColumns { public WTextColumns() : base(new TextColumn[0]) { } }
+    public class WLineNumbering : LineNumbering { public int Active { get; set; } }
+    public class WTextColumns : Coll<TextColumn>, TextColumns { internal WTextColumns() : base(new TextColumn[0]) { } }
 
-    internal class WListFormat : ListFormat
+    public class WListFormat : ListFormat
     {
         readonly WDocument doc; readonly Story s; readonly ParaM p;
-        public WListFormat(WDocument d, Story st, ParaM para) { doc = d; s = st; p = para; }
+        internal WListFormat(WDocument d, Story st, ParaM para) { doc = d; s = st; p = para; }
         public List List => p.List == null ? null : new WList(doc, s.Paras.Where(x => x.List != null && x.List.NumId == p.List.NumId).ToList());
         public WdListType ListType => p.List?.Type ?? WdListType.wdListNoNumbering;
         public int ListLevelNumber { get { return (p.List?.Level ?? 0) + 1; } set { if (p.List != null) p.List.Level = value - 1; } }
@@ -468,34 +469,34 @@ namespace WordStandIn
         public InlineShape ListPictureBullet => null;
     }
 
-    internal class WLists : Coll<List>, Lists { public WLists(IEnumerable<List> c) : base(c) { } }
+    public class WLists : Coll<List>, Lists { internal WLists(IEnumerable<List> c) : base(c) { } }
 
-    internal class WList : List
+    public class WList : List
     {
         readonly WDocument doc; readonly List<ParaM> paras;
-        public WList(WDocument d, List<ParaM> p) { doc = d; paras = p; }
+        internal WList(WDocument d, List<ParaM> p) { doc = d; paras = p; }
         public WRangeType Range => doc.R(doc.Main, paras.First().Start, paras.Last().End);
         public ListParagraphs ListParagraphs => new WListParagraphs(paras.Select(p => (Paragraph)new WParagraph(doc, doc.Main, p)));
     }
 
-    internal class WStoryRanges : Coll<WRangeType>, StoryRanges
+    public class WStoryRanges : Coll<WRangeType>, StoryRanges
     {
-        public WStoryRanges(IEnumerable<WRangeType> c) : base(c) { }
+        internal WStoryRanges(IEnumerable<WRangeType> c) : base(c) { }
         public WRangeType this[WdStoryType Index] => Items.FirstOrDefault(r => r.StoryType == Index) ?? throw new System.Runtime.InteropServices.COMException("The requested member of the collection does not exist.");
     }
 
-    internal class WTablesOfContents : Coll<TableOfContents>, TablesOfContents { public WTablesOfContents(IEnumerable<TableOfContents> c) : base(c) { } }
-    internal class WTablesOfFigures : Coll<TableOfFigures>, TablesOfFigures { public WTablesOfFigures(IEnumerable<TableOfFigures> c) : base(c) { } }
-    internal class WComments : Coll<int>, Comments { public WComments(int n) : base(Enumerable.Range(1, n)) { } }
-    internal class WRevisions : Coll<int>, Revisions { public WRevisions(int n) : base(Enumerable.Range(1, n)) { } }
-    internal class WOMaths : Coll<int>, OMaths { public WOMaths(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WTablesOfContents : Coll<TableOfContents>, TablesOfContents { internal WTablesOfContents(IEnumerable<TableOfContents> c) : base(c) { } }
+    public class WTablesOfFigures : Coll<TableOfFigures>, TablesOfFigures { internal WTablesOfFigures(IEnumerable<TableOfFigures> c) : base(c) { } }
+    public class WComments : Coll<int>, Comments { internal WComments(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WRevisions : Coll<int>, Revisions { internal WRevisions(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WOMaths : Coll<int>, OMaths { internal WOMaths(int n) : base(Enumerable.Range(1, n)) { } }
 
     /// <summary>Find over the range's text: a hit moves the range onto it, as Word's Range.Find does.</summary>
-    internal class WFind : Find
+    public class WFind : Find
     {
         readonly WRange r;
         string style;
-        public WFind(WRange range) { r = range; }
+        internal WFind(WRange range) { r = range; }
         public string Text { get; set; } = "";
         public bool Forward { get; set; } = true;
         public WdFindWrap Wrap { get; set; }
