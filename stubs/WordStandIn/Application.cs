@@ -157,9 +157,11 @@ namespace WordStandIn
         internal WRange Whole() { return R(Main, 0, Main.Length); }
         internal WStyle Style(string id) { return new WStyle(this, id ?? M.DefaultParaStyle); }
 
-        public string FullName => fullName;
+        // Word gives Windows paths; the converter takes a name with neither ':' nor '\\' for an unsaved
+        // document. Run with MONO_IOMAP=all so these paths open.
+        public string FullName => fullName.Replace('/', '\\');
         public string Name => System.IO.Path.GetFileName(fullName);
-        public string Path => System.IO.Path.GetDirectoryName(fullName);
+        public string Path => System.IO.Path.GetDirectoryName(fullName).Replace('/', '\\');
         public bool Saved { get; set; } = true;
         public void Save() { if (App.BeforeSave(this)) Saved = true; }
         public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument) { if (App.BeforeClose(this)) App.Closed(this); }

@@ -66,7 +66,7 @@ namespace WordStandIn
             return null;
         }
 
-        public Characters Characters => new WCharacters(Enumerable.Range(start, end - start).Select(i => (WRangeType)Sub(i, i + 1)));
+        public Characters Characters => new WCharacters(this);
         public Words Words => new WWords(Split(@"\w+[ ]*|[^\w\s][ ]*|\s"));
         public Sentences Sentences => new WSentences(Split(@"[^.!?\r\a]*[.!?]+[ ]*|[^.!?\r\a]+[\r\a]?|[\r\a]"));
         IEnumerable<WRangeType> Split(string pattern)
@@ -143,11 +143,23 @@ namespace WordStandIn
         public dynamic this[WdInformation Type] => r.Info(Type);
     }
 
-    public class WCharacters : Coll<WRangeType>, Characters
+    // Built on demand: a range's characters are one-character ranges over its positions.
+    public class WCharacters : Characters
     {
-        internal WCharacters(IEnumerable<WRangeType> c) : base(c) { }
-        public WRangeType First => Items.FirstOrDefault();
-        public WRangeType Last => Items.LastOrDefault();
+        readonly WRange r;
+        internal WCharacters(WRange range) { r = range; }
+        public int Count => r.End - r.Start;
+        public WRangeType First => Count > 0 ? this[1] : null;
+        public WRangeType Last => Count > 0 ? this[Count] : null;
+        public WRangeType this[int Index]
+        {
+            get
+            {
+                if (Index < 1 || Index > Count) throw new System.Runtime.InteropServices.COMException("The requested member of the collection does not exist.");
+                return new WRange(r.Doc, r.S, r.Start + Index - 1, r.Start + Index);
+            }
+        }
+        public System.Collections.IEnumerator GetEnumerator() { for (int i = 1; i <= Count; i++) yield return this[i]; }
     }
     public class WWords : Coll<WRangeType>, Words { internal WWords(IEnumerable<WRangeType> c) : base(c) { } }
     public class WSentences : Coll<WRangeType>, Sentences { internal WSentences(IEnumerable<WRangeType> c) : base(c) { } public WRangeType First => Items.FirstOrDefault(); }
