@@ -180,7 +180,7 @@ namespace WordStandIn
         public Hyperlinks Hyperlinks => Whole().Hyperlinks;
         public Footnotes Footnotes => new WFootnotes(new Footnote[0]);
         public Endnotes Endnotes => new WEndnotes(new Endnote[0]);
-        public Lists Lists => new WLists(Main.Paras.Where(p => p.List != null).GroupBy(p => p.List.NumId).Select(g => (List)new WList(this, g.ToList())));
+        public Lists Lists => new WLists(Main.Paras.Where(p => p.List != null).GroupBy(p => p.List.NumId).Select(g => (List)new WList(this, Main, g.ToList())));
         public Shapes Shapes => new WShapes(new Shape[0]);
         public Sections Sections => Whole().Sections;
         public StoryRanges StoryRanges => new WStoryRanges(M.Stories.Values.Select(s => (WRangeType)R(s, 0, s.Length)));
@@ -216,7 +216,7 @@ namespace WordStandIn
         public void ExportAsFixedFormat(string OutputFileName, WdExportFormat ExportFormat, bool OpenAfterExport, WdExportOptimizeFor OptimizeFor,
             WdExportRange Range, int From, int To, WdExportItem Item, bool IncludeDocProps, bool KeepIRM, WdExportCreateBookmarks CreateBookmarks,
             bool DocStructureTags, bool BitmapMissingFonts, bool UseISO19005_1, ref object FixedFormatExtClassPtr) { }
-        public string WordOpenXML => Opc.Package(null);
+        public string WordOpenXML => Opc.Package(null, null);
         public Window ActiveWindow => Window;
         public Application Application => App;
         public Bookmarks Bookmarks => new WBookmarks(this, Main.Marks);

@@ -44,6 +44,7 @@ namespace WordStandIn
     internal class Story
     {
         public WdStoryType Type;
+        public string PartName;                              // the package part the story is read from
         public StringBuilder Sb = new StringBuilder();
         public string Text;
         public List<object> Blocks = new List<object>();     // top-level ParaM / TableM in order
@@ -99,6 +100,7 @@ namespace WordStandIn
                                    : (kind == "first" ? WdStoryType.wdFirstPageFooterStory : kind == "even" ? WdStoryType.wdEvenPagesFooterStory : WdStoryType.wdPrimaryFooterStory);
                     part = main.GetPartById(r.GetAttribute("id", "http://schemas.openxmlformats.org/officeDocument/2006/relationships").Value);
                     Stories[t] = ReadStory(t, part.RootElement.Elements());
+                    Stories[t].PartName = part.Uri.OriginalString;
                 }
                 Comments = main.WordprocessingCommentsPart?.Comments?.Elements().Count(e => e.LocalName == "comment") ?? 0;
                 Revisions = body.Descendants().Count(e => e.LocalName == "ins" || e.LocalName == "del" || e.LocalName == "moveFrom" || e.LocalName == "moveTo" || e.LocalName.EndsWith("PrChange"));

@@ -40,8 +40,11 @@ namespace WordStandIn
             }
         }
 
-        /// <summary>The package text; bodyIndexes, when given, are the body children of document.xml to keep.</summary>
-        public string Package(HashSet<int> bodyIndexes)
+        /// <summary>
+        /// The package text. For a range, bodyIndexes are the children to keep of the story's part (storyPart: the
+        /// document, or a header or footer whose kept children then stand in the document body).
+        /// </summary>
+        public string Package(HashSet<int> bodyIndexes, string storyPart)
         {
             var root = new XElement(Pkg + "package", new XAttribute(XNamespace.Xmlns + "pkg", Pkg));
             foreach (var p in parts)
@@ -53,9 +56,11 @@ namespace WordStandIn
                     {
                         x = new XElement(x);
                         var body = x.Element(W + "body");
-                        var children = body.Elements().ToList();
-                        for (int i = 0; i < children.Count; i++)
-                            if (!bodyIndexes.Contains(i) && children[i].Name != W + "sectPr") children[i].Remove();
+                        var source = storyPart == null ? body : (XElement)parts.First(q => q.Item1 == storyPart).Item3;
+                        var kept = source.Elements().Where((e, i) => bodyIndexes.Contains(i) && e.Name != W + "sectPr").ToList();
+                        var sect = body.Element(W + "sectPr");
+                        body.RemoveNodes();
+                        body.Add(kept.Select(e => new XElement(e)), sect);
                     }
                     part.Add(new XElement(Pkg + "xmlData", x));
                 }

@@ -120,8 +120,7 @@ namespace WordStandIn
             get { int n = 0; for (int i = 0; i < S.Marks.Count; i++) if (S.Marks[i].Start <= start) n = i + 1; return n; }
         }
         public Shading Shading { get; } = new WShading();
-        public string WordOpenXML => Doc.Opc.Package(S.Type == WdStoryType.wdMainTextStory
-            ? new HashSet<int>(S.Blocks.OfType<Span>().Where(Overlaps).Select(b => b is ParaM p ? p.BodyIndex : ((TableM)b).BodyIndex)) : null);
+        public string WordOpenXML => Doc.Opc.Package(new HashSet<int>(S.Blocks.OfType<Span>().Where(Overlaps).Select(b => b is ParaM p ? p.BodyIndex : ((TableM)b).BodyIndex)), S.PartName);
         public int MoveStart(ref object unit, ref object count) { int n = Convert.ToInt32(count ?? 1); int old = start; Start = start + n; return start - old; }
         public int MoveEnd(ref object unit, ref object count) { int n = Convert.ToInt32(count ?? 1); int old = end; End = end + n; return end - old; }
         public bool InRange(WRangeType Range) { return Range.StoryType == S.Type && start >= Range.Start && end <= Range.End; }
@@ -474,7 +473,7 @@ namespace WordStandIn
     {
         readonly WDocument doc; readonly Story s; readonly ParaM p;
         internal WListFormat(WDocument d, Story st, ParaM para) { doc = d; s = st; p = para; }
-        public List List => p.List == null ? null : new WList(doc, s.Paras.Where(x => x.List != null && x.List.NumId == p.List.NumId).ToList());
+        public List List => p.List == null ? null : new WList(doc, s, s.Paras.Where(x => x.List != null && x.List.NumId == p.List.NumId).ToList());
         public WdListType ListType => p.List?.Type ?? WdListType.wdListNoNumbering;
         public int ListLevelNumber { get { return (p.List?.Level ?? 0) + 1; } set { if (p.List != null) p.List.Level = value - 1; } }
         public string ListString => p.List?.Text ?? "";
@@ -485,10 +484,10 @@ namespace WordStandIn
 
     public class WList : List
     {
-        readonly WDocument doc; readonly List<ParaM> paras;
-        internal WList(WDocument d, List<ParaM> p) { doc = d; paras = p; }
-        public WRangeType Range => doc.R(doc.Main, paras.First().Start, paras.Last().End);
-        public ListParagraphs ListParagraphs => new WListParagraphs(paras.Select(p => (Paragraph)new WParagraph(doc, doc.Main, p)));
+        readonly WDocument doc; readonly Story s; readonly List<ParaM> paras;
+        internal WList(WDocument d, Story st, List<ParaM> p) { doc = d; s = st; paras = p; }
+        public WRangeType Range => doc.R(s, paras.First().Start, paras.Last().End);
+        public ListParagraphs ListParagraphs => new WListParagraphs(paras.Select(p => (Paragraph)new WParagraph(doc, s, p)));
     }
 
     public class WStoryRanges : Coll<WRangeType>, StoryRanges
