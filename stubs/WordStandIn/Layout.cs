@@ -181,30 +181,33 @@ namespace WordStandIn
             }
         }
 
-        // ---- EMF (little-endian records: header, one font per line, EXTTEXTOUTW per line, EOF) ----
+        // ---- EMF (little-endian records: header; per run of each line a font, its colour and EXTTEXTOUTW; EOF) ----
         public byte[] Emf(PageM pm)
         {
             var recs = new List<byte[]>();
             int handles = 1;
             foreach (var rect in pm.Rects)
                 foreach (var line in rect.Lines.SelectMany(l => l.Row != null ? l.Cells.SelectMany(c => c.Lines) : new[] { l }))
-                {
-                    var sb = new StringBuilder();
-                    for (int i = line.Start; i < line.End; i++)
+                    foreach (var run in line.Story.Runs.Where(r => r.Start < line.End && r.End > line.Start))
                     {
-                        char c = line.Story.Text[i];
-                        if (c == '\t') sb.Append(' ');
-                        else if (c >= ' ' && !(c == '/' && line.Story.Pics.Any(p => p.Start == i))) sb.Append(c);
+                        // One text record per run of the line, in the run's font and colour.
+                        int from = Math.Max(run.Start, line.Start), to = Math.Min(run.End, line.End);
+                        var sb = new StringBuilder();
+                        for (int i = from; i < to; i++)
+                        {
+                            char c = line.Story.Text[i];
+                            if (c == '\t') sb.Append(' ');
+                            else if (c >= ' ' && !(c == '/' && line.Story.Pics.Any(p => p.Start == i))) sb.Append(c);
+                        }
+                        string text = sb.ToString().TrimEnd();
+                        if (text.Trim().Length == 0) continue;
+                        recs.Add(FontRecord(handles, run.F));
+                        recs.Add(Record(37, w => w.Write(handles)));       // EMR_SELECTOBJECT
+                        handles++;
+                        int bgr = run.F.Color == (int)WdColor.wdColorAutomatic ? 0 : run.F.Color;
+                        recs.Add(Record(24, w => w.Write(bgr)));          // EMR_SETTEXTCOLOR (COLORREF is 0x00BBGGRR, as WdColor)
+                        recs.Add(TextRecord(line.Story.CharX[from], line.Top, text));
                     }
-                    string text = sb.ToString().TrimEnd();
-                    if (text.Length == 0) continue;
-                    var run = line.Story.Runs.FirstOrDefault(r => r.Start <= line.Start && r.End > line.Start);
-                    var f = run?.F ?? new RunFmt();
-                    recs.Add(FontRecord(handles, f));
-                    recs.Add(Record(37, w => w.Write(handles)));       // EMR_SELECTOBJECT
-                    handles++;
-                    recs.Add(TextRecord(line.Left, line.Top, text));
-                }
             recs.Add(Record(14, w => { w.Write(0); w.Write(16); w.Write(20); }));   // EMR_EOF
             int w0 = (int)Math.Round(m.PageW), h0 = (int)Math.Round(m.PageH);
             int total = 108 + recs.Sum(r => r.Length);

@@ -91,7 +91,12 @@ namespace WordStandIn
         public ListFormat ListFormat => new WListFormat(Doc, S, FirstPara);
         public Font Font
         {
-            get { var r = S.Runs.FirstOrDefault(Overlaps) ?? S.Runs.FirstOrDefault(x => x.Start >= start); return new WFont(r?.F ?? new RunFmt()); }
+            get
+            {
+                var runs = S.Runs.Where(Overlaps).Select(r => r.F).ToList();
+                if (runs.Count == 0) runs.Add(S.Runs.FirstOrDefault(x => x.Start >= start)?.F ?? new RunFmt());
+                return new WFont(runs);
+            }
             set { }
         }
         public ParagraphFormat ParagraphFormat { get { return new WParagraphFormat(FirstPara); } set { } }
@@ -189,15 +194,17 @@ namespace WordStandIn
         public float SpaceAfter { get { return p.After; } set { p.After = value; } }
     }
 
+    // Reads the first run of the range; a value set goes to every run of it.
     public class WFont : Font
     {
-        readonly RunFmt f;
-        internal WFont(RunFmt fmt) { f = fmt; }
-        public string Name { get { return f.Name; } set { f.Name = value; } }
-        public float Size { get { return f.Size; } set { f.Size = value; } }
-        public int Bold { get { return f.Bold ? -1 : 0; } set { f.Bold = value != 0; } }
-        public int Italic { get { return f.Italic ? -1 : 0; } set { f.Italic = value != 0; } }
-        public WdColor Color { get { return (WdColor)f.Color; } set { f.Color = (int)value; } }
+        readonly List<RunFmt> runs;
+        RunFmt f => runs[0];
+        internal WFont(List<RunFmt> fmts) { runs = fmts; }
+        public string Name { get { return f.Name; } set { runs.ForEach(r => r.Name = value); } }
+        public float Size { get { return f.Size; } set { runs.ForEach(r => r.Size = value); } }
+        public int Bold { get { return f.Bold ? -1 : 0; } set { runs.ForEach(r => r.Bold = value != 0); } }
+        public int Italic { get { return f.Italic ? -1 : 0; } set { runs.ForEach(r => r.Italic = value != 0); } }
+        public WdColor Color { get { return (WdColor)f.Color; } set { runs.ForEach(r => r.Color = (int)value); } }
         public WdColor UnderlineColor { get; set; } = WdColor.wdColorAutomatic;
         public WdColor DiacriticColor { get; set; } = WdColor.wdColorAutomatic;
         public Shading Shading { get; } = new WShading();
