@@ -1,7 +1,7 @@
 // Word stand-in (host program, not a Word rebuild): the application, its one window and one document, opened
-// from a real .docx. Edits the converter makes through the object model (inserting text, XML or hyperlinks into
-// the text) are not carried out; formatting values set on objects are kept. Anything it cannot answer is left
-// at a plain default.
+// from a real .docx. Edits to the text (inserting text or XML, deleting) are not carried out and the file is never
+// written; values set on objects (fonts, form fields, alt text, hyperlinks added) are kept in memory. Anything it
+// cannot answer is left at a plain default.
 using System;
 using System.Collections;
 using System.Collections.Generic;
