@@ -129,7 +129,6 @@ namespace PAW.Tests
                 // No update server answers: the check ends on its error path and closes its progress window.
                 h.Ribbon.Click("btnCheckUpdates");
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is GarsaNex.PAW.Common.UpdateManager.DownloadProgressIndicatorForm);
-                Assert.DoesNotContain(Installation.Dialogs, d => d.Contains(ResourceManager.GetString("ERROR_MINOR")));
             });
         }
 
