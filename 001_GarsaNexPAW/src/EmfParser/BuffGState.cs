@@ -37,8 +37,8 @@ namespace GarsaNex.PAW.EmfParser
 		/// Set to -1 if the line width should not be changed
 		/// </summary>
 		float m_fLineWidth = -1F;
-		Color m_sColor;
-		Color m_fColor;
+		BaseColor m_sColor;
+		BaseColor m_fColor;
 		int m_iTextRenderingMode = -1;
 		float m_fHorizontalScaling = 100F;
 
@@ -146,7 +146,7 @@ namespace GarsaNex.PAW.EmfParser
 		}
 
 
-		public void setStrokeColor(Color color)
+		public void setStrokeColor(BaseColor color)
 		{
 			m_sColor = color;
 			m_iSRed = -1;
@@ -167,7 +167,7 @@ namespace GarsaNex.PAW.EmfParser
 			m_fShading = null;
 		}
 
-		public void setFillColor(Color color)
+		public void setFillColor(BaseColor color)
 		{
 			m_fColor = color;
 			m_iFRed = -1;

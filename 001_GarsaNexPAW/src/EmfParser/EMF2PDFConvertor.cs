@@ -9,12 +9,9 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using GarsaNex.PAW.Common;
 using System.Drawing.Text;
-using GarsaNex.Pdf.PdfA;
 using GarsaNex.PAW.Exceptions;
 using System.IO;
 using System.Text;
-using GarsaNex.PAW.PDF;
-using GarsaNex.PAW.Document.Tag;
 using GarsaNex.PAW.EmfParser;
 
 namespace GarsaNex.PAW.EmfParser

@@ -13,7 +13,8 @@ using iTextSharp.text.pdf;
 using GarsaNex.PAW.EmfParser.EmfObjects;
 using GarsaNex.PAW.EmfParser.EmfRecords;
 
-using Color = iTextSharp.text.Color;
+using Color = iTextSharp.text.BaseColor;
+using enMetaObjectIndex = GarsaNex.PAW.EmfParser.StockObjectsIDs;
 
 namespace GarsaNex.PAW.EmfParser
 {
@@ -103,7 +104,7 @@ namespace GarsaNex.PAW.EmfParser
 			metaObjects[(uint)enMetaObjectIndex.DC_BRUSH] = new EmfPlusBrush(m_parent, (uint)enMetaObjectIndex.DC_BRUSH);
 			//pens
 			metaObjects[(uint)enMetaObjectIndex.WHITE_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.WHITE_PEN);
-			metaObjects[(uint)enMetaObjectIndex.BLACK_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.WHITE_BRUSH);
+			metaObjects[(uint)enMetaObjectIndex.BLACK_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.BLACK_PEN);
 			metaObjects[(uint)enMetaObjectIndex.NULL_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.NULL_PEN);
 			metaObjects[(uint)enMetaObjectIndex.DC_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.DC_PEN);
 			//palette
@@ -857,7 +858,7 @@ namespace GarsaNex.PAW.EmfParser
 			metaObjects[(uint)index] = null;
 		}
 
-		public void SaveState(int level , EMFXmlWriter newParent)
+		public void SaveState(int level = -1, EMFXmlWriter newParent = null)
 		{
 			if(m_parent.CB!=m_parent.OW.DirectContent)
 				m_parent.CB.SaveState();
@@ -872,7 +873,7 @@ namespace GarsaNex.PAW.EmfParser
 				m_parent = newParent;
 		}
 
-		public void RestoreState(int index)
+		public void RestoreState(int index = -1)
 		{
             // A negative index pops that many saved states, capped at the stack size: -3 with two
             // saved states pops two. Each pop issues a matching PDF restore so the output's

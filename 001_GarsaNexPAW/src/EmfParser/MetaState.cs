@@ -37,10 +37,10 @@ namespace GarsaNex.PAW.EmfParser
 		/// Black until a pen or colour record changes it; the fill colour has no default and stays
 		/// null until set.
 		/// </summary>
-		protected iTextSharp.text.Color currentStrockColor = iTextSharp.text.Color.BLACK;
+		protected iTextSharp.text.BaseColor currentStrockColor = iTextSharp.text.BaseColor.Black;
 
-		public iTextSharp.text.Color currentFillColor;
-		protected iTextSharp.text.Color currentTextColor = iTextSharp.text.Color.BLACK;
+		public iTextSharp.text.BaseColor currentFillColor;
+		protected iTextSharp.text.BaseColor currentTextColor = iTextSharp.text.BaseColor.Black;
 		protected PdfPatternPainter currentPatternPainter = null;
 		protected float currentFontOrientation = 0;
 		public float currentLineWidth = 1;
@@ -256,7 +256,7 @@ namespace GarsaNex.PAW.EmfParser
 		/// <summary>
 		/// Property for foregound color used in text outs and graphics
 		/// </summary>
-		public iTextSharp.text.Color CurrentTextColor
+		public iTextSharp.text.BaseColor CurrentTextColor
 		{
 			get { return currentTextColor; }
 			set { currentTextColor =value; }

@@ -5,9 +5,9 @@ namespace GarsaNex.PAW.EmfParser
     /// </summary>
     class PDFCommandSetColorStroke : PDFCommand
     {
-        public iTextSharp.text.Color color;
+        public iTextSharp.text.BaseColor color;
 
-        public PDFCommandSetColorStroke(iTextSharp.text.Color aColor)
+        public PDFCommandSetColorStroke(iTextSharp.text.BaseColor aColor)
         {
             color = aColor;
         }

@@ -7,9 +7,9 @@ namespace GarsaNex.PAW.EmfParser
 	/// </summary>
 	internal class PDFSetColorFillCommand : PDFCommand
 	{
-		public Color m_value;
+		public BaseColor m_value;
 
-		public PDFSetColorFillCommand(Color value)
+		public PDFSetColorFillCommand(BaseColor value)
 		{
 			this.m_value = value;
 		}

@@ -1440,7 +1440,7 @@ namespace GarsaNex.PAW.EmfParser
         /// <summary>
         /// 
         /// </summary>
-        public void SetColorStroke(iTextSharp.text.Color color)
+        public void SetColorStroke(iTextSharp.text.BaseColor color)
         {
             addBufferedCommands();
             flushExisitingTextBuffer();
@@ -1598,7 +1598,7 @@ namespace GarsaNex.PAW.EmfParser
         /// <summary>
         /// 
         /// </summary>
-        public virtual void SetColorFill(iTextSharp.text.Color value)
+        public virtual void SetColorFill(iTextSharp.text.BaseColor value)
         {
             addBufferedCommands();
             flushExisitingTextBuffer();

@@ -13,7 +13,7 @@ using System.Runtime.CompilerServices;
 using log4net;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.EmfParser;
-using Color = iTextSharp.text.Color;
+using Color = iTextSharp.text.BaseColor;
 using Rectangle = iTextSharp.text.Rectangle;
 
 
@@ -701,7 +701,7 @@ namespace GarsaNex.PAW.EmfParser
                     // transformed path is validated again.
                     float cx = float.Parse(xTag.GetXMLAttributeValue(enMetaTags.RotationCenterX) ?? "0");
                     float cy = float.Parse(xTag.GetXMLAttributeValue(enMetaTags.RotationCenterY) ?? "0");
-                    Matrix roteMatrix = new Matrix();
+                    System.Drawing.Drawing2D.Matrix roteMatrix = new System.Drawing.Drawing2D.Matrix();
                     roteMatrix.RotateAt(RotationAngle, new PointF(cx, cy));
                     PATH.Transform(roteMatrix);
                     invalidPointsReason = GetInvalidPointsReason(PATH.PathPoints);
@@ -772,8 +772,8 @@ namespace GarsaNex.PAW.EmfParser
                     string name = this["FieldName"];
                     // An empty "Value" falls back to the lowercase "value" attribute.
                     string value = this["Value"] != null && this["Value"] != "" ? this["Value"] : this["value"];
-                    Color fontColor = this["FontColor", Color.BLACK];
-                    Color bgColor = this["BgColor", Color.WHITE];
+                    Color fontColor = this["FontColor", Color.Black];
+                    Color bgColor = this["BgColor", Color.White];
                     int maxLen = this["MaxLen", 0];
                     string defValue = this["DefaultValue", ""];
                     string toolTip = XMLUtilities.Decode(this["ToolTip", ""]);
@@ -1081,7 +1081,7 @@ namespace GarsaNex.PAW.EmfParser
                             }
                             else
                             {
-                                btn_pdf.BackgroundColor = Color.GRAY;
+                                btn_pdf.BackgroundColor = Color.Gray;
                             }
                             btn_pdf.Font = bfText;
                             btn_pdf.FontSize = fontSize;
@@ -1178,7 +1178,7 @@ namespace GarsaNex.PAW.EmfParser
             float xbottom = PDF.PageSize.Height - this["xbottom", 0.0f];
             float tleft = this["tleft", 0.0f];
             string label = this["Label", ""];
-            Color fontColor = this["FontColor", Color.BLACK];
+            Color fontColor = this["FontColor", Color.Black];
             float fontSize = this["FontSize", 1.0f];
 
             float buttonWidth = xright - xleft;
@@ -1479,8 +1479,8 @@ namespace GarsaNex.PAW.EmfParser
                     string type = this["FieldType"];
                     string name = this["FieldName"];
                     string value = this["Value"] != null && this["Value"] != "" ? this["Value"] : this["value"];
-                    Color fontColor = this["FontColor", Color.BLACK];
-                    Color bgColor = this["BgColor", Color.WHITE];
+                    Color fontColor = this["FontColor", Color.Black];
+                    Color bgColor = this["BgColor", Color.White];
                     int maxLen = this["MaxLen", 0];
                     string defValue = this["DefaultValue", ""];
                     string toolTip = XMLUtilities.Decode(this["ToolTip", ""]);
@@ -1773,7 +1773,7 @@ namespace GarsaNex.PAW.EmfParser
                             }
                             else
                             {
-                                btn_pdf.BackgroundColor = Color.GRAY;
+                                btn_pdf.BackgroundColor = Color.Gray;
                             }
                             btn_pdf.Font = bfText;
                             btn_pdf.FontSize = fontSize;

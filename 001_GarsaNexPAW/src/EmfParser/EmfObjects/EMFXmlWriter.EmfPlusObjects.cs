@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using GarsaNex.PAW.Emf2PDF;
 using GraphicsPath = System.Drawing.Drawing2D.GraphicsPath;
 
 namespace GarsaNex.PAW.EmfParser.EmfObjects
@@ -169,7 +168,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             pdfFunction = PdfFunction.Type0(PDF.writer, Bounds, Domain, BitsPerSample, 8, 1, Size, Encode, colorBDTA);
 
 
-            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, w, x1, dy }, null, pdfFunction, Extend);
+            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, w, x1, dy }, null, pdfFunction, Extend);
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
         }
 
@@ -205,7 +204,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 tm.Matrix.Transform(ref x0, ref dy);
                 tm.Matrix.Transform(ref x1, ref dy1);
             }
-            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, dy, x1, dy1 }, null, pdfDifFunction, new bool[] { true, true });
+            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, dy, x1, dy1 }, null, pdfDifFunction, new bool[] { true, true });
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
 
 
@@ -257,7 +256,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             gsm.Transform(ref x1, ref y1);
 
 
-            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, y0, x1, y1 }, null, pdfDifFunction, new bool[] { true, true });
+            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, y0, x1, y1 }, null, pdfDifFunction, new bool[] { true, true });
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
         }
 

@@ -3,7 +3,6 @@ using System;
 using GarsaNex.PAW.EmfParser;
 using GarsaNex.PAW.EmfParser.EmfRecords;
 
-using GarsaNex.PAW.EmfParser.EmfRecords.EmfPlusRecords;
 
 namespace GarsaNex.PAW.EmfParser.EmfObjects
 {

@@ -4,7 +4,6 @@ using System.IO;
 using GarsaNex.PAW.EmfParser;
 using GarsaNex.PAW.EmfParser.EmfRecords;
 
-using GarsaNex.PAW.EmfParser.EmfRecords.EmfPlusRecords;
 
 namespace GarsaNex.PAW.EmfParser.EmfObjects
 {

@@ -7,8 +7,6 @@ using GarsaNex.PAW.Common;
 using GarsaNex.PAW.EmfParser;
 using GarsaNex.PAW.EmfParser.EmfRecords;
 
-using GarsaNex.PAW.EmfParser.EmfRecords.EmfPlusRecords;
-using GarsaNex.PAW.EmfParser.Actions;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;

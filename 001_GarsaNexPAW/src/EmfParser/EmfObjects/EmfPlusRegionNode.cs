@@ -14,8 +14,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 {
                     case enRegionNodeDataType.RegionNodeDataTypeAnd:
                     case enRegionNodeDataType.RegionNodeDataTypeComplement:
-                    case enRegionNodeDataType.RegionNodeDataTypeIntersect:
-                    case enRegionNodeDataType.RegionNodeDataTypeUnion:
+                    case enRegionNodeDataType.RegionNodeDataTypeExclude:
+                    case enRegionNodeDataType.RegionNodeDataTypeOr:
                     case enRegionNodeDataType.RegionNodeDataTypeXor:
                         count += (this["RegionNodeData"] as EmfPlusRegionNodeChildNodes).NodeCount;
                         break;
@@ -31,8 +31,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             {
                 case enRegionNodeDataType.RegionNodeDataTypeAnd:
                 case enRegionNodeDataType.RegionNodeDataTypeComplement:
-                case enRegionNodeDataType.RegionNodeDataTypeIntersect:
-                case enRegionNodeDataType.RegionNodeDataTypeUnion:
+                case enRegionNodeDataType.RegionNodeDataTypeExclude:
+                case enRegionNodeDataType.RegionNodeDataTypeOr:
                 case enRegionNodeDataType.RegionNodeDataTypeXor:
                     {
                         this["RegionNodeData"] = new EmfPlusRegionNodeChildNodes(this, "RegionNodeData");
@@ -64,8 +64,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             {
                 case enRegionNodeDataType.RegionNodeDataTypeAnd:
                 case enRegionNodeDataType.RegionNodeDataTypeComplement:
-                case enRegionNodeDataType.RegionNodeDataTypeIntersect:
-                case enRegionNodeDataType.RegionNodeDataTypeUnion:
+                case enRegionNodeDataType.RegionNodeDataTypeExclude:
+                case enRegionNodeDataType.RegionNodeDataTypeOr:
                 case enRegionNodeDataType.RegionNodeDataTypeXor:
                     {
                         return (this["RegionNodeData"] as EmfPlusRegionNodeChildNodes).CreateRegion(type);

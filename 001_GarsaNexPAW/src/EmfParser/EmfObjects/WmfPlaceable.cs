@@ -2,7 +2,6 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
 	using iTextSharp.text;
 	using iTextSharp.text.pdf;
-	using GarsaNex.PAW.Emf2PDF;
 	using System.IO;
 	using System.Drawing;
 	using System.Drawing.Imaging;
@@ -30,13 +29,13 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 			try
 			{
 				// Registering is best effort; any failure here is ignored and parsing continues.
-				GarsaNex.PAW.Emf2PDF.PDF.AllWmfPlaceables.Add(this);
+				PDF.AllWmfPlaceables.Add(this);
 			}
 			catch
 			{
 			}
 			// Records the page number current while this record is parsed.
-			WMFPages = GarsaNex.PAW.Emf2PDF.PDF.CurrentPageNumber.ToString();
+			WMFPages = PDF.CurrentPageNumber.ToString();
 			this["Key"] = GetInt32();
 			this["Hmf"] = GetInt16();
 			left = GetInt16();

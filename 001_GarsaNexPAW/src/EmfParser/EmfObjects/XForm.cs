@@ -36,5 +36,10 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 			this["Dx"] = dx;
 			this["Dy"] = dy;
 		}
+
+		public Matrix Matrix
+		{
+			get { return new Matrix((float)this["M11"], (float)this["M12"], (float)this["M21"], (float)this["M22"], (float)this["Dx"], (float)this["Dy"]); }
+		}
 	}
 }

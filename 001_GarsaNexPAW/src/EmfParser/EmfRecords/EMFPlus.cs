@@ -3,11 +3,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using iTextSharp.text.pdf;
-using _Statistics=GarsaNex.PAW.EmfParser.EMFConvertor._CvtStatistics;
+using _Statistics=GarsaNex.PAW.EmfParser._Statistics;
 using _RecordStatistics=GarsaNex.PAW.EmfParser._Statistics;
-using _NotConvertedRecord=GarsaNex.PAW.EmfParser._NotConvertedRecord;
-using _Font=GarsaNex.PAW.EmfParser._Font;
-using _ColorTransformer=GarsaNex.PAW.EmfParser._ColorTransformer;
 
 
 

@@ -10,6 +10,8 @@ using iTextSharp.text.pdf;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.EmfParser.EmfObjects;
 using log4net;
+using System.Xml;
+using GDIDraw = GarsaNex.PAW.EmfParser.EmfRecords.TextAlignmentMode;
 
 namespace GarsaNex.PAW.EmfParser.EmfRecords
 {
@@ -128,7 +130,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                 }
 
                 // The console has problems with colors close to black
-                iTextSharp.text.Color cOrg = null;
+                iTextSharp.text.BaseColor cOrg = null;
                 if (!GSObject.CurrentTextColor.Equals(GSObject.currentFillColor))
                 {
                     cOrg = GSObject.currentFillColor;

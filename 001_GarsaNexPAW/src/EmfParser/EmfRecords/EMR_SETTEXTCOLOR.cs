@@ -21,7 +21,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
         protected override bool WritePDF()
         {
             GarsaNex.PAW.EmfParser.EmfObjects.ColorRef color = this["Color"] as GarsaNex.PAW.EmfParser.EmfObjects.ColorRef;
-            GSObject.CurrentTextColor = new iTextSharp.text.Color(color.R, color.G, color.B);
+            GSObject.CurrentTextColor = new iTextSharp.text.BaseColor(color.R, color.G, color.B);
             
             return true;
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// The two child nodes of a combine region node, read left then right.

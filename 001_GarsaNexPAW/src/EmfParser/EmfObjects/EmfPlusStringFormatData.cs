@@ -1,4 +1,4 @@
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// Reads the tab stop floats and then the character ranges whose counts the parent string

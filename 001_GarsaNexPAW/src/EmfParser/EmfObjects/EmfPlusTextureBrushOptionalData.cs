@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// Holds the optional brush transform and the brush image.

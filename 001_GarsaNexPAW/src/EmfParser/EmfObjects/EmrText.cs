@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using iTextSharp.text;
 
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// An EMR text record: reference point, character count, options, bounding rectangle, then the

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using GarsaNex.PAW.Emf2PDF.EmfRecords;
+using GarsaNex.PAW.EmfParser.EmfRecords;
 
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// Parses an EMF+ string format: flags, language, alignment, tab and margin values, then tab

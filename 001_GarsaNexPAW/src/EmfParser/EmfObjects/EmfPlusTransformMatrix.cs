@@ -1,7 +1,7 @@
 using System.Drawing.Imaging;
 using GarsaNex.PAW.EmfParser;
 
-namespace GarsaNex.PAW.Emf2PDF.EmfObjects
+namespace GarsaNex.PAW.EmfParser.EmfObjects
 {
     /// <summary>
     /// A 2x3 affine matrix read from six floats in m11, m12, m21, m22, dx, dy order.
