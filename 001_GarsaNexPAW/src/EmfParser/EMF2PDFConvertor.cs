@@ -175,6 +175,7 @@ namespace GarsaNex.PAW.EmfParser
 				taggingXMLInfoFileName,_subEMFProcessing);
 
 			m_pd = pd;
+			pdf.ProgressDialog = pd;
 
 			if(m_bCreateEXML==true)
 			{
@@ -206,6 +207,7 @@ namespace GarsaNex.PAW.EmfParser
 
 			// Created after StartPage because it is bound to the page that has just been opened.
 			gsobject = new GraphicStateObject(this);
+			pdf.GSObject = gsobject;
 		}
 		public void EndPDFPage()
 		{
@@ -280,7 +282,7 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			try
 			{
-				this.ProcessEMF(new Metafile(file));
+				this.ProcessEMF(File.ReadAllBytes(file));
 			}
 			catch(Exception ex)
 			{
@@ -341,6 +343,19 @@ namespace GarsaNex.PAW.EmfParser
 		/// </summary>
 		private void ProcessEMF(Metafile mf)
 		{
+			ProcessEMF(mf, null);
+		}
+
+		/// <summary>
+		/// One page from the bytes of an EMF file; the records are walked without GDI+.
+		/// </summary>
+		private void ProcessEMF(byte[] emf)
+		{
+			ProcessEMF(null, emf);
+		}
+
+		private void ProcessEMF(Metafile mf, byte[] emf)
+		{
 			try
 			{
 				if(m_bCreateEXML==true)
@@ -351,11 +366,15 @@ namespace GarsaNex.PAW.EmfParser
 				this.PDF.StartPage();
 
 				gsobject = new GraphicStateObject(this);
+				pdf.GSObject = gsobject;
 				// The parser is recreated for every metafile and gets the current XML page node,
 				// which is null when no XML trace is requested.
 				m_EMFParser = new EMFParser(this, m_xNode);
 
-				m_EMFParser.ProcessMetaFile(mf);
+				if (emf != null)
+					m_EMFParser.ProcessMetaFile(emf);
+				else
+					m_EMFParser.ProcessMetaFile(mf);
 
 				gsobject.FinilaizePage();
 

@@ -106,9 +106,8 @@ namespace GarsaNex.PAW.EmfParser
 
 		public void ProcessMetaFile(Metafile meta)
 		{
-			try
+			ProcessRecords(() =>
 			{
-				bAborting = false;
 				// A 1x1 bitmap is only there to get a Graphics for EnumerateMetafile. Nothing is
 				// drawn onto it.
 				using (Bitmap bitmap = new Bitmap(1, 1))
@@ -121,6 +120,23 @@ namespace GarsaNex.PAW.EmfParser
 					// returns false.
 					graphics.EnumerateMetafile(meta, destPoint, enumerateProc, callbackData);
 				}
+			});
+		}
+
+		/// <summary>
+		/// The same from the bytes of an EMF file, walked without GDI+ (which Mono lacks).
+		/// </summary>
+		public void ProcessMetaFile(byte[] emf)
+		{
+			ProcessRecords(() => MetafileEnumerator.EnumerateMetafile(emf, EnhMetaFileProc));
+		}
+
+		private void ProcessRecords(Action enumerate)
+		{
+			try
+			{
+				bAborting = false;
+				enumerate();
 				// Checked after enumeration, so a skipped record reports as unsupported rather
 				// than as a normal success.
 				if (m_parent.SkippedRecords)

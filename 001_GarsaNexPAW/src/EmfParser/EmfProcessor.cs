@@ -446,7 +446,7 @@ namespace GarsaNex.PAW.EmfParser
         public Win32.BITMAPINFO GetBITMAPINFO()
         {
             Win32.BITMAPINFOHEADER bih = (Win32.BITMAPINFOHEADER)GetStruct(typeof(Win32.BITMAPINFOHEADER));
-            UInt64 colors = bih.biClrUsed;
+            UInt64 colors = (UInt64)bih.biClrUsed;
             if (colors == 0)
             {
                 switch (bih.biBitCount)

@@ -19,9 +19,9 @@ namespace GarsaNex.PAW.EmfParser
 			// Keys are written in hash table order, which is not fixed.
 			os.WriteByte((byte)'<');
 			os.WriteByte((byte)'<');
-			foreach (PdfName key in hashMap.Keys) 
+			foreach (PdfName key in HashMap.Keys) 
 			{
-				PdfObject value = (PdfObject)hashMap[key];
+				PdfObject value = (PdfObject)HashMap[key];
 				key.ToPdf(writer, os);
 				os.WriteByte((byte)' ');
 				value.ToPdf(writer, os);

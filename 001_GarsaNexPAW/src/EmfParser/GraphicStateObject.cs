@@ -486,7 +486,7 @@ namespace GarsaNex.PAW.EmfParser
 
 			// Min and Max normalize corners that the flip may have swapped. An empty curve list
 			// means nothing is drawn, filled or stroked.
-			ArrayList ar = PdfContentByte.BezierArc(Math.Min(x1, x2), Math.Min(y2, y1), Math.Max(x2, x1), Math.Max(y1, y2), startAngle, sweepAngle);
+			System.Collections.Generic.IList<double[]> ar = PdfContentByte.BezierArc(Math.Min(x1, x2), Math.Min(y2, y1), Math.Max(x2, x1), Math.Max(y1, y2), startAngle, sweepAngle);
 			
 			if (ar.Count == 0)
 			    return;
@@ -496,7 +496,7 @@ namespace GarsaNex.PAW.EmfParser
 			float xCenter = (x1+x2)/2;
 			float yCenter = (y1+y2)/2;
 
-			float[] pt = (float[])ar[0];
+			float[] pt = Array.ConvertAll(ar[0], v => (float)v);
 
 			if (m_parent.CB != m_parent.OW.DirectContent)
 			{
@@ -511,7 +511,7 @@ namespace GarsaNex.PAW.EmfParser
 	
 				for (int k = 0; k < ar.Count; ++k) 
 				{
-					pt = (float[]) ar[k];
+					pt = Array.ConvertAll(ar[k], v => (float)v);
 					if (m_parent.CB != m_parent.OW.DirectContent)
 						m_parent.CB.CurveTo(pt[2], pt[3], pt[4], pt[5], pt[6], pt[7]);
 					else
@@ -536,7 +536,7 @@ namespace GarsaNex.PAW.EmfParser
 		public void SetRGBColorFill(int r , int g , int b)
 		{
 			if (m_parent.CB != m_parent.OW.DirectContent)
-				m_parent.CB.SetRGBColorFill(r,g,b);
+				m_parent.CB.SetRgbColorFill(r,g,b);
 			else
 				m_parent.OW.SetRGBColorFill(r,g,b);
 
@@ -556,11 +556,11 @@ namespace GarsaNex.PAW.EmfParser
                     // only when alpha is not 255.
                     gState.FillOpacity = (a & 0xff) / 255f;
                     gState.BlendMode = new PdfName("Normal");
-                    gState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                    gState.Put(PdfName.TYPE, PdfName.Extgstate);
                     m_parent.CB.SetGState(gState);
 
                 }
-                m_parent.CB.SetRGBColorFill(r, g, b);
+                m_parent.CB.SetRgbColorFill(r, g, b);
             }
             else
             {
@@ -570,7 +570,7 @@ namespace GarsaNex.PAW.EmfParser
                     PdfGState gState = new PdfGState();
                     gState.FillOpacity = (a & 0xff) / 255f;
                     gState.BlendMode = new PdfName("Normal");
-                    gState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                    gState.Put(PdfName.TYPE, PdfName.Extgstate);
                     m_parent.OW.SetPdfGState(gState);
 
                 }
@@ -702,7 +702,7 @@ namespace GarsaNex.PAW.EmfParser
 			}
 
 			if (m_parent.CB != m_parent.OW.DirectContent)
-				m_parent.CB.SetRGBColorStroke(r,g,b);
+				m_parent.CB.SetRgbColorStroke(r,g,b);
 			else
 				m_parent.OW.SetRGBColorStroke(r,g,b);
 

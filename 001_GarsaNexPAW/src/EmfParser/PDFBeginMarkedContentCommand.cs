@@ -41,7 +41,7 @@ namespace GarsaNex.PAW.EmfParser
 				return false;
 			}
 
-			PdfName  name = this.m_property.Get(PdfName.SUBTYPE) as PdfName;
+			PdfName  name = this.m_property.Get(PdfName.Subtype) as PdfName;
 
 			if  (name == null)
 			{

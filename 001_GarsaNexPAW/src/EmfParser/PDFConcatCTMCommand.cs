@@ -43,7 +43,7 @@ namespace GarsaNex.PAW.EmfParser
 
         public override void Execute()
         {
-            writer.GraphicsContent.ConcatCTM(m_fA, m_fB, m_fC, m_fD, m_fE, m_fF);
+            writer.GraphicsContent.ConcatCtm(m_fA, m_fB, m_fC, m_fD, m_fE, m_fF);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			// Components are passed through unchecked; the caller keeps them within the colour
 			// range.
-			writer.GraphicsContent.SetRGBColorFill(m_iRed, m_iGreen, m_iBlue);
+			writer.GraphicsContent.SetRgbColorFill(m_iRed, m_iGreen, m_iBlue);
 		}
 	}
 }

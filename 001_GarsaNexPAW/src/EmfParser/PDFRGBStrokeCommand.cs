@@ -43,7 +43,7 @@ namespace GarsaNex.PAW.EmfParser
 		public override void Execute()
 		{
 			// No range check happens here, so out-of-range components reach the writer as given.
-			writer.GraphicsContent.SetRGBColorStroke(m_iRed, m_iGreen, m_iBlue);
+			writer.GraphicsContent.SetRgbColorStroke(m_iRed, m_iGreen, m_iBlue);
 		}
 	}
 }

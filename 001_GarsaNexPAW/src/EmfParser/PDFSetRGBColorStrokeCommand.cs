@@ -19,7 +19,7 @@ namespace GarsaNex.PAW.EmfParser
 
 		public override void Execute()
 		{
-			writer.GraphicsContent.SetRGBColorStroke(m_red, m_green, m_blue);
+			writer.GraphicsContent.SetRgbColorStroke(m_red, m_green, m_blue);
 		}
 	}
 }

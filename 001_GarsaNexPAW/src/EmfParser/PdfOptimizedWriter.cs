@@ -176,6 +176,11 @@ namespace GarsaNex.PAW.EmfParser
         ArrayList m_TempCommandList = new ArrayList();
 
         private static AccessiblePDFDoc currentDocument = null;
+
+        /// <summary>
+        /// The document of the most recently created writer (embedded metafiles draw for it).
+        /// </summary>
+        public static AccessiblePDFDoc CurrentDocument { get { return currentDocument; } }
         
         public bool m_isTemplate = false;
 
@@ -1115,7 +1120,7 @@ namespace GarsaNex.PAW.EmfParser
 
                 if (subType != null && subType.Length != 0)
                 {
-                    tmpDict.Put(PdfName.SUBTYPE, new PdfName(subType));
+                    tmpDict.Put(PdfName.Subtype, new PdfName(subType));
                 }
 
             }
@@ -1382,10 +1387,10 @@ namespace GarsaNex.PAW.EmfParser
             // The CTM is tracked in m_currentGState as well, because optimizeString uses it to
             // scale text.
             flushExisitingTextBuffer();
-            DirectContent.ConcatCTM(a, b, c, d, e, f);
+            DirectContent.ConcatCtm(a, b, c, d, e, f);
             if (m_bDisableOpt)
             {
-                GraphicsContent.ConcatCTM(a, b, c, d, e, f);
+                GraphicsContent.ConcatCtm(a, b, c, d, e, f);
             }
             else
             {
@@ -1568,7 +1573,7 @@ namespace GarsaNex.PAW.EmfParser
             flushExisitingTextBuffer();
             if (m_bDisableOpt)
             {
-                GraphicsContent.SetRGBColorFill(red, green, blue);
+                GraphicsContent.SetRgbColorFill(red, green, blue);
                 return;
             }
             // findLastMoveOrBeginText returns the list count, so this insert appends at the end of
@@ -1576,7 +1581,7 @@ namespace GarsaNex.PAW.EmfParser
             int index = findLastMoveOrBeginText(m_ActiveDrawingCommands);
 
             m_ActiveDrawingCommands.Insert(index, new PDFRGBFillCommand(red, green, blue));
-            DirectContent.SetRGBColorFill(red, green, blue);
+            DirectContent.SetRgbColorFill(red, green, blue);
         }
 
         /// <summary>
@@ -1588,11 +1593,11 @@ namespace GarsaNex.PAW.EmfParser
             flushExisitingTextBuffer();
             if (m_bDisableOpt)
             {
-                GraphicsContent.SetRGBColorStroke(red, green, blue);
+                GraphicsContent.SetRgbColorStroke(red, green, blue);
                 return;
             }
             addToActiveCommands(new PDFRGBStrokeCommand(red, green, blue));
-            DirectContent.SetRGBColorStroke(red, green, blue);
+            DirectContent.SetRgbColorStroke(red, green, blue);
         }
 
         /// <summary>
@@ -3798,7 +3803,7 @@ namespace GarsaNex.PAW.EmfParser
         {
             if (lang != null && lang.Length > 0)
             {
-                ExtraCatalog.Put(PdfName.LANG, new PdfString(lang, PdfObject.TEXT_UNICODE));
+                ExtraCatalog.Put(PdfName.Lang, new PdfString(lang, PdfObject.TEXT_UNICODE));
             }
         }
 
@@ -3942,13 +3947,13 @@ namespace GarsaNex.PAW.EmfParser
         public static PdfOptimizedWriter GetInstance(iTextSharp.text.Document document, Stream os)
         {
 
-            PdfDocument pdfDoc = new PdfDocument();
+            PdfDocument pdfDoc = (PdfDocument)Activator.CreateInstance(typeof(PdfDocument), true);
             document.AddDocListener(pdfDoc);
             PdfOptimizedWriter writer = new PdfOptimizedWriter(pdfDoc, os);
             writer.DisableOptimization = false;
 
 
-            pdfDoc.AddWriter(writer);
+            typeof(PdfDocument).GetMethod("AddWriter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(pdfDoc, new object[] { writer });
             // PDFCommand uses this static writer when it executes.
             PDFCommand.writer = writer;
 

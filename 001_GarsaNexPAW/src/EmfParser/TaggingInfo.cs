@@ -842,9 +842,9 @@ namespace GarsaNex.PAW.EmfParser
                             defValue = (defValue == "True" || defValue == "On") ? "On" : "Off";
 
                             pdfFormField.AppearanceState = value;
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, false));
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "On", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, true));
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "Off", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, false));
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "On", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, true));
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.ValueAsString = value;
                             pdfFormField.Put(PdfName.F, new PdfNumber(PdfAnnotation.FLAGS_PRINT));
@@ -870,7 +870,7 @@ namespace GarsaNex.PAW.EmfParser
 
                             pdfFormField = PdfFormField.CreateList(PDF.writer, strItemValues, 0);
                             PdfAppearance listAppearance = cb.CreateAppearance(width, height);
-                            pdfFormField.MKBorderColor = new Color(128, 128, 128);
+                            pdfFormField.MkBorderColor = new Color(128, 128, 128);
                             listAppearance.SetGrayStroke(0.5f);
                             listAppearance.Rectangle(0, 0, width, height);
                             listAppearance.Stroke();
@@ -879,13 +879,13 @@ namespace GarsaNex.PAW.EmfParser
                             if (this["BgColor"] != null)
                             {
                                 listAppearance.Rectangle(1, 1, width - 2, height - 2);
-                                listAppearance.SetRGBColorFill(bgColor.R, bgColor.G, bgColor.B);
+                                listAppearance.SetRgbColorFill(bgColor.R, bgColor.G, bgColor.B);
                                 listAppearance.Fill();
                             }
                             listAppearance.Rectangle(0, 0, width, height);
                             listAppearance.Clip();
-                            listAppearance.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                            listAppearance.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                            listAppearance.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                            listAppearance.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
 
                             // The first item's baseline sits one font size below the top, and each
                             // later item is fontSize + 4 lower. With height 50 and fontSize 10,
@@ -902,11 +902,11 @@ namespace GarsaNex.PAW.EmfParser
                                 yPos = yPos - fontSize - 4;
                             }
 
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, listAppearance);
-                            pdfFormField.MKBackgroundColor = new Color(bgColor.R, bgColor.G, bgColor.B);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, listAppearance);
+                            pdfFormField.MkBackgroundColor = new Color(bgColor.R, bgColor.G, bgColor.B);
                             // The widget is inset by one unit on each side, inside the drawn gray
                             // border.
-                            pdfFormField.SetWidget(new Rectangle(left + 1, top - 1, right - 1, bottom + 1), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetWidget(new Rectangle(left + 1, top - 1, right - 1, bottom + 1), PdfAnnotation.HighlightInvert);
 
                             // The first option is always both the value and the default. The
                             // field's own Value attribute is not used for list boxes.
@@ -965,8 +965,8 @@ namespace GarsaNex.PAW.EmfParser
 
                             if (fontColor != null)
                             {
-                                off.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                                off.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                                off.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                                off.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
                             }
                             off.BeginText();
                             off.MoveText(tleft, height / 2 - fontSize / 2);
@@ -990,8 +990,8 @@ namespace GarsaNex.PAW.EmfParser
                             offOn.SetFontAndSize(bfText, fontSize);
                             if (this["FontColor"] != null)
                             {
-                                offOn.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                                offOn.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                                offOn.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                                offOn.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
                             }
                             offOn.BeginText();
                             offOn.MoveText(tleft, height / 2 - fontSize / 2);
@@ -1000,9 +1000,9 @@ namespace GarsaNex.PAW.EmfParser
 
 
                             pdfFormField.AppearanceState = value;
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", off);
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, name, offOn);
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "Off", off);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, name, offOn);
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.ValueAsString = value;
                             pdfFormField.UserName = toolTip;
@@ -1024,7 +1024,7 @@ namespace GarsaNex.PAW.EmfParser
                             }
                             PdfDictionary k1dict = new PdfDictionary(new PdfName("OBJR"));
                             k1dict.Put(new PdfName("Obj"), pdfFormField.IndirectReference);
-                            k1dict.Put(PdfName.PG, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
+                            k1dict.Put(PdfName.Pg, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
                             (kids as PdfArray).Add(k1dict);
                             StructElement.Put(PdfName.K, kids);
 
@@ -1056,10 +1056,10 @@ namespace GarsaNex.PAW.EmfParser
                             bool editable = !type.Equals("wdContentControlDropdownList");
 
                             pdfFormField = PdfFormField.CreateCombo(PDF.writer, editable, strVals, 0);
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             PdfAppearance tempTemplate = cb.CreateAppearance(width, height);
                             tempTemplate.SetFontAndSize(bfText, fontSize);
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, tempTemplate);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, tempTemplate);
                             pdfFormField.ValueAsString = value;
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.Put(PdfName.F, new PdfNumber(PdfAnnotation.FLAGS_PRINT));
@@ -1090,7 +1090,7 @@ namespace GarsaNex.PAW.EmfParser
                             // Push buttons are flagged REQUIRED.
                             btn_pdf.Options = BaseField.REQUIRED;
                             pdfFormField = btn_pdf.Field;
-                            pdfFormField.MKNormalCaption = value;
+                            pdfFormField.MkNormalCaption = value;
                             // Unknown action types and unknown submit formats leave the button
                             // with no action.
                             switch (buttonType)
@@ -1148,7 +1148,7 @@ namespace GarsaNex.PAW.EmfParser
                             }
                             PdfDictionary k1dict = new PdfDictionary(new PdfName("OBJR"));
                             k1dict.Put(new PdfName("Obj"), pdfFormField.IndirectReference);
-                            k1dict.Put(PdfName.PG, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
+                            k1dict.Put(PdfName.Pg, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
                             (kids as PdfArray).Add(k1dict);
                             StructElement.Put(PdfName.K, kids);
                         }
@@ -1198,20 +1198,20 @@ namespace GarsaNex.PAW.EmfParser
 
             appearance.SetLineCap(2);
 
-            appearance.SetRGBColorStroke(75, 75, 75);
+            appearance.SetRgbColorStroke(75, 75, 75);
             appearance.MoveTo(x1 + 1, y1 + 1);
             appearance.LineTo(x1 + 1, y2 - 1);
             appearance.LineTo(x2 - 1, y2 - 1);
             appearance.Stroke();
 
-            appearance.SetRGBColorStroke(200, 200, 200);
+            appearance.SetRgbColorStroke(200, 200, 200);
             appearance.MoveTo(x1, y1);
             appearance.LineTo(x2, y1);
             appearance.LineTo(x2, y2);
             appearance.Stroke();
 
             appearance.SetLineWidth(1);
-            appearance.SetRGBColorStroke(128, 128, 128);
+            appearance.SetRgbColorStroke(128, 128, 128);
             appearance.MoveTo(x1, y1);
             appearance.LineTo(x1, y2);
             appearance.LineTo(x2, y2);
@@ -1220,8 +1220,8 @@ namespace GarsaNex.PAW.EmfParser
 
             if (this["FontColor"] != null)
             {
-                appearance.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                appearance.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                appearance.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                appearance.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
             }
             appearance.BeginText();
             appearance.MoveText(tleft, (float)(height / 2) - (float)(fontSize / 2));
@@ -1546,9 +1546,9 @@ namespace GarsaNex.PAW.EmfParser
                             defValue = (defValue == "True" || defValue == "On") ? "On" : "Off";
 
                             pdfFormField.AppearanceState = value;
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, false));
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "On", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, true));
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "Off", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, false));
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "On", CreateCheckBoxAppearance(left, top, width, height, cb, bfText, true));
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.ValueAsString = value;
                             pdfFormField.Put(PdfName.F, new PdfNumber(PdfAnnotation.FLAGS_PRINT));
@@ -1569,7 +1569,7 @@ namespace GarsaNex.PAW.EmfParser
 
                             pdfFormField = PdfFormField.CreateList(PDF.writer, strItemValues, 0);
                             PdfAppearance listAppearance = cb.CreateAppearance(width, height);
-                            pdfFormField.MKBorderColor = new Color(128, 128, 128);
+                            pdfFormField.MkBorderColor = new Color(128, 128, 128);
                             listAppearance.SetGrayStroke(0.5f);
                             listAppearance.Rectangle(0, 0, width, height);
                             listAppearance.Stroke();
@@ -1578,13 +1578,13 @@ namespace GarsaNex.PAW.EmfParser
                             if (this["BgColor"] != null)
                             {
                                 listAppearance.Rectangle(1, 1, width - 2, height - 2);
-                                listAppearance.SetRGBColorFill(bgColor.R, bgColor.G, bgColor.B);
+                                listAppearance.SetRgbColorFill(bgColor.R, bgColor.G, bgColor.B);
                                 listAppearance.Fill();
                             }
                             listAppearance.Rectangle(0, 0, width, height);
                             listAppearance.Clip();
-                            listAppearance.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                            listAppearance.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                            listAppearance.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                            listAppearance.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
 
                             float yPos = height - fontSize;
 
@@ -1598,9 +1598,9 @@ namespace GarsaNex.PAW.EmfParser
                                 yPos = yPos - fontSize - 4;
                             }
 
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, listAppearance);
-                            pdfFormField.MKBackgroundColor = new Color(bgColor.R, bgColor.G, bgColor.B);
-                            pdfFormField.SetWidget(new Rectangle(left + 1, top - 1, right - 1, bottom + 1), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, listAppearance);
+                            pdfFormField.MkBackgroundColor = new Color(bgColor.R, bgColor.G, bgColor.B);
+                            pdfFormField.SetWidget(new Rectangle(left + 1, top - 1, right - 1, bottom + 1), PdfAnnotation.HighlightInvert);
 
                             pdfFormField.ValueAsString = strItemValues[0];
                             pdfFormField.DefaultValueAsString = strItemValues[0];
@@ -1649,8 +1649,8 @@ namespace GarsaNex.PAW.EmfParser
 
                             if (fontColor != null)
                             {
-                                off.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                                off.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                                off.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                                off.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
                             }
                             off.BeginText();
                             off.MoveText(tleft, (float)(height / 2) - (float)(fontSize / 2));
@@ -1674,8 +1674,8 @@ namespace GarsaNex.PAW.EmfParser
                             offOn.SetFontAndSize(bfText, fontSize);
                             if (this["FontColor"] != null)
                             {
-                                offOn.SetRGBColorFill(fontColor.R, fontColor.G, fontColor.B);
-                                offOn.SetRGBColorStroke(fontColor.R, fontColor.G, fontColor.B);
+                                offOn.SetRgbColorFill(fontColor.R, fontColor.G, fontColor.B);
+                                offOn.SetRgbColorStroke(fontColor.R, fontColor.G, fontColor.B);
                             }
                             offOn.BeginText();
                             offOn.MoveText(tleft, (float)(height / 2) - (float)(fontSize / 2));
@@ -1684,9 +1684,9 @@ namespace GarsaNex.PAW.EmfParser
 
 
                             pdfFormField.AppearanceState = value;
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", off);
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, name, offOn);
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, "Off", off);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, name, offOn);
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.ValueAsString = value;
                             pdfFormField.UserName = toolTip;
@@ -1706,7 +1706,7 @@ namespace GarsaNex.PAW.EmfParser
                             }
                             PdfDictionary k1dict = new PdfDictionary(new PdfName("OBJR"));
                             k1dict.Put(new PdfName("Obj"), pdfFormField.IndirectReference);
-                            k1dict.Put(PdfName.PG, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
+                            k1dict.Put(PdfName.Pg, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
                             // AnnotationFirst "yes" puts the annotation reference before the
                             // existing kids. Otherwise it is appended. The array is rebuilt
                             // because PdfArray is only appended to here.
@@ -1716,7 +1716,7 @@ namespace GarsaNex.PAW.EmfParser
                                 orderdedArray.Add(k1dict);
                                 for (int i = 0; i < (kids as PdfArray).Size; i++)
                                 {
-                                    orderdedArray.Add((kids as PdfArray).GetPdfObject(i));
+                                    orderdedArray.Add((kids as PdfArray)[i]);
                                 }
                                 kids = orderdedArray;
                             }
@@ -1749,10 +1749,10 @@ namespace GarsaNex.PAW.EmfParser
                             bool editable = !type.Equals("wdContentControlDropdownList");
 
                             pdfFormField = PdfFormField.CreateCombo(PDF.writer, editable, strVals, 0);
-                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HIGHLIGHT_INVERT);
+                            pdfFormField.SetWidget(new Rectangle(left, top, right, bottom), PdfAnnotation.HighlightInvert);
                             PdfAppearance tempTemplate = cb.CreateAppearance(width, height);
                             tempTemplate.SetFontAndSize(bfText, fontSize);
-                            pdfFormField.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, tempTemplate);
+                            pdfFormField.SetAppearance(PdfAnnotation.AppearanceNormal, tempTemplate);
                             pdfFormField.ValueAsString = value;
                             pdfFormField.DefaultValueAsString = defValue;
                             pdfFormField.Put(PdfName.F, new PdfNumber(PdfAnnotation.FLAGS_PRINT));
@@ -1781,7 +1781,7 @@ namespace GarsaNex.PAW.EmfParser
                             btn_pdf.Text = value;
                             btn_pdf.Options = BaseField.REQUIRED;
                             pdfFormField = btn_pdf.Field;
-                            pdfFormField.MKNormalCaption = value;
+                            pdfFormField.MkNormalCaption = value;
                             switch (buttonType)
                             {
                                 case "Custom Script":
@@ -1838,14 +1838,14 @@ namespace GarsaNex.PAW.EmfParser
                             // value of hasPreservedAnnotationRef.
                             k1dict.Put(new PdfName("IsBefore"), new PdfBoolean(hasPreservedAnnotationRef));
                             k1dict.Put(new PdfName("Obj"), pdfFormField.IndirectReference);
-                            k1dict.Put(PdfName.PG, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
+                            k1dict.Put(PdfName.Pg, PDF.writer.GetPageReference(PDF.CurrentPageNumber));
                             if (this[enMetaTags.AnnotationFirst] == "yes" && (kids as PdfArray).Size > 0)
                             {
                                 PdfArray orderdedArray = new PdfArray();
                                 orderdedArray.Add(k1dict);
                                 for (int i = 0; i < (kids as PdfArray).Size; i++)
                                 {
-                                    orderdedArray.Add((kids as PdfArray).GetPdfObject(i));
+                                    orderdedArray.Add((kids as PdfArray)[i]);
                                 }
                                 kids = orderdedArray;
                             }
@@ -2045,7 +2045,7 @@ namespace GarsaNex.PAW.EmfParser
                 dict.Put(PdfName.TYPE, new PdfName(type));
                 if (subType != null && subType.Length > 0)
                 {
-                    dict.Put(PdfName.SUBTYPE, new PdfName(subType));
+                    dict.Put(PdfName.Subtype, new PdfName(subType));
                 }
                 if (this.Tag.GetXMLAttributeValue(enMetaTags.Attached) != null)
                 {

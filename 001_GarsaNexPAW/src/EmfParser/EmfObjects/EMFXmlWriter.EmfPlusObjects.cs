@@ -330,6 +330,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
         }
 
         private EMFParser m_EMFParser;
+        private byte[] m_Data;
         public override EMFRecordData EMFRecordData
         {
             get
@@ -398,6 +399,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 case enMetafileDataType.MetafileDataTypeEmfPlusOnly:
                 case enMetafileDataType.MetafileDataTypeEmfPlusDual:
 
+                    m_Data = new byte[Size];
+                    Array.Copy(this.DataArray, this.DataArray.Length - (int)Size, m_Data, 0, (int)Size);
                     System.IO.MemoryStream s = new MemoryStream(this.DataArray, this.DataArray.Length - (int)Size, (int)Size);
                     Metafile m = (Metafile)System.Drawing.Bitmap.FromStream(s);
                     this["META"] = m;
@@ -434,7 +437,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             {
                 Metafile m = ((Metafile)this["META"]);
                 EMFConvertor cr = new EMFConvertor(PDF.writer, m_xNode, m.HorizontalResolution, m.VerticalResolution);
-                cr.ProcessEMF(m, true);
+                cr.ProcessEMF(m, true, m_Data);
                 return cr.CB;
             }
         }

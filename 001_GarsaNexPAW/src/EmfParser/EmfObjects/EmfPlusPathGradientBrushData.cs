@@ -188,7 +188,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 m_brushPattern = CB.CreatePattern(width, height);
             }
             
-            iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(bmp, ImageFormat.Jpeg);
+            iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(bmp.ToEncodedBytes(ImageFormat.Jpeg));
             try { bmp?.Dispose(); } catch { }
             img.SetAbsolutePosition(0, 0);
 

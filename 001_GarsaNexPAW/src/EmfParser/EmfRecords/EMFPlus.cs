@@ -329,7 +329,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                         PdfGState pdfGState = new PdfGState();
                         pdfGState.FillOpacity = (float)(argb.Alpha & 0xff) / (float)255;
                         pdfGState.BlendMode = new PdfName("Normal");
-                        pdfGState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                        pdfGState.Put(PdfName.TYPE, PdfName.Extgstate);
                         OW.SetPdfGState(pdfGState);
                      }
                     this.GSObject.SetRGBColorFill(argb.Red, argb.Green, argb.Blue);

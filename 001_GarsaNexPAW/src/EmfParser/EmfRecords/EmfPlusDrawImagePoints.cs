@@ -524,7 +524,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
             Matrix imgTotalMatrix = new Matrix( elWidth, 0, 0, elHeight, 0, -h / 2 ) * new Matrix( 1, 0, 0, -1, 0, 0 ) * new Matrix( 1, 0, 0, 1, 0, h / 2 ) * new Matrix( 1, 0, 0, 1, ix, iy ) *
                 GSObject.VCTM * new Matrix( 1, 0, 0, -1, RectanglePositionX, RectanglePositionY + GSObject.PAGEHEIGHT );
 
-            if( GSObject.CTM.Equals( new Matrix( 1, 0, 0, 1, 0, 0 ) ) || ( Globals.AppType == EngineAppType.RT_DESIGNERAPP && GSObject.CTM[0] <= 1 && GSObject.CTM[1] == 0 && GSObject.CTM[2] == 0 && GSObject.CTM[3] <= 1 ) )
+            if( GSObject.CTM.Equals( new Matrix( 1, 0, 0, 1, 0, 0 ) ) || ( false && GSObject.CTM[0] <= 1 && GSObject.CTM[1] == 0 && GSObject.CTM[2] == 0 && GSObject.CTM[3] <= 1 ) )
             {
                 if( imageTypeId == enImageDataType.ImageDataTypeBitmap )
                 {

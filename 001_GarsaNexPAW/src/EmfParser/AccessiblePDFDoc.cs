@@ -1,0 +1,338 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.EmfParser.EmfObjects;
+using GarsaNex.PAW.EmfParser.EmfRecords;
+
+namespace GarsaNex.PAW.EmfParser
+{
+	/// <summary>
+	/// The tagged PDF document the converters draw into. It opens the optimizing writer, reads the
+	/// .tag markup (PAW/Structure/Document) into the structure tree and one TaggingInfo per
+	/// element, and finds for each drawn item the tag whose region on the current page holds it.
+	/// Tag coordinates are page points with the origin at the top left.
+	/// </summary>
+	public class AccessiblePDFDoc : Document
+	{
+		/// <summary>
+		/// One entry of the outline stack: the outline item and the tag (role) that made it.
+		/// </summary>
+		public class BookMarkInfo
+		{
+			public PdfOutline Bookmark;
+			public string Tag;
+			public BookMarkInfo(PdfOutline bookmark, string tag)
+			{
+				Bookmark = bookmark;
+				Tag = tag;
+			}
+		}
+
+		public PdfOptimizedWriter writer;
+		public PdfOptimizedWriter OW { get { return writer; } }
+		public GraphicStateObject GSObject { get; set; }
+		public int CurrentPageNumber { get; private set; }
+		public float CurrentPageWidth { get; private set; }
+		public float CurrentPageHeight { get; private set; }
+		public BoundingBox RectangleBB { get; set; }
+		public ProgressDialog ProgressDialog { get; set; }
+
+		public List<EmfPlusBitmap> AllBitmaps = new List<EmfPlusBitmap>();
+		public List<EmfPlusPath> AllPaths = new List<EmfPlusPath>();
+		public List<EmfPlusMetafile> AllEmfPlusMetafiles = new List<EmfPlusMetafile>();
+		public List<WmfPlaceable> AllWmfPlaceables = new List<WmfPlaceable>();
+		public IList<TaggingInfo> AllTags = new List<TaggingInfo>();
+		public Hashtable Content2Tags = new Hashtable();
+		public Hashtable CellsToCreateWorkaroundFor = new Hashtable();
+		public Stack<BookMarkInfo> BookmarkStack = new Stack<BookMarkInfo>();
+		public TaggingInfo CurrentTag { get; set; }
+
+		private readonly XmlDocument m_TagDoc = new XmlDocument();
+		private readonly bool m_SubEmf;
+		private int m_Order;
+		private readonly Hashtable m_RadioGroups = new Hashtable();
+		private readonly Dictionary<string, iTextSharp.text.Image> m_Images = new Dictionary<string, iTextSharp.text.Image>();
+		private readonly Stack<enMSODOCEXSTRUCTTYPE> m_EmfStructNodes = new Stack<enMSODOCEXSTRUCTTYPE>();
+
+		public AccessiblePDFDoc(Stream os, string tagXmlFile, bool subEmfProcessing)
+		{
+			m_SubEmf = subEmfProcessing;
+			writer = PdfOptimizedWriter.GetInstance(this, os);
+			writer.SetTagged();
+			m_TagDoc.Load(tagXmlFile);
+			XmlNode root = m_TagDoc.SelectSingleNode("//Structure/Document");
+			if (root != null)
+			{
+				PdfStructureElement docElem = new PdfStructureElement(writer.StructureTreeRoot, new PdfName("Document"));
+				TaggingInfo docInfo = new TaggingInfo(null, TaggingInfo.enTagType.PDS, this, docElem, null, null, 0, root);
+				BuildTags(root, docInfo, docElem);
+			}
+		}
+
+		/// <summary>
+		/// One structure element per element (role: pdftag, else the element name); elements
+		/// marked artifact="yes" become artifact tags without one, and so do their children.
+		/// </summary>
+		private void BuildTags(XmlNode xParent, TaggingInfo parent, PdfStructureElement parentElem)
+		{
+			foreach (XmlNode x in xParent.ChildNodes)
+			{
+				if (x.NodeType != XmlNodeType.Element)
+					continue;
+				int order;
+				if (!int.TryParse(x.GetXMLAttributeValue(enMetaTags.Order), out order))
+					order = ++m_Order;
+				bool artifact = parentElem == null || x.GetXMLAttributeValue(enMetaTags.Artifact) == "yes";
+				PdfStructureElement elem = null;
+				if (!artifact)
+				{
+					elem = new PdfStructureElement(parentElem, new PdfName(x.GetXMLAttributeValue(enMetaTags.PDFTag) ?? x.Name));
+					string alt = x.GetXMLAttributeValue(enMetaTags.XPalinAltText);
+					if (!string.IsNullOrEmpty(alt))
+						elem.Put(PdfName.Alt, new PdfString(XMLUtilities.Decode(alt), PdfObject.TEXT_UNICODE));
+				}
+				TaggingInfo info = new TaggingInfo(parent, artifact ? TaggingInfo.enTagType.ARTIFACT : TaggingInfo.enTagType.PDS,
+					this, elem, artifact ? "Pagination" : null, null, order, x);
+				string id = x.GetXMLAttributeValue(enMetaTags.ID);
+				if (id != null)
+					Content2Tags[id] = info;
+				BuildTags(x, info, elem);
+			}
+		}
+
+		#region Pages
+		public void StartPage()
+		{
+			CurrentPageNumber++;
+			CurrentTag = null;
+			m_EmfStructNodes.Clear();
+		}
+
+		/// <summary>
+		/// Page size from the EMF header (points); opens the document on the first page.
+		/// </summary>
+		public void SetPageSize(float width, float height)
+		{
+			CurrentPageWidth = width;
+			CurrentPageHeight = height;
+			SetPageSize(new iTextSharp.text.Rectangle(width, height));
+			if (!IsOpen())
+				OpenAfter();
+			NewPage();
+		}
+
+		public override bool SetPageSize(iTextSharp.text.Rectangle pageSize)
+		{
+			CurrentPageWidth = pageSize.Width;
+			CurrentPageHeight = pageSize.Height;
+			return base.SetPageSize(pageSize);
+		}
+
+		/// <summary>
+		/// Opens the document once the first page size is known, with the language of the markup
+		/// and the outline root.
+		/// </summary>
+		public void OpenAfter()
+		{
+			if (IsOpen())
+				return;
+			Open();
+			XmlNode meta = m_TagDoc.SelectSingleNode("//MetaData");
+			if (meta != null)
+				writer.setDocumentLanguage(meta.GetXMLAttributeValue(enMetaTags.Language));
+			BookmarkStack.Clear();
+			BookmarkStack.Push(new BookMarkInfo(writer.RootOutline, "Root"));
+		}
+
+		/// <summary>
+		/// Ends the open marked content, writes the page's form fields and the buffered drawing.
+		/// The page itself is finished by the next page's NewPage or by Close.
+		/// </summary>
+		public void EndPage()
+		{
+			if (!IsOpen())
+				return;
+			if (CurrentTag != null)
+				CurrentTag.EndTag(true);
+			if (CellsToCreateWorkaroundFor.Count > 0)
+				CreateCellsWorkaround();
+			foreach (TaggingInfo t in AllTags.Where(t => t.PageNo == CurrentPageNumber && t.Tag != null && t.Tag.Name == "Form").ToList())
+				t.CreateFormField();
+			writer.flushGraphicsBuffer();
+			foreach (TaggingInfo t in AllTags)
+				if (t.PageNo == CurrentPageNumber)
+					t.ReleaseGdiResources();
+		}
+
+		public override void Close()
+		{
+			if (IsOpen())
+			{
+				foreach (PdfFormField group in m_RadioGroups.Values)
+					writer.AddAnnotation(group);
+			}
+			base.Close();
+		}
+		#endregion
+
+		#region Tag lookup
+		private IEnumerable<TaggingInfo> PageTags
+		{
+			get { return AllTags.Where(t => t.PageNo == CurrentPageNumber || t.PageNo == 0); }
+		}
+
+		/// <summary>
+		/// The tag whose region holds most of the rectangle (more than half of it), the innermost
+		/// (highest layer, then smallest) first; else the one whose region holds its centre.
+		/// </summary>
+		public TaggingInfo GetTagAtLocation(float x1, float y1, float x2, float y2, bool isText, bool isPath)
+		{
+			RectangleF rect = RectangleF.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
+			List<TaggingInfo> inside = PageTags.Where(t => t.Area > 0 && t.IsRectangleInTag(rect)).ToList();
+			if (inside.Count == 0)
+			{
+				float cx = rect.X + rect.Width / 2, cy = rect.Y + rect.Height / 2;
+				inside = PageTags.Where(t => t.IsPointInRegion(cx, cy)).ToList();
+			}
+			if (isText && inside.Count > 1)
+			{
+				// A text run goes to a tag that still has text to cover, when one does.
+				List<TaggingInfo> open = inside.Where(t => t.TextLegnth == int.MinValue || t.UsedLength < t.TextLegnth).ToList();
+				if (open.Count > 0)
+					inside = open;
+			}
+			TaggingInfo tag = inside.OrderByDescending(t => t.Layer).ThenBy(t => t.Area).FirstOrDefault();
+			if (tag != null)
+				tag.SetBounds(rect.Left, rect.Top, rect.Right, rect.Bottom);
+			return tag;
+		}
+
+		/// <summary>
+		/// Sub-EMF mode: among the tags at the location, the one whose text holds the run.
+		/// </summary>
+		public TaggingInfo GetTag(float x1, float y1, float x2, float y2, string text)
+		{
+			RectangleF rect = RectangleF.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
+			string run = text.Trim();
+			List<TaggingInfo> hits = PageTags.Where(t => t.Area > 0 && t.GetIntersectArea(rect) > 0).ToList();
+			TaggingInfo tag = hits.Where(t => run.Length > 0 && t.Tag != null &&
+					(t.Tag.GetXMLAttributeValue(enMetaTags.UNICODE) ?? "").Contains(run))
+				.OrderByDescending(t => t.GetIntersectArea(rect)).FirstOrDefault();
+			return tag ?? GetTagAtLocation(x1, y1, x2, y2, true, false);
+		}
+
+		public bool StartTagAt(float x1, float y1, float x2, float y2, bool force, bool isPath)
+		{
+			TaggingInfo tag = GetTagAtLocation(x1, y1, x2, y2, false, isPath);
+			if (tag == null)
+				return false;
+			tag.ForceCreate = force;
+			tag.BeginTag();
+			return true;
+		}
+
+		public bool StartTagAt(float x, float y, bool force)
+		{
+			TaggingInfo tag = PageTags.Where(t => t.IsPointInRegion(x, y)).OrderByDescending(t => t.Layer).ThenBy(t => t.Area).FirstOrDefault();
+			if (tag == null)
+				return false;
+			tag.ForceCreate = force;
+			tag.BeginTag();
+			return true;
+		}
+
+		public void EndTag()
+		{
+			if (CurrentTag != null)
+				CurrentTag.EndTag(true);
+		}
+
+		/// <summary>
+		/// True when the rectangle lies in a form field on this page (its widget is drawn instead).
+		/// </summary>
+		public bool IsInsideFormTag(float x1, float y1, float x2, float y2)
+		{
+			RectangleF rect = RectangleF.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
+			return PageTags.Any(t => t.Tag != null && t.Tag.Name == "Form" && t.Area > 0 && t.IsRectangleInTag(rect));
+		}
+
+		/// <summary>
+		/// True while the records belong to a picture, chart or diagram that the EMF marks with
+		/// structure comments; its vector parts are then tagged and clipped like an image.
+		/// </summary>
+		public bool IsWithinEMFImage()
+		{
+			return m_EmfStructNodes.Any(t => t == enMSODOCEXSTRUCTTYPE.msodocexStructTypeFigure ||
+				t == enMSODOCEXSTRUCTTYPE.msodocexStructTypeInlineShape ||
+				t == enMSODOCEXSTRUCTTYPE.msodocexStructTypeChart ||
+				t == enMSODOCEXSTRUCTTYPE.msodocexStructTypeDiagram);
+		}
+
+		public void BeginEMFStructurNode(int idParent, enMSODOCEXSTRUCTTYPE type, int idNode, int sortOrder)
+		{
+			m_EmfStructNodes.Push(type);
+		}
+
+		public void EndEMFStructurNode()
+		{
+			if (m_EmfStructNodes.Count > 0)
+				m_EmfStructNodes.Pop();
+		}
+
+		/// <summary>
+		/// Writes the empty marked content of the queued table cells.
+		/// </summary>
+		public void CreateCellsWorkaround()
+		{
+			foreach (string id in CellsToCreateWorkaroundFor.Keys.Cast<string>().ToList())
+			{
+				CellsToCreateWorkaroundFor.Remove(id);
+				TaggingInfo cell = Content2Tags[id] as TaggingInfo;
+				if (cell != null)
+					cell.CreateTableWorkAround();
+			}
+		}
+		#endregion
+
+		#region Forms and images
+		/// <summary>
+		/// The radio group field of a group name; it is added to the document when it closes.
+		/// </summary>
+		public PdfFormField GetRadioGroup(string group, TaggingInfo tag)
+		{
+			PdfFormField field = m_RadioGroups[group ?? ""] as PdfFormField;
+			if (field == null)
+			{
+				field = PdfFormField.CreateRadioButton(writer, true);
+				field.FieldName = group;
+				m_RadioGroups[group ?? ""] = field;
+			}
+			return field;
+		}
+
+		/// <summary>
+		/// One image object per distinct encoded image, so repeated pictures share an XObject.
+		/// </summary>
+		public iTextSharp.text.Image GetImage(byte[] data)
+		{
+			string key;
+			using (var sha = System.Security.Cryptography.SHA1.Create())
+				key = Convert.ToBase64String(sha.ComputeHash(data));
+			iTextSharp.text.Image img;
+			if (!m_Images.TryGetValue(key, out img))
+			{
+				img = iTextSharp.text.Image.GetInstance(data);
+				m_Images[key] = img;
+			}
+			return img;
+		}
+		#endregion
+	}
+}
