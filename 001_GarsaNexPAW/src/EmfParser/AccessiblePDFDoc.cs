@@ -16,7 +16,7 @@ namespace GarsaNex.PAW.EmfParser
 	/// <summary>
 	/// The tagged PDF document the converters draw into. It opens the optimizing writer, reads the
 	/// .tag markup (PAW/Structure/Document) into the structure tree and one TaggingInfo per
-	/// element, and finds for each drawn item the tag whose region on the current page holds it.
+	/// element when it opens, and finds for each drawn item the tag whose region on the current page holds it.
 	/// Tag coordinates are page points with the origin at the top left.
 	/// </summary>
 	public class AccessiblePDFDoc : Document
@@ -67,13 +67,6 @@ namespace GarsaNex.PAW.EmfParser
 			writer = PdfOptimizedWriter.GetInstance(this, os);
 			writer.SetTagged();
 			m_TagDoc.Load(tagXmlFile);
-			XmlNode root = m_TagDoc.SelectSingleNode("//Structure/Document");
-			if (root != null)
-			{
-				PdfStructureElement docElem = new PdfStructureElement(writer.StructureTreeRoot, new PdfName("Document"));
-				TaggingInfo docInfo = new TaggingInfo(null, TaggingInfo.enTagType.PDS, this, docElem, null, null, 0, root);
-				BuildTags(root, docInfo, docElem);
-			}
 		}
 
 		/// <summary>
@@ -136,14 +129,22 @@ namespace GarsaNex.PAW.EmfParser
 		}
 
 		/// <summary>
-		/// Opens the document once the first page size is known, with the language of the markup
-		/// and the outline root.
+		/// Opens the document once the first page size is known, with the structure tree of the
+		/// markup, its language and the outline root.
 		/// </summary>
 		public void OpenAfter()
 		{
 			if (IsOpen())
 				return;
 			Open();
+			// The structure tree root exists once the writer is open.
+			XmlNode root = m_TagDoc.SelectSingleNode("//Structure/Document");
+			if (root != null)
+			{
+				PdfStructureElement docElem = new PdfStructureElement(writer.StructureTreeRoot, new PdfName("Document"));
+				TaggingInfo docInfo = new TaggingInfo(null, TaggingInfo.enTagType.PDS, this, docElem, null, null, 0, root);
+				BuildTags(root, docInfo, docElem);
+			}
 			XmlNode meta = m_TagDoc.SelectSingleNode("//MetaData");
 			if (meta != null)
 				writer.setDocumentLanguage(meta.GetXMLAttributeValue(enMetaTags.Language));

@@ -959,7 +959,7 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			get
 			{
-				Matrix mDevMat = new Matrix(72/LogicalDpiX , 0 , 0 , 72/LogicalDpiY , 0 , 0);
+				Matrix mDevMat = new Matrix(72f/LogicalDpiX , 0 , 0 , 72f/LogicalDpiY , 0 , 0);
 				return CTM * mDevMat;
 			}
 		}
@@ -974,7 +974,7 @@ namespace GarsaNex.PAW.EmfParser
 				// This converts logical pixels to points. At 96 dpi the factor is 72/96 = 0.75.
 				// EMF+ content skips it.
 				Matrix mDevMat = m_parent is EmfPlusMetafile
-                    ? new Matrix(1, 0, 0, 1, 0, 0) : new Matrix(72 / LogicalDpiX, 0, 0, 72 / LogicalDpiY, 0, 0);
+                    ? new Matrix(1, 0, 0, 1, 0, 0) : new Matrix(72f / LogicalDpiX, 0, 0, 72f / LogicalDpiY, 0, 0);
                 
 				float origVx = this.origVx;
 				float origVy = this.origVy;

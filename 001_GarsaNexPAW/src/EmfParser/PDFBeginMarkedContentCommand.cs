@@ -143,7 +143,9 @@ namespace GarsaNex.PAW.EmfParser
 			}
 			else
 			{
-				writer.GraphicsContent.BeginMarkedContentSequence(this.m_tagName, this.m_property, this.m_bInline);
+				// iText counts a BMC without properties as no open sequence, so its EMC would
+				// throw; an empty inline property list keeps the pair balanced.
+				writer.GraphicsContent.BeginMarkedContentSequence(this.m_tagName, this.m_property ?? new PdfDictionary(), this.m_property == null || this.m_bInline);
 			}
 		}
 

@@ -133,7 +133,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
             float sin = (float)Math.Sin( angle );
 
             Matrix aMatrix = new Matrix( cos, sin, -sin, cos, w * scale / 2, h * scale / 2 ) * new Matrix( scale, 0, 0, scale, dX1, dY1 ) *
-                new Matrix( 72 / GSObject.LogicalDpiX, 0, 0, 72 / GSObject.LogicalDpiY, 0, 0 );
+                new Matrix( 72f / GSObject.LogicalDpiX, 0, 0, 72f / GSObject.LogicalDpiY, 0, 0 );
 
             Parent.OW.AddTemplate( imgTemplate, aMatrix[0], aMatrix[1], aMatrix[2], aMatrix[3], aMatrix[4], aMatrix[5] );
 
