@@ -308,19 +308,17 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			try
 			{
-				Metafile mf;
-				// A file name, when given, takes precedence over the handle. With the handle,
-				// false means the Metafile does not delete it on dispose, so the caller keeps
-				// ownership.
+				// A file name, when given, takes precedence over the handle; its bytes are read.
+				// With the handle, false means the Metafile does not delete it on dispose, so the
+				// caller keeps ownership.
 				if (EmfFile != null) 
 				{
-					mf = new Metafile(EmfFile);
+					this.ProcessEMF(File.ReadAllBytes(EmfFile));
 				}
 				else 
 				{
-					mf = new Metafile(emfHandle, false);
+					this.ProcessEMF(new Metafile(emfHandle, false));
 				}
-				this.ProcessEMF(mf);
 			}
 			catch(Exception ex)
 			{
