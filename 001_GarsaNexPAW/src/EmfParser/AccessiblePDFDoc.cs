@@ -216,10 +216,13 @@ namespace GarsaNex.PAW.EmfParser
 		}
 
 		/// <summary>
-		/// Sub-EMF mode: among the tags at the location, the one whose text holds the run.
+		/// Sub-EMF mode: among the tags at the location, the one whose text holds the run. The
+		/// location comes in PDF coordinates (origin at the bottom left).
 		/// </summary>
 		public TaggingInfo GetTag(float x1, float y1, float x2, float y2, string text)
 		{
+			y1 = CurrentPageHeight - y1;
+			y2 = CurrentPageHeight - y2;
 			RectangleF rect = RectangleF.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
 			string run = text.Trim();
 			List<TaggingInfo> hits = PageTags.Where(t => t.Area > 0 && t.GetIntersectArea(rect) > 0).ToList();
