@@ -67,20 +67,38 @@ namespace GarsaNex.PAW.EmfParser
 		public void ProcessEMF(Metafile mf, bool sizeFromHeader, byte[] emfBytes = null)
 		{
 			float w = m_width, h = m_height;
-			if (sizeFromHeader)
+			if (sizeFromHeader && mf != null)
 			{
 				MetafileHeader header = mf.GetMetafileHeader();
 				w = header.Bounds.Width * 72f / (m_hRes > 0 ? m_hRes : header.DpiX);
 				h = header.Bounds.Height * 72f / (m_vRes > 0 ? m_vRes : header.DpiY);
 			}
+			else if (sizeFromHeader)
+			{
+				// EMR_HEADER: inclusive bounds in device pixels, device size in pixels and in mm.
+				float dpiX = m_hRes > 0 ? m_hRes : BitConverter.ToInt32(emfBytes, 72) * 25.4f / BitConverter.ToInt32(emfBytes, 80);
+				float dpiY = m_vRes > 0 ? m_vRes : BitConverter.ToInt32(emfBytes, 76) * 25.4f / BitConverter.ToInt32(emfBytes, 84);
+				w = (BitConverter.ToInt32(emfBytes, 16) - BitConverter.ToInt32(emfBytes, 8) + 1) * 72f / dpiX;
+				h = (BitConverter.ToInt32(emfBytes, 20) - BitConverter.ToInt32(emfBytes, 12) + 1) * 72f / dpiY;
+			}
 			m_template = m_writer.DirectContent.CreateTemplate(Math.Max(w, 1), Math.Max(h, 1));
 			m_gs = new GraphicStateObject(this);
 			m_parser = new EMFParser(this, m_xNode);
-			if (emfBytes != null)
-				m_parser.ProcessMetaFile(emfBytes);
-			else
-				m_parser.ProcessMetaFile(mf);
-			m_gs.FinilaizePage();
+			// The document's graphic state is this metafile's while its records are drawn.
+			GraphicStateObject pageState = PDF.GSObject;
+			PDF.GSObject = m_gs;
+			try
+			{
+				if (emfBytes != null)
+					m_parser.ProcessMetaFile(emfBytes);
+				else
+					m_parser.ProcessMetaFile(mf);
+				m_gs.FinilaizePage();
+			}
+			finally
+			{
+				PDF.GSObject = pageState;
+			}
 		}
 	}
 

@@ -399,11 +399,18 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 case enMetafileDataType.MetafileDataTypeEmfPlusOnly:
                 case enMetafileDataType.MetafileDataTypeEmfPlusDual:
 
-                    m_Data = new byte[Size];
-                    Array.Copy(this.DataArray, this.DataArray.Length - (int)Size, m_Data, 0, (int)Size);
-                    System.IO.MemoryStream s = new MemoryStream(this.DataArray, this.DataArray.Length - (int)Size, (int)Size);
-                    Metafile m = (Metafile)System.Drawing.Bitmap.FromStream(s);
-                    this["META"] = m;
+                    if (Type != enMetafileDataType.MetafileDataTypeWmf)
+                    {
+                        m_Data = new byte[Size];
+                        Array.Copy(this.DataArray, this.DataArray.Length - (int)Size, m_Data, 0, (int)Size);
+                    }
+                    // Mono's GDI+ cannot load an EMF: there the converter reads the records from m_Data.
+                    if (m_Data == null || System.Type.GetType("Mono.Runtime") == null)
+                    {
+                        System.IO.MemoryStream s = new MemoryStream(this.DataArray, this.DataArray.Length - (int)Size, (int)Size);
+                        Metafile m = (Metafile)System.Drawing.Bitmap.FromStream(s);
+                        this["META"] = m;
+                    }
                     break;
             }
         }
@@ -435,8 +442,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             }
             else
             {
-                Metafile m = ((Metafile)this["META"]);
-                EMFConvertor cr = new EMFConvertor(PDF.writer, m_xNode, m.HorizontalResolution, m.VerticalResolution);
+                Metafile m = this["META"] as Metafile;
+                EMFConvertor cr = new EMFConvertor(PDF.writer, m_xNode, m == null ? 0 : m.HorizontalResolution, m == null ? 0 : m.VerticalResolution);
                 cr.ProcessEMF(m, true, m_Data);
                 return cr.CB;
             }

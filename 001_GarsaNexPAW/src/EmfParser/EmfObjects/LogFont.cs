@@ -98,6 +98,9 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 			}
 			GSObject.CurrentFontOrientation = GetInt32Attribute("Escapement") / 10f;
 			GSObject.SetFontAndSize(m_BaseFont, m_FontSize);
+			// A metafile drawn into a template shows its text there.
+			if (CB != OW.DirectContent)
+				CB.SetFontAndSize(m_BaseFont, m_FontSize);
 		}
 	}
 
