@@ -13,7 +13,8 @@ using iTextSharp.text.pdf;
 using GarsaNex.PAW.EmfParser.EmfObjects;
 using GarsaNex.PAW.EmfParser.EmfRecords;
 
-using Color = iTextSharp.text.Color;
+using Color = iTextSharp.text.BaseColor;
+using enMetaObjectIndex = GarsaNex.PAW.EmfParser.StockObjectsIDs;
 
 namespace GarsaNex.PAW.EmfParser
 {
@@ -103,7 +104,7 @@ namespace GarsaNex.PAW.EmfParser
 			metaObjects[(uint)enMetaObjectIndex.DC_BRUSH] = new EmfPlusBrush(m_parent, (uint)enMetaObjectIndex.DC_BRUSH);
 			//pens
 			metaObjects[(uint)enMetaObjectIndex.WHITE_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.WHITE_PEN);
-			metaObjects[(uint)enMetaObjectIndex.BLACK_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.WHITE_BRUSH);
+			metaObjects[(uint)enMetaObjectIndex.BLACK_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.BLACK_PEN);
 			metaObjects[(uint)enMetaObjectIndex.NULL_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.NULL_PEN);
 			metaObjects[(uint)enMetaObjectIndex.DC_PEN] = new EmfPlusPen(m_parent, (uint)enMetaObjectIndex.DC_PEN);
 			//palette
@@ -485,7 +486,7 @@ namespace GarsaNex.PAW.EmfParser
 
 			// Min and Max normalize corners that the flip may have swapped. An empty curve list
 			// means nothing is drawn, filled or stroked.
-			ArrayList ar = PdfContentByte.BezierArc(Math.Min(x1, x2), Math.Min(y2, y1), Math.Max(x2, x1), Math.Max(y1, y2), startAngle, sweepAngle);
+			System.Collections.Generic.IList<double[]> ar = PdfContentByte.BezierArc(Math.Min(x1, x2), Math.Min(y2, y1), Math.Max(x2, x1), Math.Max(y1, y2), startAngle, sweepAngle);
 			
 			if (ar.Count == 0)
 			    return;
@@ -495,7 +496,7 @@ namespace GarsaNex.PAW.EmfParser
 			float xCenter = (x1+x2)/2;
 			float yCenter = (y1+y2)/2;
 
-			float[] pt = (float[])ar[0];
+			float[] pt = Array.ConvertAll(ar[0], v => (float)v);
 
 			if (m_parent.CB != m_parent.OW.DirectContent)
 			{
@@ -510,7 +511,7 @@ namespace GarsaNex.PAW.EmfParser
 	
 				for (int k = 0; k < ar.Count; ++k) 
 				{
-					pt = (float[]) ar[k];
+					pt = Array.ConvertAll(ar[k], v => (float)v);
 					if (m_parent.CB != m_parent.OW.DirectContent)
 						m_parent.CB.CurveTo(pt[2], pt[3], pt[4], pt[5], pt[6], pt[7]);
 					else
@@ -535,7 +536,7 @@ namespace GarsaNex.PAW.EmfParser
 		public void SetRGBColorFill(int r , int g , int b)
 		{
 			if (m_parent.CB != m_parent.OW.DirectContent)
-				m_parent.CB.SetRGBColorFill(r,g,b);
+				m_parent.CB.SetRgbColorFill(r,g,b);
 			else
 				m_parent.OW.SetRGBColorFill(r,g,b);
 
@@ -555,11 +556,11 @@ namespace GarsaNex.PAW.EmfParser
                     // only when alpha is not 255.
                     gState.FillOpacity = (a & 0xff) / 255f;
                     gState.BlendMode = new PdfName("Normal");
-                    gState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                    gState.Put(PdfName.TYPE, PdfName.Extgstate);
                     m_parent.CB.SetGState(gState);
 
                 }
-                m_parent.CB.SetRGBColorFill(r, g, b);
+                m_parent.CB.SetRgbColorFill(r, g, b);
             }
             else
             {
@@ -569,7 +570,7 @@ namespace GarsaNex.PAW.EmfParser
                     PdfGState gState = new PdfGState();
                     gState.FillOpacity = (a & 0xff) / 255f;
                     gState.BlendMode = new PdfName("Normal");
-                    gState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                    gState.Put(PdfName.TYPE, PdfName.Extgstate);
                     m_parent.OW.SetPdfGState(gState);
 
                 }
@@ -701,7 +702,7 @@ namespace GarsaNex.PAW.EmfParser
 			}
 
 			if (m_parent.CB != m_parent.OW.DirectContent)
-				m_parent.CB.SetRGBColorStroke(r,g,b);
+				m_parent.CB.SetRgbColorStroke(r,g,b);
 			else
 				m_parent.OW.SetRGBColorStroke(r,g,b);
 
@@ -857,7 +858,7 @@ namespace GarsaNex.PAW.EmfParser
 			metaObjects[(uint)index] = null;
 		}
 
-		public void SaveState(int level , EMFXmlWriter newParent)
+		public void SaveState(int level = -1, EMFXmlWriter newParent = null)
 		{
 			if(m_parent.CB!=m_parent.OW.DirectContent)
 				m_parent.CB.SaveState();
@@ -872,7 +873,7 @@ namespace GarsaNex.PAW.EmfParser
 				m_parent = newParent;
 		}
 
-		public void RestoreState(int index)
+		public void RestoreState(int index = -1)
 		{
             // A negative index pops that many saved states, capped at the stack size: -3 with two
             // saved states pops two. Each pop issues a matching PDF restore so the output's
@@ -958,7 +959,7 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			get
 			{
-				Matrix mDevMat = new Matrix(72/LogicalDpiX , 0 , 0 , 72/LogicalDpiY , 0 , 0);
+				Matrix mDevMat = new Matrix(72f/LogicalDpiX , 0 , 0 , 72f/LogicalDpiY , 0 , 0);
 				return CTM * mDevMat;
 			}
 		}
@@ -973,7 +974,7 @@ namespace GarsaNex.PAW.EmfParser
 				// This converts logical pixels to points. At 96 dpi the factor is 72/96 = 0.75.
 				// EMF+ content skips it.
 				Matrix mDevMat = m_parent is EmfPlusMetafile
-                    ? new Matrix(1, 0, 0, 1, 0, 0) : new Matrix(72 / LogicalDpiX, 0, 0, 72 / LogicalDpiY, 0, 0);
+                    ? new Matrix(1, 0, 0, 1, 0, 0) : new Matrix(72f / LogicalDpiX, 0, 0, 72f / LogicalDpiY, 0, 0);
                 
 				float origVx = this.origVx;
 				float origVy = this.origVy;

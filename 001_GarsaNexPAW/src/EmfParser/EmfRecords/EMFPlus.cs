@@ -3,11 +3,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using iTextSharp.text.pdf;
-using _Statistics=GarsaNex.PAW.EmfParser.EMFConvertor._CvtStatistics;
+using _Statistics=GarsaNex.PAW.EmfParser._Statistics;
 using _RecordStatistics=GarsaNex.PAW.EmfParser._Statistics;
-using _NotConvertedRecord=GarsaNex.PAW.EmfParser._NotConvertedRecord;
-using _Font=GarsaNex.PAW.EmfParser._Font;
-using _ColorTransformer=GarsaNex.PAW.EmfParser._ColorTransformer;
 
 
 
@@ -332,7 +329,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                         PdfGState pdfGState = new PdfGState();
                         pdfGState.FillOpacity = (float)(argb.Alpha & 0xff) / (float)255;
                         pdfGState.BlendMode = new PdfName("Normal");
-                        pdfGState.Put(PdfName.TYPE, PdfName.EXTGSTATE);
+                        pdfGState.Put(PdfName.TYPE, PdfName.Extgstate);
                         OW.SetPdfGState(pdfGState);
                      }
                     this.GSObject.SetRGBColorFill(argb.Red, argb.Green, argb.Blue);
