@@ -173,7 +173,6 @@ namespace PAW_Addin
             closePAW();
             ctp?.Delete();
             ctp = null;
-            licenseManager?.StopTimerIsActive();
             licenseManager?.Disconnect();
             status?.Dispose();
             status = null;

@@ -253,8 +253,8 @@ namespace PAW_Addin
                 // Every callback name in this XML (onLoad, GetLabel, getVisibleState, GetImage and
                 // the onAction handlers) must match a public method of this class, or Office
                 // reports a ribbon error. The built-in print preview groups are hidden while the
-                // pane is open, and the PAW groups are added to that tab. Both tabs use their own button ids, ending in
-                // 1 or 2, because ribbon ids must be unique, and the Id switches below list both
+                // pane is open, and the PAW groups are added to that tab. Both tabs use their own
+                // button ids, ending in 1 or 2, because ribbon ids must be unique, and the Id switches below list both
                 // forms. The print preview update button calls ButtonCLOCheckUpdatesClicked, which
                 // skips the license check, while the PAW tab's button calls
                 // ButtonCheckUpdatesClicked.
