@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 
+using System.Xml;
 using GarsaNex.PAW.Common;
 using Exception = System.Exception;
 

@@ -16,7 +16,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
     /// <summary>
     /// Marks this class as the converter for PowerPoint documents.
     /// </summary>
-    [ConverterAttribute(Globals.enOfficeAppType.POWERPOINT)]
+    [ConverterAttribute(Globals.enOfficeAppType.PowerPoint)]
     public class PowerPointConverter : IDocumentConverter
     {
         #region Data Member
@@ -104,7 +104,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             return PPUtility.GetDocumentHash();
         }
 
-        public bool IsPAWView => SupportedApp == Globals.enOfficeAppType.POWERPOINT &&
+        public bool IsPAWView => SupportedApp == Globals.enOfficeAppType.PowerPoint &&
                                  PPWin != null && PPWin.View.Type == PpViewType.ppViewNormal;
 
         public string DocName => PPDoc.FullName;
@@ -208,7 +208,31 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             return app as Application != null;
         }
 
-        public object OfficeApplicationObject => PPApp;
+        /// <summary>
+        /// Attaches the converter to the host: its active window and presentation, its version, and
+        /// the presentation open/close notifications.
+        /// </summary>
+        public object OfficeApplicationObject
+        {
+            get { return PPApp; }
+            set
+            {
+                if (PPApp != null)
+                {
+                    PPApp.PresentationClose -= PPApp_PresentationClose;
+                    PPApp.PresentationOpen -= PPApp_PresentationOpen;
+                }
+                PPApp = value as Application;
+                PPWin = PPApp?.ActiveWindow;
+                PPDoc = PPApp?.ActivePresentation;
+                version = PPApp?.Version;
+                if (PPApp != null)
+                {
+                    PPApp.PresentationClose += PPApp_PresentationClose;
+                    PPApp.PresentationOpen += PPApp_PresentationOpen;
+                }
+            }
+        }
 
         private void PPApp_PresentationOpen(Presentation Pres)
         {
@@ -221,7 +245,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         public string AppVersion => version; 
 
-        public Globals.enOfficeAppType SupportedApp => Globals.enOfficeAppType.POWERPOINT;
+        public Globals.enOfficeAppType SupportedApp => Globals.enOfficeAppType.PowerPoint;
 
         #region GeneratePDF, TagDocument, XPSProcess functions
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using GarsaNex.PAW.Common;
-using PowerpointTools;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Microsoft.Win32;
 

@@ -1,6 +1,7 @@
 using Microsoft.Office.Core;
 using GarsaNex.PAW.Common;
 using System.Xml;
+using MetaTags = System.Xml.enMetaTags;
 
 namespace GarsaNex.PAW.Converters.PowerPoint
 {

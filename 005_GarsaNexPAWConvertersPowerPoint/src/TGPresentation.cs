@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using MetaTags = System.Xml.enMetaTags;
 using System.Xml.XPath;
 
 namespace GarsaNex.PAW.Converters.PowerPoint

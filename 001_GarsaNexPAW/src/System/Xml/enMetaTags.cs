@@ -547,7 +547,402 @@ namespace System.Xml
         /// When the accessibility report was generated (verification data root).
         /// </summary>
         [Description("timestamp")]
-        TimeStamp
+        TimeStamp,
+        // Attributes of the PowerPoint converter (005).
+        [Description("ADA_OK_ACCESSIBLE")]
+        ADA_OK_ACCESSIBLE = TimeStamp + 1,
+        [Description("AT")]
+        AT,
+        [Description("Action")]
+        Action,
+        [Description("ActualTextIsProper")]
+        ActualTextIsProper,
+        [Description("ActualTextType")]
+        ActualTextType,
+        [Description("AltDescription")]
+        AltDescription,
+        [Description("AltText")]
+        AltText,
+        [Description("Angle")]
+        Angle,
+        [Description("Any")]
+        Any,
+        [Description("ArtifactNode")]
+        ArtifactNode,
+        [Description("Block")]
+        Block,
+        [Description("BookmarkName")]
+        BookmarkName,
+        [Description("BookmarkTitle")]
+        BookmarkTitle,
+        [Description("CEndIndex")]
+        CEndIndex,
+        [Description("CStartIndex")]
+        CStartIndex,
+        [Description("CenterX")]
+        CenterX,
+        [Description("CenterY")]
+        CenterY,
+        [Description("Cursor")]
+        Cursor,
+        [Description("CursorEnd")]
+        CursorEnd,
+        [Description("CursorStart")]
+        CursorStart,
+        [Description("DataGroupKey")]
+        DataGroupKey,
+        [Description("DataMaxX")]
+        DataMaxX,
+        [Description("DataMaxY")]
+        DataMaxY,
+        [Description("DataMinX")]
+        DataMinX,
+        [Description("DataMinY")]
+        DataMinY,
+        [Description("DataTextX")]
+        DataTextX,
+        [Description("Destination")]
+        Destination,
+        [Description("ElemStart")]
+        ElemStart,
+        [Description("ElementType")]
+        ElementType,
+        [Description("FillColor")]
+        FillColor,
+        [Description("HyperlinkElement")]
+        HyperlinkElement,
+        [Description("IsSelected")]
+        IsSelected,
+        [Description("IsTableOrList")]
+        IsTableOrList,
+        [Description("IsTableOrListType")]
+        IsTableOrListType,
+        [Description("Level")]
+        Level,
+        [Description("LevelName")]
+        LevelName,
+        [Description("LinkUUID")]
+        LinkUUID,
+        [Description("List")]
+        List,
+        [Description("MC")]
+        MC,
+        [Description("MarkefType")]
+        MarkefType,
+        [Description("NrPages")]
+        NrPages,
+        [Description("OID")]
+        OID,
+        [Description("ObjectBottom")]
+        ObjectBottom,
+        [Description("ObjectID")]
+        ObjectID,
+        [Description("ObjectLeft")]
+        ObjectLeft,
+        [Description("ObjectRight")]
+        ObjectRight,
+        [Description("ObjectTop")]
+        ObjectTop,
+        [Description("OldCursor")]
+        OldCursor,
+        [Description("PAW_NS_ACTUAL_TEXT")]
+        PAW_NS_ACTUAL_TEXT,
+        [Description("PAW_NS_APPEAR_AS_WORD_ARTIFACT")]
+        PAW_NS_APPEAR_AS_WORD_ARTIFACT,
+        [Description("PAW_NS_BOOKMARK_FLAG")]
+        PAW_NS_BOOKMARK_FLAG,
+        [Description("PAW_NS_BOOKMARK_SET")]
+        PAW_NS_BOOKMARK_SET,
+        [Description("PAW_NS_FIELD_HEIGHT")]
+        PAW_NS_FIELD_HEIGHT,
+        [Description("PAW_NS_FIELD_HELP_STRING")]
+        PAW_NS_FIELD_HELP_STRING,
+        [Description("PAW_NS_FIELD_MAXLENGTH")]
+        PAW_NS_FIELD_MAXLENGTH,
+        [Description("PAW_NS_FIELD_UNITS")]
+        PAW_NS_FIELD_UNITS,
+        [Description("PAW_NS_FIELD_WIDTH")]
+        PAW_NS_FIELD_WIDTH,
+        [Description("PAW_NS_FORM_FIELD_ACTION_SCRIPT")]
+        PAW_NS_FORM_FIELD_ACTION_SCRIPT,
+        [Description("PAW_NS_FORM_FIELD_ACTION_TYPE")]
+        PAW_NS_FORM_FIELD_ACTION_TYPE,
+        [Description("PAW_NS_FORM_FIELD_SUBMIT_TYPE")]
+        PAW_NS_FORM_FIELD_SUBMIT_TYPE,
+        [Description("PAW_NS_FORM_FIELD_SUBMIT_URL")]
+        PAW_NS_FORM_FIELD_SUBMIT_URL,
+        [Description("PAW_NS_IS_FORMULA")]
+        PAW_NS_IS_FORMULA,
+        [Description("PAW_NS_LANG")]
+        PAW_NS_LANG,
+        [Description("PAW_NS_LANGUAGE")]
+        PAW_NS_LANGUAGE,
+        [Description("PAW_NS_ORDER_ENABLED")]
+        PAW_NS_ORDER_ENABLED,
+        [Description("PAW_NS_PDF_TAG")]
+        PAW_NS_PDF_TAG,
+        [Description("PAW_NS_SHORT_DESCRIPTION")]
+        PAW_NS_SHORT_DESCRIPTION,
+        [Description("PAW_NS_TABLE_CELL_CAPTION")]
+        PAW_NS_TABLE_CELL_CAPTION,
+        [Description("PAW_NS_TABLE_CELL_EXCLUDE")]
+        PAW_NS_TABLE_CELL_EXCLUDE,
+        [Description("PAW_NS_TABLE_CELL_HEADER")]
+        PAW_NS_TABLE_CELL_HEADER,
+        [Description("PAW_NS_TABLE_CELL_LINKED_HEADERS")]
+        PAW_NS_TABLE_CELL_LINKED_HEADERS,
+        [Description("PAW_NS_TABLE_CELL_SCOPE")]
+        PAW_NS_TABLE_CELL_SCOPE,
+        [Description("PAW_NS_TABLE_HAS_SPEACKTEXT")]
+        PAW_NS_TABLE_HAS_SPEACKTEXT,
+        [Description("PAW_NS_TABLE_HEADER_COLUMN")]
+        PAW_NS_TABLE_HEADER_COLUMN,
+        [Description("PAW_NS_TABLE_HEADER_ROW")]
+        PAW_NS_TABLE_HEADER_ROW,
+        [Description("PAW_NS_TABLE_TYPE")]
+        PAW_NS_TABLE_TYPE,
+        [Description("PAW_NS_TEXT_INLINE")]
+        PAW_NS_TEXT_INLINE,
+        [Description("PAW_NS_VALIDATED")]
+        PAW_NS_VALIDATED,
+        [Description("PDFLanguage")]
+        PDFLanguage,
+        [Description("PPAction")]
+        PPAction,
+        [Description("Parent")]
+        Parent,
+        [Description("ParentText")]
+        ParentText,
+        [Description("PlacementType")]
+        PlacementType,
+        [Description("RCoordinate")]
+        RCoordinate,
+        [Description("ReadOrder")]
+        ReadOrder,
+        [Description("Rotation_cx")]
+        Rotation_cx,
+        [Description("Rotation_cy")]
+        Rotation_cy,
+        [Description("SCoordinate")]
+        SCoordinate,
+        [Description("ShapeRotation")]
+        ShapeRotation,
+        [Description("StrokeColor")]
+        StrokeColor,
+        [Description("TableOrListParentId")]
+        TableOrListParentId,
+        [Description("TargetURL")]
+        TargetURL,
+        [Description("TextAlignOrientation")]
+        TextAlignOrientation,
+        [Description("TextOnly")]
+        TextOnly,
+        [Description("URI")]
+        URI,
+        [Description("Unordenable")]
+        Unordenable,
+        [Description("displayText")]
+        displayText,
+        [Description("eIsToc")]
+        eIsToc,
+        [Description("ePAWTableLinearizeHeaders")]
+        ePAWTableLinearizeHeaders,
+        [Description("eStatus")]
+        eStatus,
+        [Description("eTableSummary")]
+        eTableSummary,
+        [Description("editable")]
+        editable,
+        [Description("enabled")]
+        enabled,
+        [Description("ArtifactID")]
+        etArtifactID,
+        [Description("Generated")]
+        etGenerated,
+        [Description("HorzMerge")]
+        etHorzMerge,
+        [Description("TableCross")]
+        etTableCross,
+        [Description("TableLayer")]
+        etTableLayer,
+        [Description("hyeb")]
+        hyeb,
+        [Description("hyen")]
+        hyen,
+        [Description("hysb")]
+        hysb,
+        [Description("hyst")]
+        hyst,
+        [Description("leadingSpaces")]
+        leadingSpaces,
+        [Description("ppmattexttag")]
+        ppmattexttag,
+        [Description("pptabletitle")]
+        pptabletitle,
+        [Description("progressmatrix")]
+        progressmatrix,
+        [Description("spatbeg")]
+        spatbeg,
+        [Description("spatend")]
+        spatend,
+        [Description("tableId")]
+        tableId,
+        [Description("temp")]
+        temp,
+        [Description("texttype")]
+        texttype,
+        [Description("trailingSpaces")]
+        trailingSpaces,
+        [Description("uid")]
+        uid,
+        [Description("visible")]
+        visible,
+        [Description("xmlcursor")]
+        xmlcursor,
+        [Description("ybottom")]
+        ybottom,
+        [Description("ytop")]
+        ytop,
+        // The same attributes under the spellings the PowerPoint converter uses.
+        [Description("xPath")]
+        BBox = xPath,
+        [Description("xPath")]
+        BBx = xPath,
+        [Description("yPath")]
+        BBy = yPath,
+        [Description("xPath")]
+        CoordsXPath = xPath,
+        [Description("yPath")]
+        CoordsYPath = yPath,
+        [Description("ActionScript")]
+        DataActionScript = ActionScript,
+        [Description("ActionType")]
+        DataActionType = ActionType,
+        [Description("BgColor")]
+        DataBackgroundColor = BgColor,
+        [Description("defaultValue")]
+        DataDefValue = DefaultValue,
+        [Description("FontBold")]
+        DataFontBold = FontBold,
+        [Description("FontItalic")]
+        DataFontItalic = FontItalic,
+        [Description("FontName")]
+        DataFontName = FontName,
+        [Description("FontSize")]
+        DataFontSize = FontSize,
+        [Description("ToolTip")]
+        DataHelp = ToolTip,
+        [Description("MaxLen")]
+        DataMaxlen = MaxLen,
+        [Description("FieldName")]
+        DataName = FieldName,
+        [Description("SubmitType")]
+        DataSubmitType = SubmitType,
+        [Description("SubmitURL")]
+        DataSubmitURL = SubmitURL,
+        [Description("FontColor")]
+        DataTextColor = FontColor,
+        [Description("value")]
+        DataValue = Value,
+        [Description("GroupID")]
+        GroupId = GroupID,
+        [Description("isChart")]
+        IsChart = isChart,
+        [Description("pageNo")]
+        Page = PAGE_NUMBER,
+        [Description("xPath")]
+        XPath = xPath,
+        [Description("yPath")]
+        YBox = yPath,
+        [Description("yPath")]
+        YPath = yPath,
+        [Description("Alt")]
+        alt = Alt,
+        [Description("CellID")]
+        cellId = CellID,
+        [Description("Col")]
+        col = Col,
+        [Description("ColSpan")]
+        colspan = ColSpan,
+        [Description("Cursor")]
+        cursor = Cursor,
+        [Description("Placement")]
+        etBlockInline = Placement,
+        [Description("xPath")]
+        etBoundary = xPath,
+        [Description("bottom")]
+        etBoundaryB = Bottom,
+        [Description("left")]
+        etBoundaryL = Left,
+        [Description("right")]
+        etBoundaryR = Right,
+        [Description("top")]
+        etBoundaryT = Top,
+        [Description("dataType")]
+        etDataType = DataType,
+        [Description("end")]
+        etEnd = End,
+        [Description("GridBefore")]
+        etGridBefore = GridBefore,
+        [Description("ID")]
+        etID = ID,
+        [Description("layer")]
+        etLayer = Layer,
+        [Description("pageNo")]
+        etPageNumber = PAGE_NUMBER,
+        [Description("yPath")]
+        etRotatedBoundary = yPath,
+        [Description("start")]
+        etStart = Start,
+        [Description("type")]
+        etType = Type,
+        [Description("Exclude")]
+        exclude = Exclude,
+        [Description("LinkedHeaders")]
+        linkedHeaders = LinkedHeaders,
+        [Description("OID")]
+        oid = OID,
+        [Description("pageNo")]
+        page = PAGE_NUMBER,
+        [Description("Row")]
+        row = Row,
+        [Description("RowSpan")]
+        rowspan = RowSpan,
+        [Description("Scope")]
+        scope = Scope,
+        [Description("SpeakText")]
+        speaktext = SpeakText,
+        // Used by the Word and the PowerPoint converters.
+        [Description("Alt")]
+        Alt = ytop + 1,
+        [Description("ID")]
+        Id = ID,
+        [Description("pageNo")]
+        PageNo = PAGE_NUMBER,
+        [Description("ParentID")]
+        ParentId = ParentID,
+        [Description("bottom")]
+        bottom = Bottom,
+        [Description("dataType")]
+        dataType = DataType,
+        [Description("end")]
+        end = End,
+        [Description("ID")]
+        id = ID,
+        [Description("layer")]
+        layer = Layer,
+        [Description("left")]
+        left = Left,
+        [Description("pageNo")]
+        pageNo = PAGE_NUMBER,
+        [Description("right")]
+        right = Right,
+        [Description("start")]
+        start = Start,
+        [Description("top")]
+        top = Top,
+        [Description("type")]
+        type = Type
 
     }
 }

@@ -1,3 +1,4 @@
+using System.Xml;
 using GarsaNex.PAW.Common;
 using System.Linq.Expressions;
 

@@ -1,4 +1,5 @@
 using Microsoft.Office.Core;
+using System.Xml;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.PowerPoint;
 
