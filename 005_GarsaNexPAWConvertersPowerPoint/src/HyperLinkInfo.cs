@@ -160,7 +160,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
         /// </summary>
         public void Select()
         {
-            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.NO) return;
+            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No) return;
 
             try
             {

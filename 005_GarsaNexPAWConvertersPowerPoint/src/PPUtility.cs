@@ -580,7 +580,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                     try
                     {
                         int i = 1;
-                        // i is never incremented, so this fallback always appends ".1".
+                        // The fallback appends the shape's position on the slide.
                         foreach (Shape s in slide.Shapes)
                         {
                             if (s == shape)
@@ -588,6 +588,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                 sid = sid + "." + i.ToString();
                                 break;
                             }
+                            i++;
                         }
                     }
                     catch
@@ -628,10 +629,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         public static Dictionary<int, PPTable> LoadTables(Presentation pres, bool Relead = false)
         {
-            // The table map is built once, and the Relead flag never forces a rebuild. Call Reset
-            // to rebuild it. Tables are keyed by shape id, so a later shape with the same id on
-            // another slide overwrites an earlier one.
-            if (TablesInfo == null && !Relead)
+            // The table map is built once, or again when Relead is set. Tables are keyed by shape
+            // id, so a later shape with the same id on another slide overwrites an earlier one.
+            if (TablesInfo == null || Relead)
             {
                 TablesInfo = new Dictionary<int, PPTable>();
                 foreach (var slide in pres.Slides)
@@ -1224,6 +1224,18 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         private static Dictionary<int, PPTable> TablesInfo = null;
 
+        /// <summary>
+        /// Table types stored in PPTable.TableType, in the order of the table checkpoint's type list:
+        /// presentation (layout) table, column headers, column and row headers, other (complex) table.
+        /// </summary>
+        public static class DataTableType
+        {
+            public const int TEXT_MATRIX = 0;
+            public const int TABULAR_MATRIX = 1;
+            public const int TABULAR_WO_SUMMARY = 2;
+            public const int DATA_TABLE = 3;
+        }
+
         public abstract class ListObject
         {
             public abstract enListObjectType Type { get; }
@@ -1363,7 +1375,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 try
                 {
                     // Selection is skipped entirely unless screen reader mode is on.
-                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.NO)
+                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No)
                         return;
                     Slide.Select();
                     PowerPointConverter.PPApp.ActiveWindow.View.GotoSlide(Slide.SlideIndex);
@@ -1529,7 +1541,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             {
                 try
                 {
-                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.NO)
+                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No)
                         return;
                     Slide.Select();
                     PowerPointConverter.PPApp.ActiveWindow.View.GotoSlide(Slide.SlideIndex);
@@ -2128,7 +2140,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             {
                 try
                 {
-                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.NO)
+                    if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No)
                         return;
                     Slide.Select();
                     PowerPointConverter.PPApp.ActiveWindow.View.GotoSlide(Slide.SlideIndex);
@@ -2244,7 +2256,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             {
                 get
                 {
-                    return xShape.GetAttribute(enMetaTags.PAW_NS_FIELD_UNITS, GarsaNex.PAW.Common.MathUtility.enMeasurementUnit.POINT.ToString());
+                    return xShape.GetAttribute(enMetaTags.PAW_NS_FIELD_UNITS, GarsaNex.PAW.Common.MathUtility.enMeasurementUnit.Points.ToString());
                 }
                 set
                 {

@@ -53,7 +53,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             {
                 if (shapeInfo == null)
                 {
-                    shapeInfo = new PPUtility.ShapeInfo(this.ParentSlide, _shape, _shape);
+                    shapeInfo = new PPUtility.ShapeInfo(this.ParentSlide, _shape, _shape, null, null);
                 }
                 return shapeInfo;
             }
@@ -120,7 +120,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
         /// </summary>
         public override bool Tag()
         {
-            PPUtility.FormField field = new PPUtility.FormField(this.ParentSlide, _shape);
+            PPUtility.FormField field = new PPUtility.FormField(this.ParentSlide, _shape, null);
 
             // Labels carry no field data and are written as a figure block holding their value. A
             // P tag is replaced with Figure, and any other tag is kept as it is.

@@ -72,7 +72,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 // "artifact" element.
                 var node = _tagsDoc.CreateNode(XmlNodeType.Element, PDFTag == "[Artifact]" ? "artifact" : PDFTag, "");
                 if (IsBookmark)
-                    node.SetXMLAttributeValue(enMetaTags.BookmarkTitle, paratext.GetReadableString());
+                    node.SetXMLAttributeValue(enMetaTags.BookmarkTitle, StringUtility.GetReadableString(paratext));
                 node.SetXMLAttributeValue(enMetaTags.ID, UniqueId);
                 node.SetXMLAttributeValue(enMetaTags.Page, PageNumber.ToString());
                 node.SetXMLAttributeValue(enMetaTags.OID, ObjectID);

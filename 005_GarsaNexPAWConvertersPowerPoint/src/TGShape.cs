@@ -336,7 +336,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 node.SetXMLAttributeValue(enMetaTags.Bottom, this.BoundingBox.Bottom.ToString());
 
                 // Shapes containing white get fixed fill and stroke colours on the structure node.
-                if (ShapeInfo.shape.CheckShapeContainsWhiteColor())
+                if (PPUtility.CheckShapeContainsWhiteColor(ShapeInfo.shape))
                 {
                     string colorValue = "184DBA";
                     node.SetXMLAttributeValue(enMetaTags.FillColor, colorValue);
@@ -516,7 +516,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             catch { }
             // Text drawn with a texture or colour fill is described by its text the same way, and
             // it keeps the shape away from the text-frame branch below.
-            bool dt = _shape.CheckShapeContainsTextTextureColor(PDFTag);
+            bool dt = PPUtility.CheckShapeContainsTextTextureColor(_shape, PDFTag);
             if (dt)
             {
                 ShapeInfo.AlternativeText = _shape.TextEffect.Text;

@@ -123,7 +123,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                 {
                                     // An attribute is copied only when the LBody does not already
                                     // have it, so the first wrapper carrying a given name wins.
-                                    node.SetXMLAttributeValue(attr.Name.GetValueFromDescription<enMetaTags>(), attr.Value);
+                                    node.SetXMLAttributeValue(MetaDataFactory.GetValueFromDescription<enMetaTags>(attr.Name), attr.Value);
                                 }
                             }
                             removeNodeList.Add(itemNode);

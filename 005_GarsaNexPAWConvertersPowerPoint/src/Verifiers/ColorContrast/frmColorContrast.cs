@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.PowerPoint;
-using PPUtility;
+using static GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 using GarsaNex.PAW.Common;
 using System.Drawing;
 using Color = System.Drawing.Color;
@@ -393,15 +393,15 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
                     {
                         si.PDFTag = "[Artifact]";
                     }
-                    else if (PPUtility.PPUtility.IsFormLabel(si.shape) == true)
+                    else if (PPUtility.IsFormLabel(si.shape) == true)
                     {
                         si.PDFTag = "P";
                     }
-                    else if (PPUtility.PPUtility.IsFormField(si.shape) == true)
+                    else if (PPUtility.IsFormField(si.shape) == true)
                     {
                         si.PDFTag = "Form";
                     }
-                    else if (PPUtility.PPUtility.IsImage(si.shape) == true)
+                    else if (PPUtility.IsImage(si.shape) == true)
                     {
                         si.PDFTag = "Figure";
                     }

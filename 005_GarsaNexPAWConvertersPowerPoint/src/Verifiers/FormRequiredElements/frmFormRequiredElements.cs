@@ -700,7 +700,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements
         {
             try
             {
-                if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.yes)
+                if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.Yes)
                 {
                     this._updatingFormControlsList = true;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using GarsaNex.PAW.Common;
-using PPUtility;
+using static GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 using Office = Microsoft.Office.Core;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Grouping

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using PPUtility;
+using static GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 using GarsaNex.PAW.Common;
 using System.Windows.Interop;
 using System.Windows.Automation.Peers;

@@ -3,7 +3,7 @@ using System.Drawing;
 using GarsaNex.PAW.Common;
 using Microsoft.Office.Interop.PowerPoint;
 using System.Windows.Forms;
-using PPUtility;
+using static GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 using Microsoft.Office.Core;
 using System.Collections.Generic;
 
@@ -136,7 +136,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ImagePatterns
                                 // Built only to read PDFTag; the -1 index means it is not placed
                                 // in the list.
                                 ShapeInfo shapeInfo = new ShapeInfo(slide1, shape, shape, null, ImagesListBox, -1);
-                                if (shape.GetWordArt() == null)
+                                if (PPUtility.GetWordArt(shape) == null)
                                 {
                                     if (shapeInfo.PDFTag == "Figure" || shapeInfo.PDFTag == "Formula")
                                     {
@@ -148,7 +148,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ImagePatterns
                                 // when LoadData would not list it.
                                 if (shape.ShapeStyle != MsoShapeStyleIndex.msoShapeStyleMixed && shape.ShapeStyle != MsoShapeStyleIndex.msoShapeStyleNotAPreset)
                                     return true;
-                                if (shape.IsImage())
+                                if (PPUtility.IsImage(shape))
                                     return true;
                             }
                         }
@@ -195,12 +195,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ImagePatterns
                                 // shapes only when they are images.
                                 if (shapeInfo.PDFTag == "Figure" || shapeInfo.PDFTag == "Formula")
                                 {
-                                    if (shape.GetWordArt() == null)
+                                    if (PPUtility.GetWordArt(shape) == null)
                                     {
                                         shapes.Add(shapeInfo);
                                     }
                                 }
-                                else if (shape.IsImage())
+                                else if (PPUtility.IsImage(shape))
                                 {
                                     shapes.Add(shapeInfo);
                                 }

@@ -6,10 +6,10 @@ using System.Windows.Controls;
 using GarsaNex.PAW.Common;
 using Microsoft.Office.Interop;
 using GarsaNex.PAW.Converters.PowerPoint.Verifiers.StyleMapping.Properties;
-using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.StyleMapping
 {
+    using PowerPoint = Microsoft.Office.Interop.PowerPoint;
     [Plugin(PluginType.System)]
     public partial class frmPPStyleMapping : VerifierBase
     {

@@ -71,7 +71,7 @@ namespace Microsoft.Office.Core
             parent.AppendChildNode(sAtt, "", MsoCustomXMLNodeType.msoCustomXMLNodeAttribute, XMLUtilities.Encode(val));
         }
 
-        public static string GetAttribute(this CustomXMLNode parent, enMetaTags tag, string def)
+        public static string GetAttribute(this CustomXMLNode parent, enMetaTags tag, string def = "")
         {
             var sAtt = MetaDataFactory.GetEnumDescription(tag);
             foreach (CustomXMLNode att in parent.Attributes)
