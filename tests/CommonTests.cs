@@ -38,7 +38,7 @@ namespace PAW.Tests
             ResetCaches();
             RegistryKey key = Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY);
             var oldValues = new[] { "AppFolder", "VerifiersLocation", "WorkingFolder" }.ToDictionary(n => n, n => key.GetValue(n));
-            key.SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory);
+            key.SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
             key.SetValue("VerifiersLocation", Data);
             key.SetValue("WorkingFolder", Path.GetTempPath());
             var handled = new HashSet<Form>();

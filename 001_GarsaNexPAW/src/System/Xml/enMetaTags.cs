@@ -555,40 +555,12 @@ namespace System.Xml
         AT,
         [Description("Action")]
         Action,
-        [Description("ActualTextIsProper")]
-        ActualTextIsProper,
-        [Description("ActualTextType")]
-        ActualTextType,
-        [Description("AltDescription")]
-        AltDescription,
-        [Description("AltText")]
-        AltText,
-        [Description("Angle")]
-        Angle,
-        [Description("Any")]
-        Any,
         [Description("ArtifactNode")]
         ArtifactNode,
-        [Description("Block")]
-        Block,
         [Description("BookmarkName")]
         BookmarkName,
         [Description("BookmarkTitle")]
         BookmarkTitle,
-        [Description("CEndIndex")]
-        CEndIndex,
-        [Description("CStartIndex")]
-        CStartIndex,
-        [Description("CenterX")]
-        CenterX,
-        [Description("CenterY")]
-        CenterY,
-        [Description("Cursor")]
-        Cursor,
-        [Description("CursorEnd")]
-        CursorEnd,
-        [Description("CursorStart")]
-        CursorStart,
         [Description("DataGroupKey")]
         DataGroupKey,
         [Description("DataMaxX")]
@@ -603,48 +575,20 @@ namespace System.Xml
         DataTextX,
         [Description("Destination")]
         Destination,
-        [Description("ElemStart")]
-        ElemStart,
-        [Description("ElementType")]
-        ElementType,
         [Description("FillColor")]
         FillColor,
         [Description("HyperlinkElement")]
         HyperlinkElement,
         [Description("IsSelected")]
         IsSelected,
-        [Description("IsTableOrList")]
-        IsTableOrList,
-        [Description("IsTableOrListType")]
-        IsTableOrListType,
-        [Description("Level")]
-        Level,
-        [Description("LevelName")]
-        LevelName,
         [Description("LinkUUID")]
         LinkUUID,
         [Description("List")]
         List,
         [Description("MC")]
         MC,
-        [Description("MarkefType")]
-        MarkefType,
         [Description("NrPages")]
         NrPages,
-        [Description("OID")]
-        OID,
-        [Description("ObjectBottom")]
-        ObjectBottom,
-        [Description("ObjectID")]
-        ObjectID,
-        [Description("ObjectLeft")]
-        ObjectLeft,
-        [Description("ObjectRight")]
-        ObjectRight,
-        [Description("ObjectTop")]
-        ObjectTop,
-        [Description("OldCursor")]
-        OldCursor,
         [Description("PAW_NS_ACTUAL_TEXT")]
         PAW_NS_ACTUAL_TEXT,
         [Description("PAW_NS_APPEAR_AS_WORD_ARTIFACT")]
@@ -713,28 +657,12 @@ namespace System.Xml
         Parent,
         [Description("ParentText")]
         ParentText,
-        [Description("PlacementType")]
-        PlacementType,
-        [Description("RCoordinate")]
-        RCoordinate,
-        [Description("ReadOrder")]
-        ReadOrder,
-        [Description("Rotation_cx")]
-        Rotation_cx,
-        [Description("Rotation_cy")]
-        Rotation_cy,
-        [Description("SCoordinate")]
-        SCoordinate,
-        [Description("ShapeRotation")]
-        ShapeRotation,
         [Description("StrokeColor")]
         StrokeColor,
         [Description("TableOrListParentId")]
         TableOrListParentId,
         [Description("TargetURL")]
         TargetURL,
-        [Description("TextAlignOrientation")]
-        TextAlignOrientation,
         [Description("TextOnly")]
         TextOnly,
         [Description("URI")]
@@ -765,14 +693,6 @@ namespace System.Xml
         etTableCross,
         [Description("TableLayer")]
         etTableLayer,
-        [Description("hyeb")]
-        hyeb,
-        [Description("hyen")]
-        hyen,
-        [Description("hysb")]
-        hysb,
-        [Description("hyst")]
-        hyst,
         [Description("leadingSpaces")]
         leadingSpaces,
         [Description("ppmattexttag")]
@@ -789,31 +709,47 @@ namespace System.Xml
         tableId,
         [Description("temp")]
         temp,
-        [Description("texttype")]
-        texttype,
         [Description("trailingSpaces")]
         trailingSpaces,
-        [Description("uid")]
-        uid,
         [Description("visible")]
         visible,
         [Description("xmlcursor")]
         xmlcursor,
-        [Description("ybottom")]
-        ybottom,
-        [Description("ytop")]
-        ytop,
-        // The same attributes under the spellings the PowerPoint converter uses.
+        // The same attributes under the other names the PowerPoint converter writes them by.
+        [Description("layer")]
+        ActualTextIsProper = Layer,
+        [Description("dataType")]
+        ActualTextType = DataType,
+        [Description("Rotation")]
+        Angle = Rotation,
+        [Description("dataType")]
+        Any = DataType,
         [Description("xPath")]
         BBox = xPath,
         [Description("xPath")]
         BBx = xPath,
         [Description("yPath")]
         BBy = yPath,
+        [Description("layer")]
+        Block = Layer,
+        [Description("end")]
+        CEndIndex = End,
+        [Description("start")]
+        CStartIndex = Start,
+        [Description("RotationCenterX")]
+        CenterX = RotationCenterX,
+        [Description("RotationCenterY")]
+        CenterY = RotationCenterY,
         [Description("xPath")]
         CoordsXPath = xPath,
         [Description("yPath")]
         CoordsYPath = yPath,
+        [Description("end")]
+        Cursor = End,
+        [Description("end")]
+        CursorEnd = End,
+        [Description("start")]
+        CursorStart = Start,
         [Description("ActionScript")]
         DataActionScript = ActionScript,
         [Description("ActionType")]
@@ -844,28 +780,76 @@ namespace System.Xml
         DataTextColor = FontColor,
         [Description("value")]
         DataValue = Value,
+        [Description("layer")]
+        ElemStart = Layer,
+        [Description("ID")]
+        ElementType = ID,
         [Description("GroupID")]
         GroupId = GroupID,
         [Description("isChart")]
         IsChart = isChart,
+        [Description("layer")]
+        IsTableOrList = Layer,
+        [Description("dataType")]
+        IsTableOrListType = DataType,
+        [Description("layer")]
+        Level = Layer,
+        [Description("dataType")]
+        LevelName = DataType,
+        [Description("Placement")]
+        MarkefType = Placement,
+        [Description("type")]
+        OID = Type,
+        [Description("bottom")]
+        ObjectBottom = Bottom,
+        [Description("type")]
+        ObjectID = Type,
+        [Description("left")]
+        ObjectLeft = Left,
+        [Description("right")]
+        ObjectRight = Right,
+        [Description("top")]
+        ObjectTop = Top,
+        [Description("start")]
+        OldCursor = Start,
         [Description("pageNo")]
         Page = PAGE_NUMBER,
+        [Description("Placement")]
+        PlacementType = Placement,
+        [Description("RotationCenterX")]
+        RCoordinate = RotationCenterX,
+        [Description("Placement")]
+        ReadOrder = Placement,
+        [Description("RotationCenterX")]
+        Rotation_cx = RotationCenterX,
+        [Description("RotationCenterY")]
+        Rotation_cy = RotationCenterY,
+        [Description("RotationCenterY")]
+        SCoordinate = RotationCenterY,
+        [Description("Rotation")]
+        ShapeRotation = Rotation,
+        [Description("Placement")]
+        TextAlignOrientation = Placement,
         [Description("xPath")]
         XPath = xPath,
         [Description("yPath")]
         YBox = yPath,
         [Description("yPath")]
         YPath = yPath,
-        [Description("Alt")]
-        alt = Alt,
+        [Description("XPalinAltText")]
+        alt = XPalinAltText,
+        [Description("XPalinAltText")]
+        AltDescription = XPalinAltText,
+        [Description("XPalinAltText")]
+        AltText = XPalinAltText,
         [Description("CellID")]
         cellId = CellID,
         [Description("Col")]
         col = Col,
         [Description("ColSpan")]
         colspan = ColSpan,
-        [Description("Cursor")]
-        cursor = Cursor,
+        [Description("end")]
+        cursor = End,
         [Description("Placement")]
         etBlockInline = Placement,
         [Description("xPath")]
@@ -898,10 +882,18 @@ namespace System.Xml
         etType = Type,
         [Description("Exclude")]
         exclude = Exclude,
+        [Description("bottom")]
+        hyeb = Bottom,
+        [Description("right")]
+        hyen = Right,
+        [Description("top")]
+        hysb = Top,
+        [Description("left")]
+        hyst = Left,
         [Description("LinkedHeaders")]
         linkedHeaders = LinkedHeaders,
-        [Description("OID")]
-        oid = OID,
+        [Description("type")]
+        oid = Type,
         [Description("pageNo")]
         page = PAGE_NUMBER,
         [Description("Row")]
@@ -912,9 +904,17 @@ namespace System.Xml
         scope = Scope,
         [Description("SpeakText")]
         speaktext = SpeakText,
+        [Description("Placement")]
+        texttype = Placement,
+        [Description("ID")]
+        uid = ID,
+        [Description("xbottom")]
+        ybottom = xbottom,
+        [Description("xtop")]
+        ytop = xtop,
         // Used by the Word and the PowerPoint converters.
-        [Description("Alt")]
-        Alt = ytop + 1,
+        [Description("XPalinAltText")]
+        Alt = XPalinAltText,
         [Description("ID")]
         Id = ID,
         [Description("pageNo")]

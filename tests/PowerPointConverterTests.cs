@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Converters.ConverterManager;
+using GarsaNex.PAW.Converters.PowerPoint;
+using PowerPointStandIn;
+using Xunit;
+
+namespace PAW.Tests
+{
+    /// <summary>Writes a small .pptx: one master and layout, the given slides (shape-tree XML), a picture part.</summary>
+    internal static class Pptx
+    {
+        const string Ns = "xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" " +
+                          "xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\" " +
+                          "xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\"";
+        const string Tree = "<p:nvGrpSpPr><p:cNvPr id=\"1\" name=\"\"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>";
+
+        public static string Xfrm(int x, int y, int w, int h)
+            => $"<a:xfrm><a:off x=\"{x * 12700}\" y=\"{y * 12700}\"/><a:ext cx=\"{w * 12700}\" cy=\"{h * 12700}\"/></a:xfrm>";
+
+        public static string Title(int id, string text)
+            => $"<p:sp><p:nvSpPr><p:cNvPr id=\"{id}\" name=\"Title {id}\"/><p:cNvSpPr/><p:nvPr><p:ph type=\"title\"/></p:nvPr></p:nvSpPr>" +
+               $"<p:spPr>{Xfrm(36, 20, 640, 60)}</p:spPr><p:txBody><a:bodyPr/><a:p><a:r><a:t>{text}</a:t></a:r></a:p></p:txBody></p:sp>";
+
+        /// <summary>A body placeholder: one bulleted paragraph per item; an item "text|url" carries a hyperlink.</summary>
+        public static string Bullets(int id, params string[] items)
+        {
+            var sb = new StringBuilder($"<p:sp><p:nvSpPr><p:cNvPr id=\"{id}\" name=\"Content {id}\"/><p:cNvSpPr/><p:nvPr><p:ph idx=\"1\"/></p:nvPr></p:nvSpPr>" +
+                                       $"<p:spPr>{Xfrm(36, 100, 300, 200)}</p:spPr><p:txBody><a:bodyPr/>");
+            foreach (var item in items)
+            {
+                var parts = item.Split('|');
+                string link = parts.Length > 1 ? "<a:hlinkClick r:id=\"rIdH\"/>" : "";
+                sb.Append($"<a:p><a:pPr><a:buChar char=\"•\"/></a:pPr><a:r><a:rPr lang=\"en-US\">{link}</a:rPr><a:t>{parts[0]}</a:t></a:r></a:p>");
+            }
+            return sb + "</p:txBody></p:sp>";
+        }
+
+        public static string Table(int id, string[,] cells)
+        {
+            var sb = new StringBuilder($"<p:graphicFrame><p:nvGraphicFramePr><p:cNvPr id=\"{id}\" name=\"Table {id}\"/><p:cNvGraphicFramePr/><p:nvPr/></p:nvGraphicFramePr>" +
+                                       $"<p:xfrm><a:off x=\"{360 * 12700}\" y=\"{100 * 12700}\"/><a:ext cx=\"{300 * 12700}\" cy=\"{80 * 12700}\"/></p:xfrm>" +
+                                       "<a:graphic><a:graphicData uri=\"http://schemas.openxmlformats.org/drawingml/2006/table\"><a:tbl><a:tblPr firstRow=\"1\"/><a:tblGrid>");
+            for (int c = 0; c < cells.GetLength(1); c++)
+                sb.Append($"<a:gridCol w=\"{150 * 12700}\"/>");
+            sb.Append("</a:tblGrid>");
+            for (int r = 0; r < cells.GetLength(0); r++)
+            {
+                sb.Append($"<a:tr h=\"{40 * 12700}\">");
+                for (int c = 0; c < cells.GetLength(1); c++)
+                    sb.Append($"<a:tc><a:txBody><a:bodyPr/><a:p><a:r><a:t>{cells[r, c]}</a:t></a:r></a:p></a:txBody></a:tc>");
+                sb.Append("</a:tr>");
+            }
+            return sb + "</a:tbl></a:graphicData></a:graphic></p:graphicFrame>";
+        }
+
+        public static string Picture(int id, string alt)
+            => $"<p:pic><p:nvPicPr><p:cNvPr id=\"{id}\" name=\"Picture {id}\" descr=\"{alt}\"/><p:cNvPicPr/><p:nvPr/></p:nvPicPr>" +
+               $"<p:blipFill><a:blip r:embed=\"rIdImg\"/><a:stretch><a:fillRect/></a:stretch></p:blipFill>" +
+               $"<p:spPr>{Xfrm(400, 300, 100, 100)}<a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom></p:spPr></p:pic>";
+
+        public static string Ole(int id, string progId)
+            => $"<p:graphicFrame><p:nvGraphicFramePr><p:cNvPr id=\"{id}\" name=\"Object {id}\"/><p:cNvGraphicFramePr/><p:nvPr/></p:nvGraphicFramePr>" +
+               $"<p:xfrm><a:off x=\"{100 * 12700}\" y=\"{300 * 12700}\"/><a:ext cx=\"{200 * 12700}\" cy=\"{100 * 12700}\"/></p:xfrm>" +
+               $"<a:graphic><a:graphicData uri=\"http://schemas.openxmlformats.org/presentationml/2006/ole\"><p:oleObj name=\"Object\" progId=\"{progId}\"/></a:graphicData></a:graphic></p:graphicFrame>";
+
+        /// <summary>Each slide: (hidden, shape-tree content).</summary>
+        public static string Make(string path, params (bool hidden, string shapes)[] slides)
+        {
+            using (var doc = PresentationDocument.Create(path, PresentationDocumentType.Presentation))
+            {
+                var pres = doc.AddPresentationPart();
+                var master = pres.AddNewPart<SlideMasterPart>("rIdM");
+                var layout = master.AddNewPart<SlideLayoutPart>("rIdL");
+                layout.AddPart(master, "rIdM");
+                Feed(master, $"<p:sldMaster {Ns}><p:cSld><p:spTree>{Tree}</p:spTree></p:cSld>" +
+                             "<p:clrMap bg1=\"lt1\" tx1=\"dk1\" bg2=\"lt2\" tx2=\"dk2\" accent1=\"accent1\" accent2=\"accent2\" accent3=\"accent3\" " +
+                             "accent4=\"accent4\" accent5=\"accent5\" accent6=\"accent6\" hlink=\"hlink\" folHlink=\"folHlink\"/>" +
+                             "<p:sldLayoutIdLst><p:sldLayoutId id=\"2147483649\" r:id=\"rIdL\"/></p:sldLayoutIdLst></p:sldMaster>");
+                Feed(layout, $"<p:sldLayout {Ns} type=\"obj\"><p:cSld name=\"Title and Content\"><p:spTree>{Tree}</p:spTree></p:cSld></p:sldLayout>");
+                var ids = new StringBuilder();
+                for (int i = 0; i < slides.Length; i++)
+                {
+                    var slide = pres.AddNewPart<SlidePart>("rIdS" + (i + 1));
+                    slide.AddPart(layout, "rIdL");
+                    slide.AddHyperlinkRelationship(new Uri("http://example.com/"), true, "rIdH");
+                    using (var png = new MemoryStream())
+                    {
+                        using (var bmp = new Bitmap(8, 8)) bmp.Save(png, ImageFormat.Png);
+                        png.Position = 0;
+                        slide.AddImagePart(ImagePartType.Png, "rIdImg").FeedData(png);
+                    }
+                    Feed(slide, $"<p:sld {Ns}{(slides[i].hidden ? " show=\"0\"" : "")}><p:cSld><p:spTree>{Tree}{slides[i].shapes}</p:spTree></p:cSld></p:sld>");
+                    ids.Append($"<p:sldId id=\"{256 + i}\" r:id=\"rIdS{i + 1}\"/>");
+                }
+                Feed(pres, $"<p:presentation {Ns}><p:sldMasterIdLst><p:sldMasterId id=\"2147483648\" r:id=\"rIdM\"/></p:sldMasterIdLst>" +
+                           $"<p:sldIdLst>{ids}</p:sldIdLst><p:sldSz cx=\"9144000\" cy=\"6858000\"/><p:notesSz cx=\"6858000\" cy=\"9144000\"/></p:presentation>");
+            }
+            return path;
+        }
+
+        static void Feed(OpenXmlPart part, string xml)
+        {
+            using (var s = new MemoryStream(Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" + xml)))
+                part.FeedData(s);
+        }
+    }
+
+    [Collection("Settings.xml")]
+    public class PowerPointConverterTests
+    {
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "paw-ppt-tests");
+
+        /// <summary>The deck the jobs run on: title, bullets with a link, table and picture; a hidden slide; a closing slide.</summary>
+        private static string Deck(string name, string bullet = "Revenue grew")
+        {
+            Directory.CreateDirectory(Dir);
+            return Pptx.Make(Path.Combine(Dir, name),
+                (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, bullet, "See the site|http://example.com/")
+                        + Pptx.Table(4, new[,] { { "Region", "Sales" }, { "North", "120" } }) + Pptx.Picture(5, "Company logo")),
+                (true, Pptx.Title(2, "Secret slide")),
+                (false, Pptx.Title(2, "Summary") + Pptx.Bullets(3, "Thank you")));
+        }
+
+        /// <summary>Opens the deck in the stand-in and attaches the converter as the add-in does (factory, validation,
+        /// working file name, preparation).</summary>
+        private static IDocumentConverter Attach(string pptx, out PowerPointApp app)
+        {
+            app = new PowerPointApp();
+            app.Open(pptx);
+            Globals.StatusEvent = (f, i, s) => { };
+            IDocumentConverter converter = DocumentConverterFactory.LoadConverter(app);
+            Globals.CONVERTER = converter;
+            string error = "";
+            Assert.True(converter.ValidateDocument(ref error), error);
+            Globals.TempDocName = RegistryUtility.GetWorkingFilename(converter.DocName);
+            converter.Initialize();
+            return converter;
+        }
+
+        /// <summary>Runs the converter's jobs in a progress dialog as the add-in does; no other dialog may come up.</summary>
+        private static void Jobs(params (string name, TaskExecuter job)[] jobs)
+        {
+            using (var pd = new ProgressDialog("PDF"))
+            {
+                foreach (var job in jobs)
+                    pd.AddTask(new TaskInfo(job.name, job.job, pd));
+                pd.ShowDialog();
+            }
+            Assert.Empty(Installation.Dialogs.Where(d => d != "PDF"));
+        }
+
+        private static XmlDocument Tag(IDocumentConverter converter)
+        {
+            var fa = new log4net.Appender.FileAppender { File = "/tmp/ppt.log", Layout = new log4net.Layout.PatternLayout("%message%newline%exception") };
+            fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa);
+            Jobs(("Tagging", converter.TagDocument));
+            var tag = new XmlDocument();
+            tag.Load(Globals.TempDocName + ".tag");
+            return tag;
+        }
+
+        [Fact]
+        public void LoadConverter_PicksPowerPointConverter_ValidateRefusesUnsupportedObject()
+        {
+            Installation.Run(() =>
+            {
+                var converter = Attach(Deck("attach.pptx"), out var app);
+                Assert.IsType<PowerPointConverter>(converter);
+                Assert.Equal(Globals.enOfficeAppType.PowerPoint, converter.SupportedApp);
+                Assert.Same(app.ActiveWindow, converter.ActiveOfficeWindow);
+                Assert.Equal("16.0", converter.AppVersion);
+
+                var other = new PowerPointApp();
+                other.Open(Pptx.Make(Path.Combine(Dir, "ole.pptx"), (false, Pptx.Title(2, "Embedded") + Pptx.Ole(3, "PowerPoint.Show.12"))));
+                var again = DocumentConverterFactory.LoadConverter(other);
+                string error = "";
+                Assert.False(again.ValidateDocument(ref error));
+                Assert.Equal(ResourceManager.GetString("MSG_UNSUPPORTED_OBJECT"), error);
+            });
+        }
+
+        [Fact]
+        public void TagDocument_WritesVisibleSlidesStructure()
+        {
+            Installation.Run(() =>
+            {
+                var tag = Tag(Attach(Deck("tag.pptx"), out _));
+                File.WriteAllText(Path.Combine(Dir, "tag.xml"), tag.OuterXml);
+                string all = tag.OuterXml;
+                Assert.Contains("Quarterly report", all);
+                Assert.Contains("Summary", all);
+                Assert.DoesNotContain("Secret slide", all);
+            }, f => f is ProgressDialog);
+        }
+    }
+}
