@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using GarsaNex.PAW.Emf2PDF;
 using GraphicsPath = System.Drawing.Drawing2D.GraphicsPath;
 
 namespace GarsaNex.PAW.EmfParser.EmfObjects
@@ -169,7 +168,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             pdfFunction = PdfFunction.Type0(PDF.writer, Bounds, Domain, BitsPerSample, 8, 1, Size, Encode, colorBDTA);
 
 
-            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, w, x1, dy }, null, pdfFunction, Extend);
+            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, w, x1, dy }, null, pdfFunction, Extend);
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
         }
 
@@ -205,7 +204,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 tm.Matrix.Transform(ref x0, ref dy);
                 tm.Matrix.Transform(ref x1, ref dy1);
             }
-            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, dy, x1, dy1 }, null, pdfDifFunction, new bool[] { true, true });
+            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, dy, x1, dy1 }, null, pdfDifFunction, new bool[] { true, true });
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
 
 
@@ -257,7 +256,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             gsm.Transform(ref x1, ref y1);
 
 
-            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.Color(0, 0, 0), new float[] { x0, y0, x1, y1 }, null, pdfDifFunction, new bool[] { true, true });
+            PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, y0, x1, y1 }, null, pdfDifFunction, new bool[] { true, true });
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
         }
 
@@ -331,6 +330,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
         }
 
         private EMFParser m_EMFParser;
+        private byte[] m_Data;
         public override EMFRecordData EMFRecordData
         {
             get
@@ -399,9 +399,18 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 case enMetafileDataType.MetafileDataTypeEmfPlusOnly:
                 case enMetafileDataType.MetafileDataTypeEmfPlusDual:
 
-                    System.IO.MemoryStream s = new MemoryStream(this.DataArray, this.DataArray.Length - (int)Size, (int)Size);
-                    Metafile m = (Metafile)System.Drawing.Bitmap.FromStream(s);
-                    this["META"] = m;
+                    if (Type != enMetafileDataType.MetafileDataTypeWmf)
+                    {
+                        m_Data = new byte[Size];
+                        Array.Copy(this.DataArray, this.DataArray.Length - (int)Size, m_Data, 0, (int)Size);
+                    }
+                    // Mono's GDI+ cannot load an EMF: there the converter reads the records from m_Data.
+                    if (m_Data == null || System.Type.GetType("Mono.Runtime") == null)
+                    {
+                        System.IO.MemoryStream s = new MemoryStream(this.DataArray, this.DataArray.Length - (int)Size, (int)Size);
+                        Metafile m = (Metafile)System.Drawing.Bitmap.FromStream(s);
+                        this["META"] = m;
+                    }
                     break;
             }
         }
@@ -433,9 +442,9 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             }
             else
             {
-                Metafile m = ((Metafile)this["META"]);
-                EMFConvertor cr = new EMFConvertor(PDF.writer, m_xNode, m.HorizontalResolution, m.VerticalResolution);
-                cr.ProcessEMF(m, true);
+                Metafile m = this["META"] as Metafile;
+                EMFConvertor cr = new EMFConvertor(PDF.writer, m_xNode, m == null ? 0 : m.HorizontalResolution, m == null ? 0 : m.VerticalResolution);
+                cr.ProcessEMF(m, true, m_Data);
                 return cr.CB;
             }
         }
