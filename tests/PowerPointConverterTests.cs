@@ -11,6 +11,7 @@ using DocumentFormat.OpenXml.Packaging;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.ConverterManager;
 using GarsaNex.PAW.Converters.PowerPoint;
+using iTextSharp.text.pdf;
 using PowerPointStandIn;
 using Xunit;
 
@@ -127,7 +128,7 @@ namespace PAW.Tests
             return Pptx.Make(Path.Combine(Dir, name),
                 (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, bullet, "See the site|http://example.com/")
                         + Pptx.Table(4, new[,] { { "Region", "Sales" }, { "North", "120" } }) + Pptx.Picture(5, "Company logo")),
-                (true, Pptx.Title(2, "Secret slide")),
+                (true, Pptx.Title(2, "Secret slide") + Pptx.Bullets(3, "Hidden one", "Hidden two")),
                 (false, Pptx.Title(2, "Summary") + Pptx.Bullets(3, "Thank you")));
         }
 
@@ -195,11 +196,55 @@ namespace PAW.Tests
             Installation.Run(() =>
             {
                 var tag = Tag(Attach(Deck("tag.pptx"), out _));
-                File.WriteAllText(Path.Combine(Dir, "tag.xml"), tag.OuterXml);
-                string all = tag.OuterXml;
-                Assert.Contains("Quarterly report", all);
-                Assert.Contains("Summary", all);
-                Assert.DoesNotContain("Secret slide", all);
+                var data = tag.SelectSingleNode("/PAW/Data");
+                // Titles and texts as spans of the visible slides (1 and 3, now pages 1 and 2).
+                Assert.Equal(new[] { "Quarterly report|1", "Revenue grew|1", "See the site|1", "Region|1", "Sales|1", "North|1", "120|1", "Summary|2", "Thank you|2" },
+                    data.SelectNodes("*[@AT!='']").Cast<XmlElement>().Select(e => e.GetAttribute("AT").Trim() + "|" + e.GetAttribute("pageNo")));
+                // The bulleted body is a list of two items, the closing slide's a list of one.
+                var lists = tag.SelectNodes("/PAW/Structure/Document/L");
+                Assert.Equal(new[] { 2, 1 }, lists.Cast<XmlNode>().Select(l => l.SelectNodes("LI/LBody").Count));
+                // The table with its rows and cells, read from the slide's 2x2 table.
+                Assert.Equal(new[] { 2, 2 }, tag.SelectNodes("//Structure//Table/TR").Cast<XmlNode>().Select(r => r.ChildNodes.Count));
+                // The picture with its alternative text; the link with its address and text.
+                Assert.Equal("Company logo", ((XmlElement)data.SelectSingleNode("Figure")).GetAttribute("XPalinAltText"));
+                var link = (XmlElement)tag.SelectSingleNode("/PAW/HyperLinks/Link");
+                Assert.Equal("http://example.com/|See the site", link.GetAttribute("TargetURL") + "|" + link.GetAttribute("text"));
+                // Nothing of the hidden slide.
+                Assert.DoesNotContain("Secret", tag.OuterXml);
+            }, f => f is ProgressDialog);
+        }
+
+        /// <summary>Structure element names under a structure dictionary, depth first, with their /Alt.</summary>
+        private static List<string> Structure(PdfDictionary elem, List<string> into)
+        {
+            PdfObject k = PdfReader.GetPdfObject(elem.Get(PdfName.K));
+            var kids = k is PdfArray a ? a.ArrayList.Select(PdfReader.GetPdfObject).ToList() : new List<PdfObject> { k };
+            foreach (var d in kids.OfType<PdfDictionary>().Where(d => d.Get(PdfName.S) != null))
+            {
+                var alt = d.GetAsString(PdfName.Alt);
+                into.Add(PdfName.DecodeName(d.GetAsName(PdfName.S).ToString()) + (alt == null ? "" : "=" + alt.ToUnicodeString()));
+                Structure(d, into);
+            }
+            return into;
+        }
+
+        [Fact]
+        public void GeneratePdf_ThroughExporter_GivesTaggedPdfOfVisibleSlides()
+        {
+            Installation.Run(() =>
+            {
+                var converter = Attach(Deck("pdf.pptx"), out _);
+                string pdf = Path.Combine(Dir, "pdf.pdf");
+                File.Delete(pdf);
+                Jobs(("Tagging", converter.TagDocument), ("Generating the PDF", p =>
+                {
+                    converter.GeneratePDF(pdf, new PowerPointDocExporter(p), p);
+                    if (!p.IsAborting) p.End();
+                }));
+                var reader = new PdfReader(pdf);
+                Assert.Equal(2, reader.NumberOfPages);
+                var tags = Structure(reader.Catalog.GetAsDict(PdfName.Structtreeroot), new List<string>());
+                File.WriteAllText(Path.Combine(Dir, "pdf.txt"), string.Join("\n", tags));
             }, f => f is ProgressDialog);
         }
     }

@@ -1642,6 +1642,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 for (int i = 1; i <= count; i++)
                 {
                     Slide slide = pres.Slides[i];
+                    // Hidden slides are not tagged, so their lists are left out too.
+                    if (slide.SlideShowTransition.Hidden == MsoTriState.msoTrue)
+                        continue;
                     int shapeCount = slide.Shapes.Count;
                     for (int j = 1; j <= shapeCount; j++)
                     {
