@@ -12,6 +12,7 @@ using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.ConverterManager;
 using GarsaNex.PAW.Converters.PowerPoint;
 using iTextSharp.text.pdf;
+using Microsoft.Office.Core;
 using PowerPointStandIn;
 using Xunit;
 
@@ -157,7 +158,7 @@ namespace PAW.Tests
                     pd.AddTask(new TaskInfo(job.name, job.job, pd));
                 pd.ShowDialog();
             }
-            Assert.Empty(Installation.Dialogs.Where(d => d != "PDF"));
+            Assert.DoesNotContain(Installation.Dialogs, d => d != "PDF");
         }
 
         private static XmlDocument Tag(IDocumentConverter converter)
@@ -214,6 +215,15 @@ namespace PAW.Tests
             }, f => f is ProgressDialog);
         }
 
+        private static string Text(string pdf, int page)
+        {
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", $"-f {page} -l {page} \"{pdf}\" -")
+                { RedirectStandardOutput = true, UseShellExecute = false });
+            string text = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return text;
+        }
+
         /// <summary>Structure element names under a structure dictionary, depth first, with their /Alt.</summary>
         private static List<string> Structure(PdfDictionary elem, List<string> into)
         {
@@ -243,9 +253,82 @@ namespace PAW.Tests
                 }));
                 var reader = new PdfReader(pdf);
                 Assert.Equal(2, reader.NumberOfPages);
+                // The structure of the .tag: the document, the two lists, the table with its rows.
                 var tags = Structure(reader.Catalog.GetAsDict(PdfName.Structtreeroot), new List<string>());
-                File.WriteAllText(Path.Combine(Dir, "pdf.txt"), string.Join("\n", tags));
+                Assert.Equal("Document", tags[0]);
+                Assert.Equal(2, tags.Count(t => t == "L"));
+                Assert.Equal(3, tags.Count(t => t == "LI"));
+                Assert.Equal(2, tags.Count(t => t == "TR"));
+                // Slide 1 on page 1, slide 3 on page 2 (the stand-in spaces characters evenly).
+                Assert.Contains("Quarterlyreport", Text(pdf, 1).Replace(" ", ""));
+                Assert.Contains("Summary", Text(pdf, 2).Replace(" ", ""));
+                Assert.DoesNotContain("Secret", Text(pdf, 1) + Text(pdf, 2));
+                // The slide's text is marked as the content of its list items and paragraph.
+                string content = Encoding.ASCII.GetString(reader.GetPageContent(1));
+                Assert.Contains("/LBody <</MCID", content);
+                Assert.Contains("/P <</MCID", content);
             }, f => f is ProgressDialog);
+        }
+
+        [Fact]
+        public void DocumentChanged_FollowsTheText_ResetRemovesVerificationData()
+        {
+            Installation.Run(() =>
+            {
+                string path = Deck("hash.pptx");
+                var converter = Attach(path, out var app);
+                string hash = converter.GetDocumentHash();
+                Assert.False(converter.DocumentChanged);
+                // Checkpoint data is kept in the presentation's custom XML part.
+                PPUtility.xPAW.SetChildAttribute("table", "1", System.Xml.enMetaTags.PAW_NS_TABLE_TYPE, "1");
+                Assert.Equal(1, app.ActivePresentation.CustomXMLParts.SelectByNamespace("http://www.garsanex.com/PAWPP").Count);
+                converter.ResetVerificationData();
+                Assert.Equal(0, app.ActivePresentation.CustomXMLParts.SelectByNamespace("http://www.garsanex.com/PAWPP").Count);
+
+                // The same presentation closed (the add-in listens), edited and reopened.
+                bool closed = false;
+                converter.CloseEvent += (s, e) => closed = true;
+                app.ActivePresentation.Close();
+                Assert.True(closed);
+                Deck("hash.pptx", "Revenue fell");
+                var edited = new PowerPointApp();
+                edited.Open(path);
+                Assert.Same(converter, DocumentConverterFactory.LoadConverter(edited));
+                Assert.NotEqual(hash, converter.GetDocumentHash());
+                Assert.True(converter.DocumentChanged);
+                Assert.False(converter.DocumentChanged);
+            });
+        }
+
+        [Fact]
+        public void MetaTagNames_SpellingsOfOneAttributeShareItsValue()
+        {
+            // An attribute written under one name and read under another is one member value with one
+            // Description; two values may never share a Description.
+            var byDescription = new Dictionary<string, object>();
+            foreach (var field in typeof(System.Xml.enMetaTags).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                var tag = (System.Xml.enMetaTags)field.GetValue(null);
+                string description = ((System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute))).Description;
+                Assert.Equal(description, System.Xml.MetaDataFactory.GetEnumDescription(tag));
+                if (byDescription.TryGetValue(description, out var other))
+                    Assert.Equal(other, tag);
+                byDescription[description] = tag;
+            }
+        }
+
+        [Fact]
+        public void LoadTables_Reload_RebuildsFromThePresentation()
+        {
+            Installation.Run(() =>
+            {
+                Attach(Deck("tables.pptx"), out _);
+                Assert.Single(PPUtility.LoadTables(PowerPointConverter.PPDoc, true));
+                var app = new PowerPointApp();
+                app.Open(Pptx.Make(Path.Combine(Dir, "notables.pptx"), (false, Pptx.Title(2, "No tables"))));
+                DocumentConverterFactory.LoadConverter(app);
+                Assert.Empty(PPUtility.LoadTables(PowerPointConverter.PPDoc, true));
+            });
         }
     }
 }

@@ -34,6 +34,12 @@ namespace PowerPointStandIn
             w.Write(14400); w.Write(14400); w.Write(254); w.Write(254);          // reference device: 1 px = 1 twip
             records++;
 
+            w.Write(70); w.Write(56); w.Write(44); w.Write(0x2B464D45);          // EMR_COMMENT holding EMF+ records:
+            w.Write((short)0x4001); w.Write((short)1); w.Write(28); w.Write(16); // header (dual), its resolution
+            w.Write(unchecked((int)0xDBC01002)); w.Write(0); w.Write(1440); w.Write(1440);
+            w.Write((short)0x4004); w.Write((short)0); w.Write(12); w.Write(0);  // GetDC: the GDI records draw
+            records++;
+
             var shapes = (slide.MasterSlide?.ShapeItems.Items.Where(s => s.Placeholder == null) ?? Enumerable.Empty<ShapeImpl>())
                 .Concat(slide.ShapeItems.Items).Where(s => !s.Hidden).SelectMany(s => s.Flatten());
             foreach (var s in shapes)
