@@ -207,7 +207,7 @@ namespace PAW.Tests
                 // The table with its rows and cells, read from the slide's 2x2 table.
                 Assert.Equal(new[] { 2, 2 }, tag.SelectNodes("//Structure//Table/TR").Cast<XmlNode>().Select(r => r.ChildNodes.Count));
                 // The picture with its alternative text; the link with its address and text.
-                Assert.Equal("Company logo", ((XmlElement)data.SelectSingleNode("Figure")).GetAttribute("XPalinAltText"));
+                Assert.Equal("Company logo", ((XmlElement)data.SelectSingleNode("Figure")).GetAttribute("Alt"));
                 var link = (XmlElement)tag.SelectSingleNode("/PAW/HyperLinks/Link");
                 Assert.Equal("http://example.com/|See the site", link.GetAttribute("TargetURL") + "|" + link.GetAttribute("text"));
                 // Nothing of the hidden slide.

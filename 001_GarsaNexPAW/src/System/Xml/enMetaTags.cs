@@ -836,8 +836,8 @@ namespace System.Xml
         YBox = yPath,
         [Description("yPath")]
         YPath = yPath,
-        [Description("XPalinAltText")]
-        alt = XPalinAltText,
+        [Description("Alt")]
+        alt = Alt,
         [Description("XPalinAltText")]
         AltDescription = XPalinAltText,
         [Description("XPalinAltText")]
@@ -913,8 +913,8 @@ namespace System.Xml
         [Description("xtop")]
         ytop = xtop,
         // Used by the Word and the PowerPoint converters.
-        [Description("XPalinAltText")]
-        Alt = XPalinAltText,
+        [Description("Alt")]
+        Alt = xmlcursor + 1,
         [Description("ID")]
         Id = ID,
         [Description("pageNo")]
