@@ -140,6 +140,11 @@ namespace PAW.Tests
             app = new PowerPointApp();
             app.Open(pptx);
             Globals.StatusEvent = (f, i, s) => { };
+            // The factory keeps the first converter it made, and the path it read first, for the whole process.
+            var factory = typeof(DocumentConverterFactory);
+            const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            factory.GetField("documentConverter", Static).SetValue(null, null);
+            factory.GetField("PowrPointConverterAssembly", Static).SetValue(null, RegistryUtility.GetValue("AppFolder") + "GarsaNex.PAW.Converters.PowerPoint.dll");
             IDocumentConverter converter = DocumentConverterFactory.LoadConverter(app);
             Globals.CONVERTER = converter;
             string error = "";
