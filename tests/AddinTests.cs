@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Extensibility;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.ConverterManager;
 using log4net.Appender;
+using PpViewType = Microsoft.Office.Interop.PowerPoint.PpViewType;
 using log4net.Repository.Hierarchy;
 using OfficeStandIn;
 using PAW_Addin;
@@ -36,21 +39,33 @@ namespace PAW.Tests
             public IEnumerable<string> Errors => Log.GetEvents().Select(e => e.RenderedMessage);
         }
 
-        /// <summary>Word (stand-in) with a saved document loads the add-in; job runs with its ribbon; shutdown follows.</summary>
-        private static void Host(Action<Hosted> job, Func<Form, bool> answer = null)
+        /// <summary>Word (or PowerPoint) stand-in with a saved document loads the add-in; job runs with its ribbon; shutdown follows.</summary>
+        private static void Host(Action<Hosted> job, Func<Form, bool> answer = null, bool powerPoint = false)
         {
-            string docx = Path.Combine(Path.GetTempPath(), "AddinTest.docx");
-            using (WordprocessingDocument doc = WordprocessingDocument.Create(docx, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-                doc.AddMainDocumentPart().Document = new Document(new Body(new Paragraph(new Run(new Text("Text.")))));
+            string file = Path.Combine(Path.GetTempPath(), powerPoint ? "AddinTest.pptx" : "AddinTest.docx");
+            if (powerPoint)
+                Pptx.Make(file, (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, "Revenue grew")));
+            else
+                using (WordprocessingDocument doc = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                    doc.AddMainDocumentPart().Document = new Document(new Body(new Paragraph(new Run(new Text("Text.")))));
             Hosted host = new Hosted();
             var root = ((Hierarchy)log4net.LogManager.GetRepository()).Root;
             Installation.Run(() =>
             {
                 root.AddAppender(host.Log);
-                host.App = new WordStandIn.WordApplication(docx);
+                // The factory keeps the first converter it made, and the paths it read first, for the whole process.
+                const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
+                typeof(DocumentConverterFactory).GetField("documentConverter", Static).SetValue(null, null);
+                typeof(DocumentConverterFactory).GetField("PowrPointConverterAssembly", Static).SetValue(null, RegistryUtility.GetValue("AppFolder") + "GarsaNex.PAW.Converters.PowerPoint.dll");
+                if (powerPoint)
+                    (host.App = new PowerPointStandIn.PowerPointApp()).GetType().GetMethod("Open").Invoke(host.App, new object[] { file });
+                else
+                    host.App = new WordStandIn.WordApplication(file);
+                string data = RegistryUtility.GetWorkingFilename(file) + ".dc.xml";
+                File.Delete(data);
                 Array custom = new object[0];
                 host.Addin.OnConnection(host.App, ext_ConnectMode.ext_cm_Startup, null, ref custom);
-                host.Ribbon = new Ribbon(host.Addin, host.Addin.GetCustomUI("Microsoft.Word.Document"));
+                host.Ribbon = new Ribbon(host.Addin, host.Addin.GetCustomUI(powerPoint ? "Microsoft.PowerPoint.Presentation" : "Microsoft.Word.Document"));
                 host.Addin.CTPFactoryAvailable(new TaskPaneFactory(host.Window));
                 try { job(host); }
                 finally
@@ -58,7 +73,8 @@ namespace PAW.Tests
                     host.Addin.OnBeginShutdown(ref custom);
                     host.Addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
                     root.RemoveAppender(host.Log);
-                    File.Delete(docx);
+                    File.Delete(file);
+                    File.Delete(data);
                 }
             }, f => { host.Dialogs.Add(f); return answer != null && answer(f); });
         }
@@ -87,18 +103,32 @@ namespace PAW.Tests
             });
         }
 
+        /// <summary>Answers the standard dialog with "WCAG 2.0" (recording the choices it offered); other dialogs are cancelled.</summary>
+        private static Func<Form, bool> ChooseWcag(List<string> offered) => f =>
+        {
+            if (f.GetType().Name != "StandardForm") return false;
+            var choices = f.Controls[0].Controls.OfType<RadioButton>().ToList();
+            offered.Add(string.Join(",", choices.Select(r => r.Text + (r.Checked ? "*" : ""))));
+            choices.Single(r => r.Text == "WCAG 2.0").Checked = true;
+            f.DialogResult = DialogResult.OK;
+            return true;
+        };
+
         [Fact]
         public void StartingWithoutALicenceOpensNoPane()
         {
+            // A presentation the converter accepts: past the licence the pane would open.
+            var offered = new List<string>();
             Host(h =>
             {
                 h.Ribbon.Click("btnStartPAW");
                 Assert.False(h.Addin.Com.IsPAWVisible());
                 Assert.Empty(h.Window.Controls);
+                Assert.Empty(offered);
                 Assert.Equal(ResourceManager.GetString("LBL_btnStartPAW"), h.Ribbon.Label("btnStartPAW"));
                 Assert.Equal(2, h.Ribbon.Invalidations);
                 Assert.Empty(h.Errors);
-            });
+            }, ChooseWcag(offered), powerPoint: true);
         }
 
         [Fact]
@@ -116,6 +146,35 @@ namespace PAW.Tests
                 Assert.Empty(h.Errors);
                 Assert.Empty(h.Dialogs);
             });
+        }
+
+        [Fact]
+        public void PastTheLicenceThePaneOpensWithTheChosenStandardAndClosesBackToTheUsersView()
+        {
+            var offered = new List<string>();
+            Host(h =>
+            {
+                var window = ((PowerPointStandIn.PowerPointApp)h.App).ActiveWindow;
+                PpViewType sorter = (PpViewType)7; // the user's slide-sorter view
+                window.ViewType = sorter;
+                typeof(CSCom).GetMethod("OpenPane", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(h.Addin.Com, null);
+                Assert.True(h.Addin.Com.IsPAWVisible());
+                Assert.Equal(PpViewType.ppViewNormal, window.ViewType);
+                TreeView tree = Installation.Find<TreeView>(h.Window, "treVerifiers");
+                Assert.Equal(new[] { "Content Preparation", "WCAG 2.0" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(ResourceManager.GetString("LBL_ClosePAW_PowerPoint"), h.Ribbon.Label("btnStartPAW"));
+                Assert.True(h.Ribbon.Visible("ClosePAW"));
+
+                h.Ribbon.Click("ClosePAW");
+                Assert.False(h.Addin.Com.IsPAWVisible());
+                Assert.Equal(sorter, window.ViewType);
+                Assert.Empty(h.Window.Controls.Find("treVerifiers", true));
+                var data = new XmlDocument();
+                data.Load(Globals.TempDocName + ".dc.xml");
+                Assert.Equal("WCAG 2.0", data.DocumentElement.GetAttribute("standardName"));
+            }, ChooseWcag(offered), powerPoint: true);
+            // One choice per category of Verifiers.xml; the stored standard (none yet) defaults to Section 508.
+            Assert.Equal(new[] { "Content Preparation,WCAG 2.0,Section 508*" }, offered);
         }
 
         [Fact]

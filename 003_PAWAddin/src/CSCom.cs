@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using GarsaNex.PAW.Common;
@@ -73,7 +74,12 @@ namespace PAW_Addin
             if (!LicenseManager.CheckNewLicense())
                 return;
             LicenseManager.SetTimerIsActive();
+            OpenPane();
+        }
 
+        /// <summary>The steps past the licence check.</summary>
+        private void OpenPane()
+        {
             IDocumentConverter loaded = DocumentConverterFactory.LoadConverter(application);
             if (loaded == null)
             {
@@ -234,11 +240,14 @@ namespace PAW_Addin
                 pd.AddTask(new TaskInfo("Generating the PDF", p =>
                 {
                     // Word renders its pages' metafiles itself; PowerPoint exports through the host, handing each
-                    // page to an exporter object (not written yet: null until the PowerPoint exporter exists).
+                    // page to the exporter the converter's assembly brings.
                     if (converter.InternalEMFProcessing)
                         ((dynamic)converter).GeneratePDFX(pdfFile, null, p);
                     else
-                        converter.GeneratePDF(pdfFile, null, p);
+                    {
+                        Type exporter = converter.GetType().Assembly.GetTypes().First(t => typeof(IMsoDocExporter).IsAssignableFrom(t));
+                        converter.GeneratePDF(pdfFile, Activator.CreateInstance(exporter, p), p);
+                    }
                     if (!p.IsAborting)
                         p.End();
                 }, pd));
