@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Wordprocessing;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 using Extensibility;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.ConverterManager;
@@ -47,7 +47,7 @@ namespace PAW.Tests
                 Pptx.Make(file, (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, "Revenue grew")));
             else
                 using (WordprocessingDocument doc = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-                    doc.AddMainDocumentPart().Document = new Document(new Body(new Paragraph(new Run(new Text("Text.")))));
+                    doc.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Paragraph(new W.Run(new W.Text("Text.")))));
             Hosted host = new Hosted();
             var root = ((Hierarchy)log4net.LogManager.GetRepository()).Root;
             Installation.Run(() =>
@@ -175,6 +175,40 @@ namespace PAW.Tests
             }, ChooseWcag(offered), powerPoint: true);
             // One choice per category of Verifiers.xml; the stored standard (none yet) defaults to Section 508.
             Assert.Equal(new[] { "Content Preparation,WCAG 2.0,Section 508*" }, offered);
+        }
+
+        [Fact]
+        public void GeneratePdfFromThePaneWritesATaggedPdf()
+        {
+            string pdf = Path.Combine(Path.GetTempPath(), "AddinTest.pdf");
+            var offered = new List<string>();
+            Func<Form, bool> standard = ChooseWcag(offered);
+            Host(h =>
+            {
+                typeof(CSCom).GetMethod("OpenPane", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(h.Addin.Com, null);
+                Installation.Find<Button>(h.Window, "btnGeneratePDF").PerformClick();
+                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+                Assert.Contains("/StructTreeRoot", File.ReadAllText(pdf));
+                Assert.Contains(Installation.Dialogs, d => d.EndsWith(string.Format(ResourceManager.GetString("MSG_PDF_CREATED"), pdf)));
+                File.Delete(pdf);
+            }, f =>
+            {
+                if (standard(f)) return true;
+                if ((f.AcceptButton as Button)?.Text == "Create unverified PDF")
+                    f.DialogResult = DialogResult.OK;
+                else if (f.Text == "Save As")
+                {
+                    // Mono's file dialog: file name box and Save button.
+                    Func<Control, IEnumerable<Control>> all = null;
+                    all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(all));
+                    File.Delete(pdf);
+                    all(f).OfType<ComboBox>().First(c => c.Text.EndsWith(".pdf")).Text = pdf;
+                    all(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                }
+                else
+                    return false;
+                return true;
+            }, powerPoint: true);
         }
 
         [Fact]
