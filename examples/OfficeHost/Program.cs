@@ -42,9 +42,9 @@ namespace OfficeHost
             {
                 window.ShowRibbon(new Ribbon(addin, addin.GetCustomUI(powerPoint ? "Microsoft.PowerPoint.Presentation" : "Microsoft.Word.Document")));
                 addin.CTPFactoryAvailable(new TaskPaneFactory(window));
+                window.FormClosing += (s, e) => addin.OnBeginShutdown(ref custom);
                 Application.Run(window);
             }
-            addin.OnBeginShutdown(ref custom);
             addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             return 0;
         }
