@@ -617,6 +617,32 @@ namespace GarsaNex.PAW.Converters.Word
         }
 
         /// <summary>
+        /// The box of a form field's range: top and bottom of its first character, left of the first
+        /// and right of the last. Null when there is no form field or no position.
+        /// </summary>
+        public static BoundingBox GetFieldBoundingBox(FormField formField)
+        {
+            return formField == null ? null : GetRangeCharactersBox(formField.Range);
+        }
+
+        /// <summary>The box of a content control's range, as GetFieldBoundingBox.</summary>
+        public static BoundingBox GetContentControlBoundingBox(ContentControl contentControl)
+        {
+            return contentControl == null ? null : GetRangeCharactersBox(contentControl.Range);
+        }
+
+        private static BoundingBox GetRangeCharactersBox(Range range)
+        {
+            if (range == null || range.End <= range.Start) return null;
+            float top, bottom, left, right, firstRight, lastLeft;
+            GetCharacterTopAndBottom(range, range.Start, out top, out bottom, false);
+            GetCharacterLeftAndRight(range, range.Start, out left, out firstRight, false);
+            GetCharacterLeftAndRight(range, range.End - 1, out lastLeft, out right, false);
+            if (top < 0 || left < 0 || right < 0) return null;
+            return new BoundingBox(left, top, Math.Max(right, firstRight), bottom);
+        }
+
+        /// <summary>
         /// Get the bounding box for a given inline shap
         /// </summary>
         /// <param name="inlineshape"></param>

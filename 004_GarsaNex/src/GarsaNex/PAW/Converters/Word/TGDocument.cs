@@ -567,7 +567,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 pageRectInfo.RectangleType = pageRect.GetRectangleType();
 
                                 // Process only Content rectangles
-                                if (pageRectInfo.RectangleType != RectangleType.Content) continue;
+                                if (pageRectInfo.RectangleType != WdRectangleType.wdTextRectangle) continue;
 
                                 listParagraphs = rectRange.ListParagraphs;
 

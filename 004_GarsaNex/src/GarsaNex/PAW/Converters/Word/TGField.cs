@@ -570,7 +570,7 @@ namespace GarsaNex.PAW.Converters.Word
             float size = range.Font.Size;
             WdFieldType type = this._formField.Type;
             string str2 = "//Object[@ID='" + this._formField.GetID() + "']";
-            XmlNode node = this._verificationDoc.DocumentElement.SelectSingleNode(str2);
+            XmlNode node = _verificationDoc.DocumentElement.SelectSingleNode(str2);
             if (node != null)
             {
                 // Width is copied only for text inputs and drop-downs, and only when it parses to
@@ -842,7 +842,7 @@ namespace GarsaNex.PAW.Converters.Word
         /// </summary>
         protected bool TagContentControlFormElement()
         {
-            this.FieldXmlNode = this._tagsDoc.CreateNode(XmlNodeType.Element, "Form", "");
+            this.FieldXmlNode = _tagsDoc.CreateNode(XmlNodeType.Element, "Form", "");
             this.AddDataNode(this.FieldXmlNode, null, false);
             this.FieldXmlNode.SetXMLAttributeValue(enMetaTags.FORM_ELEMENT_NAME, this.FieldName);
             this.FieldXmlNode.SetXMLAttributeValue(enMetaTags.FORM_ELEMENT_TYPE, this.FieldType);
@@ -896,7 +896,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             if (str != null)
             {
-                node = this._verificationDoc.DocumentElement.SelectSingleNode(str);
+                node = _verificationDoc.DocumentElement.SelectSingleNode(str);
                 if (node != null)
                 {
                     if (node.GetXMLAttributeValue(enMetaTags.FORM_ELEMENT_WIDTH) != null)
@@ -1032,7 +1032,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             if (!s.Equals(""))
             {
-                XmlAttribute node2 = this._tagsDoc.CreateAttribute("Options");
+                XmlAttribute node2 = _tagsDoc.CreateAttribute("Options");
                 node2.Value = s;
                 this.FieldXmlNode.Attributes.Append(node2);
             }
@@ -1081,7 +1081,7 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 return true;
             }
-            this.FieldXmlNode = this._tagsDoc.CreateNode(XmlNodeType.Element, "Form", "");
+            this.FieldXmlNode = _tagsDoc.CreateNode(XmlNodeType.Element, "Form", "");
             this.AddDataNode(this.FieldXmlNode, null, false);
             this.FieldXmlNode.SetXMLAttributeValue(enMetaTags.FORM_ELEMENT_NAME, this.FieldName);
             this.FieldXmlNode.SetXMLAttributeValue(enMetaTags.FORM_ELEMENT_TYPE, this.FieldType);
@@ -1211,7 +1211,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             if (!s2.Equals(""))
             {
-                XmlAttribute node = this._tagsDoc.CreateAttribute("Options");
+                XmlAttribute node = _tagsDoc.CreateAttribute("Options");
                 node.Value = s2;
                 this.FieldXmlNode.Attributes.Append(node);
             }

@@ -3,6 +3,7 @@ using log4net;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Microsoft.Office.Interop.Word;
 using NetCP = GarsaNex.PAW.Common;
 
 namespace GarsaNex.PAW.Converters.Word

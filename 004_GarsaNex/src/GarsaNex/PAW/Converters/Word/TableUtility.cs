@@ -8,11 +8,9 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Drawing.Imaging;
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.LogManager;
 
 using System.Xml.Linq;
 using System.Linq;
-using VerificationDataRowCollection = GarsaNex.PAW.Common.Verification.Table.VerificationDataRowCollection;
 
 namespace GarsaNex.PAW.Converters.Word
 {
@@ -32,17 +30,17 @@ namespace GarsaNex.PAW.Converters.Word
                 // used as TableOrderID, so ordering follows document position.
                 string caption =  tbl.Range.Start.ToString() + "," + tbl.Range.End.ToString();
 
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.Id, "ID " + tbl.ID);
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.Caption, "Table " + caption);
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.TableOrderID, caption);
+                tbl.SetMetaAtt(enMetaTags.ID, "ID " + tbl.ID);
+                tbl.SetMetaAtt(enMetaTags.Caption, "Table " + caption);
+                tbl.SetMetaAtt(enMetaTags.TableOrderID, caption);
                 // Tableflag "-1" is what LoadTable later parses into TableInformation.Type.
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.Tableflag, "-1");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.TableCorrectRowCount, "0");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.TableCorrectCellCount, "0");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.per_tb_is_verified, "0");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.per_IsIFN, "no");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.Header, "");
-                tbl.SetMetaAtt(XmlFormatter.enMetaTags.table_Merge_Activity, "H");
+                tbl.SetMetaAtt(enMetaTags.Tableflag, "-1");
+                tbl.SetMetaAtt(enMetaTags.TableCorrectRowCount, "0");
+                tbl.SetMetaAtt(enMetaTags.TableCorrectCellCount, "0");
+                tbl.SetMetaAtt(enMetaTags.per_tb_is_verified, "0");
+                tbl.SetMetaAtt(enMetaTags.per_IsIFN, "no");
+                tbl.SetMetaAtt(enMetaTags.Header, "");
+                tbl.SetMetaAtt(enMetaTags.table_Merge_Activity, "H");
             }
             catch (Exception )
             {
@@ -77,7 +75,7 @@ namespace GarsaNex.PAW.Converters.Word
             // Type is re-read from the Tableflag metadata on every call, even on a cache hit, so
             // flag changes made after the first load are picked up. A missing flag parses as "0";
             // a non-numeric flag throws here.
-            ti.Type = Int32.Parse(wordTable.GetMetaAtt(XmlFormatter.enMetaTags.Tableflag) ?? "0");
+            ti.Type = Int32.Parse(wordTable.GetMetaAtt(enMetaTags.Tableflag) ?? "0");
             return ti;
         }
 
@@ -277,7 +275,7 @@ namespace GarsaNex.PAW.Converters.Word
                         continue;
                     // Only valid table rectangles from text-frame stories are taken; main-story
                     // tables were already collected above.
-                    if (pageRectInfo.RectangleType != RectangleInfoType.Table)
+                    if (pageRectInfo.RectangleType != WdRectangleType.wdTextRectangle)
                         continue;
                     if (pageRectInfo.StoryType != WdStoryType.wdTextFrameStory)
                         continue;
@@ -336,7 +334,7 @@ namespace GarsaNex.PAW.Converters.Word
                 return false;
             }
 
-            string verData = table.GetMetaAtt(XmlFormatter.enMetaTags.per_tb_is_verified);
+            string verData = table.GetMetaAtt(enMetaTags.per_tb_is_verified);
 
             // A missing flag and "0", the value CreateDefaultSetting writes, both count as not
             // verified; the table is scrolled into view and selected before the message is shown.

@@ -303,7 +303,27 @@ namespace GarsaNex.PAW.Converters.Word
             return false;
         }
 
-        public object OfficeApplicationObject => WordApp;
+        public object OfficeApplicationObject
+        {
+            get { return WordApp; }
+            set
+            {
+                if (WordApp != null)
+                {
+                    WordApp.DocumentBeforeClose -= oWord_DocumentBeforeClose;
+                    WordApp.DocumentBeforeSave -= oWord_DocumentBeforeSave;
+                    WordApp.DocumentOpen -= oWord_DocumentOpen;
+                }
+                WordApp = (Application)value;
+                MSWordUtility.WordApp = WordApp;
+                WWin = WordApp.ActiveWindow;
+                WDoc = WordApp.ActiveDocument;
+                version = WordApp.Version;
+                WordApp.DocumentBeforeClose += oWord_DocumentBeforeClose;
+                WordApp.DocumentBeforeSave += oWord_DocumentBeforeSave;
+                WordApp.DocumentOpen += oWord_DocumentOpen;
+            }
+        }
         public string AppVersion => version;
         public string GetDocumentHash()
         {
@@ -1223,9 +1243,9 @@ namespace GarsaNex.PAW.Converters.Word
                 //if there are tables of content fields, give a choice to user whether they want to let PAW udpates TOC and replace the PageRef with the correct values.
                 if (WDoc.TablesOfContents.Count > 0)
                 {
-                    // The prompt appears only while the preference is unset. Cancel stops
-                    // validation, and any other answer goes on to refresh the page numbers.
-                    if (Utilities.UpdateTOC == PropertiesForm.enYesNo.enUnset
+                    // The prompt appears unless the preference says to update without asking. Cancel
+                    // stops validation, and any other answer goes on to refresh the page numbers.
+                    if (Utilities.UpdateTOC == PropertiesForm.enYesNo.No
                         && CustomizedTopMostMessageBox.Show(ResourceManager.GetString("MSG_UPDATE_TOC"), ResourceManager.ApplicationName, "Yes", "No", System.Drawing.SystemIcons.Warning) == DialogResult.Cancel)
                     {
                         error = ResourceManager.GetString("ERROR_UPDATE_TOC");

@@ -5,12 +5,7 @@ using Microsoft.Office.Interop.Word;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 using System.Xml;
 using GarsaNex.PAW.Converters.Word;
-using ReferenceLookupProvider;
-using GarsaNex.PAW.Converters.Word.Services.Interfaces;
-using GarsaNex.PAW.Converters.Word.Helpers;
-using GarsaNex.PAW.Converters.Word.ConverterTags;
 using Microsoft.Office.Core;
-using GarsaNex.PAW.Converters.Word.Structure;
 using GarsaNex.PAW.Common;
 
 

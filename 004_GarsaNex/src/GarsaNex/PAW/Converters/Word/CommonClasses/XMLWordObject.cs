@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 using WordInterop = Microsoft.Office.Interop.Word;
-using GarsaNex.PAW.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.CommonClasses;
 

@@ -1,0 +1,13 @@
+// TEMPORARY: placeholders for types other helpers' branches bring into 001 (BoundingPolygon with the licence
+// branch, the EmfParser namespace with the emf branch); delete each part once main has the real one.
+namespace GarsaNex.PAW.EmfParser { }
+namespace GarsaNex.PAW.Common
+{
+    public class BoundingPolygon
+    {
+        public BoundingPolygon() { }
+        public BoundingPolygon(BoundingBox box) { }
+        public string XPath() { return ""; }
+        public string YPath() { return ""; }
+    }
+}
