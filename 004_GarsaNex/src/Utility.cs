@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Xml;
 using GarsaNex.PAW.Common;
 using Microsoft.Office.Interop.Word;
 using System.Runtime.InteropServices;

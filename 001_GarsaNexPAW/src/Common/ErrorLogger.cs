@@ -10,6 +10,9 @@ namespace GarsaNex.PAW.Common
     {
         private static ILog Log => LogManager.GetLogger(typeof(ErrorLogger));
 
+        /// <summary>The product name, used as the event log source.</summary>
+        public static string ApplicationName => ResourceManager.ApplicationName;
+
         public static void LogException(Exception ex)
         {
             try { Log.Error(ex?.Message, ex); } catch { }

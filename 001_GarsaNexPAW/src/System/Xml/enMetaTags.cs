@@ -547,7 +547,476 @@ namespace System.Xml
         /// When the accessibility report was generated (verification data root).
         /// </summary>
         [Description("timestamp")]
-        TimeStamp
+        TimeStamp,
+
+        // Names the Word converter (004) uses: new attributes, then other spellings of existing ones
+        // (same value and attribute name).
+        [Description("AddAdEndOfPage")]
+        AddAdEndOfPage,
+        [Description("AfterPrintOrder")]
+        AfterPrintOrder,
+        [Description("Alignment")]
+        Alignment,
+        [Description("AltTxt")]
+        AltTxt,
+        [Description("AnchrdImg")]
+        AnchrdImg,
+        [Description("BUTTON_ACTION_METHOD")]
+        BUTTON_ACTION_METHOD,
+        [Description("BUTTON_ACTION_TYPE")]
+        BUTTON_ACTION_TYPE,
+        [Description("BUTTON_ACTION_URL")]
+        BUTTON_ACTION_URL,
+        [Description("BUTTON_CUSTOM_SCRIPT_TYPE")]
+        BUTTON_CUSTOM_SCRIPT_TYPE,
+        [Description("BackgroundColor")]
+        BackgroundColor,
+        [Description("Bottom_i")]
+        Bottom_i,
+        [Description("CHECKBOX_FORM_LABEL_LEFT")]
+        CHECKBOX_FORM_LABEL_LEFT,
+        [Description("CHECKBOX_FORM_LAYOUT_BOTTOM")]
+        CHECKBOX_FORM_LAYOUT_BOTTOM,
+        [Description("CHECKBOX_FORM_LAYOUT_LEFT")]
+        CHECKBOX_FORM_LAYOUT_LEFT,
+        [Description("CHECKBOX_FORM_LAYOUT_RIGHT")]
+        CHECKBOX_FORM_LAYOUT_RIGHT,
+        [Description("CHECKBOX_FORM_LAYOUT_TOP")]
+        CHECKBOX_FORM_LAYOUT_TOP,
+        [Description("CaptionCell")]
+        CaptionCell,
+        [Description("CellHeaderScope")]
+        CellHeaderScope,
+        [Description("ColumnIndex")]
+        ColumnIndex,
+        [Description("ColumnSpan")]
+        ColumnSpan,
+        [Description("ConfidenceLevel")]
+        ConfidenceLevel,
+        [Description("Container")]
+        Container,
+        [Description("Content")]
+        Content,
+        [Description("CreatorValue")]
+        CreatorValue,
+        [Description("Display")]
+        Display,
+        [Description("ElementOrder")]
+        ElementOrder,
+        [Description("EndPosition")]
+        EndPosition,
+        [Description("ExcludeFromReading")]
+        ExcludeFromReading,
+        [Description("FORM_ELEMENT_ALIGNMENT")]
+        FORM_ELEMENT_ALIGNMENT,
+        [Description("FORM_ELEMENT_BOTTOM")]
+        FORM_ELEMENT_BOTTOM,
+        [Description("FORM_ELEMENT_DEFAULT_ELEMENT_NAME_VALUE")]
+        FORM_ELEMENT_DEFAULT_ELEMENT_NAME_VALUE,
+        [Description("FORM_ELEMENT_FONT_BOLD")]
+        FORM_ELEMENT_FONT_BOLD,
+        [Description("FORM_ELEMENT_FONT_ITALIC")]
+        FORM_ELEMENT_FONT_ITALIC,
+        [Description("FORM_ELEMENT_FONT_NAME")]
+        FORM_ELEMENT_FONT_NAME,
+        [Description("FORM_ELEMENT_FONT_SIZE")]
+        FORM_ELEMENT_FONT_SIZE,
+        [Description("FORM_ELEMENT_GEOMETRY_LEFT")]
+        FORM_ELEMENT_GEOMETRY_LEFT,
+        [Description("FORM_ELEMENT_GEOMETRY_TOP")]
+        FORM_ELEMENT_GEOMETRY_TOP,
+        [Description("FORM_ELEMENT_GEOMETRY_UNIT")]
+        FORM_ELEMENT_GEOMETRY_UNIT,
+        [Description("FORM_ELEMENT_GROUP_NAME")]
+        FORM_ELEMENT_GROUP_NAME,
+        [Description("FORM_ELEMENT_HIGHLIGHT_COLOR")]
+        FORM_ELEMENT_HIGHLIGHT_COLOR,
+        [Description("FORM_ELEMENT_LEFT")]
+        FORM_ELEMENT_LEFT,
+        [Description("FORM_ELEMENT_NAME")]
+        FORM_ELEMENT_NAME,
+        [Description("FORM_ELEMENT_NAME_VALUE")]
+        FORM_ELEMENT_NAME_VALUE,
+        [Description("FORM_ELEMENT_OBJECT_SUB_TYPE")]
+        FORM_ELEMENT_OBJECT_SUB_TYPE,
+        [Description("FORM_ELEMENT_RIGHT")]
+        FORM_ELEMENT_RIGHT,
+        [Description("FORM_ELEMENT_SUB_TYPE")]
+        FORM_ELEMENT_SUB_TYPE,
+        [Description("FORM_ELEMENT_TEXT_COLOR")]
+        FORM_ELEMENT_TEXT_COLOR,
+        [Description("FORM_ELEMENT_TOP")]
+        FORM_ELEMENT_TOP,
+        [Description("FORM_ELEMENT_TYPE")]
+        FORM_ELEMENT_TYPE,
+        [Description("FORM_ELEMENT_WIDTH")]
+        FORM_ELEMENT_WIDTH,
+        [Description("FigurePrintOrder")]
+        FigurePrintOrder,
+        [Description("FigureTitleText")]
+        FigureTitleText,
+        [Description("Floating")]
+        Floating,
+        [Description("Fullpage")]
+        Fullpage,
+        [Description("GenerateSpeakText")]
+        GenerateSpeakText,
+        [Description("GenerateVerificationData")]
+        GenerateVerificationData,
+        [Description("HBottom")]
+        HBottom,
+        [Description("HTop")]
+        HTop,
+        [Description("HashIdentifier")]
+        HashIdentifier,
+        [Description("HeadColumns")]
+        HeadColumns,
+        [Description("HeaderCell")]
+        HeaderCell,
+        [Description("HeaderIDs")]
+        HeaderIDs,
+        [Description("HeadingRows")]
+        HeadingRows,
+        [Description("Hidden")]
+        Hidden,
+        [Description("IsAnchored")]
+        IsAnchored,
+        [Description("IsDebug")]
+        IsDebug,
+        [Description("KeywordsValue")]
+        KeywordsValue,
+        [Description("LabelTooltip")]
+        LabelTooltip,
+        [Description("LayerID")]
+        LayerID,
+        [Description("Left_i")]
+        Left_i,
+        [Description("Length")]
+        Length,
+        [Description("LineIndex")]
+        LineIndex,
+        [Description("ListText")]
+        ListText,
+        [Description("PageArtifact")]
+        PageArtifact,
+        [Description("PageCount")]
+        PageCount,
+        [Description("PageHeightPoints")]
+        PageHeightPoints,
+        [Description("PageLabel")]
+        PageLabel,
+        [Description("PageNumber")]
+        PageNumber,
+        [Description("PageWidthPoints")]
+        PageWidthPoints,
+        [Description("PaginationPattern")]
+        PaginationPattern,
+        [Description("PaginationPatternRegEx")]
+        PaginationPatternRegEx,
+        [Description("PaginationRegExPath")]
+        PaginationRegExPath,
+        [Description("PaginationRegExSubPath")]
+        PaginationRegExSubPath,
+        [Description("PaginationRegExSubPathFlipped")]
+        PaginationRegExSubPathFlipped,
+        [Description("PaginationSubType")]
+        PaginationSubType,
+        [Description("PrincipalMask")]
+        PrincipalMask,
+        [Description("RectIndex")]
+        RectIndex,
+        [Description("Repeated")]
+        Repeated,
+        [Description("Right_i")]
+        Right_i,
+        [Description("RowIndex")]
+        RowIndex,
+        [Description("SF")]
+        SF,
+        [Description("ShowEnd")]
+        ShowEnd,
+        [Description("ShowStart")]
+        ShowStart,
+        [Description("SpecialTable_i")]
+        SpecialTable_i,
+        [Description("StartPosition")]
+        StartPosition,
+        [Description("SubType")]
+        SubType,
+        [Description("SubjectValue")]
+        SubjectValue,
+        [Description("Subscript")]
+        Subscript,
+        [Description("TAG_INSERTED")]
+        TAG_INSERTED,
+        [Description("TAG_IS_INSIDE_LINK")]
+        TAG_IS_INSIDE_LINK,
+        [Description("TAG_IS_LINK_SPAN")]
+        TAG_IS_LINK_SPAN,
+        [Description("TAG_IS_TEXT_BOX")]
+        TAG_IS_TEXT_BOX,
+        [Description("TAG_ORIGINAL_LAYER")]
+        TAG_ORIGINAL_LAYER,
+        [Description("TAG_SOFT_PAGE_BREAK")]
+        TAG_SOFT_PAGE_BREAK,
+        [Description("TAG_SUBSTITUTED_VALUE")]
+        TAG_SUBSTITUTED_VALUE,
+        [Description("TextSelectionIgnore")]
+        TextSelectionIgnore,
+        [Description("TitleValue")]
+        TitleValue,
+        [Description("Top_i")]
+        Top_i,
+        [Description("TreatedAsVR")]
+        TreatedAsVR,
+        [Description("UALPageNumber")]
+        UALPageNumber,
+        [Description("UniqueID")]
+        UniqueID,
+        [Description("VBottom")]
+        VBottom,
+        [Description("VTop")]
+        VTop,
+        [Description("ZoneType")]
+        ZoneType,
+        [Description("altText")]
+        altText,
+        [Description("bcolor")]
+        bcolor,
+        [Description("changeType")]
+        changeType,
+        [Description("changeUID")]
+        changeUID,
+        [Description("containsTable")]
+        containsTable,
+        [Description("cycleInfo")]
+        cycleInfo,
+        [Description("displayTagType")]
+        displayTagType,
+        [Description("enEnd")]
+        enEnd,
+        [Description("enGUID")]
+        enGUID,
+        [Description("enPageNum")]
+        enPageNum,
+        [Description("enStart")]
+        enStart,
+        [Description("enStartPosition")]
+        enStartPosition,
+        [Description("enText")]
+        enText,
+        [Description("enX1")]
+        enX1,
+        [Description("enX2")]
+        enX2,
+        [Description("enY1")]
+        enY1,
+        [Description("enY2")]
+        enY2,
+        [Description("endsWithNL")]
+        endsWithNL,
+        [Description("fcolor")]
+        fcolor,
+        [Description("fieldAdded")]
+        fieldAdded,
+        [Description("hashID")]
+        hashID,
+        [Description("href")]
+        href,
+        [Description("imageData")]
+        imageData,
+        [Description("imagecolor")]
+        imagecolor,
+        [Description("isInlineShape")]
+        isInlineShape,
+        [Description("layernumber")]
+        layernumber,
+        [Description("level")]
+        level,
+        [Description("linkAltText")]
+        linkAltText,
+        [Description("modBottom")]
+        modBottom,
+        [Description("pageColor")]
+        pageColor,
+        [Description("pageIndex")]
+        pageIndex,
+        [Description("pg")]
+        pg,
+        [Description("pleading")]
+        pleading,
+        [Description("ppenwidht")]
+        ppenwidht,
+        [Description("storyhash")]
+        storyhash,
+        [Description("strt")]
+        strt,
+        [Description("structType")]
+        structType,
+        [Description("structuretype")]
+        structuretype,
+        [Description("tEnd")]
+        tEnd,
+        [Description("tStart")]
+        tStart,
+        [Description("x1")]
+        x1,
+        [Description("x2")]
+        x2,
+        [Description("y1")]
+        y1,
+        [Description("y2")]
+        y2,
+        [Description("TableOrderID")]
+        TableOrderID,
+        [Description("Tableflag")]
+        Tableflag,
+        [Description("TableCorrectRowCount")]
+        TableCorrectRowCount,
+        [Description("TableCorrectCellCount")]
+        TableCorrectCellCount,
+        [Description("per_tb_is_verified")]
+        per_tb_is_verified,
+        [Description("per_IsIFN")]
+        per_IsIFN,
+        [Description("table_Merge_Activity")]
+        table_Merge_Activity,
+        [Description("ActualText")]
+        ACTUALTEXT = ActualText,
+        [Description("altText")]
+        ALTTEXT = altText,
+        [Description("dataType")]
+        ELEMENT_TYPE = DataType,
+        [Description("end")]
+        END_INDEX = End,
+        [Description("printOrder")]
+        PRINT_ORDER = PrintOrder,
+        [Description("start")]
+        START_INDEX = Start,
+        [Description("type")]
+        STORY_TYPE = Type,
+        [Description("ShapeID")]
+        ShapeId = ShapeID,
+        [Description("altText")]
+        TAG_ALTERNATE_TEXT = altText,
+        [Description("bottom")]
+        TAG_BOTTOM = Bottom,
+        [Description("Caption")]
+        TAG_CAPTION = Caption,
+        [Description("Display")]
+        TAG_CLASS_TYPE = Display,
+        [Description("Content")]
+        TAG_CONTENT = Content,
+        [Description("end")]
+        TAG_END = End,
+        [Description("formula")]
+        TAG_FORMULA = Formula,
+        [Description("ID")]
+        TAG_ID = ID,
+        [Description("inline")]
+        TAG_IS_INLINE = Inline,
+        [Description("left")]
+        TAG_LEFT = Left,
+        [Description("ElementOrder")]
+        TAG_MAP_RELATIVE_ORDER = ElementOrder,
+        [Description("pageNo")]
+        TAG_PAGE_NUMBER = PAGE_NUMBER,
+        [Description("ParentID")]
+        TAG_PARENT_ID = ParentID,
+        [Description("printOrder")]
+        TAG_PRINT_ORDER = PrintOrder,
+        [Description("right")]
+        TAG_RIGHT = Right,
+        [Description("start")]
+        TAG_START = Start,
+        [Description("HashIdentifier")]
+        TAG_STORY_HASH_IDENTIFIER = HashIdentifier,
+        [Description("dataType")]
+        TAG_STORY_TYPE = DataType,
+        [Description("top")]
+        TAG_TOP = Top,
+        [Description("xPath")]
+        TAG_X_PATH = xPath,
+        [Description("yPath")]
+        TAG_Y_PATH = yPath,
+        [Description("text")]
+        TEXT_DATA = Text,
+        [Description("UniqueID")]
+        UniqueId = UniqueID,
+        [Description("layer")]
+        Z_INDEX = Layer,
+        [Description("ActualText")]
+        actualText = ActualText,
+        [Description("artifact")]
+        artifact = Artifact,
+        [Description("DataElementOrder")]
+        dataElementOrder = DataElementOrder,
+        [Description("GridBefore")]
+        gridBefore = GridBefore,
+        [Description("indent")]
+        indent = Indent,
+        [Description("language")]
+        language = Language,
+        [Description("Length")]
+        length = Length,
+        [Description("listNumbering")]
+        listNumbering = ListNumbering,
+        [Description("PageHeight")]
+        pageHeight = PageHeight,
+        [Description("PageWidth")]
+        pageWidth = PageWidth,
+        [Description("ParentID")]
+        parentId = ParentID,
+        [Description("pdftag")]
+        pdfTag = PDFTag,
+        [Description("pdftag")]
+        pdftag = PDFTag,
+        [Description("printOrder")]
+        printOrder = PrintOrder,
+        [Description("printOrder")]
+        printorder = PrintOrder,
+        [Description("ShapeID")]
+        shapeId = ShapeID,
+        [Description("SpaceBefore")]
+        spaceBefore = SpaceBefore,
+        [Description("SubType")]
+        subType = SubType,
+        [Description("text")]
+        text = Text,
+        [Description("TextAlignment")]
+        textAlignment = TextAlignment,
+
+        // Names both converters (Word and PowerPoint) use.
+        [Description("Alt")]
+        Alt = table_Merge_Activity + 1,
+        [Description("pageNo")]
+        PageNo = PAGE_NUMBER,
+        [Description("ParentID")]
+        ParentId = ParentID,
+        [Description("bottom")]
+        bottom = Bottom,
+        [Description("dataType")]
+        dataType = DataType,
+        [Description("end")]
+        end = End,
+        [Description("ID")]
+        id = ID,
+        [Description("layer")]
+        layer = Layer,
+        [Description("left")]
+        left = Left,
+        [Description("pageNo")]
+        pageNo = PAGE_NUMBER,
+        [Description("right")]
+        right = Right,
+        [Description("start")]
+        start = Start,
+        [Description("top")]
+        top = Top,
+        [Description("type")]
+        type = Type,
+        [Description("ID")]
+        Id = ID
 
     }
 }

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Drawing.Imaging;
 using GarsaNex.PAW.Common;
 
+using System.Xml;
 using System.Xml.Linq;
 using System.Linq;
 
