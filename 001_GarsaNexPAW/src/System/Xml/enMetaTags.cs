@@ -601,10 +601,6 @@ namespace System.Xml
         CreatorValue,
         [Description("Display")]
         Display,
-        [Description("ElementOrder")]
-        ElementOrder,
-        [Description("EndPosition")]
-        EndPosition,
         [Description("ExcludeFromReading")]
         ExcludeFromReading,
         [Description("FORM_ELEMENT_ALIGNMENT")]
@@ -667,8 +663,6 @@ namespace System.Xml
         HBottom,
         [Description("HTop")]
         HTop,
-        [Description("HashIdentifier")]
-        HashIdentifier,
         [Description("HeadColumns")]
         HeadColumns,
         [Description("HeaderCell")]
@@ -705,8 +699,6 @@ namespace System.Xml
         PageHeightPoints,
         [Description("PageLabel")]
         PageLabel,
-        [Description("PageNumber")]
-        PageNumber,
         [Description("PageWidthPoints")]
         PageWidthPoints,
         [Description("PaginationPattern")]
@@ -733,14 +725,8 @@ namespace System.Xml
         RowIndex,
         [Description("SF")]
         SF,
-        [Description("ShowEnd")]
-        ShowEnd,
-        [Description("ShowStart")]
-        ShowStart,
         [Description("SpecialTable_i")]
         SpecialTable_i,
-        [Description("StartPosition")]
-        StartPosition,
         [Description("SubType")]
         SubType,
         [Description("SubjectValue")]
@@ -759,8 +745,6 @@ namespace System.Xml
         TAG_ORIGINAL_LAYER,
         [Description("TAG_SOFT_PAGE_BREAK")]
         TAG_SOFT_PAGE_BREAK,
-        [Description("TAG_SUBSTITUTED_VALUE")]
-        TAG_SUBSTITUTED_VALUE,
         [Description("TextSelectionIgnore")]
         TextSelectionIgnore,
         [Description("TitleValue")]
@@ -819,8 +803,6 @@ namespace System.Xml
         fcolor,
         [Description("fieldAdded")]
         fieldAdded,
-        [Description("hashID")]
-        hashID,
         [Description("href")]
         href,
         [Description("imageData")]
@@ -839,8 +821,6 @@ namespace System.Xml
         modBottom,
         [Description("pageColor")]
         pageColor,
-        [Description("pageIndex")]
-        pageIndex,
         [Description("pg")]
         pg,
         [Description("pleading")]
@@ -855,10 +835,6 @@ namespace System.Xml
         structType,
         [Description("structuretype")]
         structuretype,
-        [Description("tEnd")]
-        tEnd,
-        [Description("tStart")]
-        tStart,
         [Description("x1")]
         x1,
         [Description("x2")]
@@ -905,8 +881,6 @@ namespace System.Xml
         TAG_CAPTION = Caption,
         [Description("Display")]
         TAG_CLASS_TYPE = Display,
-        [Description("Content")]
-        TAG_CONTENT = Content,
         [Description("end")]
         TAG_END = End,
         [Description("formula")]
@@ -917,8 +891,6 @@ namespace System.Xml
         TAG_IS_INLINE = Inline,
         [Description("left")]
         TAG_LEFT = Left,
-        [Description("ElementOrder")]
-        TAG_MAP_RELATIVE_ORDER = ElementOrder,
         [Description("pageNo")]
         TAG_PAGE_NUMBER = PAGE_NUMBER,
         [Description("ParentID")]
@@ -929,8 +901,6 @@ namespace System.Xml
         TAG_RIGHT = Right,
         [Description("start")]
         TAG_START = Start,
-        [Description("HashIdentifier")]
-        TAG_STORY_HASH_IDENTIFIER = HashIdentifier,
         [Description("dataType")]
         TAG_STORY_TYPE = DataType,
         [Description("top")]
@@ -986,6 +956,36 @@ namespace System.Xml
         [Description("TextAlignment")]
         textAlignment = TextAlignment,
 
+        [Description("start")]
+        ShowStart = Start,
+        [Description("end")]
+        ShowEnd = End,
+        [Description("start")]
+        StartPosition = Start,
+        [Description("end")]
+        EndPosition = End,
+        [Description("type")]
+        HashIdentifier = Type,
+        [Description("pageNo")]
+        pageIndex = PAGE_NUMBER,
+        [Description("pageNo")]
+        PageNumber = PAGE_NUMBER,
+        [Description("type")]
+        TAG_STORY_HASH_IDENTIFIER = Type,
+        [Description("pdftag")]
+        TAG_SUBSTITUTED_VALUE = PDFTag,
+        [Description("text")]
+        TAG_CONTENT = Text,
+        [Description("start")]
+        tStart = Start,
+        [Description("end")]
+        tEnd = End,
+        [Description("type")]
+        hashID = Type,
+        [Description("DataElementOrder")]
+        ElementOrder = DataElementOrder,
+        [Description("DataElementOrder")]
+        TAG_MAP_RELATIVE_ORDER = DataElementOrder,
         // Names both converters (Word and PowerPoint) use.
         [Description("Alt")]
         Alt = table_Merge_Activity + 1,

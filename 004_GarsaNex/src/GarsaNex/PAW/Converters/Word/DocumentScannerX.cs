@@ -429,6 +429,50 @@ namespace GarsaNex.PAW.Converters.Word
         }
 
         /// <summary>
+        /// The boxes of a line's range from start to its end: text up to each inline picture, the picture
+        /// itself (its own box), and the text after it. Text boxes span the line's height; a segment that
+        /// starts the line starts at the line's left, one that ends it ends at the line's right.
+        /// splitByLanguage gives one box per run of characters in one language.
+        /// </summary>
+        private static void ProcessSubRange(int page, Microsoft.Office.Interop.Word.Rectangle rect, Line line, Range range, int start, string storyID, List<DataPosition> dps, bool splitByLanguage) {
+            if (range == null || start >= range.End)
+                return;
+            Range lineRange = line.Range;
+            float top = line.Top, bottom = line.Top + line.Height;
+            float left = start <= lineRange.Start ? line.Left : (float)SubRange(range, start, start).Information[WdInformation.wdHorizontalPositionRelativeToPage];
+            int end = range.End;
+            foreach (InlineShape shape in range.InlineShapes) {
+                int s = shape.Range.Start;
+                if (s < start || s >= end)
+                    continue;
+                BoundingBox shapeBox = GetShapeBoundingBox(shape);
+                AddSubRangeDPs(page, start, s, new BoundingBox(left, top, shapeBox.Left, bottom), range, dps, splitByLanguage);
+                dps.Add(new DataPosition(page, s, s + 1, EnRangeTypes.IMAGE, shapeBox, shape.Range, MasterRectTop));
+                start = s + 1;
+                left = shapeBox.Right;
+            }
+            float right = end >= lineRange.End ? line.Left + line.Width : (float)SubRange(range, end, end).Information[WdInformation.wdHorizontalPositionRelativeToPage];
+            AddSubRangeDPs(page, start, end, new BoundingBox(left, top, right, bottom), range, dps, splitByLanguage);
+        }
+
+        /// <summary>A range of the same story from start to end.</summary>
+        private static Range SubRange(Range range, int start, int end) {
+            Range sub = range.Duplicate;
+            sub.SetRange(start, end);
+            return sub;
+        }
+
+        private static void AddSubRangeDPs(int page, int start, int end, BoundingBox box, Range range, List<DataPosition> dps, bool splitByLanguage) {
+            if (end <= start)
+                return;
+            Range sub = SubRange(range, start, end);
+            if (splitByLanguage)
+                dps.AddRange(DataPosition.CreateDataPositions(page, start, end, EnRangeTypes.TEXT, box, sub, MasterRectTop));
+            else
+                dps.Add(new DataPosition(page, start, end, EnRangeTypes.TEXT, box, sub, MasterRectTop));
+        }
+
+        /// <summary>
         /// Bottom is top plus the font size in points, not the measured line height. An
         /// out-of-range index gives -1 for both.
         /// </summary>

@@ -974,5 +974,28 @@ namespace GarsaNex.PAW.Converters.Word
             return true;
         }
 
+
+        /// <summary>
+        /// True when the bookmark a cross-reference field points at lies inside that field's own result
+        /// (same story, within its start and end), so the link would point at itself.
+        /// </summary>
+        private static bool CrossRefTargetInsideOwnResult(Document document, string bookmarkName, Range result)
+        {
+            if (document == null || result == null || string.IsNullOrEmpty(bookmarkName))
+                return false;
+            try
+            {
+                Bookmarks bookmarks = document.Bookmarks;
+                if (!bookmarks.Exists(bookmarkName))
+                    return false;
+                Range target = bookmarks[bookmarkName].Range;
+                return target.StoryType == result.StoryType && target.Start >= result.Start && target.End <= result.End;
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.LogException(ex);
+                return false;
+            }
+        }
     }
 }

@@ -165,5 +165,13 @@ namespace GarsaNex.PAW.Converters.Word
       }
       return true;
     }
+
+    /// <summary>The Link node of one box of the link, tied to its story by the hash id (type).</summary>
+    private XmlNode CreateLinkNode(Microsoft.Office.Interop.Word.Hyperlink hyperlink, BoundingBox box, int pageNo, string hashId)
+    {
+      XmlNode link = CreateHyperlinkNode(hyperlink, box, pageNo);
+      link.SetXMLAttributeValue(enMetaTags.Type, hashId);
+      return link;
+    }
   }
 }

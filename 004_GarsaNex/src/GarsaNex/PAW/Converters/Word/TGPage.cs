@@ -431,5 +431,28 @@ namespace GarsaNex.PAW.Converters.Word
                 return _printOrder;
             }
         }
+
+        /// <summary>
+        /// The ID of the figure that holds a text-frame rectangle: the figure tagged for the valid shape
+        /// rectangle of the page that encloses it (its data node's type is that shape's story hash).
+        /// Null when no enclosing shape has been tagged.
+        /// </summary>
+        private string GetParentShapeId(PageRectInfo frame, List<PageRectInfo> pageRects)
+        {
+            foreach (PageRectInfo shape in pageRects)
+            {
+                if (shape == frame || !shape.IsValid || shape.RectangleType != WdRectangleType.wdShapeRectangle)
+                    continue;
+                if (shape.RectangleLeft > frame.RectangleLeft || shape.RectangleTop > frame.RectangleTop
+                    || shape.RectangleLeft + shape.RectangleWidth < frame.RectangleLeft + frame.RectangleWidth
+                    || shape.RectangleTop + shape.RectangleHeight < frame.RectangleTop + frame.RectangleHeight)
+                    continue;
+                string hash = MSWordUtility.BuildStoryHashID(_pageNumber, shape.Rectangle, shape.RectangleRange);
+                XmlNode figure = _rootDataNode.SelectSingleNode("Figure[@" + MetaDataFactory.GetEnumDescription(enMetaTags.Type) + "='" + hash + "']");
+                if (figure != null)
+                    return figure.GetXMLAttributeValue(enMetaTags.ID);
+            }
+            return null;
+        }
     }
 }

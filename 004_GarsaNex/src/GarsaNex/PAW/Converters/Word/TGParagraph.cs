@@ -495,6 +495,107 @@ namespace GarsaNex.PAW.Converters.Word
             return true;
         }
 
+        /// <summary>
+        /// The structure node of a paragraph (or of one of its spans): the PDF tag its style maps to (a style
+        /// named like a PDF tag is that tag), with id, page, story, start/end, layer, print order and style;
+        /// a style that maps to a bookmark (headings) carries the text as the bookmark title. It becomes the
+        /// current structure node.
+        /// </summary>
+        protected XmlNode CreateStructureXmlNode(Microsoft.Office.Interop.Word.Range range)
+        {
+            string styleName = GetStyleIdFromRange(range) ?? string.Empty;
+            StyleUtility style = LookupStyleByName(styleName) ?? LookupStyleById(styleName);
+            string baseStyleName = style != null && style.BasedOn != null ? LookupStyleById(style.BasedOn)?.Name ?? string.Empty : string.Empty;
+            bool isBookmark = false;
+            string pdfTag = ContainsPdfTag(styleName) ? styleName : Styles2PDFMapper.GetPDFTag(styleName, baseStyleName, ref isBookmark);
+
+            XmlNode node = _tagsDoc.CreateNodeWithAttributes(pdfTag, "", new Dictionary<enMetaTags, object>()
+            {
+                { enMetaTags.ID, UniqueId },
+                { enMetaTags.PAGE_NUMBER, CurrentPageNo },
+                { enMetaTags.Type, StoryID },
+                { enMetaTags.Start, range.Start },
+                { enMetaTags.End, range.End },
+                { enMetaTags.Layer, Layer },
+                { enMetaTags.PrintOrder, PrintOrder },
+                { enMetaTags.Style, XMLUtilities.Encode(styleName) },
+            });
+            string text = range.Text;
+            if (isBookmark && !StringUtility.IsStringEmpty(text))
+                node.SetXMLAttributeValue(enMetaTags.Bookmark, XMLUtilities.Encode(text.Trim()));
+            return AddStructureNode(node, range);
+        }
+
+        /// <summary>
+        /// Tags the paragraph from start (at least its own start) to its end: the text between the objects as
+        /// spans, and in reading order each hyperlink, supported field and inline picture the paragraph holds
+        /// (a picture or field inside a hyperlink goes with the hyperlink).
+        /// </summary>
+        protected bool TagParagraphSection(int start, bool trimSides = true)
+        {
+            int pos = Math.Max(start, _range.Start);
+            int end = _range.End;
+            var items = new List<Tuple<int, int, object>>();
+            foreach (Microsoft.Office.Interop.Word.Hyperlink hyperlink in _range.Hyperlinks)
+            {
+                Microsoft.Office.Interop.Word.Range r = hyperlink.Range;
+                if (r.End > pos && r.Start < end)
+                    items.Add(Tuple.Create(r.Start, r.End, (object)hyperlink));
+            }
+            foreach (Field field in _range.Fields)
+            {
+                if (!TGField.IsSupportedField(field))
+                    continue;
+                Microsoft.Office.Interop.Word.Range result = field.Result;
+                int fs = Math.Max(field.Code.Start - 1, _range.Start), fe = Math.Min(result.End + 1, end);
+                if (fe > pos && !items.Any(i => i.Item1 <= fs && i.Item2 >= fe))
+                    items.Add(Tuple.Create(fs, fe, (object)field));
+            }
+            var shapes = _range.InlineShapes;
+            for (int i = 1; i <= shapes.Count; i++)
+            {
+                Microsoft.Office.Interop.Word.Range r = shapes[i].Range;
+                if (r.Start >= pos && !items.Any(it => it.Item1 <= r.Start && it.Item2 >= r.End))
+                    items.Add(Tuple.Create(r.Start, r.End, (object)i));
+            }
+
+            foreach (var item in items.OrderBy(i => i.Item1))
+            {
+                if (item.Item1 > pos && !TagSpanSection(pos, item.Item1, trimSides))
+                    return false;
+                bool tagged;
+                if (item.Item3 is Microsoft.Office.Interop.Word.Hyperlink hyperlink)
+                {
+                    var inner = hyperlink.Range.InlineShapes;
+                    tagged = TagHyperlink(hyperlink, pos, inner.Count > 0 ? inner[1].Range.Start : -1);
+                }
+                else if (item.Item3 is Field field)
+                    tagged = TagField(GetSubRange(_range, item.Item1, item.Item2), field, CurrentStrcturNode);
+                else
+                    tagged = TagInlineShape(shapes[(int)item.Item3], (int)item.Item3);
+                if (!tagged)
+                    return false;
+                pos = Math.Max(pos, item.Item2);
+            }
+            return pos >= end || TagSpanSection(pos, end, trimSides);
+        }
+
+        /// <summary>
+        /// A paragraph of a table of contents or figures: its structure (TOC, TOCI, Reference) comes from
+        /// TGTableOfContents/TGTableOfFigures, so its text goes under the entry's Reference when there is
+        /// one at the paragraph's start, else under a structure node of its own.
+        /// </summary>
+        private bool ProcessTOCContent()
+        {
+            string startName = MetaDataFactory.GetEnumDescription(enMetaTags.Start);
+            XmlNode reference = _rootStructsNode.SelectSingleNode(".//Reference[@" + startName + "='" + _range.Start + "']");
+            if (reference != null)
+                CurrentStrcturNode = reference;
+            else
+                CreateStructureXmlNode(_range);
+            return TagParagraphSection(_range.Start);
+        }
+
         private TableOfContents GetTOCRange()
         {
             int rangestrtIndex = _range.Start;

@@ -25,6 +25,30 @@ namespace GarsaNex.PAW.Converters.Word
         private BoundingPolygon _boundingPolygon;
         private int _start;
         private int _end;
+        /// <summary>
+        /// A shape rectangle of a page: the floating shape or inline picture its range holds, the range's
+        /// start and end, and the rectangle's box (as a box and a polygon).
+        /// </summary>
+        public TGShapeRectangle(Taggable parent, Microsoft.Office.Interop.Word.Rectangle rect) : base(parent)
+        {
+            _rectangle = rect;
+            if (rect == null || !MSWordUtility.IsValidRect(rect))
+                return;
+            _rectRange = rect.Range;
+            _start = _rectRange.Start;
+            _end = _rectRange.End;
+            Word.ShapeRange shapes = _rectRange.ShapeRange;
+            if (shapes != null && shapes.Count > 0)
+                foreach (Word.Shape shape in shapes) { _shape = shape; break; }
+            else if (_rectRange.InlineShapes.Count > 0)
+                _inlineShape = _rectRange.InlineShapes[1];
+            rectTop = rect.Top; rectWidth = rect.Width; rectHeight = rect.Height; rectLeft = rect.Left;
+            rectRangeStart = _start; rectRangeEnd = _end;
+            rectType = rect.GetRectangleType();
+            _boundingBox = new BoundingBox(rect.Left, rect.Top, rect.Left + rect.Width, rect.Top + rect.Height);
+            _boundingPolygon = new BoundingPolygon(_boundingBox);
+        }
+
         #region ITagGenerator Members
 
         public override int Layer

@@ -2198,6 +2198,50 @@ namespace GarsaNex.PAW.Converters.Word
         }
 
 
+        /// <summary>
+        /// A Link node for the HyperLinks list: page, the link's box on it, its shown range (start/end),
+        /// display text, address and sub-address. The box is the link range's box in this tagger's rectangle.
+        /// </summary>
+        protected XmlNode CreateHyperlinkNode(Microsoft.Office.Interop.Word.Hyperlink hyperlink, int pageNo)
+        {
+            BoundingBox box = null;
+            try { box = GetRangeBoundingBox(hyperlink.Range); }
+            catch (Exception ex) { ErrorLogger.LogException(ex); }
+            return CreateHyperlinkNode(hyperlink, box, pageNo);
+        }
+
+        /// <summary>A Link node for the HyperLinks list with the given box (see the two-argument form).</summary>
+        protected XmlNode CreateHyperlinkNode(Microsoft.Office.Interop.Word.Hyperlink hyperlink, BoundingBox box, int pageNo)
+        {
+            XmlNode hl = _tagsDoc.CreateNode(XmlNodeType.Element, "Link", "");
+            hl.SetXMLAttributeValue(enMetaTags.PAGE_NUMBER, pageNo.ToString());
+            if (box != null)
+            {
+                hl.SetXMLAttributeValue(enMetaTags.Left, box.Left.ToString());
+                hl.SetXMLAttributeValue(enMetaTags.Top, box.Top.ToString());
+                hl.SetXMLAttributeValue(enMetaTags.Right, box.Right.ToString());
+                hl.SetXMLAttributeValue(enMetaTags.Bottom, box.Bottom.ToString());
+            }
+            try
+            {
+                Range range = hyperlink.Range;
+                hl.SetXMLAttributeValue(enMetaTags.ShowStart, range.Start.ToString());
+                hl.SetXMLAttributeValue(enMetaTags.ShowEnd, range.End.ToString());
+                hl.SetXMLAttributeValue(enMetaTags.Text, XMLUtilities.Encode(hyperlink.TextToDisplay ?? range.Text ?? ""));
+            }
+            catch (Exception ex) { ErrorLogger.LogException(ex); }
+            try
+            {
+                // A link inside the document has no address, only a sub-address (a bookmark name).
+                if (!string.IsNullOrWhiteSpace(hyperlink.Address))
+                    hl.SetXMLAttributeValue(enMetaTags.Address, XMLUtilities.Encode(hyperlink.Address));
+                if (!string.IsNullOrWhiteSpace(hyperlink.SubAddress))
+                    hl.SetXMLAttributeValue(enMetaTags.Subaddress, XMLUtilities.Encode(hyperlink.SubAddress));
+            }
+            catch (Exception ex) { ErrorLogger.LogException(ex); }
+            return hl;
+        }
+
         protected BoundingBox GetRangeBoundingBox(Range range)
         {
             Microsoft.Office.Interop.Word.Rectangle rect = this.Rectangle;
