@@ -9,12 +9,9 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using GarsaNex.PAW.Common;
 using System.Drawing.Text;
-using GarsaNex.Pdf.PdfA;
 using GarsaNex.PAW.Exceptions;
 using System.IO;
 using System.Text;
-using GarsaNex.PAW.PDF;
-using GarsaNex.PAW.Document.Tag;
 using GarsaNex.PAW.EmfParser;
 
 namespace GarsaNex.PAW.EmfParser
@@ -178,6 +175,7 @@ namespace GarsaNex.PAW.EmfParser
 				taggingXMLInfoFileName,_subEMFProcessing);
 
 			m_pd = pd;
+			pdf.ProgressDialog = pd;
 
 			if(m_bCreateEXML==true)
 			{
@@ -209,6 +207,7 @@ namespace GarsaNex.PAW.EmfParser
 
 			// Created after StartPage because it is bound to the page that has just been opened.
 			gsobject = new GraphicStateObject(this);
+			pdf.GSObject = gsobject;
 		}
 		public void EndPDFPage()
 		{
@@ -283,7 +282,7 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			try
 			{
-				this.ProcessEMF(new Metafile(file));
+				this.ProcessEMF(File.ReadAllBytes(file));
 			}
 			catch(Exception ex)
 			{
@@ -309,19 +308,17 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			try
 			{
-				Metafile mf;
-				// A file name, when given, takes precedence over the handle. With the handle,
-				// false means the Metafile does not delete it on dispose, so the caller keeps
-				// ownership.
+				// A file name, when given, takes precedence over the handle; its bytes are read.
+				// With the handle, false means the Metafile does not delete it on dispose, so the
+				// caller keeps ownership.
 				if (EmfFile != null) 
 				{
-					mf = new Metafile(EmfFile);
+					this.ProcessEMF(File.ReadAllBytes(EmfFile));
 				}
 				else 
 				{
-					mf = new Metafile(emfHandle, false);
+					this.ProcessEMF(new Metafile(emfHandle, false));
 				}
-				this.ProcessEMF(mf);
 			}
 			catch(Exception ex)
 			{
@@ -344,6 +341,19 @@ namespace GarsaNex.PAW.EmfParser
 		/// </summary>
 		private void ProcessEMF(Metafile mf)
 		{
+			ProcessEMF(mf, null);
+		}
+
+		/// <summary>
+		/// One page from the bytes of an EMF file; the records are walked without GDI+.
+		/// </summary>
+		private void ProcessEMF(byte[] emf)
+		{
+			ProcessEMF(null, emf);
+		}
+
+		private void ProcessEMF(Metafile mf, byte[] emf)
+		{
 			try
 			{
 				if(m_bCreateEXML==true)
@@ -354,11 +364,15 @@ namespace GarsaNex.PAW.EmfParser
 				this.PDF.StartPage();
 
 				gsobject = new GraphicStateObject(this);
+				pdf.GSObject = gsobject;
 				// The parser is recreated for every metafile and gets the current XML page node,
 				// which is null when no XML trace is requested.
 				m_EMFParser = new EMFParser(this, m_xNode);
 
-				m_EMFParser.ProcessMetaFile(mf);
+				if (emf != null)
+					m_EMFParser.ProcessMetaFile(emf);
+				else
+					m_EMFParser.ProcessMetaFile(mf);
 
 				gsobject.FinilaizePage();
 
