@@ -1,6 +1,5 @@
 // TEMPORARY: placeholders for types other helpers' branches bring into 001 (BoundingPolygon with the licence
-// branch, the EmfParser namespace with the emf branch); delete each part once main has the real one.
-namespace GarsaNex.PAW.EmfParser { }
+// branch); delete each part once main has the real one.
 namespace GarsaNex.PAW.Common
 {
     public class BoundingPolygon

@@ -89,7 +89,7 @@ public static class Utility
             // example, top 100 with 12 pt text gives bottom 112.
             bottom = top + currentRange.Font.Size;
         } finally {
-            Marshal.ReleaseComObject(currentRange);
+            GarsaNex.PAW.Converters.Word.ComCleanup.ReleaseComObject(currentRange);
         }
     }
 
@@ -127,7 +127,7 @@ public static class Utility
             Font font = currentRange.Font;
             right = left + GetStringWidth(font, currentCharacter);
         } finally {
-            Marshal.ReleaseComObject(currentRange);
+            GarsaNex.PAW.Converters.Word.ComCleanup.ReleaseComObject(currentRange);
         }
     }
 
@@ -211,10 +211,10 @@ public static class Utility
                 String text = range2.Text;
                 if (text.Contains("\n") || text.Contains(((char)7).ToString())) num4--;
             } finally {
-                Marshal.ReleaseComObject(range2);
+                GarsaNex.PAW.Converters.Word.ComCleanup.ReleaseComObject(range2);
             }
         }
-        Marshal.ReleaseComObject(chs);
+        GarsaNex.PAW.Converters.Word.ComCleanup.ReleaseComObject(chs);
         float num5, num6;
         if (UsePositionQueryReuse && num4 == 1)
         {
@@ -242,7 +242,7 @@ public static class Utility
                 try {
                     right = Math.Max(right, (float)cell.Width + left);
                 } finally {
-                    Marshal.ReleaseComObject(cell);
+                    GarsaNex.PAW.Converters.Word.ComCleanup.ReleaseComObject(cell);
                 }
             }
             catch

@@ -10,13 +10,28 @@ namespace GarsaNex.PAW.Converters.Word
     public static class ComCleanup
     {
         /// <summary>
+        /// Marshal.ReleaseComObject for COM objects; anything else (a plain object standing in for the
+        /// host) holds no COM reference and is left alone (0).
+        /// </summary>
+        public static int ReleaseComObject(object comObject)
+        {
+            return comObject != null && Marshal.IsComObject(comObject) ? Marshal.ReleaseComObject(comObject) : 0;
+        }
+
+        /// <summary>Marshal.FinalReleaseComObject for COM objects; others are left alone (0).</summary>
+        public static int FinalReleaseComObject(object comObject)
+        {
+            return comObject != null && Marshal.IsComObject(comObject) ? Marshal.FinalReleaseComObject(comObject) : 0;
+        }
+
+        /// <summary>
         /// Releases a COM object if it is not null.
         /// </summary>
         public static void ReleaseComObject<T>(ref T comObject) where T : class
         {
             if (comObject != null)
             {
-                Marshal.FinalReleaseComObject(comObject);
+                FinalReleaseComObject(comObject);
                 comObject = null;
             }
         }
@@ -34,7 +49,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     if (comObject != null)
                     {
-                        Marshal.FinalReleaseComObject(comObject);
+                        FinalReleaseComObject(comObject);
                     }
                 }
                 // Only the caller's variable is cleared. The array's elements are left in place.

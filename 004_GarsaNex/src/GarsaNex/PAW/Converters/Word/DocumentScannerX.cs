@@ -172,7 +172,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // entries.
                         stories = new Hashtable();
                         int pageCount = doc.ActiveWindow.Panes[1].Pages.Count;
-                        Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_ANALYZING_DOCUMENT"));
+                        Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_ANALYZING_DOCUMENT"));
                         for (int i = 1; i <= pageCount; i++) {
                             LoadPage(i);
                         }
@@ -194,7 +194,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
             }
             finally {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
         }
@@ -361,7 +361,7 @@ namespace GarsaNex.PAW.Converters.Word
                 if (IsSupportedField(fld) && fld.Result.Start >= range.Start) {
                     fields.Add(fld);
                 } else {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fld);
+                    ComCleanup.ReleaseComObject(fld);
                 }
             }
             return fields;

@@ -142,7 +142,7 @@ namespace GarsaNex.PAW.Converters.Word
                 // Release cached Range COM objects, then clear the cache and the list.
                 foreach (var v in _storyRootCache.Values)
                 {
-                    try { Marshal.ReleaseComObject(v.root); } catch { }
+                    try { ComCleanup.ReleaseComObject(v.root); } catch { }
                 }
                 _storyRootCache.Clear();
                 // The list is cleared even on failure, so every call consumes all the rects
@@ -181,7 +181,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     // The Font COM object is released even when setting Ligatures throws. Failures
                     // are then swallowed, so one bad span does not stop the rest.
-                    Marshal.ReleaseComObject(font);
+                    ComCleanup.ReleaseComObject(font);
                 }
             }
             catch
@@ -189,7 +189,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Marshal.ReleaseComObject(range);
+                ComCleanup.ReleaseComObject(range);
             }
         }
 
@@ -231,7 +231,7 @@ namespace GarsaNex.PAW.Converters.Word
                     // released later in ApplyDisableLigaturesByRectData.
                     if (storyRangeRoot != null)
                     {
-                        try { Marshal.ReleaseComObject(storyRangeRoot); } catch { }
+                        try { ComCleanup.ReleaseComObject(storyRangeRoot); } catch { }
                     }
                 }
             }

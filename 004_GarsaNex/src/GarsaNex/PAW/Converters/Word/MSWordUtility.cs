@@ -438,13 +438,13 @@ namespace GarsaNex.PAW.Converters.Word
                     {
                         // Each form field range is released as soon as it has been compared, so
                         // that a long form-field collection does not pile up COM references.
-                        Marshal.ReleaseComObject(formFieldRange);
+                        ComCleanup.ReleaseComObject(formFieldRange);
                     }
                 }
             }
             finally
             {
-                Marshal.ReleaseComObject(fieldRange);
+                ComCleanup.ReleaseComObject(fieldRange);
             }
             return formField;
         }
@@ -507,7 +507,7 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (range != null)
-                            Marshal.ReleaseComObject(range);
+                            ComCleanup.ReleaseComObject(range);
                     }
                 }
 
@@ -1683,17 +1683,17 @@ namespace GarsaNex.PAW.Converters.Word
                             finally
                             {
                                 if (baseStyle != null)
-                                    Marshal.ReleaseComObject(baseStyle);
+                                    ComCleanup.ReleaseComObject(baseStyle);
                                 if (defaultStyle != null)
-                                    Marshal.ReleaseComObject(defaultStyle);
+                                    ComCleanup.ReleaseComObject(defaultStyle);
                             }
                         }
                         finally
                         {
                             if (rangeItem != null)
-                                Marshal.ReleaseComObject(rangeItem);
+                                ComCleanup.ReleaseComObject(rangeItem);
                             if (listParagraph != null)
-                                Marshal.ReleaseComObject(listParagraph);
+                                ComCleanup.ReleaseComObject(listParagraph);
                         }
                     }
                     else if (count <= 2)
@@ -1782,17 +1782,17 @@ namespace GarsaNex.PAW.Converters.Word
                                 finally
                                 {
                                     if (baseStyle != null)
-                                        Marshal.ReleaseComObject(baseStyle);
+                                        ComCleanup.ReleaseComObject(baseStyle);
                                     if (defaultStyle != null)
-                                        Marshal.ReleaseComObject(defaultStyle);
+                                        ComCleanup.ReleaseComObject(defaultStyle);
                                 }
                             }
                             finally
                             {
                                 if (rangeItem != null)
-                                    Marshal.ReleaseComObject(rangeItem);
+                                    ComCleanup.ReleaseComObject(rangeItem);
                                 if (listParagraph != null)
-                                    Marshal.ReleaseComObject(listParagraph);
+                                    ComCleanup.ReleaseComObject(listParagraph);
                             }
                         }
                         // The list is rejected only when the count of heading hits equals exactly
@@ -1817,10 +1817,10 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (listParagraphs != null)
-                    Marshal.ReleaseComObject(listParagraphs);
+                    ComCleanup.ReleaseComObject(listParagraphs);
                 if (!bListRangeSet)
                     if (listRange != null)
-                        Marshal.ReleaseComObject(listRange);
+                        ComCleanup.ReleaseComObject(listRange);
             }
         }
 
@@ -2179,11 +2179,11 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (innerTOCEntryTable != null)
-                            Marshal.ReleaseComObject(innerTOCEntryTable);
+                            ComCleanup.ReleaseComObject(innerTOCEntryTable);
                         if (tables != null)
-                            Marshal.ReleaseComObject(tables);
+                            ComCleanup.ReleaseComObject(tables);
                         if (range != null)
-                            Marshal.ReleaseComObject(range);
+                            ComCleanup.ReleaseComObject(range);
                     }
                 }
                 // The top node is inserted once, after all entries, below the structure node that
@@ -2193,13 +2193,13 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (tocTables != null)
-                    Marshal.ReleaseComObject(tocTables);
+                    ComCleanup.ReleaseComObject(tocTables);
                 if (tocParagraphs != null)
-                    Marshal.ReleaseComObject(tocParagraphs);
+                    ComCleanup.ReleaseComObject(tocParagraphs);
                 if (tocRange != null)
-                    Marshal.ReleaseComObject(tocRange);
+                    ComCleanup.ReleaseComObject(tocRange);
                 if (currentOuterTocTable != null)
-                    Marshal.ReleaseComObject(currentOuterTocTable);
+                    ComCleanup.ReleaseComObject(currentOuterTocTable);
             }
             return true;
         }
@@ -2284,9 +2284,9 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (tocParaTempRange != null)
-                            Marshal.ReleaseComObject(tocParaTempRange);
+                            ComCleanup.ReleaseComObject(tocParaTempRange);
                         if (tocParaTemp != null)
-                            Marshal.ReleaseComObject(tocParaTemp);
+                            ComCleanup.ReleaseComObject(tocParaTemp);
                     }
                 }
                 else tabBasedTOCLine = false;
@@ -2342,12 +2342,12 @@ namespace GarsaNex.PAW.Converters.Word
                             (tablesCountInsideTOCParagraph > 0 && innerTOCEntryTEMPT != currentOuterTocTable))
                         {
                             if (innerTOCEntryTEMPT != null)
-                                Marshal.ReleaseComObject(innerTOCEntryTEMPT);
+                                ComCleanup.ReleaseComObject(innerTOCEntryTEMPT);
                             endsWithNL = true;
                             break;
                         }
                         if (innerTOCEntryTEMPT != null)
-                            Marshal.ReleaseComObject(innerTOCEntryTEMPT);
+                            ComCleanup.ReleaseComObject(innerTOCEntryTEMPT);
                         if (lastTocEntryEnd != -1)
                         {
                             // A gap between the previous entry and this one closes the current TOC and starts a new one.
@@ -2425,9 +2425,9 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (tables != null)
-                            Marshal.ReleaseComObject(tables);
+                            ComCleanup.ReleaseComObject(tables);
                         if (range != null)
-                            Marshal.ReleaseComObject(range);
+                            ComCleanup.ReleaseComObject(range);
                     }
                 }
                 // A TOC with a single entry is marked as ending with a new line
@@ -2445,13 +2445,13 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (tocTables != null)
-                    Marshal.ReleaseComObject(tocTables);
+                    ComCleanup.ReleaseComObject(tocTables);
                 if (tocParagraphs != null)
-                    Marshal.ReleaseComObject(tocParagraphs);
+                    ComCleanup.ReleaseComObject(tocParagraphs);
                 if (currentOuterTocTable != null)
-                    Marshal.ReleaseComObject(currentOuterTocTable);
+                    ComCleanup.ReleaseComObject(currentOuterTocTable);
                 if (tocRange != null)
-                    Marshal.ReleaseComObject(tocRange);
+                    ComCleanup.ReleaseComObject(tocRange);
             }
             return true;
         }
@@ -2638,7 +2638,7 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (r != null)
-                    Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
             }
 
             if (curPageNo != lastItemPageNo && lastItemPageNo != -1) return false;
@@ -2661,9 +2661,9 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (pane != null)
-                    Marshal.ReleaseComObject(pane);
+                    ComCleanup.ReleaseComObject(pane);
                 if (page != null)
-                    Marshal.ReleaseComObject(page);
+                    ComCleanup.ReleaseComObject(page);
             }
             try
             {
@@ -2702,18 +2702,18 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (paraLF != null)
-                            Marshal.ReleaseComObject(paraLF);
+                            ComCleanup.ReleaseComObject(paraLF);
                         if (text != null)
-                            Marshal.ReleaseComObject(text);
+                            ComCleanup.ReleaseComObject(text);
                         if (rect != null)
-                            Marshal.ReleaseComObject(rect);
+                            ComCleanup.ReleaseComObject(rect);
                     }
                 }
             }
             finally
             {
                 if (rects != null)
-                    Marshal.ReleaseComObject(rects);
+                    ComCleanup.ReleaseComObject(rects);
             }
             return true;
 
@@ -2922,14 +2922,14 @@ namespace GarsaNex.PAW.Converters.Word
                                             tempListTableItrCell = rangeCell;
                                     }
                                     if (cellRange != null)
-                                        Marshal.ReleaseComObject(cellRange);
+                                        ComCleanup.ReleaseComObject(cellRange);
                                     if (rangeCell != null)
-                                        Marshal.ReleaseComObject(rangeCell);
+                                        ComCleanup.ReleaseComObject(rangeCell);
 
                                 }
                             }
                             if (listRangeCells != null)
-                                Marshal.ReleaseComObject(listRangeCells);
+                                ComCleanup.ReleaseComObject(listRangeCells);
                         }
 
                         #endregion
@@ -3091,24 +3091,24 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (listItemListFormat != null)
-                            Marshal.ReleaseComObject(listItemListFormat);
+                            ComCleanup.ReleaseComObject(listItemListFormat);
                         if (listTables != null)
-                            Marshal.ReleaseComObject(listTables);
+                            ComCleanup.ReleaseComObject(listTables);
                         if (listRange != null)
-                            Marshal.ReleaseComObject(listRange);
+                            ComCleanup.ReleaseComObject(listRange);
                         if (curpara != null)
-                            Marshal.ReleaseComObject(curpara);
+                            ComCleanup.ReleaseComObject(curpara);
                         // Cells stay alive until the loop finishes, because lastLICell still
                         // refers to one of them in the next iteration.
                         if (tempListTableItrCell != null)
                             cellsReleased.Add(tempListTableItrCell);
                         if (tempListTable != null)
-                            Marshal.ReleaseComObject(tempListTable);
+                            ComCleanup.ReleaseComObject(tempListTable);
                     }
                 }
                 foreach (Microsoft.Office.Interop.Word.Cell cell in cellsReleased)
                 {
-                    Marshal.ReleaseComObject(cell);
+                    ComCleanup.ReleaseComObject(cell);
                 }
                 cellsReleased.Clear();
 
@@ -3135,13 +3135,13 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (listFormat != null)
-                    Marshal.ReleaseComObject(listFormat);
+                    ComCleanup.ReleaseComObject(listFormat);
                 if (range != null)
-                    Marshal.ReleaseComObject(range);
+                    ComCleanup.ReleaseComObject(range);
                 if (paras != null)
-                    Marshal.ReleaseComObject(paras);
+                    ComCleanup.ReleaseComObject(paras);
                 if (para != null)
-                    Marshal.ReleaseComObject(para);
+                    ComCleanup.ReleaseComObject(para);
             }
             return true;
         }
@@ -3270,11 +3270,11 @@ namespace GarsaNex.PAW.Converters.Word
                                                 tempListTableItrCell = rangeCell;
                                         }
                                         if (rangeCell != null)
-                                            Marshal.ReleaseComObject(rangeCell);
+                                            ComCleanup.ReleaseComObject(rangeCell);
                                     }
                                 }
                                 if (listRangeCells != null)
-                                    Marshal.ReleaseComObject(listRangeCells);
+                                    ComCleanup.ReleaseComObject(listRangeCells);
                             }
                             #endregion
                         }
@@ -3437,22 +3437,22 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (listItemListFormat != null)
-                            Marshal.ReleaseComObject(listItemListFormat);
+                            ComCleanup.ReleaseComObject(listItemListFormat);
                         if (listTables != null)
-                            Marshal.ReleaseComObject(listTables);
+                            ComCleanup.ReleaseComObject(listTables);
                         if (listRange != null)
-                            Marshal.ReleaseComObject(listRange);
+                            ComCleanup.ReleaseComObject(listRange);
                         if (curpara != null)
-                            Marshal.ReleaseComObject(curpara);
+                            ComCleanup.ReleaseComObject(curpara);
                         if (tempListTableItrCell != null)
                             cellsReleased.Add(tempListTableItrCell);
                         if (tempListTable != null)
-                            Marshal.ReleaseComObject(tempListTable);
+                            ComCleanup.ReleaseComObject(tempListTable);
                     }
                 }
                 foreach (Microsoft.Office.Interop.Word.Cell cell in cellsReleased)
                 {
-                    Marshal.ReleaseComObject(cell);
+                    ComCleanup.ReleaseComObject(cell);
                 }
                 cellsReleased.Clear();
 
@@ -3476,13 +3476,13 @@ namespace GarsaNex.PAW.Converters.Word
             finally
             {
                 if (listFormat != null)
-                    Marshal.ReleaseComObject(listFormat);
+                    ComCleanup.ReleaseComObject(listFormat);
                 if (range != null)
-                    Marshal.ReleaseComObject(range);
+                    ComCleanup.ReleaseComObject(range);
                 if (paras != null)
-                    Marshal.ReleaseComObject(paras);
+                    ComCleanup.ReleaseComObject(paras);
                 if (para != null)
-                    Marshal.ReleaseComObject(para);
+                    ComCleanup.ReleaseComObject(para);
             }
             return true;
         }
@@ -3546,7 +3546,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                if (range != null) Marshal.ReleaseComObject(range);
+                if (range != null) ComCleanup.ReleaseComObject(range);
             }
             return (listNumbering);
         }
@@ -3605,8 +3605,8 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Marshal.ReleaseComObject(listFormat);
-                Marshal.ReleaseComObject(para);
+                ComCleanup.ReleaseComObject(listFormat);
+                ComCleanup.ReleaseComObject(para);
             }
         }
         /// <summary>
@@ -3826,7 +3826,7 @@ namespace GarsaNex.PAW.Converters.Word
             // Progress always reaches total once the lists are counted.
             ++curstep;
 
-            Globals.StatusEvent(curstep, total, null);
+            Globals.StatusEvent?.Invoke(curstep, total, null);
 
             string data = strBuilder.ToString();
             Log.Info($"...GetDocumentHash data:{data}");
@@ -4278,7 +4278,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Marshal.ReleaseComObject(pageSetup);
+                ComCleanup.ReleaseComObject(pageSetup);
             }
         }
 

@@ -151,7 +151,7 @@ namespace GarsaNex.PAW.Converters.Word
 				{
 					SDocWord.Paragraph para = r.Paragraphs[1];
 					styleID = XMLUtilities.GetStyleID(para.Range.WordOpenXML);
-					Marshal.ReleaseComObject(para);
+					ComCleanup.ReleaseComObject(para);
 				}
 			}
 			catch (COMException) {}
@@ -167,7 +167,7 @@ namespace GarsaNex.PAW.Converters.Word
 					{
 						// Lấy tên thực tế của paragraph cha
 						localizedName = parentPara.NameLocal?.Replace(" Char", "").Replace(" Zchn", "");
-						Marshal.ReleaseComObject(parentPara);
+						ComCleanup.ReleaseComObject(parentPara);
 					}
 					else if (r.Paragraphs.Count > 0)
 					{
@@ -177,9 +177,9 @@ namespace GarsaNex.PAW.Converters.Word
 						if (paraStyle != null)
 						{
 							localizedName = paraStyle.NameLocal?.Replace(" Char", "").Replace(" Zchn", "");
-							Marshal.ReleaseComObject(paraStyle);
+							ComCleanup.ReleaseComObject(paraStyle);
 						}
-						Marshal.ReleaseComObject(para);
+						ComCleanup.ReleaseComObject(para);
 					}
 				}
 				catch (COMException) {}
@@ -223,7 +223,7 @@ namespace GarsaNex.PAW.Converters.Word
 				{
 					SDocWord.Paragraph pr = paraRange.Paragraphs[ 1 ];
 					styleId = XMLUtilities.GetStyleID(openXML);
-					Marshal.ReleaseComObject(pr);
+					ComCleanup.ReleaseComObject(pr);
 				}
 			} catch (COMException) {}
 
@@ -236,7 +236,7 @@ namespace GarsaNex.PAW.Converters.Word
 					if (paraStyle != null)
 					{
 						localizedName = paraStyle.NameLocal?.Replace(" Char", "").Replace(" Zchn", "");
-						Marshal.ReleaseComObject(paraStyle);
+						ComCleanup.ReleaseComObject(paraStyle);
 					}
 				}
 				catch (COMException) {}
@@ -292,7 +292,7 @@ namespace GarsaNex.PAW.Converters.Word
 								if (rStyle != null)
 								{
 									rangeStyleName = rStyle.NameLocal?.Replace(" Char", "").Replace(" Zchn", "");
-									Marshal.ReleaseComObject(rStyle);
+									ComCleanup.ReleaseComObject(rStyle);
 								}
 							}
 							catch (COMException) {}
@@ -362,7 +362,7 @@ namespace GarsaNex.PAW.Converters.Word
 										mergeRange.Start = r.Start;
 										sku.StyleRangeList[ sku.StyleRangeList.Count - 1 ] = new RangeInfo( mergeRange );
 										// Giải phóng range cũ
-										if (r.RangeObj != null) Marshal.ReleaseComObject(r.RangeObj);
+										if (r.RangeObj != null) ComCleanup.ReleaseComObject(r.RangeObj);
 										gbBreak = true;
 									}
 									catch (COMException)
@@ -372,7 +372,7 @@ namespace GarsaNex.PAW.Converters.Word
 									}
 									finally
 									{
-										if (mergeRange != null) Marshal.ReleaseComObject(mergeRange);
+										if (mergeRange != null) ComCleanup.ReleaseComObject(mergeRange);
 									}
 								}
 							}
@@ -382,7 +382,7 @@ namespace GarsaNex.PAW.Converters.Word
 							{
 								SDocWord.Range wR = para.Range;
 								sku.StyleRangeList.Add( new RangeInfo( wR ) );
-								Marshal.ReleaseComObject(wR);
+								ComCleanup.ReleaseComObject(wR);
 								gbMergeRange = false;
 								gbBreak = true;
 								break;
@@ -405,13 +405,13 @@ namespace GarsaNex.PAW.Converters.Word
 					{
 						// Each word range from the enumerator is released here whatever path the
 						// loop body takes, including continue and break.
-						if (wRange != null) Marshal.ReleaseComObject(wRange);
+						if (wRange != null) ComCleanup.ReleaseComObject(wRange);
 					}
 				}
 			}
 			finally
 			{
-				if (wordsCollection != null) Marshal.ReleaseComObject(wordsCollection);
+				if (wordsCollection != null) ComCleanup.ReleaseComObject(wordsCollection);
 			}
 
 			// Lưu paragraph nếu có ranges với CharacterStyle
@@ -451,13 +451,13 @@ namespace GarsaNex.PAW.Converters.Word
 				foreach ( StyleUsage u in dks.Styles.Values )
 				{
 				   	if ( u?.Style == null ) continue;
-				   	Globals.StatusEvent( ++currentStyleIndex, styleCount, ResourceManager.GetString( "MSG_LOADING_STYLES_USAGES" ) );
+				   	Globals.StatusEvent?.Invoke( ++currentStyleIndex, styleCount, ResourceManager.GetString( "MSG_LOADING_STYLES_USAGES" ) );
 				   	l.Add( u.Style );
 				}
 			}
 			finally
 			{
-				Globals.StatusEvent( -1, -1, null );
+				Globals.StatusEvent?.Invoke( -1, -1, null );
 			}
 			
 			return l;
@@ -523,12 +523,12 @@ namespace GarsaNex.PAW.Converters.Word
 						s = document.Sections[ i ];
 						// Progress is reported as i*10 out of n*100, so the bar reaches only a
 						// tenth of its range by the last section.
-						Globals.StatusEvent( i * 10, n * 100, string.Format( "{0} {1}/{2} ...", ResourceManager.GetString( "MSG_LOADING_STYLES_IN_PAGE" ), i, n ) );
+						Globals.StatusEvent?.Invoke( i * 10, n * 100, string.Format( "{0} {1}/{2} ...", ResourceManager.GetString( "MSG_LOADING_STYLES_IN_PAGE" ), i, n ) );
 						ProcessRangeStyle( s.Range, dks, document );
 					}
 					finally
 					{
-						if (s != null) Marshal.ReleaseComObject(s);
+						if (s != null) ComCleanup.ReleaseComObject(s);
 					}
 				}
 				// The document is cached only after every section succeeds; on an exception
@@ -544,7 +544,7 @@ namespace GarsaNex.PAW.Converters.Word
 			{
 				// Passing -1, -1 and null clears the progress display, including when loading
 				// throws.
-				Globals.StatusEvent( -1, -1, null );
+				Globals.StatusEvent?.Invoke( -1, -1, null );
 			}
 		}
 
@@ -590,13 +590,13 @@ namespace GarsaNex.PAW.Converters.Word
 							{
 								// Xử lý Range
 								AddRangeStyle( docStyles, r, document );
-								Marshal.ReleaseComObject(cs);
+								ComCleanup.ReleaseComObject(cs);
 							}
 						}
 						catch ( COMException ) { }
 						finally
 						{
-							if (para != null) Marshal.ReleaseComObject(para);
+							if (para != null) ComCleanup.ReleaseComObject(para);
 						}
 					}
 					
@@ -610,7 +610,7 @@ namespace GarsaNex.PAW.Converters.Word
 			}
 			finally
 			{
-				if (paragraphs != null) Marshal.ReleaseComObject(paragraphs);
+				if (paragraphs != null) ComCleanup.ReleaseComObject(paragraphs);
 			}
 		}
 

@@ -810,7 +810,7 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 // Runs on every exit, including aborts, so the status display is cleared and the
                 // pane and pages wrappers are released.
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
                 ComCleanup.ReleaseComObject(ref pages);
                 ComCleanup.ReleaseComObject(ref pane);
                 // ensure there is no more out of memory issue
@@ -866,11 +866,11 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        Marshal.ReleaseComObject(trg);
+                        ComCleanup.ReleaseComObject(trg);
                     }
-                    Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
-                Marshal.ReleaseComObject(rects);
+                ComCleanup.ReleaseComObject(rects);
                
             }
             catch (COMException) { }
@@ -923,11 +923,11 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    if (hfFirst != null) Marshal.ReleaseComObject(hfFirst);
-                    if (hfEven != null) Marshal.ReleaseComObject(hfEven);
-                    if (hfPrim != null) Marshal.ReleaseComObject(hfPrim);
-                    if (sectionRange != null) Marshal.ReleaseComObject(sectionRange);
-                    if (s != null) Marshal.ReleaseComObject(s);
+                    if (hfFirst != null) ComCleanup.ReleaseComObject(hfFirst);
+                    if (hfEven != null) ComCleanup.ReleaseComObject(hfEven);
+                    if (hfPrim != null) ComCleanup.ReleaseComObject(hfPrim);
+                    if (sectionRange != null) ComCleanup.ReleaseComObject(sectionRange);
+                    if (s != null) ComCleanup.ReleaseComObject(s);
                 }
             }
 

@@ -139,7 +139,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally {
                     if (lp != null)
-                        Marshal.ReleaseComObject(lp);
+                        ComCleanup.ReleaseComObject(lp);
                 }
             }
             return true;
@@ -161,7 +161,7 @@ namespace GarsaNex.PAW.Converters.Word
                     // NameLocal is read before the Style wrapper is released, and the finally
                     // releases it even if the read throws.
                     try { return styleCOMObject.NameLocal; }
-                    finally { Marshal.ReleaseComObject(styleCOMObject); }
+                    finally { ComCleanup.ReleaseComObject(styleCOMObject); }
                 }
             }
             catch { }
@@ -395,14 +395,14 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 var rg = toc.Range;
                 try { _tocRangesCache.Add((rg.StoryType, rg.Start, rg.End)); }
-                finally { Marshal.ReleaseComObject(rg); }
+                finally { ComCleanup.ReleaseComObject(rg); }
             }
 
             foreach (Microsoft.Office.Interop.Word.TableOfFigures tof in doc.TablesOfFigures)
             {
                 var rg = tof.Range;
                 try { _tofRangesCache.Add((rg.StoryType, rg.Start, rg.End)); }
-                finally { Marshal.ReleaseComObject(rg); }
+                finally { ComCleanup.ReleaseComObject(rg); }
             }
         }
 
@@ -805,7 +805,7 @@ namespace GarsaNex.PAW.Converters.Word
                     {
                         var tempWord = singleRangeWords[wi];
                         var tempWordXml = tempWord.WordOpenXML;
-                        Marshal.ReleaseComObject(tempWord);
+                        ComCleanup.ReleaseComObject(tempWord);
                         // The first mismatch stops the loop and drops to the per-character path
                         // below.
                         if (tempWordXml != firstWordXml)
@@ -816,7 +816,7 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     if (allSameStyle)
                     {
-                        Marshal.ReleaseComObject(lastChar);
+                        ComCleanup.ReleaseComObject(lastChar);
                         return ProcessLanguageChanges(subRange);
                     }
                 }
@@ -846,7 +846,7 @@ namespace GarsaNex.PAW.Converters.Word
                             n = styleCOMObject.NameLocal.Replace(" Char", "").Replace(" Zchn", ""); //Style for first chars in technical references contains the " Zchn" suffix
                             su = LookupOpenXmlByName(n);
                         }
-                        Marshal.ReleaseComObject(styleObject);
+                        ComCleanup.ReleaseComObject(styleObject);
                     }
 
                     if (su != null)
@@ -873,7 +873,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    Marshal.ReleaseComObject(lp);
+                    ComCleanup.ReleaseComObject(lp);
                 }
 
                 // The loop keeps going until some character has set a run style, except at the
@@ -915,7 +915,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             else
             {
-                Marshal.ReleaseComObject(lastChar);
+                ComCleanup.ReleaseComObject(lastChar);
                 return true;
             }
         }
@@ -956,7 +956,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     var firstWord = soleLangWords[1];
                     documentLang = firstWord.LanguageID;
-                    Marshal.ReleaseComObject(firstWord);
+                    ComCleanup.ReleaseComObject(firstWord);
                     // When the first word reports the value the code treats as NONE, the language
                     // is looked up through GetLangRobust from character 1.
                     if ((int)documentLang == 9999999)
@@ -1005,12 +1005,12 @@ namespace GarsaNex.PAW.Converters.Word
                     // The span ends at the last character of the run, which is charPos - 1.
                     var txtrg = GetSubRange(subRange, pgStart, charColl[charPos - 1].End);
                     ProcessRange(txtrg, pgId);                    
-                    Marshal.ReleaseComObject(txtrg);
+                    ComCleanup.ReleaseComObject(txtrg);
                 }
                 catch { }
                 finally
                 {
-                    Marshal.ReleaseComObject(lp);
+                    ComCleanup.ReleaseComObject(lp);
                 }
             }
 
@@ -1088,11 +1088,11 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        Marshal.ReleaseComObject(ch);
+                        ComCleanup.ReleaseComObject(ch);
                     }
                 }
                 // Release the Characters collection wrapper
-                Marshal.ReleaseComObject(chars);
+                ComCleanup.ReleaseComObject(chars);
             }
 
             // Neighbor search (Characters-based)
@@ -1370,7 +1370,7 @@ namespace GarsaNex.PAW.Converters.Word
                             }
                             finally
                             {
-                                Marshal.ReleaseComObject(rect);
+                                ComCleanup.ReleaseComObject(rect);
                             }
                         }
                     }                  

@@ -86,7 +86,7 @@ namespace GarsaNex.PAW.Converters.Word
         public void Dispose()
         {
             if (_tableRange != null)
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(_tableRange);
+                ComCleanup.ReleaseComObject(_tableRange);
         }
 
         #endregion
@@ -211,11 +211,11 @@ namespace GarsaNex.PAW.Converters.Word
                 Word.Range loRange = firstCellOnRow.WordCell.Range;
                 // Each COM Range is released immediately after its End is read, so no Word object
                 // is held past this call.
-                try { loEnd = loRange.End; } finally { System.Runtime.InteropServices.Marshal.ReleaseComObject(loRange); }
+                try { loEnd = loRange.End; } finally { ComCleanup.ReleaseComObject(loRange); }
 
                 int hiEnd;
                 Word.Range hiRange = lastCellOnRow.WordCell.Range;
-                try { hiEnd = hiRange.End; } finally { System.Runtime.InteropServices.Marshal.ReleaseComObject(hiRange); }
+                try { hiEnd = hiRange.End; } finally { ComCleanup.ReleaseComObject(hiRange); }
 
                 if (hiEnd < loEnd) return;  // invalid shape, skip override
 
@@ -368,7 +368,7 @@ namespace GarsaNex.PAW.Converters.Word
                             }
                             finally
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                                ComCleanup.ReleaseComObject(r);
                             }
                             // A failing cell aborts the whole table. Rows already added stay in
                             // the tag tree.
@@ -419,7 +419,7 @@ namespace GarsaNex.PAW.Converters.Word
                             }
                             finally
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                                ComCleanup.ReleaseComObject(r);
                             }
                             if (!GenerateTagsForCell(newRow, cellInfo, groupId, metaWithoutGroup))
                                 return false;
@@ -459,7 +459,7 @@ namespace GarsaNex.PAW.Converters.Word
                 // metaRange is the same object as _tableRange, so after this release Dispose
                 // releases that range again.
                 if (metaRange != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(metaRange);
+                    ComCleanup.ReleaseComObject(metaRange);
             }
 
             return true;
@@ -633,7 +633,7 @@ namespace GarsaNex.PAW.Converters.Word
                     string cellRange;
                     {
                         Word.Range r = cellInfo.WordCell.Range;
-                        try { cellRange = r.Start + "," + r.End; } finally { System.Runtime.InteropServices.Marshal.ReleaseComObject(r); }
+                        try { cellRange = r.Start + "," + r.End; } finally { ComCleanup.ReleaseComObject(r); }
                     }
                     // Verification data is matched first by the exact "start,end" range, then by
                     // row and column.
@@ -690,15 +690,15 @@ namespace GarsaNex.PAW.Converters.Word
                         }
                         finally
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(pr);
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(para);
+                            ComCleanup.ReleaseComObject(pr);
+                            ComCleanup.ReleaseComObject(para);
                         }
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(paragraphs);
+                    ComCleanup.ReleaseComObject(paragraphs);
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
             }
             node.SetXMLAttributeValue(enMetaTags.UniqueID, UniqueId);

@@ -202,7 +202,7 @@ namespace GarsaNex.PAW.Converters.Word
             try
             {
                 if (_ownsRectRange && _rectRange != null)
-                    Marshal.ReleaseComObject(_rectRange);
+                    ComCleanup.ReleaseComObject(_rectRange);
             }
             catch
             {
@@ -447,11 +447,11 @@ namespace GarsaNex.PAW.Converters.Word
                     {
                         // Each COM object taken in this iteration is released, whether or not a
                         // child was added.
-                        if (list != null) Marshal.ReleaseComObject(list);
-                        if (listFmt != null) Marshal.ReleaseComObject(listFmt);
-                        if (ch != null) Marshal.ReleaseComObject(ch);
-                        if (rng != null) Marshal.ReleaseComObject(rng);
-                        Marshal.ReleaseComObject(currElem);
+                        if (list != null) ComCleanup.ReleaseComObject(list);
+                        if (listFmt != null) ComCleanup.ReleaseComObject(listFmt);
+                        if (ch != null) ComCleanup.ReleaseComObject(ch);
+                        if (rng != null) ComCleanup.ReleaseComObject(rng);
+                        ComCleanup.ReleaseComObject(currElem);
                     }
                     compCtr++;
                 }
@@ -462,7 +462,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                if (paragraphsObj != null) Marshal.ReleaseComObject(paragraphsObj);
+                if (paragraphsObj != null) ComCleanup.ReleaseComObject(paragraphsObj);
             }
         }
 

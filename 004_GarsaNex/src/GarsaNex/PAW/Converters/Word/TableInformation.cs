@@ -336,7 +336,7 @@ namespace GarsaNex.PAW.Converters.Word
             // 40000.
             float progress = (tableIndex - 1) * 8000;
             int max = tablesCount * 8000;
-            Globals.StatusEvent(progress, max, ResourceManager.GetString("MSG_LOADING_TABLE") + " " + tableIndex.ToString() + "/" + tablesCount.ToString() + "...");
+            Globals.StatusEvent?.Invoke(progress, max, ResourceManager.GetString("MSG_LOADING_TABLE") + " " + tableIndex.ToString() + "/" + tablesCount.ToString() + "...");
 
             WordTable = wordTable;
             TextboxRectangle = rect;
@@ -404,8 +404,8 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                if (cells != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(cells);
-                if (range != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                if (cells != null) ComCleanup.ReleaseComObject(cells);
+                if (range != null) ComCleanup.ReleaseComObject(range);
             }
         }
 
@@ -861,7 +861,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    if (range != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                    if (range != null) ComCleanup.ReleaseComObject(range);
                 }
             }
 
@@ -1067,8 +1067,8 @@ namespace GarsaNex.PAW.Converters.Word
                     // counts as not bold or not italic.
                     FontBold = (font.Bold == -1);
                     FontItalic = (font.Italic == -1);
-                    if (font != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(font);
-                    if (firstChar != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(firstChar);
+                    if (font != null) ComCleanup.ReleaseComObject(font);
+                    if (firstChar != null) ComCleanup.ReleaseComObject(firstChar);
                 }
                 catch
                 {
@@ -1080,7 +1080,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    if (range != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                    if (range != null) ComCleanup.ReleaseComObject(range);
                 }
             }
 

@@ -2294,7 +2294,7 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_range);
+                        ComCleanup.ReleaseComObject(_range);
                     }
                 }
                 catch
@@ -2381,7 +2381,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
                         finally
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(rr);
+                            ComCleanup.ReleaseComObject(rr);
                         }
                         cc.Kind[i] = 1;
                     }
@@ -2422,7 +2422,7 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(rr);
+                    ComCleanup.ReleaseComObject(rr);
                 }
                 LineRangeCache cached = _lineCache;
                 // Only one rectangle is cached at a time. A different rectangle, or a changed
@@ -2460,7 +2460,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
                         finally
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(lr);
+                            ComCleanup.ReleaseComObject(lr);
                         }
                         // Kind 0 means the line could not be read, 1 a text line and 2 a table
                         // row. The arrays are indexed from 1, and slot 0 is unused.
@@ -2507,7 +2507,7 @@ namespace GarsaNex.PAW.Converters.Word
                             }
                             finally
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(_range);
+                                ComCleanup.ReleaseComObject(_range);
                             }
                         }
                         catch { }
@@ -2544,7 +2544,7 @@ namespace GarsaNex.PAW.Converters.Word
                                     }
                                     finally
                                     {
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_charStart);
+                                        ComCleanup.ReleaseComObject(_charStart);
                                     }
                                 }
                                 if (rangeEnd < _end)
@@ -2567,12 +2567,12 @@ namespace GarsaNex.PAW.Converters.Word
                                         }
                                         finally
                                         {
-                                            System.Runtime.InteropServices.Marshal.ReleaseComObject(_charEnd);
+                                            ComCleanup.ReleaseComObject(_charEnd);
                                         }
                                     }
                                     finally
                                     {
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(chars);
+                                        ComCleanup.ReleaseComObject(chars);
                                     }
                                 }
                                 float lineTop = line.Top;
@@ -2587,7 +2587,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
                         finally
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(_range);
+                            ComCleanup.ReleaseComObject(_range);
                         }
                     }
                     catch

@@ -348,7 +348,7 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (aTable != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aTable);
+                            ComCleanup.ReleaseComObject(aTable);
                     }
                 }
                 return true; // All of the tables were verified     
@@ -539,10 +539,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // the page count in the PDF follows Word's page count.
                         if (i <= iEMFCount)
                         {
-                            using (Metafile oMeta = new Metafile(files[i - 1]))
-                            {
-                                oEMFParser.ProcessMetaFile(oMeta);
-                            }
+                            oEMFParser.ProcessMetaFile(File.ReadAllBytes(files[i - 1]));
                         }
                     }
 
@@ -550,9 +547,9 @@ namespace GarsaNex.PAW.Converters.Word
 
                     // Each page's COM objects are released at the end of its iteration. Holding
                     // them across hundreds of pages keeps Word objects alive.
-                    if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                    if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                    if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                    if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                    if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                    if (oPage != null) ComCleanup.ReleaseComObject(oPage);
 
                     // The following three lines reduce the memory usage during print generation
                     if (i % 20 == 0)
@@ -683,9 +680,9 @@ namespace GarsaNex.PAW.Converters.Word
                         //Page Top margin 
                         var pageTop = Math.Max(oPageSetup.TopMargin, fHeadingHeight);
 
-                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, oPageSetup.TopMargin,
+                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, pageTop,
                                                             oPageSetup.PageWidth - oPageSetup.RightMargin,
-                                                            oPageSetup.PageHeight - oPageSetup.BottomMargin - oPageSetup.TopMargin);
+                                                            pageBottom);
 
                         EMFParser oEMFParser = new EMFParser(oEMF2PDFConverter, oEMF2PDFConverter.m_xNode);
                         oEMF2PDFConverter.SetParser(oEMFParser);
@@ -694,13 +691,11 @@ namespace GarsaNex.PAW.Converters.Word
                         // rendered metafile bytes.
                         dynamic objHF = oPage;
                         Byte[] bHF = objHF.EnhMetaFileBits;
-                        MemoryStream oEMFBits = new MemoryStream(bHF);
-                        Metafile oMeta = new Metafile(oEMFBits);
-                        oEMFParser.ProcessMetaFile(oMeta);
+                        oEMFParser.ProcessMetaFile(bHF);
 
-                        if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                        if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                        if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                        if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                        if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                        if (oPage != null) ComCleanup.ReleaseComObject(oPage);
                     }
                     oEMF2PDFConverter.EndPDFPage();
                 }
@@ -807,7 +802,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     Range ffRange = ffObj.Range;
                     formFieldRanges.Add((ffRange.StoryType, ffRange.Start, ffRange.End, ffObj));
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ffRange);
+                    ComCleanup.ReleaseComObject(ffRange);
                 }
 
                 HashSet<int> pagesWhereGCCalled = new HashSet<int>();
@@ -906,7 +901,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // numberToProcess is never reached with zero.
                         pd.StepTo((int)(((float)fieldIdx / numberToProcess) * 100));
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
 
                     if (pd.IsAborting)
@@ -1004,7 +999,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     var r = ff.Range;
                     formFieldsByRange[(r.StoryType, r.Start, r.End)] = ff;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
 
                 int totalFields = allFields.Count;
@@ -1083,7 +1078,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
 
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
                 }
             }
@@ -1123,7 +1118,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                Globals.StatusEvent(-1, -1, "Validating the Document...");
+                Globals.StatusEvent?.Invoke(-1, -1, "Validating the Document...");
 
                 // is this reliable?
                 if ((WDoc.FullName.IndexOf(":") < 0) && (WDoc.FullName.IndexOf("\\") < 0))
@@ -1168,7 +1163,7 @@ namespace GarsaNex.PAW.Converters.Word
 
                 bool bChkOCXInited = false;
 
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
                 for (int i = 1; i <= fieldsCount; i++)
                 {
                     Field aField = WDoc.Fields[i];
@@ -1262,7 +1257,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return true;
@@ -1305,7 +1300,7 @@ namespace GarsaNex.PAW.Converters.Word
             bool retValue = false;
             try
             {
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
                 string woDocHas = GetDocumentHash();
                 // if the new doc hash is different from the old one, clean our cached data.
                 if (docsHash[DocName] != null)
@@ -1326,7 +1321,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return retValue;
@@ -1362,7 +1357,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                string dcXmlFileName = Globals.TempDocName + ".dc.XML";
+                string dcXmlFileName = Globals.TempDocName + ".dc.xml";
                 // A missing or unreadable checkpoint file yields an empty string instead of a
                 // hash.
                 if (File.Exists(dcXmlFileName))

@@ -287,7 +287,7 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        Globals.StatusEvent(-1, -1, null);
+                        Globals.StatusEvent?.Invoke(-1, -1, null);
                     }
                 }
             }
@@ -537,7 +537,7 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        Globals.StatusEvent(-1, -1, null);
+                        Globals.StatusEvent?.Invoke(-1, -1, null);
                     }
 
                 }

@@ -134,7 +134,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                 {
                     var firstPara = range.Paragraphs[1].Range;
                     int paraEnd = firstPara.End - 1;
-                    Marshal.ReleaseComObject(firstPara);
+                    ComCleanup.ReleaseComObject(firstPara);
                     if (paraEnd > range.End) range.End = paraEnd;
                 }
 
@@ -144,7 +144,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                 return true;
             }
             catch { return false; }
-            finally { if (range != null) Marshal.ReleaseComObject(range); }
+            finally { if (range != null) ComCleanup.ReleaseComObject(range); }
         }
 
         public void Select()
@@ -212,11 +212,11 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                                 else
                                     this.End = this.Start + CachedText.Length;
 
-                                Marshal.ReleaseComObject(searchRange);
+                                ComCleanup.ReleaseComObject(searchRange);
                             }
                         }
 
-                        Marshal.ReleaseComObject(searchRange);
+                        ComCleanup.ReleaseComObject(searchRange);
                     }
 
 
@@ -226,7 +226,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                     object rangeEnd = this.End;
                     Range range = doc.Range(ref rangeStart, ref rangeEnd);
                     range.Select();
-                    Marshal.ReleaseComObject(range);
+                    ComCleanup.ReleaseComObject(range);
                 }
                     
             }
