@@ -659,10 +659,6 @@ namespace System.Xml
         GenerateSpeakText,
         [Description("GenerateVerificationData")]
         GenerateVerificationData,
-        [Description("HBottom")]
-        HBottom,
-        [Description("HTop")]
-        HTop,
         [Description("HeadColumns")]
         HeadColumns,
         [Description("HeaderCell")]
@@ -757,10 +753,6 @@ namespace System.Xml
         UALPageNumber,
         [Description("UniqueID")]
         UniqueID,
-        [Description("VBottom")]
-        VBottom,
-        [Description("VTop")]
-        VTop,
         [Description("ZoneType")]
         ZoneType,
         [Description("altText")]
@@ -835,14 +827,6 @@ namespace System.Xml
         structType,
         [Description("structuretype")]
         structuretype,
-        [Description("x1")]
-        x1,
-        [Description("x2")]
-        x2,
-        [Description("y1")]
-        y1,
-        [Description("y2")]
-        y2,
         [Description("TableOrderID")]
         TableOrderID,
         [Description("Tableflag")]
@@ -986,6 +970,22 @@ namespace System.Xml
         ElementOrder = DataElementOrder,
         [Description("DataElementOrder")]
         TAG_MAP_RELATIVE_ORDER = DataElementOrder,
+        [Description("left")]
+        HTop = Left,
+        [Description("top")]
+        VTop = Top,
+        [Description("right")]
+        HBottom = Right,
+        [Description("bottom")]
+        VBottom = Bottom,
+        [Description("left")]
+        x1 = Left,
+        [Description("top")]
+        y1 = Top,
+        [Description("right")]
+        x2 = Right,
+        [Description("bottom")]
+        y2 = Bottom,
         // Names both converters (Word and PowerPoint) use.
         [Description("Alt")]
         Alt = table_Merge_Activity + 1,

@@ -65,7 +65,7 @@ namespace GarsaNex.PAW.Converters.Word
             var fullPath = FullFilePath;
 
             // Files that are not local file paths (e.g. web locations) must be copied locally first.
-            if (!new Uri(fullPath).IsFile)
+            if (Uri.TryCreate(fullPath, UriKind.Absolute, out Uri fullUri) && !fullUri.IsFile)
             {
                 fullPath = GetDocumentPathFromURL();
                 if (string.IsNullOrEmpty(fullPath))

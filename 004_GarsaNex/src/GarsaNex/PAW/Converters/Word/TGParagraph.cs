@@ -518,6 +518,7 @@ namespace GarsaNex.PAW.Converters.Word
                 { enMetaTags.End, range.End },
                 { enMetaTags.Layer, Layer },
                 { enMetaTags.PrintOrder, PrintOrder },
+                { enMetaTags.PDFTag, pdfTag },
                 { enMetaTags.Style, XMLUtilities.Encode(styleName) },
             });
             string text = range.Text;

@@ -291,6 +291,7 @@ namespace GarsaNex.PAW.Converters.Word
                 this.SaveOfficeDoc(true);
             }
 
+            MSWordUtility.GetDocumentStyles(WDoc);
             MSWordUtility.GetDocumentStylesOpenXML();
         }
 

@@ -100,7 +100,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
         /// <param name="docPath"></param>
         public static WordprocessingDocument LoadStyleInDocument(string docPath)
         {
-            if (!new Uri(docPath).IsFile)
+            if (Uri.TryCreate(docPath, UriKind.Absolute, out Uri docUri) && !docUri.IsFile)
             {
                 return LoadStyleInNonLocalDocument(docPath);
             }
@@ -555,7 +555,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
         {
             try
             {
-                if (!new Uri(docPath).IsFile)
+                if (Uri.TryCreate(docPath, UriKind.Absolute, out Uri docUri) && !docUri.IsFile)
                 {
                     // should never get here
                 }

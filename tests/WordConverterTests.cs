@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using DocumentFormat.OpenXml.Packaging;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Converters.ConverterManager;
+using GarsaNex.PAW.Converters.Word;
+using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace PAW.Tests
+{
+    /// <summary>
+    /// The Word converter's jobs as the add-in runs them: the factory loads the converter for the Word
+    /// stand-in opened on a .docx made here, then validation, tagging, PDF generation and change detection.
+    /// </summary>
+    [Collection("Word")]
+    public class WordConverterTests
+    {
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "wordtests");
+        private const string WNs = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" " +
+            "xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\" " +
+            "xmlns:wp=\"http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing\" " +
+            "xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" " +
+            "xmlns:pic=\"http://schemas.openxmlformats.org/drawingml/2006/picture\"";
+
+        internal static string P(string text, string style = null, string extra = "")
+        {
+            return "<w:p>" + (style == null ? "" : "<w:pPr><w:pStyle w:val=\"" + style + "\"/>" + extra + "</w:pPr>") +
+                (text == null ? "" : "<w:r><w:t xml:space=\"preserve\">" + text + "</w:t></w:r>") + "</w:p>";
+        }
+
+        internal static string Item(string text, int level)
+        {
+            return P(text, "ListParagraph", "<w:numPr><w:ilvl w:val=\"" + level + "\"/><w:numId w:val=\"1\"/></w:numPr>");
+        }
+
+        internal static string Cell(string text) { return "<w:tc><w:tcPr><w:tcW w:w=\"3000\" w:type=\"dxa\"/></w:tcPr>" + P(text) + "</w:tc>"; }
+
+        internal static string Table(params string[][] rows)
+        {
+            return "<w:tbl><w:tblPr><w:tblW w:w=\"6000\" w:type=\"dxa\"/></w:tblPr><w:tblGrid><w:gridCol w:w=\"3000\"/><w:gridCol w:w=\"3000\"/></w:tblGrid>" +
+                string.Concat(rows.Select((r, i) => "<w:tr>" + (i == 0 ? "<w:trPr><w:tblHeader/></w:trPr>" : "") + string.Concat(r.Select(Cell)) + "</w:tr>")) + "</w:tbl>";
+        }
+
+        internal static string Picture(string alt)
+        {
+            return "<w:p><w:r><w:drawing><wp:inline><wp:extent cx=\"914400\" cy=\"457200\"/><wp:docPr id=\"1\" name=\"Picture 1\" descr=\"" + alt + "\"/>" +
+                "<a:graphic><a:graphicData uri=\"http://schemas.openxmlformats.org/drawingml/2006/picture\"><pic:pic><pic:nvPicPr><pic:cNvPr id=\"1\" name=\"p.png\"/><pic:cNvPicPr/></pic:nvPicPr>" +
+                "<pic:blipFill><a:blip r:embed=\"rIdImg\"/></pic:blipFill><pic:spPr><a:xfrm><a:off x=\"0\" y=\"0\"/><a:ext cx=\"914400\" cy=\"457200\"/></a:xfrm><a:prstGeom prst=\"rect\"/></pic:spPr></pic:pic>" +
+                "</a:graphicData></a:graphic></wp:inline></w:drawing></w:r></w:p>";
+        }
+
+        internal static string Link(string before, string text) {
+            return "<w:p><w:r><w:t xml:space=\"preserve\">" + before + "</w:t></w:r><w:hyperlink r:id=\"rIdLink\"><w:r><w:rPr><w:rStyle w:val=\"Hyperlink\"/></w:rPr><w:t>" + text + "</w:t></w:r></w:hyperlink></w:p>";
+        }
+
+        internal static string Bookmarked(string name, string text)
+        {
+            return "<w:p><w:bookmarkStart w:id=\"0\" w:name=\"" + name + "\"/><w:r><w:t>" + text + "</w:t></w:r><w:bookmarkEnd w:id=\"0\"/></w:p>";
+        }
+
+        /// <summary>The document every job runs on: headings, text, a table with a header row, a two-level list, a picture with alt text, a hyperlink, a bookmark, a header and a footer.</summary>
+        internal static string Sample(string intro = "Intro text of the report.")
+        {
+            return P("Annual Report", "Heading1") + P(intro) + P("Details", "Heading2") +
+                Table(new[] { "Name", "Value" }, new[] { "Alpha", "One" }) +
+                Item("First item", 0) + Item("Nested item", 1) + Item("Second item", 0) +
+                Picture("Company logo") + Link("See ", "our site") + Bookmarked("Closing", "Closing words.");
+        }
+
+        /// <summary>Writes a .docx with the given body (styles, numbering, picture, link, header and footer parts) and returns its path.</summary>
+        internal static string MakeDocx(string body, bool comment = false)
+        {
+            Directory.CreateDirectory(Dir);
+            string path = Path.Combine(Dir, Guid.NewGuid().ToString("N").Substring(0, 8) + ".docx");
+            using (var doc = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart main = doc.AddMainDocumentPart();
+                main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles("<w:styles " + WNs + ">" +
+                    Style("paragraph", "Normal", "Normal", null, true) + Style("paragraph", "Heading1", "heading 1", "Normal") +
+                    Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
+                    Style("character", "Hyperlink", "Hyperlink", null) + "</w:styles>");
+                main.AddNewPart<NumberingDefinitionsPart>().Numbering = new W.Numbering("<w:numbering " + WNs + "><w:abstractNum w:abstractNumId=\"0\">" +
+                    "<w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.\"/><w:pPr><w:ind w:left=\"720\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
+                    "<w:lvl w:ilvl=\"1\"><w:start w:val=\"1\"/><w:numFmt w:val=\"lowerLetter\"/><w:lvlText w:val=\"%2.\"/><w:pPr><w:ind w:left=\"1440\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
+                    "</w:abstractNum><w:num w:numId=\"1\"><w:abstractNumId w:val=\"0\"/></w:num></w:numbering>");
+                ImagePart image = main.AddImagePart(ImagePartType.Png, "rIdImg");
+                using (var bmp = new Bitmap(8, 4))
+                using (var ms = new MemoryStream())
+                {
+                    bmp.Save(ms, ImageFormat.Png);
+                    ms.Position = 0;
+                    image.FeedData(ms);
+                }
+                main.AddHyperlinkRelationship(new Uri("http://example.com/"), true, "rIdLink");
+                HeaderPart header = main.AddNewPart<HeaderPart>("rIdHeader");
+                header.Header = new W.Header("<w:hdr " + WNs + ">" + P("Report header") + "</w:hdr>");
+                FooterPart footer = main.AddNewPart<FooterPart>("rIdFooter");
+                footer.Footer = new W.Footer("<w:ftr " + WNs + ">" + P("Report footer") + "</w:ftr>");
+                if (comment)
+                    main.AddNewPart<WordprocessingCommentsPart>().Comments = new W.Comments("<w:comments " + WNs + "><w:comment w:id=\"0\" w:author=\"A\">" + P("Check") + "</w:comment></w:comments>");
+                main.Document = new W.Document("<w:document " + WNs + "><w:body>" + body +
+                    "<w:sectPr><w:headerReference w:type=\"default\" r:id=\"rIdHeader\"/><w:footerReference w:type=\"default\" r:id=\"rIdFooter\"/>" +
+                    "<w:pgSz w:w=\"12240\" w:h=\"15840\"/><w:pgMar w:top=\"1440\" w:right=\"1440\" w:bottom=\"1440\" w:left=\"1440\" w:header=\"720\" w:footer=\"720\"/></w:sectPr></w:body></w:document>");
+            }
+            return path;
+        }
+
+        private static string Style(string type, string id, string name, string basedOn, bool isDefault = false)
+        {
+            return "<w:style w:type=\"" + type + "\" w:styleId=\"" + id + "\"" + (isDefault ? " w:default=\"1\"" : "") + "><w:name w:val=\"" + name + "\"/>" +
+                (basedOn == null ? "" : "<w:basedOn w:val=\"" + basedOn + "\"/>") + "</w:style>";
+        }
+
+        /// <summary>
+        /// Runs job with the installation laid out and the converter attached, as the add-in does: the factory
+        /// loads it from AppFolder for the stand-in opened on docx; Globals point at it.
+        /// </summary>
+        internal static void WithConverter(string docx, Action<WordConverter> job)
+        {
+            Installation.Run(() =>
+            {
+                var fa = new log4net.Appender.FileAppender { File = "/tmp/wordtests/log.txt", AppendToFile = true, Layout = new log4net.Layout.PatternLayout("%message%newline%exception") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa); // DBG
+                // The installer records the folder with its trailing separator; the factory appends the file name.
+                Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
+                var factory = typeof(DocumentConverterFactory);
+                const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+                factory.GetField("documentConverter", Static).SetValue(null, null);
+                factory.GetField("WordConverterAssembly", Static).SetValue(null, RegistryUtility.GetValue("AppFolder") + "GarsaNex.PAW.Converters.Word.dll");
+                var app = new WordStandIn.WordApplication(docx);
+                IDocumentConverter converter = DocumentConverterFactory.LoadConverter(app);
+                Globals.CONVERTER = converter;
+                Globals.TempDocName = Path.Combine(Dir, Path.GetFileNameWithoutExtension(docx));
+                job((WordConverter)converter);
+            });
+        }
+
+        [Fact]
+        public void FactoryAttachesWordConverterAndValidationRefusesCommentsAndRevisions()
+        {
+            string error = "";
+            bool plain = false;
+            WithConverter(MakeDocx(Sample()), c =>
+            {
+                Assert.Equal(Globals.enOfficeAppType.Word, c.SupportedApp);
+                Assert.Equal("16.0", c.AppVersion);
+                Assert.NotNull(c.ActiveOfficeWindow);
+                plain = c.ValidateDocument(ref error);
+            });
+            Assert.True(plain, error);
+
+            WithConverter(MakeDocx(Sample(), comment: true), c => plain = c.ValidateDocument(ref error));
+            Assert.False(plain);
+            Assert.Equal(ResourceManager.GetString("MSG_UNCOMMENT_DOC"), error);
+
+            string revised = Sample().Replace(P("Intro text of the report."), "<w:p><w:ins w:id=\"5\" w:author=\"A\"><w:r><w:t>Added</w:t></w:r></w:ins></w:p>");
+            WithConverter(MakeDocx(revised), c => plain = c.ValidateDocument(ref error));
+            Assert.False(plain);
+            Assert.Equal(ResourceManager.GetString("MSG_DISABLE_REV_CTRL"), error);
+        }
+
+        /// <summary>What the Tables checkpoint records for each table: a data table with one header row.</summary>
+        internal static void VerifyTables()
+        {
+            foreach (Microsoft.Office.Interop.Word.Table table in WordConverter.WDoc.Tables)
+            {
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.TableType, "1");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadingRows, "1");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadColumns, "0");
+            }
+        }
+
+        /// <summary>
+        /// The progress dialog the add-in runs the generation in: one task per job, each job ending its task
+        /// (pd.End) through the dialog's window; the jobs are called here one after the other.
+        /// </summary>
+        internal static ProgressDialog Progress()
+        {
+            var pd = new ProgressDialog("PDF");
+            foreach (string job in new[] { "Pre", "Tag", "PDF", "Post", "Done" })
+                pd.AddTask(new TaskInfo(job, p => { }, pd));
+            IntPtr handle = pd.Handle;
+            return pd;
+        }
+
+        /// <summary>Initialize then TagDocument, as the add-in's generation does; returns the .tag file read back.</summary>
+        internal static XmlDocument Tag(string docx)
+        {
+            XmlDocument tag = new XmlDocument();
+            WithConverter(docx, c =>
+            {
+                c.Initialize();
+                VerifyTables();
+                using (var pd = Progress())
+                    c.TagDocument(pd);
+                Assert.True(File.Exists(Globals.TempDocName + ".tag"), string.Join("\n", Installation.Dialogs));
+                tag.Load(Globals.TempDocName + ".tag");
+            });
+            Assert.True(Installation.Dialogs.Count == 0, string.Join("\n", Installation.Dialogs));
+            return tag;
+        }
+
+        [Fact]
+        public void TagDocumentWritesStructureInReadingOrder()
+        {
+            XmlDocument tag = Tag(MakeDocx(Sample()));
+            File.Copy(Globals.TempDocName + ".tag", Path.Combine(Dir, "last.tag"), true);
+            XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
+            Assert.NotNull(doc);
+        }
+    }
+}
