@@ -769,26 +769,8 @@ namespace System.Xml
         cycleInfo,
         [Description("displayTagType")]
         displayTagType,
-        [Description("enEnd")]
-        enEnd,
         [Description("enGUID")]
         enGUID,
-        [Description("enPageNum")]
-        enPageNum,
-        [Description("enStart")]
-        enStart,
-        [Description("enStartPosition")]
-        enStartPosition,
-        [Description("enText")]
-        enText,
-        [Description("enX1")]
-        enX1,
-        [Description("enX2")]
-        enX2,
-        [Description("enY1")]
-        enY1,
-        [Description("enY2")]
-        enY2,
         [Description("endsWithNL")]
         endsWithNL,
         [Description("fcolor")]
@@ -986,6 +968,24 @@ namespace System.Xml
         x2 = Right,
         [Description("bottom")]
         y2 = Bottom,
+        [Description("name")]
+        enStartPosition = Name,
+        [Description("start")]
+        enStart = Start,
+        [Description("end")]
+        enEnd = End,
+        [Description("text")]
+        enText = Text,
+        [Description("pageNo")]
+        enPageNum = PAGE_NUMBER,
+        [Description("left")]
+        enX1 = Left,
+        [Description("top")]
+        enY1 = Top,
+        [Description("right")]
+        enX2 = Right,
+        [Description("bottom")]
+        enY2 = Bottom,
         // Names both converters (Word and PowerPoint) use.
         [Description("Alt")]
         Alt = table_Merge_Activity + 1,

@@ -755,6 +755,10 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                 }
 
+                // The document's bookmarks, each with its range, text and position.
+                foreach (Bookmark bookmark in Document.Bookmarks)
+                    new TGBookmark(this, bookmark).Tag();
+
                 // Switch back the application-level settings turned off above while the document was under
                 // analysis, before its tagging results are used or the document is saved.
                 WordConverter.WordApp.Options.Pagination = true;
