@@ -125,7 +125,7 @@ namespace PAW.Tests
         {
             Installation.Run(() =>
             {
-                var fa = new log4net.Appender.FileAppender { File = "/tmp/wordtests/log.txt", AppendToFile = true, Layout = new log4net.Layout.PatternLayout("%message%newline%exception") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa); // DBG
+
                 // The installer records the folder with its trailing separator; the factory appends the file name.
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
                 var factory = typeof(DocumentConverterFactory);

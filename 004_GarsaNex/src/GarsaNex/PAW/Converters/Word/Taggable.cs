@@ -2018,7 +2018,11 @@ namespace GarsaNex.PAW.Converters.Word
                     else if (nodeZoneType == "Link" && xmlNodeName == "Normal" && parentToPut.Name == "P")
                         xmlNode.SetXMLAttributeValue(enMetaTags.Inline, "yes");
 
-                    parentToPut.AppendChild(xmlNode);
+                    // Children stay in reading order: the node goes before the first child that starts
+                    // after it (a nested list made before its item's own paragraph, for one).
+                    XmlNode nextChild = parentToPut.ChildNodes.Cast<XmlNode>().FirstOrDefault(c =>
+                        int.TryParse(c.GetXMLAttributeValue(enMetaTags.ShowStart), out int childStartAt) && childStartAt > startV);
+                    parentToPut.InsertBefore(xmlNode, nextChild);
                     RegisterStructNode(xmlNode);
                 }
                 else
