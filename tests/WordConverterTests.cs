@@ -205,13 +205,115 @@ namespace PAW.Tests
             return tag;
         }
 
+        private static string Attr(XmlNode n, string name) { return n?.Attributes?[name]?.Value; }
+
+        private static IEnumerable<string> Names(XmlNode parent) { return parent.ChildNodes.Cast<XmlNode>().Select(n => n.Name); }
+
         [Fact]
         public void TagDocumentWritesStructureInReadingOrder()
         {
             XmlDocument tag = Tag(MakeDocx(Sample()));
-            File.Copy(Globals.TempDocName + ".tag", Path.Combine(Dir, "last.tag"), true);
             XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
-            Assert.NotNull(doc);
+            Assert.Equal(new[] { "H1", "P", "H2", "Table", "L", "P", "P" }, Names(doc));
+            Assert.Equal("Annual Report", Attr(doc.SelectSingleNode("H1"), "bookmark"));
+            // Table rows and cells; list items with the nested list after the item's own text.
+            Assert.Equal(new[] { "TR", "TR" }, Names(doc.SelectSingleNode("Table")));
+            XmlNode firstBody = doc.SelectSingleNode("L/LI/LBody");
+            Assert.Equal(new[] { "P", "L" }, Names(firstBody));
+            Assert.Equal(2, doc.SelectNodes("L/LI").Count);
+            // The text of each structure element is in the data, in reading order.
+            XmlNode data = tag.SelectSingleNode("/PAW/Data");
+            var spans = data.SelectNodes("Span[@dataType='text']").Cast<XmlNode>().Select(n => Attr(n, "text").Trim()).ToList();
+            Assert.Equal(new[] { "Annual Report", "Intro text of the report.", "Details", "Name", "Value", "Alpha", "One",
+                "First item", "Nested item", "Second item", "See", "Closing words." }, spans);
+            Assert.Equal("Company logo", Attr(data.SelectSingleNode("Figure"), "altText"));
+            XmlNode link = tag.SelectSingleNode("/PAW/HyperLinks/Link");
+            Assert.Equal("http://example.com/", Attr(link, "address"));
+            Assert.Equal("our site", Attr(link, "text"));
+            Assert.Equal("Link", Attr(data.SelectSingleNode("Link"), "pdftag"));
+            XmlNode bookmark = tag.SelectSingleNode("/PAW/Bookmarks/bookmark");
+            Assert.Equal("Closing", Attr(bookmark, "name"));
+            Assert.Equal("Closing words.", Attr(bookmark, "text"));
+        }
+
+        [Fact]
+        public void GeneratedPdfFollowsTheTagFileAndHoldsTheText()
+        {
+            string pdf = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".pdf");
+            WithConverter(MakeDocx(Sample()), c =>
+            {
+                c.Initialize();
+                VerifyTables();
+                using (var pd = Progress())
+                {
+                    c.PrePDFGeneration(pd);
+                    c.TagDocument(pd);
+                    // The add-in hands the pages' metafiles to the converter as files.
+                    var pages = WordConverter.WWin.Panes[1].Pages;
+                    var files = new List<string>();
+                    for (int i = 1; i <= pages.Count; i++)
+                    {
+                        files.Add(Path.ChangeExtension(pdf, i + ".emf"));
+                        File.WriteAllBytes(files.Last(), (byte[])((WordStandIn.WPage)pages[i]).EnhMetaFileBits);
+                    }
+                    c.ProcessEMFFiles(files.ToArray(), pdf, pd);
+                    c.PostPDFGeneration(pd);
+                }
+            });
+            Assert.True(Installation.Dialogs.Count == 0, string.Join("\n", Installation.Dialogs));
+
+            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+            var root = reader.Catalog.GetAsDict(iTextSharp.text.pdf.PdfName.Structtreeroot);
+            Assert.NotNull(root);
+            var tags = new List<string>();
+            Kids(root, tags);
+            // The structure tree follows the tag file: the document, its headings, table, list.
+            Assert.Equal("Document", tags.First());
+            Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
+            Assert.Contains("TH", tags);
+            Assert.Contains("LI", tags);
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+            // The stand-in places characters on a fixed 6 pt grid, so the extracted text is compared without spaces.
+            string text = string.Concat(p.StandardOutput.ReadToEnd().Where(ch => !char.IsWhiteSpace(ch)));
+            p.WaitForExit();
+            foreach (string words in new[] { "AnnualReport", "Introtextofthereport.", "Alpha", "Nesteditem", "Seeoursite", "Closingwords." })
+                Assert.Contains(words, text);
+        }
+
+        private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into)
+        {
+            var k = iTextSharp.text.pdf.PdfReader.GetPdfObject(elem.Get(iTextSharp.text.pdf.PdfName.K));
+            var list = k is iTextSharp.text.pdf.PdfArray a ? a.ArrayList.Select(iTextSharp.text.pdf.PdfReader.GetPdfObject).ToList() : new List<iTextSharp.text.pdf.PdfObject> { k };
+            foreach (var d in list.OfType<iTextSharp.text.pdf.PdfDictionary>().Where(d => d.Get(iTextSharp.text.pdf.PdfName.S) != null))
+            {
+                into.Add(iTextSharp.text.pdf.PdfName.DecodeName(d.GetAsName(iTextSharp.text.pdf.PdfName.S).ToString()));
+                Kids(d, into);
+            }
+        }
+
+        [Fact]
+        public void DocumentHashFollowsTheTextAndResetClearsVerificationData()
+        {
+            string path = MakeDocx(Sample());
+            WithConverter(path, c =>
+            {
+                c.Initialize();
+                string before = c.GetDocumentHash();
+                Assert.False(c.DocumentChanged);
+                // The same file with a longer introduction, opened again (the stand-in does not edit text).
+                File.Copy(MakeDocx(Sample("A much longer introduction than before.")), path, true);
+                c.OfficeApplicationObject = new WordStandIn.WordApplication(path);
+                Assert.NotEqual(before, c.GetDocumentHash());
+                Assert.True(c.DocumentChanged);
+                Assert.False(c.DocumentChanged);
+
+                VerifyTables();
+                var table = WordConverter.WDoc.Tables[1];
+                Assert.Equal("1", Microsoft.Office.Interop.Word.ObjectExtension.GetMetaAtt(table, System.Xml.enMetaTags.TableType));
+                c.ResetVerificationData();
+                Assert.Equal(0, WordConverter.MetaData.ChildNodes.Count);
+                Assert.Null(Microsoft.Office.Interop.Word.ObjectExtension.GetMetaAtt(table, System.Xml.enMetaTags.TableType));
+            });
         }
     }
 }

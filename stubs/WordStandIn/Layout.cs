@@ -186,6 +186,15 @@ namespace WordStandIn
         {
             var recs = new List<byte[]>();
             int handles = 1;
+            // As Word's page metafiles start: an EMF+ comment with the EMF+ header (72 dpi: one device
+            // unit per point) and GetDC, then the GDI records.
+            recs.Add(Record(70, w =>
+            {
+                w.Write(4 + 28 + 12); w.Write(0x2B464D45);                                           // EMR_COMMENT, "EMF+"
+                w.Write((ushort)0x4001); w.Write((ushort)1); w.Write(28); w.Write(16);              // EmfPlusHeader
+                w.Write(unchecked((int)0xDBC01002)); w.Write(0); w.Write(72); w.Write(72);
+                w.Write((ushort)0x4004); w.Write((ushort)0); w.Write(12); w.Write(0);               // EmfPlusGetDC
+            }));
             foreach (var rect in pm.Rects)
                 foreach (var line in rect.Lines.SelectMany(l => l.Row != null ? l.Cells.SelectMany(c => c.Lines) : new[] { l }))
                     foreach (var run in line.Story.Runs.Where(r => r.Start < line.End && r.End > line.Start))
