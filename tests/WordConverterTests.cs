@@ -18,7 +18,7 @@ namespace PAW.Tests
     /// The Word converter's jobs as the add-in runs them: the factory loads the converter for the Word
     /// stand-in opened on a .docx made here, then validation, tagging, PDF generation and change detection.
     /// </summary>
-    [Collection("Word")]
+    [Collection("Settings.xml")]
     public class WordConverterTests
     {
         private static readonly string Dir = Path.Combine(Path.GetTempPath(), "wordtests");
@@ -83,7 +83,7 @@ namespace PAW.Tests
                 MainDocumentPart main = doc.AddMainDocumentPart();
                 main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles("<w:styles " + WNs + ">" +
                     Style("paragraph", "Normal", "Normal", null, true) + Style("paragraph", "Heading1", "heading 1", "Normal") +
-                    Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
+                    Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "Heading3", "heading 3", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
                     Style("character", "Hyperlink", "Hyperlink", null) + "</w:styles>");
                 main.AddNewPart<NumberingDefinitionsPart>().Numbering = new W.Numbering("<w:numbering " + WNs + "><w:abstractNum w:abstractNumId=\"0\">" +
                     "<w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.\"/><w:pPr><w:ind w:left=\"720\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
@@ -165,12 +165,12 @@ namespace PAW.Tests
         }
 
         /// <summary>What the Tables checkpoint records for each table: a data table with one header row.</summary>
-        internal static void VerifyTables()
+        internal static void VerifyTables(int headingRows = 1)
         {
             foreach (Microsoft.Office.Interop.Word.Table table in WordConverter.WDoc.Tables)
             {
                 Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.TableType, "1");
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadingRows, "1");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadingRows, headingRows.ToString());
                 Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadColumns, "0");
             }
         }
@@ -189,13 +189,13 @@ namespace PAW.Tests
         }
 
         /// <summary>Initialize then TagDocument, as the add-in's generation does; returns the .tag file read back.</summary>
-        internal static XmlDocument Tag(string docx)
+        internal static XmlDocument Tag(string docx, int headingRows = 1)
         {
             XmlDocument tag = new XmlDocument();
             WithConverter(docx, c =>
             {
                 c.Initialize();
-                VerifyTables();
+                VerifyTables(headingRows);
                 using (var pd = Progress())
                     c.TagDocument(pd);
                 Assert.True(File.Exists(Globals.TempDocName + ".tag"), string.Join("\n", Installation.Dialogs));
@@ -314,6 +314,38 @@ namespace PAW.Tests
                 Assert.Equal(0, WordConverter.MetaData.ChildNodes.Count);
                 Assert.Null(Microsoft.Office.Interop.Word.ObjectExtension.GetMetaAtt(table, System.Xml.enMetaTags.TableType));
             });
+        }
+
+        [Fact]
+        public void TaggingRulesForHeadingsHeaderRowsListLevelsAndPageArtifacts()
+        {
+            XmlDocument tag = Tag(MakeDocx(P("Title", "Heading1") + P("Section", "Heading2") + P("Detail", "Heading3") +
+                Table(new[] { "Year", "Sales" }, new[] { "Unit", "Euro" }, new[] { "2024", "10" }) +
+                Item("One", 0) + Item("Two", 1) + Item("Three", 2) + Item("Four", 0)), headingRows: 2);
+            XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
+            // Heading styles give heading levels, each a bookmark of its text.
+            Assert.Equal(new[] { "H1", "H2", "H3", "Table", "L" }, Names(doc));
+            Assert.Equal("Detail", Attr(doc.SelectSingleNode("H3"), "bookmark"));
+            // Two header rows: their cells are column headers; a data cell names the nearest header above it.
+            XmlNodeList rows = doc.SelectNodes("Table/TR");
+            Assert.Equal(new[] { "TH", "TH" }, Names(rows[0]));
+            Assert.Equal(new[] { "TH", "TH" }, Names(rows[1]));
+            Assert.Equal(new[] { "TD", "TD" }, Names(rows[2]));
+            Assert.Equal("Column", Attr(rows[1].FirstChild, "CellHeaderScope"));
+            Assert.Equal(Attr(rows[1].FirstChild, "CellID"), Attr(rows[2].FirstChild, "HeaderIDs"));
+            Assert.Equal(Attr(rows[0].LastChild, "CellID"), Attr(rows[1].LastChild, "HeaderIDs"));
+            // Three list levels, each nested list inside the item before it, after that item's text.
+            XmlNode level1 = doc.SelectSingleNode("L/LI/LBody");
+            Assert.Equal(new[] { "P", "L" }, Names(level1));
+            Assert.Equal(new[] { "P", "L" }, Names(level1.SelectSingleNode("L/LI/LBody")));
+            Assert.NotNull(level1.SelectSingleNode("L/LI/LBody/L/LI/LBody/P"));
+            Assert.Equal(2, doc.SelectNodes("L/LI").Count);
+            // Header and footer text is a page artifact, outside the structure.
+            XmlNode header = tag.SelectSingleNode("/PAW/Data/Header"), footer = tag.SelectSingleNode("/PAW/Data/Footer");
+            Assert.Equal("yes", Attr(header, "PageArtifact"));
+            Assert.Equal("yes", Attr(footer, "PageArtifact"));
+            Assert.Equal("Report header", Attr(header, "Content").Trim());
+            Assert.Null(doc.SelectSingleNode(".//*[@type='wdPrimaryHeaderStory' or @type='wdPrimaryFooterStory']"));
         }
     }
 }
