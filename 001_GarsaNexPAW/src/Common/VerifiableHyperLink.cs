@@ -4,10 +4,8 @@ using System.Net;
 
 namespace GarsaNex.PAW.Common
 {
-    /// <summary>
-    /// Base of the converters' hyperlink wrappers: remembers whether the link was found broken and checks
-    /// external addresses (web, file, mail) and, by default, in-document destinations.
-    /// </summary>
+    /// <summary>A hyperlink whose destination can be checked: web and file addresses here, places inside
+    /// the document by the converter.</summary>
     public abstract class VerifiableHyperLink
     {
         protected bool bBroken;
@@ -19,23 +17,12 @@ namespace GarsaNex.PAW.Common
             set { bBroken = value; bBrokenSet = true; }
         }
 
-        /// <summary>A destination inside the document; the base knows no document, so only an empty name is broken.</summary>
-        protected virtual bool IsLocalDestinationBrokenLink(string url, ref string errorString)
+        /// <summary>True when the address cannot be reached; errorString then tells why.</summary>
+        protected bool IsURLBrokenLink(string url, ref string errorString)
         {
             if (string.IsNullOrEmpty(url))
             {
-                errorString = "Empty link destination";
-                return true;
-            }
-            return false;
-        }
-
-        /// <summary>An external address: a web page must answer, a file or folder must exist, a mail address must hold an '@'.</summary>
-        protected virtual bool IsURLBrokenLink(string url, ref string errorString)
-        {
-            if (string.IsNullOrEmpty(url))
-            {
-                errorString = "Empty link address";
+                errorString = "Empty address";
                 return true;
             }
             try
@@ -43,21 +30,23 @@ namespace GarsaNex.PAW.Common
                 Uri uri;
                 if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
                 {
-                    // A relative address points to a file next to the document.
-                    return !(File.Exists(url) || Directory.Exists(url));
+                    // A relative address points at a file beside the document.
+                    if (File.Exists(url) || Directory.Exists(url)) return false;
+                    errorString = "File not found: " + url;
+                    return true;
                 }
                 if (uri.IsFile || uri.IsUnc)
-                    return !(File.Exists(uri.LocalPath) || Directory.Exists(uri.LocalPath));
-                if (uri.Scheme == Uri.UriSchemeMailto)
-                    return uri.UserInfo.Length == 0 && url.IndexOf('@') < 0;
-                if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
-                    request.Method = "HEAD";
-                    request.Timeout = 10000;
-                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                        return (int)response.StatusCode >= 400;
+                    if (File.Exists(uri.LocalPath) || Directory.Exists(uri.LocalPath)) return false;
+                    errorString = "File not found: " + uri.LocalPath;
+                    return true;
                 }
+                if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps && uri.Scheme != Uri.UriSchemeFtp)
+                    return false;
+                WebRequest request = WebRequest.Create(uri);
+                request.Timeout = 15000;
+                if (request is HttpWebRequest) request.Method = "HEAD";
+                using (request.GetResponse()) { }
                 return false;
             }
             catch (Exception ex)
@@ -65,6 +54,15 @@ namespace GarsaNex.PAW.Common
                 errorString = ex.Message;
                 return true;
             }
+        }
+
+        /// <summary>A place inside the document; without a document only an empty name is broken. Converters
+        /// that know the document's bookmarks override it.</summary>
+        protected virtual bool IsLocalDestinationBrokenLink(string url, ref string errorString)
+        {
+            if (!string.IsNullOrEmpty(url)) return false;
+            errorString = "Empty link destination";
+            return true;
         }
     }
 }

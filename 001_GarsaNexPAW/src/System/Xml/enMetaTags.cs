@@ -548,11 +548,375 @@ namespace System.Xml
         /// </summary>
         [Description("timestamp")]
         TimeStamp,
+        // Attributes of the PowerPoint converter (005).
+        [Description("ADA_OK_ACCESSIBLE")]
+        ADA_OK_ACCESSIBLE = TimeStamp + 1,
+        [Description("AT")]
+        AT,
+        [Description("Action")]
+        Action,
+        [Description("ArtifactNode")]
+        ArtifactNode,
+        [Description("BookmarkName")]
+        BookmarkName,
+        [Description("BookmarkTitle")]
+        BookmarkTitle,
+        [Description("DataGroupKey")]
+        DataGroupKey,
+        [Description("DataMaxX")]
+        DataMaxX,
+        [Description("DataMaxY")]
+        DataMaxY,
+        [Description("DataMinX")]
+        DataMinX,
+        [Description("DataMinY")]
+        DataMinY,
+        [Description("DataTextX")]
+        DataTextX,
+        [Description("Destination")]
+        Destination,
+        [Description("FillColor")]
+        FillColor,
+        [Description("HyperlinkElement")]
+        HyperlinkElement,
+        [Description("IsSelected")]
+        IsSelected,
+        [Description("LinkUUID")]
+        LinkUUID,
+        [Description("List")]
+        List,
+        [Description("MC")]
+        MC,
+        [Description("NrPages")]
+        NrPages,
+        [Description("PAW_NS_ACTUAL_TEXT")]
+        PAW_NS_ACTUAL_TEXT,
+        [Description("PAW_NS_APPEAR_AS_WORD_ARTIFACT")]
+        PAW_NS_APPEAR_AS_WORD_ARTIFACT,
+        [Description("PAW_NS_BOOKMARK_FLAG")]
+        PAW_NS_BOOKMARK_FLAG,
+        [Description("PAW_NS_BOOKMARK_SET")]
+        PAW_NS_BOOKMARK_SET,
+        [Description("PAW_NS_FIELD_HEIGHT")]
+        PAW_NS_FIELD_HEIGHT,
+        [Description("PAW_NS_FIELD_HELP_STRING")]
+        PAW_NS_FIELD_HELP_STRING,
+        [Description("PAW_NS_FIELD_MAXLENGTH")]
+        PAW_NS_FIELD_MAXLENGTH,
+        [Description("PAW_NS_FIELD_UNITS")]
+        PAW_NS_FIELD_UNITS,
+        [Description("PAW_NS_FIELD_WIDTH")]
+        PAW_NS_FIELD_WIDTH,
+        [Description("PAW_NS_FORM_FIELD_ACTION_SCRIPT")]
+        PAW_NS_FORM_FIELD_ACTION_SCRIPT,
+        [Description("PAW_NS_FORM_FIELD_ACTION_TYPE")]
+        PAW_NS_FORM_FIELD_ACTION_TYPE,
+        [Description("PAW_NS_FORM_FIELD_SUBMIT_TYPE")]
+        PAW_NS_FORM_FIELD_SUBMIT_TYPE,
+        [Description("PAW_NS_FORM_FIELD_SUBMIT_URL")]
+        PAW_NS_FORM_FIELD_SUBMIT_URL,
+        [Description("PAW_NS_IS_FORMULA")]
+        PAW_NS_IS_FORMULA,
+        [Description("PAW_NS_LANG")]
+        PAW_NS_LANG,
+        [Description("PAW_NS_LANGUAGE")]
+        PAW_NS_LANGUAGE,
+        [Description("PAW_NS_ORDER_ENABLED")]
+        PAW_NS_ORDER_ENABLED,
+        [Description("PAW_NS_PDF_TAG")]
+        PAW_NS_PDF_TAG,
+        [Description("PAW_NS_SHORT_DESCRIPTION")]
+        PAW_NS_SHORT_DESCRIPTION,
+        [Description("PAW_NS_TABLE_CELL_CAPTION")]
+        PAW_NS_TABLE_CELL_CAPTION,
+        [Description("PAW_NS_TABLE_CELL_EXCLUDE")]
+        PAW_NS_TABLE_CELL_EXCLUDE,
+        [Description("PAW_NS_TABLE_CELL_HEADER")]
+        PAW_NS_TABLE_CELL_HEADER,
+        [Description("PAW_NS_TABLE_CELL_LINKED_HEADERS")]
+        PAW_NS_TABLE_CELL_LINKED_HEADERS,
+        [Description("PAW_NS_TABLE_CELL_SCOPE")]
+        PAW_NS_TABLE_CELL_SCOPE,
+        [Description("PAW_NS_TABLE_HAS_SPEACKTEXT")]
+        PAW_NS_TABLE_HAS_SPEACKTEXT,
+        [Description("PAW_NS_TABLE_HEADER_COLUMN")]
+        PAW_NS_TABLE_HEADER_COLUMN,
+        [Description("PAW_NS_TABLE_HEADER_ROW")]
+        PAW_NS_TABLE_HEADER_ROW,
+        [Description("PAW_NS_TABLE_TYPE")]
+        PAW_NS_TABLE_TYPE,
+        [Description("PAW_NS_TEXT_INLINE")]
+        PAW_NS_TEXT_INLINE,
+        [Description("PAW_NS_VALIDATED")]
+        PAW_NS_VALIDATED,
+        [Description("PDFLanguage")]
+        PDFLanguage,
+        [Description("PPAction")]
+        PPAction,
+        [Description("Parent")]
+        Parent,
+        [Description("ParentText")]
+        ParentText,
+        [Description("StrokeColor")]
+        StrokeColor,
+        [Description("TableOrListParentId")]
+        TableOrListParentId,
+        [Description("TargetURL")]
+        TargetURL,
+        [Description("TextOnly")]
+        TextOnly,
+        [Description("URI")]
+        URI,
+        [Description("Unordenable")]
+        Unordenable,
+        [Description("displayText")]
+        displayText,
+        [Description("eIsToc")]
+        eIsToc,
+        [Description("ePAWTableLinearizeHeaders")]
+        ePAWTableLinearizeHeaders,
+        [Description("eStatus")]
+        eStatus,
+        [Description("eTableSummary")]
+        eTableSummary,
+        [Description("editable")]
+        editable,
+        [Description("enabled")]
+        enabled,
+        [Description("ArtifactID")]
+        etArtifactID,
+        [Description("Generated")]
+        etGenerated,
+        [Description("HorzMerge")]
+        etHorzMerge,
+        [Description("TableCross")]
+        etTableCross,
+        [Description("TableLayer")]
+        etTableLayer,
+        [Description("leadingSpaces")]
+        leadingSpaces,
+        [Description("ppmattexttag")]
+        ppmattexttag,
+        [Description("pptabletitle")]
+        pptabletitle,
+        [Description("progressmatrix")]
+        progressmatrix,
+        [Description("spatbeg")]
+        spatbeg,
+        [Description("spatend")]
+        spatend,
+        [Description("tableId")]
+        tableId,
+        [Description("temp")]
+        temp,
+        [Description("trailingSpaces")]
+        trailingSpaces,
+        [Description("visible")]
+        visible,
+        [Description("xmlcursor")]
+        xmlcursor,
+        // The same attributes under the other names the PowerPoint converter writes them by.
+        [Description("layer")]
+        ActualTextIsProper = Layer,
+        [Description("dataType")]
+        ActualTextType = DataType,
+        [Description("Rotation")]
+        Angle = Rotation,
+        [Description("dataType")]
+        Any = DataType,
+        [Description("xPath")]
+        BBox = xPath,
+        [Description("xPath")]
+        BBx = xPath,
+        [Description("yPath")]
+        BBy = yPath,
+        [Description("layer")]
+        Block = Layer,
+        [Description("end")]
+        CEndIndex = End,
+        [Description("start")]
+        CStartIndex = Start,
+        [Description("RotationCenterX")]
+        CenterX = RotationCenterX,
+        [Description("RotationCenterY")]
+        CenterY = RotationCenterY,
+        [Description("xPath")]
+        CoordsXPath = xPath,
+        [Description("yPath")]
+        CoordsYPath = yPath,
+        [Description("end")]
+        Cursor = End,
+        [Description("end")]
+        CursorEnd = End,
+        [Description("start")]
+        CursorStart = Start,
+        [Description("ActionScript")]
+        DataActionScript = ActionScript,
+        [Description("ActionType")]
+        DataActionType = ActionType,
+        [Description("BgColor")]
+        DataBackgroundColor = BgColor,
+        [Description("defaultValue")]
+        DataDefValue = DefaultValue,
+        [Description("FontBold")]
+        DataFontBold = FontBold,
+        [Description("FontItalic")]
+        DataFontItalic = FontItalic,
+        [Description("FontName")]
+        DataFontName = FontName,
+        [Description("FontSize")]
+        DataFontSize = FontSize,
+        [Description("ToolTip")]
+        DataHelp = ToolTip,
+        [Description("MaxLen")]
+        DataMaxlen = MaxLen,
+        [Description("FieldName")]
+        DataName = FieldName,
+        [Description("SubmitType")]
+        DataSubmitType = SubmitType,
+        [Description("SubmitURL")]
+        DataSubmitURL = SubmitURL,
+        [Description("FontColor")]
+        DataTextColor = FontColor,
+        [Description("value")]
+        DataValue = Value,
+        [Description("layer")]
+        ElemStart = Layer,
+        [Description("ID")]
+        ElementType = ID,
+        [Description("GroupID")]
+        GroupId = GroupID,
+        [Description("isChart")]
+        IsChart = isChart,
+        [Description("layer")]
+        IsTableOrList = Layer,
+        [Description("dataType")]
+        IsTableOrListType = DataType,
+        [Description("layer")]
+        Level = Layer,
+        [Description("dataType")]
+        LevelName = DataType,
+        [Description("Placement")]
+        MarkefType = Placement,
+        [Description("type")]
+        OID = Type,
+        [Description("bottom")]
+        ObjectBottom = Bottom,
+        [Description("type")]
+        ObjectID = Type,
+        [Description("left")]
+        ObjectLeft = Left,
+        [Description("right")]
+        ObjectRight = Right,
+        [Description("top")]
+        ObjectTop = Top,
+        [Description("start")]
+        OldCursor = Start,
+        [Description("pageNo")]
+        Page = PAGE_NUMBER,
+        [Description("Placement")]
+        PlacementType = Placement,
+        [Description("RotationCenterX")]
+        RCoordinate = RotationCenterX,
+        [Description("Placement")]
+        ReadOrder = Placement,
+        [Description("RotationCenterX")]
+        Rotation_cx = RotationCenterX,
+        [Description("RotationCenterY")]
+        Rotation_cy = RotationCenterY,
+        [Description("RotationCenterY")]
+        SCoordinate = RotationCenterY,
+        [Description("Rotation")]
+        ShapeRotation = Rotation,
+        [Description("Placement")]
+        TextAlignOrientation = Placement,
+        [Description("xPath")]
+        XPath = xPath,
+        [Description("yPath")]
+        YBox = yPath,
+        [Description("yPath")]
+        YPath = yPath,
+        [Description("Alt")]
+        alt = Alt,
+        [Description("XPalinAltText")]
+        AltDescription = XPalinAltText,
+        [Description("XPalinAltText")]
+        AltText = XPalinAltText,
+        [Description("CellID")]
+        cellId = CellID,
+        [Description("Col")]
+        col = Col,
+        [Description("ColSpan")]
+        colspan = ColSpan,
+        [Description("end")]
+        cursor = End,
+        [Description("Placement")]
+        etBlockInline = Placement,
+        [Description("xPath")]
+        etBoundary = xPath,
+        [Description("bottom")]
+        etBoundaryB = Bottom,
+        [Description("left")]
+        etBoundaryL = Left,
+        [Description("right")]
+        etBoundaryR = Right,
+        [Description("top")]
+        etBoundaryT = Top,
+        [Description("dataType")]
+        etDataType = DataType,
+        [Description("end")]
+        etEnd = End,
+        [Description("GridBefore")]
+        etGridBefore = GridBefore,
+        [Description("ID")]
+        etID = ID,
+        [Description("layer")]
+        etLayer = Layer,
+        [Description("pageNo")]
+        etPageNumber = PAGE_NUMBER,
+        [Description("yPath")]
+        etRotatedBoundary = yPath,
+        [Description("start")]
+        etStart = Start,
+        [Description("type")]
+        etType = Type,
+        [Description("Exclude")]
+        exclude = Exclude,
+        [Description("bottom")]
+        hyeb = Bottom,
+        [Description("right")]
+        hyen = Right,
+        [Description("top")]
+        hysb = Top,
+        [Description("left")]
+        hyst = Left,
+        [Description("LinkedHeaders")]
+        linkedHeaders = LinkedHeaders,
+        [Description("type")]
+        oid = Type,
+        [Description("pageNo")]
+        page = PAGE_NUMBER,
+        [Description("Row")]
+        row = Row,
+        [Description("RowSpan")]
+        rowspan = RowSpan,
+        [Description("Scope")]
+        scope = Scope,
+        [Description("SpeakText")]
+        speaktext = SpeakText,
+        [Description("Placement")]
+        texttype = Placement,
+        [Description("ID")]
+        uid = ID,
+        [Description("xbottom")]
+        ybottom = xbottom,
+        [Description("xtop")]
+        ytop = xtop,
 
         // Names the Word converter (004) uses: new attributes, then other spellings of existing ones
         // (same value and attribute name).
         [Description("AddAdEndOfPage")]
-        AddAdEndOfPage,
+        AddAdEndOfPage = xmlcursor + 2,
         [Description("AfterPrintOrder")]
         AfterPrintOrder,
         [Description("Alignment")]
@@ -986,9 +1350,11 @@ namespace System.Xml
         enX2 = Right,
         [Description("bottom")]
         enY2 = Bottom,
-        // Names both converters (Word and PowerPoint) use.
+        // Used by the Word and the PowerPoint converters.
         [Description("Alt")]
-        Alt = table_Merge_Activity + 1,
+        Alt = xmlcursor + 1,
+        [Description("ID")]
+        Id = ID,
         [Description("pageNo")]
         PageNo = PAGE_NUMBER,
         [Description("ParentID")]
@@ -1014,9 +1380,7 @@ namespace System.Xml
         [Description("top")]
         top = Top,
         [Description("type")]
-        type = Type,
-        [Description("ID")]
-        Id = ID
+        type = Type
 
     }
 }
