@@ -125,7 +125,6 @@ namespace PAW.Tests
         {
             Installation.Run(() =>
             {
-
                 // The installer records the folder with its trailing separator; the factory appends the file name.
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
                 var factory = typeof(DocumentConverterFactory);
@@ -136,7 +135,7 @@ namespace PAW.Tests
                 IDocumentConverter converter = DocumentConverterFactory.LoadConverter(app);
                 Globals.CONVERTER = converter;
                 Globals.TempDocName = Path.Combine(Dir, Path.GetFileNameWithoutExtension(docx));
-                job((WordConverter)converter);
+                job(Assert.IsType<WordConverter>(converter));
             });
         }
 
