@@ -1115,8 +1115,6 @@ namespace System.Xml
         TreatedAsVR,
         [Description("UALPageNumber")]
         UALPageNumber,
-        [Description("UniqueID")]
-        UniqueID,
         [Description("ZoneType")]
         ZoneType,
         [Description("altText")]
@@ -1241,8 +1239,10 @@ namespace System.Xml
         TAG_Y_PATH = yPath,
         [Description("text")]
         TEXT_DATA = Text,
-        [Description("UniqueID")]
-        UniqueId = UniqueID,
+        [Description("ID")]
+        UniqueID = ID,
+        [Description("ID")]
+        UniqueId = ID,
         [Description("layer")]
         Z_INDEX = Layer,
         [Description("ActualText")]
