@@ -271,6 +271,11 @@ namespace PAW.Tests
             Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
             Assert.Contains("TH", tags);
             Assert.Contains("LI", tags);
+            // The page's text is marked as the content of those elements; header and footer are artifacts.
+            string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
+            Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
+            Assert.Matches(@"/P <</MCID \d+>> BDC", content);
+            Assert.Contains("/Artifact", content);
             var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
             // The stand-in places characters on a fixed 6 pt grid, so the extracted text is compared without spaces.
             string text = string.Concat(p.StandardOutput.ReadToEnd().Where(ch => !char.IsWhiteSpace(ch)));
