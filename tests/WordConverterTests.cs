@@ -168,9 +168,9 @@ namespace PAW.Tests
         {
             foreach (Microsoft.Office.Interop.Word.Table table in WordConverter.WDoc.Tables)
             {
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.TableType, "1");
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadingRows, headingRows.ToString());
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadColumns, "0");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.ntype, "1");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.nHdrRows, headingRows.ToString());
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.nHdrCols, "0");
             }
         }
 

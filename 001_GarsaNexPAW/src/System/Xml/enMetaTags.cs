@@ -1350,6 +1350,17 @@ namespace System.Xml
         enX2 = Right,
         [Description("bottom")]
         enY2 = Bottom,
+        // The Tables checkpoint records a table's kind, header rows and columns and reading direction
+        // under these names; the tagger (TGTable) reads them as TableType, HeadingRows, HeadColumns and
+        // GenerateVerificationData.
+        [Description("TableType")]
+        ntype = TableType,
+        [Description("HeadingRows")]
+        nHdrRows = HeadingRows,
+        [Description("HeadColumns")]
+        nHdrCols = HeadColumns,
+        [Description("GenerateVerificationData")]
+        linearizeAll = GenerateVerificationData,
         // Used by the Word and the PowerPoint converters.
         [Description("Alt")]
         Alt = xmlcursor + 1,
