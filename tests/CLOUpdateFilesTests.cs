@@ -5,6 +5,8 @@ using Xunit;
 
 namespace PAW.Tests
 {
+    // The program reads the names of all running processes: it runs apart from tests that start programs.
+    [Collection("Settings.xml")]
     public class CLOUpdateFilesTests
     {
         static void RunMain(params string[] args)
