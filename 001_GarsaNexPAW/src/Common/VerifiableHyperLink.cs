@@ -56,6 +56,13 @@ namespace GarsaNex.PAW.Common
             }
         }
 
-        protected abstract bool IsLocalDestinationBrokenLink(string url, ref string errorString);
+        /// <summary>A place inside the document; without a document only an empty name is broken. Converters
+        /// that know the document's bookmarks override it.</summary>
+        protected virtual bool IsLocalDestinationBrokenLink(string url, ref string errorString)
+        {
+            if (!string.IsNullOrEmpty(url)) return false;
+            errorString = "Empty link destination";
+            return true;
+        }
     }
 }

@@ -291,6 +291,7 @@ namespace GarsaNex.PAW.Converters.Word
                 this.SaveOfficeDoc(true);
             }
 
+            MSWordUtility.GetDocumentStyles(WDoc);
             MSWordUtility.GetDocumentStylesOpenXML();
         }
 
@@ -303,7 +304,27 @@ namespace GarsaNex.PAW.Converters.Word
             return false;
         }
 
-        public object OfficeApplicationObject => WordApp;
+        public object OfficeApplicationObject
+        {
+            get { return WordApp; }
+            set
+            {
+                if (WordApp != null)
+                {
+                    WordApp.DocumentBeforeClose -= oWord_DocumentBeforeClose;
+                    WordApp.DocumentBeforeSave -= oWord_DocumentBeforeSave;
+                    WordApp.DocumentOpen -= oWord_DocumentOpen;
+                }
+                WordApp = (Application)value;
+                MSWordUtility.WordApp = WordApp;
+                WWin = WordApp.ActiveWindow;
+                WDoc = WordApp.ActiveDocument;
+                version = WordApp.Version;
+                WordApp.DocumentBeforeClose += oWord_DocumentBeforeClose;
+                WordApp.DocumentBeforeSave += oWord_DocumentBeforeSave;
+                WordApp.DocumentOpen += oWord_DocumentOpen;
+            }
+        }
         public string AppVersion => version;
         public string GetDocumentHash()
         {
@@ -328,7 +349,7 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (aTable != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aTable);
+                            ComCleanup.ReleaseComObject(aTable);
                     }
                 }
                 return true; // All of the tables were verified     
@@ -519,10 +540,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // the page count in the PDF follows Word's page count.
                         if (i <= iEMFCount)
                         {
-                            using (Metafile oMeta = new Metafile(files[i - 1]))
-                            {
-                                oEMFParser.ProcessMetaFile(oMeta);
-                            }
+                            oEMFParser.ProcessMetaFile(File.ReadAllBytes(files[i - 1]));
                         }
                     }
 
@@ -530,9 +548,9 @@ namespace GarsaNex.PAW.Converters.Word
 
                     // Each page's COM objects are released at the end of its iteration. Holding
                     // them across hundreds of pages keeps Word objects alive.
-                    if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                    if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                    if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                    if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                    if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                    if (oPage != null) ComCleanup.ReleaseComObject(oPage);
 
                     // The following three lines reduce the memory usage during print generation
                     if (i % 20 == 0)
@@ -663,9 +681,9 @@ namespace GarsaNex.PAW.Converters.Word
                         //Page Top margin 
                         var pageTop = Math.Max(oPageSetup.TopMargin, fHeadingHeight);
 
-                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, oPageSetup.TopMargin,
+                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, pageTop,
                                                             oPageSetup.PageWidth - oPageSetup.RightMargin,
-                                                            oPageSetup.PageHeight - oPageSetup.BottomMargin - oPageSetup.TopMargin);
+                                                            pageBottom);
 
                         EMFParser oEMFParser = new EMFParser(oEMF2PDFConverter, oEMF2PDFConverter.m_xNode);
                         oEMF2PDFConverter.SetParser(oEMFParser);
@@ -674,13 +692,11 @@ namespace GarsaNex.PAW.Converters.Word
                         // rendered metafile bytes.
                         dynamic objHF = oPage;
                         Byte[] bHF = objHF.EnhMetaFileBits;
-                        MemoryStream oEMFBits = new MemoryStream(bHF);
-                        Metafile oMeta = new Metafile(oEMFBits);
-                        oEMFParser.ProcessMetaFile(oMeta);
+                        oEMFParser.ProcessMetaFile(bHF);
 
-                        if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                        if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                        if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                        if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                        if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                        if (oPage != null) ComCleanup.ReleaseComObject(oPage);
                     }
                     oEMF2PDFConverter.EndPDFPage();
                 }
@@ -787,7 +803,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     Range ffRange = ffObj.Range;
                     formFieldRanges.Add((ffRange.StoryType, ffRange.Start, ffRange.End, ffObj));
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ffRange);
+                    ComCleanup.ReleaseComObject(ffRange);
                 }
 
                 HashSet<int> pagesWhereGCCalled = new HashSet<int>();
@@ -886,7 +902,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // numberToProcess is never reached with zero.
                         pd.StepTo((int)(((float)fieldIdx / numberToProcess) * 100));
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
 
                     if (pd.IsAborting)
@@ -984,7 +1000,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     var r = ff.Range;
                     formFieldsByRange[(r.StoryType, r.Start, r.End)] = ff;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
 
                 int totalFields = allFields.Count;
@@ -1063,7 +1079,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
 
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
                 }
             }
@@ -1103,7 +1119,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                Globals.StatusEvent(-1, -1, "Validating the Document...");
+                Globals.StatusEvent?.Invoke(-1, -1, "Validating the Document...");
 
                 // is this reliable?
                 if ((WDoc.FullName.IndexOf(":") < 0) && (WDoc.FullName.IndexOf("\\") < 0))
@@ -1148,7 +1164,7 @@ namespace GarsaNex.PAW.Converters.Word
 
                 bool bChkOCXInited = false;
 
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
                 for (int i = 1; i <= fieldsCount; i++)
                 {
                     Field aField = WDoc.Fields[i];
@@ -1223,9 +1239,9 @@ namespace GarsaNex.PAW.Converters.Word
                 //if there are tables of content fields, give a choice to user whether they want to let PAW udpates TOC and replace the PageRef with the correct values.
                 if (WDoc.TablesOfContents.Count > 0)
                 {
-                    // The prompt appears only while the preference is unset. Cancel stops
-                    // validation, and any other answer goes on to refresh the page numbers.
-                    if (Utilities.UpdateTOC == PropertiesForm.enYesNo.enUnset
+                    // The prompt appears unless the preference says to update without asking. Cancel
+                    // stops validation, and any other answer goes on to refresh the page numbers.
+                    if (Utilities.UpdateTOC == PropertiesForm.enYesNo.No
                         && CustomizedTopMostMessageBox.Show(ResourceManager.GetString("MSG_UPDATE_TOC"), ResourceManager.ApplicationName, "Yes", "No", System.Drawing.SystemIcons.Warning) == DialogResult.Cancel)
                     {
                         error = ResourceManager.GetString("ERROR_UPDATE_TOC");
@@ -1242,7 +1258,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return true;
@@ -1285,7 +1301,7 @@ namespace GarsaNex.PAW.Converters.Word
             bool retValue = false;
             try
             {
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
                 string woDocHas = GetDocumentHash();
                 // if the new doc hash is different from the old one, clean our cached data.
                 if (docsHash[DocName] != null)
@@ -1306,7 +1322,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return retValue;
@@ -1342,7 +1358,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                string dcXmlFileName = Globals.TempDocName + ".dc.XML";
+                string dcXmlFileName = Globals.TempDocName + ".dc.xml";
                 // A missing or unreadable checkpoint file yields an empty string instead of a
                 // hash.
                 if (File.Exists(dcXmlFileName))
