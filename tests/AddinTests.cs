@@ -40,10 +40,11 @@ namespace PAW.Tests
         }
 
         /// <summary>Word (or PowerPoint) stand-in with a saved document loads the add-in; job runs with its ribbon; shutdown follows.</summary>
-        private static void Host(Action<Hosted> job, Func<Form, bool> answer = null, bool powerPoint = false)
+        private static void Host(Action<Hosted> job, Func<Form, bool> answer = null, bool powerPoint = false, string document = null)
         {
-            string file = Path.Combine(Path.GetTempPath(), powerPoint ? "AddinTest.pptx" : "AddinTest.docx");
-            if (powerPoint)
+            string file = document ?? Path.Combine(Path.GetTempPath(), "AddinTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + (powerPoint ? ".pptx" : ".docx"));
+            if (document != null) { }
+            else if (powerPoint)
                 Pptx.Make(file, (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, "Revenue grew")));
             else
                 using (WordprocessingDocument doc = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
@@ -57,6 +58,7 @@ namespace PAW.Tests
                 const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
                 typeof(DocumentConverterFactory).GetField("documentConverter", Static).SetValue(null, null);
                 typeof(DocumentConverterFactory).GetField("PowrPointConverterAssembly", Static).SetValue(null, RegistryUtility.GetValue("AppFolder") + "GarsaNex.PAW.Converters.PowerPoint.dll");
+                typeof(DocumentConverterFactory).GetField("WordConverterAssembly", Static).SetValue(null, RegistryUtility.GetValue("AppFolder") + "GarsaNex.PAW.Converters.Word.dll");
                 if (powerPoint)
                     (host.App = new PowerPointStandIn.PowerPointApp()).GetType().GetMethod("Open").Invoke(host.App, new object[] { file });
                 else
@@ -177,8 +179,10 @@ namespace PAW.Tests
             Assert.Equal(new[] { "Content Preparation,WCAG 2.0,Section 508*" }, offered);
         }
 
-        [Fact]
-        public void GeneratePdfFromThePaneWritesATaggedPdf()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void GeneratePdfFromThePaneWritesATaggedPdf(bool powerPoint)
         {
             string pdf = Path.Combine(Path.GetTempPath(), "AddinTest.pdf");
             var offered = new List<string>();
@@ -186,7 +190,15 @@ namespace PAW.Tests
             Host(h =>
             {
                 typeof(CSCom).GetMethod("OpenPane", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(h.Addin.Com, null);
+                if (!powerPoint)
+                {
+                    // What the Tables checkpoint records once the user has verified each table.
+                    WordConverterTests.VerifyTables();
+                    foreach (Microsoft.Office.Interop.Word.Table table in GarsaNex.PAW.Converters.Word.WordConverter.WDoc.Tables)
+                        Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.per_tb_is_verified, "1");
+                }
                 Installation.Find<Button>(h.Window, "btnGeneratePDF").PerformClick();
+                Assert.True(File.Exists(pdf), string.Join("\n", Installation.Dialogs));
                 Assert.StartsWith("%PDF", File.ReadAllText(pdf));
                 Assert.Contains("/StructTreeRoot", File.ReadAllText(pdf));
                 Assert.Contains(Installation.Dialogs, d => d.EndsWith(string.Format(ResourceManager.GetString("MSG_PDF_CREATED"), pdf)));
@@ -208,7 +220,7 @@ namespace PAW.Tests
                 else
                     return false;
                 return true;
-            }, powerPoint: true);
+            }, powerPoint: powerPoint, document: powerPoint ? null : WordConverterTests.MakeDocx(WordConverterTests.Sample()));
         }
 
         [Fact]

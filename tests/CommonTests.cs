@@ -73,9 +73,10 @@ namespace PAW.Tests
             if (error != null) throw new TargetInvocationException(error);
         }
 
-        /// <summary>XmlSettingDocument and Utilities keep what they read first for the whole process.</summary>
+        /// <summary>XmlSettingDocument, Utilities and ResourceManager (the version) keep what they read first for the whole process.</summary>
         private static void ResetCaches()
         {
+            typeof(ResourceManager).TypeInitializer.Invoke(null, null);
             typeof(XmlSettingDocument).GetField("_xmlDocument", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(Utilities).GetField("_screenReaderMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }

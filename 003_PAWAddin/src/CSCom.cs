@@ -239,10 +239,18 @@ namespace PAW_Addin
                 pd.AddTask(new TaskInfo("Tagging the document", converter.TagDocument, pd));
                 pd.AddTask(new TaskInfo("Generating the PDF", p =>
                 {
-                    // Word renders its pages' metafiles itself; PowerPoint exports through the host, handing each
-                    // page to the exporter the converter's assembly brings.
+                    // Word: each page's metafile as Word renders it goes to the converter as a file; PowerPoint exports
+                    // through the host, handing each page to the exporter the converter's assembly brings.
                     if (converter.InternalEMFProcessing)
-                        ((dynamic)converter).GeneratePDFX(pdfFile, null, p);
+                    {
+                        dynamic pages = ((dynamic)converter.ActiveOfficeWindow).Panes[1].Pages;
+                        string[] files = new string[pages.Count];
+                        for (int i = 0; i < files.Length; i++)
+                            File.WriteAllBytes(files[i] = Globals.TempDocName + "." + (i + 1) + ".emf", (byte[])pages[i + 1].EnhMetaFileBits);
+                        ((dynamic)converter).ProcessEMFFiles(files, pdfFile, p);
+                        foreach (string file in files)
+                            File.Delete(file);
+                    }
                     else
                     {
                         Type exporter = converter.GetType().Assembly.GetTypes().First(t => typeof(IMsoDocExporter).IsAssignableFrom(t));
