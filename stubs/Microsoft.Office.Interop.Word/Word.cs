@@ -387,6 +387,9 @@ namespace Microsoft.Office.Interop.Word
     [ComImport, Guid("3E962199-610A-53F5-ACE0-B439E79E26B6")]
     public interface Rows : IEnumerable { int Count { get; } }
 
+    [ComImport, Guid("F2A2A36B-4B1B-5C8D-9C7E-2D1E8F0A6B31")]
+    public interface Row { Cells Cells { get; } int Index { get; } }
+
     [ComImport, Guid("951BD079-A72B-574E-A7D1-B6B3F6425588")]
     public interface Columns : IEnumerable { int Count { get; } }
 

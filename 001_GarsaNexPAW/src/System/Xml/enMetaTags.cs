@@ -1016,7 +1016,171 @@ namespace System.Xml
         [Description("type")]
         type = Type,
         [Description("ID")]
-        Id = ID
-
+        Id = ID,
+        // Names the Word checkpoints (004 Verifiers) use: new attributes, then other spellings of existing ones.
+        [Description("MATHDETECT")]
+        MATHDETECT = Alt + 1,
+        [Description("requiresFixing")]
+        requiresFixing,
+        [Description("PossLinkText")]
+        PossLinkText,
+        [Description("SubList")]
+        SubList,
+        [Description("ST")]
+        ST,
+        [Description("SeDNST")]
+        SeDNST,
+        [Description("SeDNED")]
+        SeDNED,
+        [Description("DELETED")]
+        DELETED,
+        [Description("hasHdrPageTag")]
+        hasHdrPageTag,
+        [Description("linearizeAll")]
+        linearizeAll,
+        [Description("sKey")]
+        sKey,
+        [Description("stitle")]
+        stitle,
+        [Description("tableCaption")]
+        tableCaption,
+        [Description("tableCell")]
+        tableCell,
+        [Description("tableCellCol")]
+        tableCellCol,
+        [Description("tableCellRow")]
+        tableCellRow,
+        [Description("tableCellRange")]
+        tableCellRange,
+        [Description("tableFooter")]
+        tableFooter,
+        [Description("tableHeaderDirection")]
+        tableHeaderDirection,
+        [Description("Height")]
+        enHeight = Height,
+        [Description("Height")]
+        FieldHeight = Height,
+        [Description("Height")]
+        Metatag_FORM_HEIGHT = Height,
+        [Description("Height")]
+        HEIGHT = Height,
+        [Description("Width")]
+        enWidth = Width,
+        [Description("Width")]
+        FieldWidth = Width,
+        [Description("Width")]
+        Metatag_FORM_WIDTH = Width,
+        [Description("Width")]
+        WIDTH = Width,
+        [Description("Unit")]
+        enUnit = Unit,
+        [Description("Unit")]
+        FieldMeasurementUnit = Unit,
+        [Description("Unit")]
+        Metatag_FORM_SIZE_UNIT = Unit,
+        [Description("Unit")]
+        UNIT = Unit,
+        [Description("MaxLen")]
+        enMaxLength = MaxLen,
+        [Description("MaxLen")]
+        FieldMaxLength = MaxLen,
+        [Description("MaxLen")]
+        Metatag_FORM_MAX_LENGTH = MaxLen,
+        [Description("MaxLen")]
+        MAX = MaxLen,
+        [Description("HelpText")]
+        enHelpText = HelpText,
+        [Description("HelpText")]
+        FieldHelpText = HelpText,
+        [Description("BUTTON_ACTION_TYPE")]
+        enJScript = BUTTON_ACTION_TYPE,
+        [Description("BUTTON_ACTION_TYPE")]
+        FieldAction = BUTTON_ACTION_TYPE,
+        [Description("BUTTON_ACTION_TYPE")]
+        Metatag_TOGGLE_ACTION = BUTTON_ACTION_TYPE,
+        [Description("BUTTON_ACTION_TYPE")]
+        BUTTONACTION = BUTTON_ACTION_TYPE,
+        [Description("BUTTON_CUSTOM_SCRIPT_TYPE")]
+        enScriptText = BUTTON_CUSTOM_SCRIPT_TYPE,
+        [Description("BUTTON_CUSTOM_SCRIPT_TYPE")]
+        FieldButtonJScript = BUTTON_CUSTOM_SCRIPT_TYPE,
+        [Description("BUTTON_ACTION_METHOD")]
+        enSubmitType = BUTTON_ACTION_METHOD,
+        [Description("BUTTON_ACTION_METHOD")]
+        FieldSubmitType = BUTTON_ACTION_METHOD,
+        [Description("BUTTON_ACTION_METHOD")]
+        Metatag_SUBMIT_TYPE = BUTTON_ACTION_METHOD,
+        [Description("BUTTON_ACTION_METHOD")]
+        SUBMITTYPE = BUTTON_ACTION_METHOD,
+        [Description("BUTTON_ACTION_URL")]
+        enSubmitURL = BUTTON_ACTION_URL,
+        [Description("BUTTON_ACTION_URL")]
+        FieldSubmitURL = BUTTON_ACTION_URL,
+        [Description("BUTTON_ACTION_URL")]
+        Metatag_SUBMIT_URL = BUTTON_ACTION_URL,
+        [Description("BUTTON_ACTION_URL")]
+        SUBMITURL = BUTTON_ACTION_URL,
+        [Description("artifact")]
+        eArtifact = Artifact,
+        [Description("artifact")]
+        ARTIFACT = Artifact,
+        [Description("artifact")]
+        MetaArtifact = Artifact,
+        [Description("formula")]
+        eFormula = Formula,
+        [Description("formula")]
+        FORMULA = Formula,
+        [Description("formula")]
+        MetaFormula = Formula,
+        [Description("inline")]
+        eInline = Inline,
+        [Description("inline")]
+        INLINE = Inline,
+        [Description("inline")]
+        MetaInListing = Inline,
+        [Description("validate")]
+        eAlt_Validated = Validated,
+        [Description("validate")]
+        SAVED = Validated,
+        [Description("validate")]
+        ValidatedByUser = Validated,
+        [Description("validate")]
+        approved = Validated,
+        [Description("plainAltText")]
+        eAlternativeText = PlainAltText,
+        [Description("plainAltText")]
+        DESCRIPTION = PlainAltText,
+        [Description("plainAltText")]
+        MetaAltText = PlainAltText,
+        [Description("plainAltText")]
+        alttext = PlainAltText,
+        [Description("pdfAltText")]
+        AlternateText = PDFAltText,
+        [Description("pdfAltText")]
+        ALT_BAK = PDFAltText,
+        [Description("Caption")]
+        MetaCaption = Caption,
+        [Description("start")]
+        START = Start,
+        [Description("end")]
+        END = End,
+        [Description("type")]
+        TYPE = Type,
+        [Description("Summary")]
+        summary = Summary,
+        [Description("Scope")]
+        scope = Scope,
+        [Description("Header")]
+        header = Header,
+        [Description("HRows")]
+        nHdrRows = HRows,
+        [Description("HCols")]
+        nHdrCols = HCols,
+        [Description("LinkedHeaders")]
+        tableLinkedHeaders = LinkedHeaders,
+        [Description("TableType")]
+        ntype = TableType,
+        [Description("IsVitalContent")]
+        VitalContent = IsVitalContent
     }
 }

@@ -46,6 +46,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             _wpfPPAltTextInfo.mlAltText.PreviewKeyDown += this.txtDown_PreviewKeyDown;
 
             _wpfPPAltTextInfo.OCRReferesh.Click += OCRReferesh_Click;
+            _wpfPPAltTextInfo.OCRReferesh.Visibility = System.Windows.Visibility.Visible;
 
             _wpfPPAltTextInfo.mlActualText.TextChanged += mlActualText_MuliLnaguageTextChanged;
             _wpfPPAltTextInfo.mlActualText.KeyDown += mlActualText_MuliLnaguageKeyPressed;

@@ -11,13 +11,13 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
         protected System.Windows.Forms.ListBox lstImages;
         protected System.Windows.Forms.CheckBox chkInline;
         private System.Windows.Forms.Integration.ElementHost _elementHost;
-        private wpfAltTextInfo _wpfAltTextInfo;
+        private wpfAltText _wpfAltTextInfo;
         private void InitializeComponent()
         {
             this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.lstImages = new System.Windows.Forms.ListBox();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfAltTextInfo = new wpfAltTextInfo();
+            this._wpfAltTextInfo = new wpfAltText();
             this.chkInline = new System.Windows.Forms.CheckBox();
             this.tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();

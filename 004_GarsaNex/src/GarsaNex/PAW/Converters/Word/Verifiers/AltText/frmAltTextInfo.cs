@@ -1,6 +1,7 @@
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 using System;
+using System.Xml;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
@@ -618,8 +619,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
             this.Visible = true;
             if (reloadData)
                 LoadData();
-            if (BrowseMode == VerifierBrowseMode.Off) return false;
-            if (BrowseMode == VerifierBrowseMode.Forward) return true;
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
             return lstImages.Items.Count > 0;
         }
         /// <summary>

@@ -43,6 +43,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
             this._wpfAltTextInfo.mlAltText.KeyDown += this.mlAltText_MuliLnaguageKeyPressed;
             this._wpfAltTextInfo.mlAltText.PreviewKeyDown += this.txtDown_PreviewKeyDown;
             this._wpfAltTextInfo.OCRReferesh.Click += this.OCRReferesh_Click;
+            this._wpfAltTextInfo.OCRReferesh.Visibility = Visibility.Visible;
             this._wpfAltTextInfo.mlActualText.TextChanged += this.mlActualText_MuliLnaguageTextChanged;
             this._wpfAltTextInfo.mlActualText.KeyDown += this.mlActualText_MuliLnaguageKeyPressed;
             this._wpfAltTextInfo.mlActualText.PreviewKeyDown += this.txtDown_PreviewKeyDown;
@@ -347,7 +348,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
                 // In screen reader mode the handlers stay quiet while the shape is selected and
                 // the check boxes are set below. Otherwise an artifact change fired here still
                 // writes to the shape.
-                this._stopAction = Utilities.ScreenReaderMode == PropertiesForm.enYesNo.YES;
+                this._stopAction = Utilities.ScreenReaderMode == PropertiesForm.enYesNo.Yes;
                 ishape.Select();
 
                 if (forceReferesh)
@@ -760,11 +761,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
             if (reloadData)
                 this.LoadData();
 
-            // In all-items mode the step is skipped. In invalid-items mode it is always shown.
+            // In AlwaysSkip mode the step is skipped. In AlwaysStop mode it is always shown.
             // Otherwise it is shown only when some image is listed.
-            if (this.BrowseMode == VerifierBrowseMode.AllItems)
+            if (this.BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false; // Don't activate if showing all items
-            if (this.BrowseMode == VerifierBrowseMode.InvalidItems)
+            if (this.BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true; // Always activate if showing only invalid items
 
             return this.lstImages.Items.Count > 0;
@@ -802,7 +803,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
             this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.lstImages = new System.Windows.Forms.ListBox();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfAltTextInfo = new GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR.wpfAltText();
+            this._wpfAltTextInfo = new GarsaNex.PAW.Common.wpfAltText();
             this.chkInline = new System.Windows.Forms.CheckBox();
             this.tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();
@@ -884,7 +885,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
         {
             // In screen reader mode the first key press in a list with no selection selects the
             // first image.
-            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.YES && this.lstImages.SelectedIndex < 0 &&
+            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.Yes && this.lstImages.SelectedIndex < 0 &&
                 this.lstImages.Items.Count > 0)
             {
                 this.lstImages.Focus();

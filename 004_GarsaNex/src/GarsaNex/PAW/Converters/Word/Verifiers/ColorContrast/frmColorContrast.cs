@@ -5,10 +5,9 @@ using System.Drawing;
 using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TableUtility;
+using static GarsaNex.PAW.Converters.Word.TableUtility;
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Converters.Word.ClassifyRenderers;
-using GarsaNex.PAW.Converters.Word.LibraryFunctions;
+using GarsaNex.PAW.Common.CommonFunctions;
 using GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings;
 using GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings.Properties;
 using GarsaNex.PAW.Converters.Word.OpenXMLProcessors;
@@ -27,7 +26,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast
         private Label lblMessage;
 
 
-        private IOpenXMLProcessor _openXMLProcessor = null;
+        private OpenXMLProcessor _openXMLProcessor = null;
         private System.ComponentModel.IContainer components = null;
         /// <summary>
         /// The base class's designer setup runs before this form's own, so controls from both exist
@@ -91,7 +90,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast
             List<RangeInfoOpenXML> ourStyles = new List<RangeInfoOpenXML>();
             // The field and the using variable are the same processor, which is disposed when the
             // loop ends, so GetTableContrastCells must only run inside this block.
-            using (IOpenXMLProcessor pr = _openXMLProcessor = new OpenXMLProcessor())
+            using (OpenXMLProcessor pr = _openXMLProcessor = new OpenXMLProcessor())
             {
                 // Tables have to be loaded before any GetCellShapeColor call.
                 _openXMLProcessor.LoadTables();
@@ -150,6 +149,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast
             }
             return ourStyles;
         }
+        /// <summary>
+        /// Looks for table cells whose text and background colours fail the contrast check; lists
+        /// them unless only applicability is asked. True when any cell fails.
+        /// </summary>
+        private bool IsHeaderStyleUsed(bool isApplicableMode)
+        {
+            List<RangeInfoOpenXML> cells = ProcessTable(isApplicableMode, TableUtility.GetTablesinDocument());
+            if (!isApplicableMode)
+                foreach (RangeInfoOpenXML range in cells)
+                    lstStyles.Items.Add(new StyleInfo(new StyleUtility(null, null, null, range.ToString(), null, null, null, null), range, WordConverter.WordApp));
+            return cells.Count > 0;
+        }
+
         public override void LoadData()
         {
             try
@@ -268,9 +280,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast
 
             RestoreFocus();
 
-            if (BrowseMode == VerifierBrowseMode.Never)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
-            else if (BrowseMode == VerifierBrowseMode.Always)
+            else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
             else
                 return lstStyles.Items.Count > 0;
@@ -302,9 +314,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast
                 // is.
                 if (WordConverter.WWin == null)
                     return false;
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
                 // The check can change the document, so it is saved afterwards unless an edit is
                 // already in progress.

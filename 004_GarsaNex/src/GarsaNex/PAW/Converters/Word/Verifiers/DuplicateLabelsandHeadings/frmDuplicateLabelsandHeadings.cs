@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -10,7 +11,7 @@ using Microsoft.Office.Interop.Word;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
 {
-    [Plugin(PluginType.Local)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmDuplicateLabelsandHeadings : VerifierBase
     {
         internal class HeadingInstanceInfo
@@ -60,13 +61,13 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
                 if (WordConverter.WWin == null)
                     return false;
 
-                if (BrowseMode == VerifierBrowseMode.Automatic)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
 
-                if (BrowseMode == VerifierBrowseMode.Manual)
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
-                // In any browse mode other than Automatic or Manual, this getter reloads both
+                // In any browse mode other than AlwaysStop or AlwaysSkip, this getter reloads both
                 // lists every time it is read. The verifier applies only when at least one
                 // duplicate heading or form label was found.
                 LoadData();
@@ -437,6 +438,23 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
                 }
             }
             return false;
+        }
+        /// <summary>
+        /// The supported form fields and form controls whose label (help text) another field
+        /// repeats, in document order, so equal labels can be found in the list.
+        /// </summary>
+        private List<WordFieldInfo> LoadDuplicateFormFields()
+        {
+            List<WordFieldInfo> fields = new List<WordFieldInfo>();
+            foreach (FormField field in WordConverter.WDoc.FormFields)
+                if (IsSupportedField(field)) fields.Add(LoadFormField(field));
+            foreach (Field field in WordConverter.WDoc.Fields)
+            {
+                WordFieldInfo info = field.Type == WdFieldType.wdFieldOCX ? LoadOCXField(field) : null;
+                if (info != null) fields.Add(info);
+            }
+            List<string> labels = fields.Select(f => f.HelpText).ToList();
+            return fields.Where((f, i) => !string.IsNullOrWhiteSpace(labels[i]) && labels.Count(l => l == labels[i]) > 1).ToList();
         }
         /// <summary>Select the next task as the current task. </summary>
         /// <returns>true if there a next selected task.</returns>

@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -608,8 +609,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 
 			// Self mode never activates through this path. All mode always does. Otherwise the
 			// verifier activates when anything was listed.
-			if(BrowseMode == VerifierBrowseMode.Self) return false;
-			if(BrowseMode == VerifierBrowseMode.All) return true;
+			if(BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
+			if(BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
 			
 			return lstFromControls.Items.Count > 0;
 		}
@@ -640,8 +641,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			get
 			{
 				if(WordConverter.WWin == null) return false;
-				if(BrowseMode == VerifierBrowseMode.All) return true;
-				if(BrowseMode == VerifierBrowseMode.Self) return false;
+				if(BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
+				if(BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
 
                 int fieldCount = WordConverter.WDoc.Fields.Count;
                 if (fieldCount > 0)
@@ -650,8 +651,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
                     // inclusive.
                     for (int i = 1; i <= fieldCount; i++)//PAW-888
                     {
-                        Microsoft.Office.Interop.Word.Field field = WordConverter.WDoc.Fields[i];
-                        if (field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) 
+                        Microsoft.Office.Interop.Word.Field @field = WordConverter.WDoc.Fields[i];
+                        if (@field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) 
 							return true;
                     }
                 }

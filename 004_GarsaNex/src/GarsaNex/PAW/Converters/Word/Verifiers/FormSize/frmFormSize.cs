@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
@@ -6,11 +7,10 @@ using System.Windows.Forms;
 using GarsaNex.PAW.Common;
 using Microsoft.Office.Interop.Word;
 using GarsaNex.PAW.Converters.Word.Verifiers.FormSize.Properties;
-using GarsaNex.PAW.Converters.Word.Verifiers.FormControlsSummary;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
 {
-    [GarsaNex.PAW.Common.Plugin(PluginType.Converter)]
+    [GarsaNex.PAW.Common.Plugin(PluginType.Verifier)]
     public class frmFormSize : GarsaNex.PAW.Common.VerifierBase
     {
         private Button btnApply;
@@ -73,7 +73,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 // before it is stored. Skipping the conversion would mix units between stored and
                 // fresh values.
                 wordFormFieldInfo.calculateFormSize();
-                wordFormFieldInfo.Width = MathUtility.ConvertUnits(wordFormFieldInfo.Width, MathUtility.enMeasurementUnit.Point, _unit);
+                wordFormFieldInfo.Width = MathUtility.ConvertUnits(wordFormFieldInfo.Width, MathUtility.enMeasurementUnit.Points, _unit);
                 field.SetMetaAtt(enMetaTags.WIDTH, wordFormFieldInfo.Width.ToString());
             }
 
@@ -85,7 +85,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
             {
                 // No height is computed here. Only the current Height value is converted and
                 // stored.
-                wordFormFieldInfo.Height = MathUtility.ConvertUnits(wordFormFieldInfo.Height, MathUtility.enMeasurementUnit.Point, _unit);
+                wordFormFieldInfo.Height = MathUtility.ConvertUnits(wordFormFieldInfo.Height, MathUtility.enMeasurementUnit.Points, _unit);
                 field.SetMetaAtt(enMetaTags.HEIGHT, wordFormFieldInfo.Height.ToString());
             }
 
@@ -99,11 +99,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
 
                 if (unit.Equals("centimeters") || unit.Equals("cm") || unit.Equals("centimeter"))
                 {
-                    wordFormFieldInfo.Unit = MathUtility.enMeasurementUnit.Centimeter;
+                    wordFormFieldInfo.Unit = MathUtility.enMeasurementUnit.Centimeters;
                 }
                 else if (unit.Equals("millimeters") || unit.Equals("mm") || unit.Equals("millimeter"))
                 {
-                    wordFormFieldInfo.Unit = MathUtility.enMeasurementUnit.Millimeter;
+                    wordFormFieldInfo.Unit = MathUtility.enMeasurementUnit.Millimeters;
                 }
             }
             else
@@ -145,7 +145,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
             else if (contentCtrl.Range.Characters.Count >= 1)
             {
                 CCInfo.calculateFormSize();
-                CCInfo.Width = MathUtility.ConvertUnits(CCInfo.Width, MathUtility.enMeasurementUnit.Point, _unit);
+                CCInfo.Width = MathUtility.ConvertUnits(CCInfo.Width, MathUtility.enMeasurementUnit.Points, _unit);
                 contentCtrl.SetMetaAtt(enMetaTags.WIDTH, CCInfo.Width.ToString());
             }
 
@@ -159,7 +159,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 // conversion. When the range mixes font sizes, Word reports wdUndefined (9999999)
                 // for Font.Size, and that value would be scaled as it is.
                 CCInfo.Height =  contentCtrl.Range.Font.Size * 1.1f;
-                CCInfo.Height = MathUtility.ConvertUnits(CCInfo.Height, MathUtility.enMeasurementUnit.Point, _unit);
+                CCInfo.Height = MathUtility.ConvertUnits(CCInfo.Height, MathUtility.enMeasurementUnit.Points, _unit);
                 contentCtrl.SetMetaAtt(enMetaTags.HEIGHT, CCInfo.Height.ToString());
             }
 
@@ -170,11 +170,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
 
                 if (unit.Equals("centimeters") || unit.Equals("cm") || unit.Equals("centimeter"))
                 {
-                    CCInfo.Unit = MathUtility.enMeasurementUnit.Centimeter;
+                    CCInfo.Unit = MathUtility.enMeasurementUnit.Centimeters;
                 }
                 else if (unit.Equals("millimeters") || unit.Equals("mm") || unit.Equals("millimeter"))
                 {
-                    CCInfo.Unit = MathUtility.enMeasurementUnit.Millimeter;
+                    CCInfo.Unit = MathUtility.enMeasurementUnit.Millimeters;
                 }
             }
             else
@@ -233,7 +233,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                     // InvalidCastException.
                     object objWidth = field.GetType().InvokeMember("Width", System.Reflection.BindingFlags.GetProperty, null, field.OLEFormat.Object, null);
                     ocx.Width = (float)objWidth;
-                    ocx.Width = MathUtility.ConvertUnits(ocx.Width, MathUtility.enMeasurementUnit.Point, _unit);
+                    ocx.Width = MathUtility.ConvertUnits(ocx.Width, MathUtility.enMeasurementUnit.Points, _unit);
                     field.SetMetaAtt(enMetaTags.WIDTH, ocx.Width.ToString());
                 }
 
@@ -245,7 +245,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 {
                     object objHeight = field.GetType().InvokeMember("Height", System.Reflection.BindingFlags.GetProperty, null, field.OLEFormat.Object, null);
                     ocx.Height = (float)objHeight;
-                    ocx.Height = MathUtility.ConvertUnits(ocx.Height, MathUtility.enMeasurementUnit.Point, _unit);
+                    ocx.Height = MathUtility.ConvertUnits(ocx.Height, MathUtility.enMeasurementUnit.Points, _unit);
                     field.SetMetaAtt(enMetaTags.HEIGHT, ocx.Height.ToString());
                 }
 
@@ -256,11 +256,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
 
                     if (unit.Equals("centimeters") || unit.Equals("cm") || unit.Equals("centimeter"))
                     {
-                        ocx.Unit = MathUtility.enMeasurementUnit.Centimeter;
+                        ocx.Unit = MathUtility.enMeasurementUnit.Centimeters;
                     }
                     else if (unit.Equals("millimeters") || unit.Equals("mm") || unit.Equals("millimeter"))
                     {
-                        ocx.Unit = MathUtility.enMeasurementUnit.Millimeter;
+                        ocx.Unit = MathUtility.enMeasurementUnit.Millimeters;
                     }
                 }
                 else
@@ -442,12 +442,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
             {
                 return false;
             }
-            // In AllErrors mode this verifier never activates. In All mode it always does, even
+            // In AlwaysSkip mode this verifier never activates. In AlwaysStop mode it always does, even
             // with an empty list.
-            if (BrowseMode == VerifierBrowseMode.AllErrors)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
 
-            if (BrowseMode == VerifierBrowseMode.All)
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
 
             return lstFromControls.Items.Count > 0;
@@ -473,10 +473,10 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 if (WordConverter.WWin == null)
                     return false;
 
-                if (BrowseMode == VerifierBrowseMode.All)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
 
-                if (BrowseMode == VerifierBrowseMode.AllErrors)
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Fields is a 1-based COM collection, which is why the loop runs from 1 to Count

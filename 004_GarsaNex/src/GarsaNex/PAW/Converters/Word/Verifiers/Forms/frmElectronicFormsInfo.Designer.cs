@@ -12,7 +12,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
         private System.Windows.Forms.Button btnApply;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Integration.ElementHost _elementHost;
-        private wpfElectronicFormsInfo _wpfElectronicFormsInfo;
+        private GarsaNex.PAW.Common.wpfElectronicFormsInfo _wpfElectronicFormsInfo;
         
         protected override void Dispose(bool disposing)
         {
@@ -34,7 +34,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.lstFromControls = new System.Windows.Forms.ListBox();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Converters.Word.Verifiers.Forms.wpfElectronicFormsInfo();
+            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Common.wpfElectronicFormsInfo();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 

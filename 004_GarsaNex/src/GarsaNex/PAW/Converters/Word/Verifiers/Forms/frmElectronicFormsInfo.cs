@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using Microsoft.Office.Interop.Word;
 using GarsaNex.PAW.Common;
 using System.Windows.Forms;
@@ -9,7 +10,7 @@ using System.Windows.Input;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
 {
-    [Plugin]
+    [Plugin(PluginType.Verifier)]
     public partial class frmElectronicFormsInfo : VerifierBase
     {
         private bool _updatingFormControlsList = false;
@@ -530,9 +531,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             {
                 return false;
             }
-            else if (BrowseMode == VerifierBrowseMode.SmartParsing)
+            else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
-            else if (BrowseMode == VerifierBrowseMode.ForceBrowsing)
+            else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
             else
             {
@@ -566,17 +567,17 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             {
                 if (WordConverter.WWin == null)
                     return false;
-                if (BrowseMode == VerifierBrowseMode.ForceBrowsing)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                if (BrowseMode == VerifierBrowseMode.SmartParsing)
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
                 int fieldCount = WordConverter.WDoc.Fields.Count;
                 if (fieldCount > 0)
                 {
                     for (int i = 1; i <= fieldCount; i++)
                     {
-                        Microsoft.Office.Interop.Word.Field field = WordConverter.WDoc.Fields[i];
-                        if (field.Type == WdFieldType.wdFieldOCX)
+                        Microsoft.Office.Interop.Word.Field @field = WordConverter.WDoc.Fields[i];
+                        if (@field.Type == WdFieldType.wdFieldOCX)
                             return true;
                     }
                 }

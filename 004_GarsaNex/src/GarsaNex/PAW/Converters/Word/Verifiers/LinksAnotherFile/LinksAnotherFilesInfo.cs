@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.PropertiesForm;
+using static GarsaNex.PAW.Common.PropertiesForm;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
@@ -89,14 +89,14 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
         {
             get
             {
-                // No Word window means the step is not applicable, even in Always mode.
+                // No Word window means the step is not applicable, even in AlwaysStop mode.
                 if (WordConverter.WWin == null)
                     return false;
 
 
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Reached only in OnlyIfApplicable mode. The step then applies only if the

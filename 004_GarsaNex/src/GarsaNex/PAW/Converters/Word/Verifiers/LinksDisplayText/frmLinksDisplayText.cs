@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.PropertiesForm;
+using static GarsaNex.PAW.Common.PropertiesForm;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
@@ -93,9 +93,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
                     return false;
 
 
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Only OnlyIfApplicable, the stored default, gets this far, so reading this

@@ -319,9 +319,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ListBoundries
             Visible = true;
             // Hide returns before any loading; Show returns true even when no lists were found;
             // the default mode is shown only if lists exist or list paragraphs are detected.
-            if (BrowseMode == VerifierBrowseMode.Hide) return false;
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
             if (reloadData) LoadData();
-            if (BrowseMode == VerifierBrowseMode.Show) return true;
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
             
             return (tvLists.Nodes.Count > 0) || IsListsExists();
             #endregion Activate
@@ -344,8 +344,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.ListBoundries
             get
             {
                 if (WordConverter.WWin == null) return false;
-                if (BrowseMode == VerifierBrowseMode.Show) return true;
-                if (BrowseMode == VerifierBrowseMode.Hide) return false;
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
                 bool isExists = IsListsExists();
                 // The Reload button is hidden whenever the automatic mode finds no lists, and is
                 // not touched in Show or Hide mode.

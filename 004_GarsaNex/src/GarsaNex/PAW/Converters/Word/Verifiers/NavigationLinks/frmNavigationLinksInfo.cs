@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using System.Windows;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
-using GarsaNex.PAW.Reports;
 using Point = System.Drawing.Point;
-using GarsaNex.PAW.FormsAppWorkaround;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.NavigationLinks
 {
@@ -169,9 +167,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NavigationLinks
             Visible = true;
             if (reloadData) LoadData();
 
-            if (BrowseMode == VerifierBrowseMode.DoNotShow)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
-            else if (BrowseMode == VerifierBrowseMode.Show)
+            else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
             else
                 return (rtbMessage.Text != "");
@@ -196,9 +194,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NavigationLinks
             {
                 if (WordConverter.WWin == null)
                     return false;
-                else if (BrowseMode == VerifierBrowseMode.Show)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.DoNotShow)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
                 else
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
@@ -7,12 +8,11 @@ using System.Windows;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 using NShape = GarsaNex.PAW.Converters.Word.CommonClasses.ShapeInfo;
-using GarsaNex.PAW.Converters.Word.CommonClasses.UIHelpers;
 
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 {
-	[Plugin(PluginType.VerifierForm)]
+	[Plugin(PluginType.Verifier)]
 	public partial class frmAlternativeText : VerifierBase
 	{
 		ArrayList shapes = new ArrayList();
@@ -25,7 +25,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 		#region windows intergration
 
 		System.Windows.Forms.Integration.ElementHost _elementHost;
-		wpfAlternativeText _wpfAltTextInfo;
+		wpfAltText _wpfAltTextInfo;
 		#endregion
 
 		public frmAlternativeText()
@@ -234,7 +234,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 				// _stopAction suppresses the artifact and text-changed handlers while the fields
 				// are filled from the shape; outside screen-reader mode the suppression also
 				// covers si.Select().
-				_stopAction = Utilities.ScreenReaderMode == PropertiesForm.enYesNo.no;
+				_stopAction = Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No;
 				si.Select();
 				_wpfAltTextInfo.ChkArtifact.IsChecked = si.shape.IsMetaAttOn(enMetaTags.MetaArtifact);
 				// Formula and artifact exclude each other: an artifact shape shows the formula box
@@ -600,9 +600,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 		{
 			this.Visible = true;
 			if (reloadData) LoadData();
-			if (this.BrowseMode == VerifierBrowseMode.Skip)
+			if (this.BrowseMode == VerifierBrowseMode.AlwaysSkip)
 				return false;
-			if (this.BrowseMode == VerifierBrowseMode.Auto)
+			if (this.BrowseMode == VerifierBrowseMode.AlwaysStop)
 				return true;
 			return this.lstImages.Items.Count > 0;
 		}
@@ -637,7 +637,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 		{
 			// Outside screen-reader mode, the first key press in a list with no selection selects
 			// the first image.
-			if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.no && lstImages.SelectedIndex < 0 && lstImages.Items.Count > 0)
+			if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No && lstImages.SelectedIndex < 0 && lstImages.Items.Count > 0)
 			{
 				lstImages.Focus();
 				lstImages.SelectedIndex = 0;
@@ -717,7 +717,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 			this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
 			this.lstImages = new System.Windows.Forms.ListBox();
 			this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-			_wpfAltTextInfo = new wpfAlternativeText();
+			_wpfAltTextInfo = new wpfAltText();
 			this.chkInline = new System.Windows.Forms.CheckBox();
 			this.tableLayoutPanel.SuspendLayout();
 			this.SuspendLayout();

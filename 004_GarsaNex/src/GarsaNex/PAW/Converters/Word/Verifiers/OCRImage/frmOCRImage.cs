@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -6,8 +7,6 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
-using GarsaNex.PAW.FormsAppWorkaround;
-using GarsaNex.PAW.Reports;
 using Tesseract;
 using Application = System.Windows.Application;
 using IDataObject = System.Windows.Forms.IDataObject;
@@ -51,9 +50,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.OCRImage
       {
         using (Process proc = Process.GetCurrentProcess())
         {
-          //It can be inCheck or inDesign.
+          //It can be 64- or 32-bit Word.
           string procName = proc.ProcessName.ToLower();
-          if (procName == ProgramName.inDesign.ToString() || procName == ProgramName.inCheck.ToString())
+          if (procName == ProgramName.WORDPROCESS.ToString() || procName == ProgramName.WORDPROCESSWIN32.ToString())
           {
             // On a 32-bit operating system the process can never be emulated, so the flag stays
             // false.
@@ -70,12 +69,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.OCRImage
         return;
       }
 
-      // Reached only when the current process is neither inDesign nor inCheck; the first matching
+      // Reached only when the current process is not Word; the first matching
       // process found decides the flag.
       foreach (Process procween in Process.GetProcesses())
       {
         string name = procween.ProcessName;
-        if (name.ToLower() == ProgramName.inDesign.ToString() || name.ToLower() == ProgramName.inCheck.ToString())
+        if (name.ToLower() == ProgramName.WORDPROCESS.ToString() || name.ToLower() == ProgramName.WORDPROCESSWIN32.ToString())
         {
           bool b64 = Environment.Is64BitOperatingSystem;
           if (b64)
@@ -174,9 +173,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.OCRImage
       {
         if (WordConverter.WWin == null)
           return false;
-        else if (BrowseMode == VerifierBrowseMode.Show)
+        else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
           return true;
-        else if (BrowseMode == VerifierBrowseMode.DoNotShow)
+        else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
           return false;
         else
         {

@@ -9,7 +9,7 @@ using Rectangle = Microsoft.Office.Interop.Word.Rectangle;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.Overlapping
 {
-    [Plugin(PluginType.ALTTEXTVERFIER)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmOverlappingInfo : VerifierBase
     {
         #region Constructors
@@ -323,11 +323,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Overlapping
             Visible = true;
             if (reloadData)
                 LoadData();
-            // NEVER and ALWAYS settle the answer whatever the scan found. Only the default
+            // AlwaysSkip and AlwaysStop settle the answer whatever the scan found. Only the default
             // OnlyIfApplicable mode depends on the list.
-            if (this.BrowseMode == VerifierBrowseMode.NEVER)
+            if (this.BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
-            else if (this.BrowseMode == VerifierBrowseMode.ALWAYS)
+            else if (this.BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
             return (lstOverlappingObjects.Items.Count > 0);
         }
@@ -350,9 +350,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Overlapping
             {
                 if (WordConverter.WWin == null)
                     return false;
-                else if (BrowseMode == VerifierBrowseMode.ALWAYS)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.NEVER)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
                 else
                 {

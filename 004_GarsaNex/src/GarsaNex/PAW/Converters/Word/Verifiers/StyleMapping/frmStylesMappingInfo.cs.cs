@@ -8,7 +8,6 @@ using GarsaNex.PAW.Exceptions;
 using GarsaNex.PAW.Common;
 using System.Linq;
 using System.Text;
-using static GarsaNex.PAW.Common.PAWException;
 using System.Xml;
 using Microsoft.Office.Interop.Word;
 
@@ -240,7 +239,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
                 _originalUUID = WordConverter.FileUpdatedUUID;
             }
 
-            if (BrowseMode == VerifierBrowseMode.Always)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
             else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
@@ -275,7 +274,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
 
                 if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Always)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
                 else
                     return false;

@@ -12,7 +12,7 @@ using Wd = Microsoft.Office.Interop.Word;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.Styles
   {
-    [Plugin(PAW.Common.PluginType.FormToAdd)]
+    [Plugin(PAW.Common.PluginType.Verifier)]
   public partial class frmStylesInfo : VerifierBase
     {
     bool _documentUsesHeaderStyles = false;

@@ -19,7 +19,7 @@ using GarsaNex.PAW.Converters.Word.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.TOC
 {
-    [Plugin(GarsaNex.PAW.Common.PluginType.Page)]
+    [Plugin(GarsaNex.PAW.Common.PluginType.Verifier)]
     public class frmTOCInfo : VerifierBase
     {
         #region member variables
@@ -451,15 +451,15 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.TOC
             
             Visible = true;
             
-            if (BrowseMode == VerifierBrowseMode.NA)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
             else
             {
                 if (reloadData)
                     LoadData();
 
-                // Always mode reports the page as active even when the tree is empty.
-                if (BrowseMode == VerifierBrowseMode.Always)
+                // AlwaysStop mode reports the page as active even when the tree is empty.
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
 
                 // When browsing only if applicable, the page counts as active if entries were
@@ -490,12 +490,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.TOC
                     return false;
                 }
 
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 {   
                     return true;
                 }
                 
-                if (BrowseMode == VerifierBrowseMode.NA)
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 {
                     return false;
                 }

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Word;
 using System.Xml;
 using Word = Microsoft.Office.Interop.Word;
 using System.Linq;

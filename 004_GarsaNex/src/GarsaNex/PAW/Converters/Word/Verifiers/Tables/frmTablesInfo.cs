@@ -792,8 +792,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables
                 if (WordConverter.WWin == null) return false;
                 // The browse-mode setting overrides detection: Always shows this step and Never
                 // hides it.
-                if (BrowseMode == VerifierBrowseMode.Always) return true;
-                if (BrowseMode == VerifierBrowseMode.Never) return false;
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
                 if (WordConverter.WDoc.Tables.Count > 0) return true;
                 TableUtility.ResetdocumentTables();
                 // document tab has possible tables?
@@ -810,7 +810,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables
                         // j runs from 1, the same as the page loop, so the list index is j - 1.
                         PageRectInfo pageRect = pageRects[j - 1];
                         if (pageRect.IsValid == false) { j++; continue; }
-                        if (pageRect.RectangleType != RectangeType.Text) { j++; continue; }
+                        if (pageRect.RectangleType != Microsoft.Office.Interop.Word.WdRectangleType.wdTextRectangle) { j++; continue; }
                         if (pageRect.StoryType != Microsoft.Office.Interop.Word.WdStoryType.wdTextFrameStory) { j++; continue; }
                         if (pageRect.RectangleRange.Tables.Count > 0)
                             return true;

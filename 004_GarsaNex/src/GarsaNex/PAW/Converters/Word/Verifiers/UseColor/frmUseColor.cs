@@ -7,12 +7,12 @@ using System.Windows.Forms;
 using System.Xml;
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.Verifiers.UseColor.Properties;
-using Word = Microsoft.Office.Interop.Word;
 using Microsoft.Win32;
 
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.UseColor
 {
+    using Word = Microsoft.Office.Interop.Word;
     [PluginAttribute(PluginType.Verifier)]
     public partial class frmUseColor : VerifierBase
     {
@@ -347,6 +347,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.UseColor
                 // info.index is the 1-based page number taken from the scan, which is the form
                 // wdGoToPage expects as its count argument.
                 object oPageIndex = info.index;
+                object oMissing = System.Type.Missing;
                 WordConverter.WordApp.Selection.GoTo(ref oGotoPage, ref oGotoFirst, ref oMissing, ref oPageIndex);
 
                 CurrentTaskNo = lstPages.SelectedIndex;
@@ -406,9 +407,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.UseColor
 
             // A fixed browse mode overrides the scan result; only OnlyIfApplicable, the default
             // setting, depends on whether pages were found.
-            if (BrowseMode == VerifierBrowseMode.Never)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
-            else if (BrowseMode == VerifierBrowseMode.Always)
+            else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
 
             return (lstPages.Items.Count > 0);
@@ -445,9 +446,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.UseColor
             {
                 if (WordConverter.WWin == null)
                     return false;
-                else if (BrowseMode == VerifierBrowseMode.Always)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // We have to scan sequentially here to enable quick exit...

@@ -36,8 +36,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.VitalContent
                 if (WordConverter.WWin == null) return false;
                 // BrowseMode Always or Never decides applicability without walking the document;
                 // only the default setting falls through to a scan.
-                if (BrowseMode == VerifierBrowseMode.Always) return true;
-                if (BrowseMode == VerifierBrowseMode.Never) return false;
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
                 // Detect-only scan returns at the first qualifying rectangle and leaves the list
                 // untouched.
                 return LoadVitalContentToList(true);

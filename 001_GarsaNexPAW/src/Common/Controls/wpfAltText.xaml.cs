@@ -1,12 +1,9 @@
-using GarsaNex.PAW.Common.Models;
-using GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR.Properties;
-using GarsaNex.PAW.Converters.Word.Verifiers.Shared;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace GarsaNex.PAW.Converters.Word.Verifiers.AltTextOCR
+namespace GarsaNex.PAW.Common
 {
     public partial class wpfAltText : UserControl
     {

@@ -1,12 +1,6 @@
-using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.PDFDOM.DataProvider;
-using GarsaNex.PAW.Common.PDFDOM.PDFNode;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Forms;
-using Microsoft.Office.Interop.PowerPoint;
 
-namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements
+namespace GarsaNex.PAW.Common
 {
     /// <summary>
     /// Interaction logic for wpfElectronicFormsInfo.xaml

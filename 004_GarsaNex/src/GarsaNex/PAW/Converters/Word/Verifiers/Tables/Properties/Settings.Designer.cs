@@ -1,0 +1,28 @@
+namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "16.10.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("OnlyIfApplicable")]
+        public global::GarsaNex.PAW.Common.VerifierBrowseMode BrowseMode {
+            get {
+                return ((global::GarsaNex.PAW.Common.VerifierBrowseMode)(this["BrowseMode"]));
+            }
+            set {
+                this["BrowseMode"] = value;
+            }
+        }
+    }
+}
