@@ -79,6 +79,16 @@ namespace GarsaNex.PAW.Common.VerifierContainer
             this.Enabled = !busy;
         }
 
+        /// <summary>
+        /// The types of a converter assembly that load. Where the WPF assemblies are missing (Mono),
+        /// the WPF panel classes fail to load and the checkpoints are found among the others.
+        /// </summary>
+        private static Type[] LoadableTypes(System.Reflection.Assembly assembly)
+        {
+            try { return assembly.GetTypes(); }
+            catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+        }
+
         private string GetNodeInnerText(XmlNode node, string childNodeName)
         {
             try
@@ -274,7 +284,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                             if (Globals.AppType == Globals.enOfficeAppType.Word)
                             {
                                 foreach (Type[] types in AppDomain.CurrentDomain.GetAssemblies().Where(
-                                            a => a.FullName.Contains("GarsaNex.PAW.Converters.Word")).Select(a => a.GetTypes()))
+                                            a => a.FullName.Contains("GarsaNex.PAW.Converters.Word")).Select(a => LoadableTypes(a)))
                                 {
                                     verifiersList.AddRange(types.Where(t => t.GetCustomAttributes(typeof(PluginAttribute), true).Length > 0));
                                 }
@@ -282,7 +292,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                             if (Globals.AppType == Globals.enOfficeAppType.PowerPoint)
                             {
                                 foreach (Type[] types in AppDomain.CurrentDomain.GetAssemblies().Where(
-                                            a => a.FullName.Contains("GarsaNex.PAW.Converters.PowerPoint")).Select(a => a.GetTypes()))
+                                            a => a.FullName.Contains("GarsaNex.PAW.Converters.PowerPoint")).Select(a => LoadableTypes(a)))
                                 {
                                     verifiersList.AddRange(types.Where(t => t.GetCustomAttributes(typeof(PluginAttribute), true).Length > 0));
                                 }
