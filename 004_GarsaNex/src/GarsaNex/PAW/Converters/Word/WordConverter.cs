@@ -291,6 +291,7 @@ namespace GarsaNex.PAW.Converters.Word
                 this.SaveOfficeDoc(true);
             }
 
+            MSWordUtility.GetDocumentStyles(WDoc);
             MSWordUtility.GetDocumentStylesOpenXML();
         }
 
@@ -348,7 +349,7 @@ namespace GarsaNex.PAW.Converters.Word
                     finally
                     {
                         if (aTable != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aTable);
+                            ComCleanup.ReleaseComObject(aTable);
                     }
                 }
                 return true; // All of the tables were verified     
@@ -539,10 +540,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // the page count in the PDF follows Word's page count.
                         if (i <= iEMFCount)
                         {
-                            using (Metafile oMeta = new Metafile(files[i - 1]))
-                            {
-                                oEMFParser.ProcessMetaFile(oMeta);
-                            }
+                            oEMFParser.ProcessMetaFile(File.ReadAllBytes(files[i - 1]));
                         }
                     }
 
@@ -550,9 +548,9 @@ namespace GarsaNex.PAW.Converters.Word
 
                     // Each page's COM objects are released at the end of its iteration. Holding
                     // them across hundreds of pages keeps Word objects alive.
-                    if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                    if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                    if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                    if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                    if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                    if (oPage != null) ComCleanup.ReleaseComObject(oPage);
 
                     // The following three lines reduce the memory usage during print generation
                     if (i % 20 == 0)
@@ -683,9 +681,9 @@ namespace GarsaNex.PAW.Converters.Word
                         //Page Top margin 
                         var pageTop = Math.Max(oPageSetup.TopMargin, fHeadingHeight);
 
-                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, oPageSetup.TopMargin,
+                        oEMF2PDFConverter.SetRectBoundaries(oPageSetup.LeftMargin, pageTop,
                                                             oPageSetup.PageWidth - oPageSetup.RightMargin,
-                                                            oPageSetup.PageHeight - oPageSetup.BottomMargin - oPageSetup.TopMargin);
+                                                            pageBottom);
 
                         EMFParser oEMFParser = new EMFParser(oEMF2PDFConverter, oEMF2PDFConverter.m_xNode);
                         oEMF2PDFConverter.SetParser(oEMFParser);
@@ -694,13 +692,11 @@ namespace GarsaNex.PAW.Converters.Word
                         // rendered metafile bytes.
                         dynamic objHF = oPage;
                         Byte[] bHF = objHF.EnhMetaFileBits;
-                        MemoryStream oEMFBits = new MemoryStream(bHF);
-                        Metafile oMeta = new Metafile(oEMFBits);
-                        oEMFParser.ProcessMetaFile(oMeta);
+                        oEMFParser.ProcessMetaFile(bHF);
 
-                        if (oSection != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oSection);
-                        if (oRange != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRange);
-                        if (oPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oPage);
+                        if (oSection != null) ComCleanup.ReleaseComObject(oSection);
+                        if (oRange != null) ComCleanup.ReleaseComObject(oRange);
+                        if (oPage != null) ComCleanup.ReleaseComObject(oPage);
                     }
                     oEMF2PDFConverter.EndPDFPage();
                 }
@@ -807,7 +803,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     Range ffRange = ffObj.Range;
                     formFieldRanges.Add((ffRange.StoryType, ffRange.Start, ffRange.End, ffObj));
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ffRange);
+                    ComCleanup.ReleaseComObject(ffRange);
                 }
 
                 HashSet<int> pagesWhereGCCalled = new HashSet<int>();
@@ -906,7 +902,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // numberToProcess is never reached with zero.
                         pd.StepTo((int)(((float)fieldIdx / numberToProcess) * 100));
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
 
                     if (pd.IsAborting)
@@ -1004,7 +1000,7 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     var r = ff.Range;
                     formFieldsByRange[(r.StoryType, r.Start, r.End)] = ff;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
 
                 int totalFields = allFields.Count;
@@ -1083,7 +1079,7 @@ namespace GarsaNex.PAW.Converters.Word
                         }
 
                         if (aField != null)
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(aField);
+                            ComCleanup.ReleaseComObject(aField);
                     }
                 }
             }
@@ -1123,7 +1119,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                Globals.StatusEvent(-1, -1, "Validating the Document...");
+                Globals.StatusEvent?.Invoke(-1, -1, "Validating the Document...");
 
                 // is this reliable?
                 if ((WDoc.FullName.IndexOf(":") < 0) && (WDoc.FullName.IndexOf("\\") < 0))
@@ -1168,7 +1164,7 @@ namespace GarsaNex.PAW.Converters.Word
 
                 bool bChkOCXInited = false;
 
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Checking_document_Field_objects"));
                 for (int i = 1; i <= fieldsCount; i++)
                 {
                     Field aField = WDoc.Fields[i];
@@ -1262,7 +1258,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return true;
@@ -1305,7 +1301,7 @@ namespace GarsaNex.PAW.Converters.Word
             bool retValue = false;
             try
             {
-                Globals.StatusEvent(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
+                Globals.StatusEvent?.Invoke(-1, -1, ResourceManager.GetString("MSG_Creating_Document_Hash"));
                 string woDocHas = GetDocumentHash();
                 // if the new doc hash is different from the old one, clean our cached data.
                 if (docsHash[DocName] != null)
@@ -1326,7 +1322,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
             finally
             {
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
             }
 
             return retValue;
@@ -1362,7 +1358,7 @@ namespace GarsaNex.PAW.Converters.Word
         {
             try
             {
-                string dcXmlFileName = Globals.TempDocName + ".dc.XML";
+                string dcXmlFileName = Globals.TempDocName + ".dc.xml";
                 // A missing or unreadable checkpoint file yields an empty string instead of a
                 // hash.
                 if (File.Exists(dcXmlFileName))
