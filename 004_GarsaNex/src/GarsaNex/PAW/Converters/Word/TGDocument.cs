@@ -567,7 +567,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 pageRectInfo.RectangleType = pageRect.GetRectangleType();
 
                                 // Process only Content rectangles
-                                if (pageRectInfo.RectangleType != RectangleType.Content) continue;
+                                if (pageRectInfo.RectangleType != WdRectangleType.wdTextRectangle) continue;
 
                                 listParagraphs = rectRange.ListParagraphs;
 
@@ -810,7 +810,7 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 // Runs on every exit, including aborts, so the status display is cleared and the
                 // pane and pages wrappers are released.
-                Globals.StatusEvent(-1, -1, null);
+                Globals.StatusEvent?.Invoke(-1, -1, null);
                 ComCleanup.ReleaseComObject(ref pages);
                 ComCleanup.ReleaseComObject(ref pane);
                 // ensure there is no more out of memory issue
@@ -866,11 +866,11 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     finally
                     {
-                        Marshal.ReleaseComObject(trg);
+                        ComCleanup.ReleaseComObject(trg);
                     }
-                    Marshal.ReleaseComObject(r);
+                    ComCleanup.ReleaseComObject(r);
                 }
-                Marshal.ReleaseComObject(rects);
+                ComCleanup.ReleaseComObject(rects);
                
             }
             catch (COMException) { }
@@ -923,11 +923,11 @@ namespace GarsaNex.PAW.Converters.Word
                 }
                 finally
                 {
-                    if (hfFirst != null) Marshal.ReleaseComObject(hfFirst);
-                    if (hfEven != null) Marshal.ReleaseComObject(hfEven);
-                    if (hfPrim != null) Marshal.ReleaseComObject(hfPrim);
-                    if (sectionRange != null) Marshal.ReleaseComObject(sectionRange);
-                    if (s != null) Marshal.ReleaseComObject(s);
+                    if (hfFirst != null) ComCleanup.ReleaseComObject(hfFirst);
+                    if (hfEven != null) ComCleanup.ReleaseComObject(hfEven);
+                    if (hfPrim != null) ComCleanup.ReleaseComObject(hfPrim);
+                    if (sectionRange != null) ComCleanup.ReleaseComObject(sectionRange);
+                    if (s != null) ComCleanup.ReleaseComObject(s);
                 }
             }
 
@@ -974,5 +974,28 @@ namespace GarsaNex.PAW.Converters.Word
             return true;
         }
 
+
+        /// <summary>
+        /// True when the bookmark a cross-reference field points at lies inside that field's own result
+        /// (same story, within its start and end), so the link would point at itself.
+        /// </summary>
+        private static bool CrossRefTargetInsideOwnResult(Document document, string bookmarkName, Range result)
+        {
+            if (document == null || result == null || string.IsNullOrEmpty(bookmarkName))
+                return false;
+            try
+            {
+                Bookmarks bookmarks = document.Bookmarks;
+                if (!bookmarks.Exists(bookmarkName))
+                    return false;
+                Range target = bookmarks[bookmarkName].Range;
+                return target.StoryType == result.StoryType && target.Start >= result.Start && target.End <= result.End;
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.LogException(ex);
+                return false;
+            }
+        }
     }
 }
