@@ -98,7 +98,7 @@ namespace Microsoft.Office.Core
         void HrFinalize();
     }
 
-    public enum MsoShapeStyleIndex { msoShapeStyleMixed = -2, msoShapeStyleNotAPreset = 0 }
+    public enum MsoShapeStyleIndex { msoShapeStyleMixed = -2, msoShapeStyleNotAPreset = 0, msoShapeStyleNone = 10000 }
 
     public enum MsoBevelType { msoBevelNone = 1 }
 

@@ -106,6 +106,8 @@ namespace GarsaNex.PAW.Common
 
         public static string LastAuthor { get; set; }
         public static bool IsClosed { get; set; }
+        /// <summary>True while the open document came from the SDK (.docx) path; PowerPoint leaves it false.</summary>
+        public static bool IsSDKDocx { get; set; }
 
         /// <summary>
         /// Pre-increment on every read: each get advances the counter and returns the new value, so

@@ -16,7 +16,7 @@ using System.Windows.Threading;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
 {
-    [Plugin(PluginType.Task)]
+    [Plugin(PluginType.Verifier)]
     public class frmPPAltTextInfo : VerifierBase
     {
         /// <summary>
@@ -28,7 +28,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
         protected TableLayoutPanel tableLayoutPanel;
         protected System.Windows.Forms.CheckBox chkInline;
         private System.Windows.Forms.Integration.ElementHost _elementHost;
-        private wpfPPAltTextInfo _wpfPPAltTextInfo;
+        private wpfAltText _wpfPPAltTextInfo;
 
         public frmPPAltTextInfo()
         {
@@ -618,9 +618,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
             this.Visible = true;
             if (reloadData)
                 this.LoadData();
-            if (this.BrowseMode == VerifierBrowseMode.Browse)
+            if (this.BrowseMode == VerifierBrowseMode.Never)
                 return false;
-            if (this.BrowseMode == VerifierBrowseMode.Navigate)
+            if (this.BrowseMode == VerifierBrowseMode.Always)
                 return true;
             // In the remaining browse mode, this returns true only when there is something to
             // review, and it starts at the first item.
@@ -659,9 +659,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
             {
                 if (PowerPointConverter.PPWin == null)
                     return false;
-                if (this.BrowseMode == VerifierBrowseMode.Navigate)
+                if (this.BrowseMode == VerifierBrowseMode.Always)
                     return true;
-                if (this.BrowseMode == VerifierBrowseMode.Browse)
+                if (this.BrowseMode == VerifierBrowseMode.Never)
                     return false;
                 try
                 {
@@ -851,7 +851,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
             this.lstImages = new System.Windows.Forms.ListBox();
             this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfPPAltTextInfo = new GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText.wpfPPAltTextInfo();
+            this._wpfPPAltTextInfo = new GarsaNex.PAW.Common.wpfAltText();
             this.chkInline = new System.Windows.Forms.CheckBox();
             this.tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();

@@ -874,13 +874,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             if (reloadData)
                 LoadData();
 
-            // Hide skips this verifier, Manual always stops on it, and otherwise it stops only
+            // Never skips this verifier, Always always stops on it, and otherwise it stops only
             // when items exist, with the first one selected.
-            if (BrowseMode == VerifierBrowseMode.Hide)
+            if (BrowseMode == VerifierBrowseMode.Never)
             {
                 return false;
             }
-            else if (BrowseMode == VerifierBrowseMode.Manual)
+            else if (BrowseMode == VerifierBrowseMode.Always)
             {
                 return true;
             }
@@ -936,13 +936,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
                 {
                     return false;
                 }
-                // Manual always applies and Hide never does; otherwise any visible tagged figure
+                // Always always applies and Never never does; otherwise any visible tagged figure
                 // or formula, styled shape or image makes it apply.
-                if (BrowseMode == VerifierBrowseMode.Manual)
+                if (BrowseMode == VerifierBrowseMode.Always)
                 {
                     return true;
                 }
-                if (BrowseMode == VerifierBrowseMode.Hide)
+                if (BrowseMode == VerifierBrowseMode.Never)
                 {
                     return false;
                 }

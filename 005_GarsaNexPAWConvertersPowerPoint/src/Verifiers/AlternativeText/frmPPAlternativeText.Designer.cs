@@ -12,7 +12,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
         protected System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         protected System.Windows.Forms.CheckBox chkInline;
         System.Windows.Forms.Integration.ElementHost _elementHost;
-        wpfPPAlternativeText _wpfPPAltTextInfo;
+        wpfAltText _wpfPPAltTextInfo;
 
         [System.Diagnostics.DebuggerStepThrough()]
         private void InitializeComponent()
@@ -20,7 +20,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
             lstImages = new System.Windows.Forms.ListBox();
             tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             _elementHost = new System.Windows.Forms.Integration.ElementHost();
-            _wpfPPAltTextInfo = new GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText.wpfPPAlternativeText();
+            _wpfPPAltTextInfo = new GarsaNex.PAW.Common.wpfAltText();
             chkInline = new System.Windows.Forms.CheckBox();
             tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();

@@ -726,15 +726,15 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
                 LoadData();
             }
 
-            // Disabled never stops at this step, and Forced always stops even when the list is
+            // Never never stops at this step, and Always always stops even when the list is
             // empty. Otherwise the step stops only when there is at least one item, starting at
             // the first.
-            if (BrowseMode == VerifierBrowseMode.Disabled)
+            if (BrowseMode == VerifierBrowseMode.Never)
             {
                 return false;
             }
 
-            if (BrowseMode == VerifierBrowseMode.Forced)
+            if (BrowseMode == VerifierBrowseMode.Always)
             {
                 return true;
             }
@@ -779,14 +779,14 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
                     return false;
                 }
 
-                // The mode is checked before scanning, so Forced and Disabled never touch the
+                // The mode is checked before scanning, so Always and Never never touch the
                 // slides.
-                if (BrowseMode == VerifierBrowseMode.Forced)
+                if (BrowseMode == VerifierBrowseMode.Always)
                 {
                     return true;
                 }
 
-                if (BrowseMode == VerifierBrowseMode.Disabled)
+                if (BrowseMode == VerifierBrowseMode.Never)
                 {
                     return false;
                 }

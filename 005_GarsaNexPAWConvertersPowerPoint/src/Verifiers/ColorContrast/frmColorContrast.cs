@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.PowerPoint;
 using static GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 using GarsaNex.PAW.Common;
+using CommonFunctions = GarsaNex.PAW.Common.CommonFunctions;
 using System.Drawing;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
@@ -18,7 +19,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
     /// <summary>
     /// The color contrast verifier form
     /// </summary>
-    [PluginAttribute(PluginType.VERIFIER)]
+    [PluginAttribute(PluginType.Verifier)]
     public partial class  frmColorContrast : VerifierBase
     {
         private List<ITaggableObject> shapes;

@@ -46,7 +46,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.DuplicateLabelsandHeading
                 {
                     return true;
                 }
-                if (this.BrowseMode == VerifierBrowseMode.Hidden)
+                if (this.BrowseMode == VerifierBrowseMode.Never)
                 {
                     return false;
                 }

@@ -8,7 +8,7 @@ using Microsoft.Office.Interop.PowerPoint;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Empty
 {
-    [Plugin(PluginType.VERIFIER)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmEmptyInfo : VerifierBase
     {
         /// <summary>

@@ -8,7 +8,7 @@ using Microsoft.Office.Interop.PowerPoint;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FontsUsed
 {
-    [Plugin(PluginType.VERIFIER)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmFontsUsed : VerifierBase
     {
         public frmFontsUsed()

@@ -12,7 +12,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements
     /// <summary>
     /// Verifier: FormRequiredElements
     /// </summary>
-    [Plugin(PluginType.VerificationTask)]
+    [Plugin(PluginType.Verifier)]
     public class frmFormRequiredElements : VerifierBase
     {
 
@@ -1039,7 +1039,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.lstFromControls = new System.Windows.Forms.ListBox();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements.wpfElectronicFormsInfo();
+            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Common.wpfElectronicFormsInfo();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -420,7 +420,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
         }
 
         /// <summary>
-        /// Files mode never shows this step and Slides mode always does. Otherwise it shows only
+        /// Never mode never shows this step and Always mode always does. Otherwise it shows only
         /// when at least one control was found.
         /// </summary>
         public override bool Activate(bool reloadData)
@@ -432,11 +432,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
                 LoadData();
             }
 
-            if (BrowseMode == VerifierBrowseMode.Files)
+            if (BrowseMode == VerifierBrowseMode.Never)
             {
                 return false;
             }
-            if (BrowseMode == VerifierBrowseMode.Slides)
+            if (BrowseMode == VerifierBrowseMode.Always)
             {
                 return true;
             }
@@ -468,11 +468,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
                 {
                     return false;
                 }
-                if (BrowseMode == VerifierBrowseMode.Slides)
+                if (BrowseMode == VerifierBrowseMode.Always)
                 {
                     return true;
                 }
-                if (BrowseMode == VerifierBrowseMode.Files)
+                if (BrowseMode == VerifierBrowseMode.Never)
                 {
                     return false;
                 }
@@ -486,13 +486,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
                             ResourceManager.GetString("MSG_LOADING_FORM_FIELDS"));
                         for (int shapeIndex = 1; shapeIndex <= slide.Shapes.Count; shapeIndex++)
                         {
-                            Shape field = slide.Shapes[shapeIndex];
-                            if (field.Visible == Microsoft.Office.Core.MsoTriState.msoFalse)
+                            Shape @field = slide.Shapes[shapeIndex];
+                            if (@field.Visible == Microsoft.Office.Core.MsoTriState.msoFalse)
                             {
                                 continue;
                             }
 
-                            if (PPUtility.IsFormField(field))
+                            if (PPUtility.IsFormField(@field))
                             {
                                 return true;
                             }
@@ -987,7 +987,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.lstFromControls = new System.Windows.Forms.ListBox();
             this._elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms.wpfElectronicFormsInfo();
+            this._wpfElectronicFormsInfo = new GarsaNex.PAW.Common.wpfElectronicFormsInfo();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -187,9 +187,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Grouping
       lstData = lstImages;
       if (reloadData) LoadData();
 
-      // With BrowseMode None the data is still loaded, but the panel reports that it takes no
+      // With BrowseMode Never the data is still loaded, but the panel reports that it takes no
       // browsing.
-      if (BrowseMode == VerifierBrowseMode.None) return false;
+      if (BrowseMode == VerifierBrowseMode.Never) return false;
 
       return true;
     }
@@ -260,10 +260,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Grouping
       {
         if (PowerPointConverter.PPWin == null) return false;
 
-        // All and None decide the answer without scanning the slides. Any other mode needs at
+        // Always and Never decide the answer without scanning the slides. Any other mode needs at
         // least one qualifying slide.
-        if (BrowseMode == VerifierBrowseMode.All) return true;
-        if (BrowseMode == VerifierBrowseMode.None) return false;
+        if (BrowseMode == VerifierBrowseMode.Always) return true;
+        if (BrowseMode == VerifierBrowseMode.Never) return false;
 
         int i = 0;
         try

@@ -116,12 +116,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ImagePatterns
                 if (PowerPointConverter.PPWin == null)
                     return false;
 
-                // SkipIfApplicable returns true before any scan, so the panel is always shown in
+                // Always returns true before any scan, so the panel is always shown in
                 // that mode.
-                if (BrowseMode == VerifierBrowseMode.SkipIfApplicable)
+                if (BrowseMode == VerifierBrowseMode.Always)
                     return true;
                 
-                if (BrowseMode == VerifierBrowseMode.Skip)
+                if (BrowseMode == VerifierBrowseMode.Never)
                     return false;
 
                 try

@@ -72,9 +72,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.NavigationLinks
         public override bool Activate(bool reloadData)
         {
             this.Visible = true;
-            // Hide returns false before any loading; NavigationMode returns true even when no
+            // Never returns false before any loading; Always returns true even when no
             // repeated links were found.
-            if (this.BrowseMode == VerifierBrowseMode.Hide)
+            if (this.BrowseMode == VerifierBrowseMode.Never)
                 return false;
 
             if (reloadData)
@@ -82,7 +82,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.NavigationLinks
                 LoadData();
             }
 
-            if (this.BrowseMode == VerifierBrowseMode.NavigationMode)
+            if (this.BrowseMode == VerifierBrowseMode.Always)
                 return true;
 
             return lstHyperlinks.Items.Count > 0;
@@ -112,9 +112,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.NavigationLinks
                 if (PowerPointConverter.PPWin == null )
                     return false;
 
-                if (this.BrowseMode == VerifierBrowseMode.NavigationMode)
+                if (this.BrowseMode == VerifierBrowseMode.Always)
                     return true;
-                else if (this.BrowseMode == VerifierBrowseMode.Hide)
+                else if (this.BrowseMode == VerifierBrowseMode.Never)
                     return false;
 
                 var links = HyperLinkInfo.GetHyperLinks(false);

@@ -183,9 +183,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.OCRImage
                 if (PowerPointConverter.PPApp == null)
                     return false;
 
-                if (this.BrowseMode == VerifierBrowseMode.NavigationMode)
+                if (this.BrowseMode == VerifierBrowseMode.Always)
                     return true;
-                if (this.BrowseMode == VerifierBrowseMode.Hide)
+                if (this.BrowseMode == VerifierBrowseMode.Never)
                     return false;
 
                 // Reloads every slide each time this property is read, so reading it costs a full

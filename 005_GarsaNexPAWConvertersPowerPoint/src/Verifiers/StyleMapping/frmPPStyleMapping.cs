@@ -10,7 +10,7 @@ using GarsaNex.PAW.Converters.PowerPoint.Verifiers.StyleMapping.Properties;
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.StyleMapping
 {
     using PowerPoint = Microsoft.Office.Interop.PowerPoint;
-    [Plugin(PluginType.System)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmPPStyleMapping : VerifierBase
     {
         /// <summary>

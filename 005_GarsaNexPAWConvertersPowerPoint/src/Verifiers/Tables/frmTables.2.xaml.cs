@@ -9,12 +9,6 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
 {
     public partial class frmTables : UserControl
     {
-        public frmTables()
-        {
-            InitializeComponent();
-            Loaded +=new RoutedEventHandler(frmTables_Loaded);
-        }
-
         /// <summary>
         /// The header rows box gets focus as soon as the panel loads, so keyboard users start on
         /// it.
@@ -28,7 +22,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
             if (Globals.IsSDKDocx)
             {
                 this.pan_Presentation_Options.Visibility = Visibility.Collapsed;
-                this.panComplexTableSettings.Visibility = this.rtbMisalignedCells.Visibility = Visibility.Collapsed;
+                this.panComplexTable.Visibility = this.rtbMisalignedCells.Visibility = Visibility.Collapsed;
                 this.rb_Linearize_Horzintally.Visibility = Visibility.Collapsed;
                 this.rb_LineraizeVertically.Visibility = Visibility.Collapsed;
             }

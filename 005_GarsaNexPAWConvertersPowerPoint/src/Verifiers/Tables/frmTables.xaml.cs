@@ -1,4 +1,5 @@
 using NumericUpDown;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
@@ -16,6 +17,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
             // spinner's help text mirrors its label.
             HeaderColumns.HelpText(txtBlockColumnHeaders.Text);
             HeaderRows.HelpText(txtBlockRowHeaders.Text);
+            Loaded +=new RoutedEventHandler(frmTables_Loaded);
         }
 
         /// <summary>

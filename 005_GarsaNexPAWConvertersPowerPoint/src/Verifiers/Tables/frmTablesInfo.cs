@@ -1,13 +1,12 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using PPUtility = GarsaNex.PAW.Converters.PowerPoint.Utility;
+using PPUtility = GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 
 using PPInterop = Microsoft.Office.Interop.PowerPoint;
 
 using Utility = GarsaNex.PAW.Common.Utilities;
 using ResourceManager = GarsaNex.PAW.Common.ResourceManager;
-using IOUtility = GarsaNex.PAW.Common.IOUtilities;
 
 
 using GarsaNex.PAW.Common;

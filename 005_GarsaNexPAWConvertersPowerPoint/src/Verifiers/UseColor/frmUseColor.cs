@@ -13,7 +13,7 @@ using MSOShape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.UseColor
 {
-    [Plugin(PluginType.Verifiers)]
+    [Plugin(PluginType.Verifier)]
     public partial class frmUseColor : VerifierBase
     {
         public frmUseColor()

@@ -28,9 +28,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.StyleMapping.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Yes")]
-        public global::GarsaNex.PAW.Common.enYesNo AutoOrder {
+        public global::GarsaNex.PAW.Common.PropertiesForm.enYesNo AutoOrder {
             get {
-                return ((global::GarsaNex.PAW.Common.enYesNo)(this["AutoOrder"]));
+                return ((global::GarsaNex.PAW.Common.PropertiesForm.enYesNo)(this["AutoOrder"]));
             }
             set {
                 this["AutoOrder"] = value;
