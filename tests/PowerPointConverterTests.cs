@@ -120,10 +120,10 @@ namespace PAW.Tests
     [Collection("Settings.xml")]
     public class PowerPointConverterTests
     {
-        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "paw-ppt-tests");
+        internal static readonly string Dir = Path.Combine(Path.GetTempPath(), "paw-ppt-tests");
 
         /// <summary>The deck the jobs run on: title, bullets with a link, table and picture; a hidden slide; a closing slide.</summary>
-        private static string Deck(string name, string bullet = "Revenue grew")
+        internal static string Deck(string name, string bullet = "Revenue grew")
         {
             Directory.CreateDirectory(Dir);
             return Pptx.Make(Path.Combine(Dir, name),
@@ -135,7 +135,7 @@ namespace PAW.Tests
 
         /// <summary>Opens the deck in the stand-in and attaches the converter as the add-in does (factory, validation,
         /// working file name, preparation).</summary>
-        private static IDocumentConverter Attach(string pptx, out PowerPointApp app)
+        internal static IDocumentConverter Attach(string pptx, out PowerPointApp app)
         {
             app = new PowerPointApp();
             app.Open(pptx);
