@@ -56,7 +56,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public enum PpPrintRangeType { ppPrintAll = 1 }
 
-    public enum PpEntryEffect { ppEffectNone = 0 }
+    public enum PpEntryEffect { ppEffectNone = 0, ppEffectCut = 257 }
 
     public enum PpMediaType { ppMediaTypeOther = 1, ppMediaTypeSound = 2, ppMediaTypeMovie = 3 }
 }

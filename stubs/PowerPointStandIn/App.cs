@@ -175,7 +175,14 @@ namespace PowerPointStandIn
         public PP.Presentation Presentation => pres;
         public PP.Selection Selection => this;
         public PP.ShapeRange ShapeRange => Selected;
-        public void Copy() { }
+        /// <summary>A selected picture goes to the clipboard as a bitmap.</summary>
+        public void Copy()
+        {
+            var pic = Selected.Items.FirstOrDefault(s => s.ImageData != null);
+            if (pic != null)
+                using (var img = System.Drawing.Image.FromStream(new MemoryStream(pic.ImageData)))
+                    System.Windows.Forms.Clipboard.SetImage(new System.Drawing.Bitmap(img));
+        }
         public void Unselect() => Selected.Items.Clear();
     }
 

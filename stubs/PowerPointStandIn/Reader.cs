@@ -51,6 +51,11 @@ namespace PowerPointStandIn
             }
             part = sp;
             Tree(sp.Slide.CommonSlideData.ShapeTree, slide.ShapeItems, null, new Xf());
+            slide.Transition = sp.Slide.Transition != null;
+            // Shapes an animation of the slide's timing targets.
+            var animated = new HashSet<string>(sp.Slide.Timing?.Descendants<P.ShapeTarget>().Select(t => t.ShapeId?.Value) ?? Enumerable.Empty<string>());
+            foreach (var s in slide.ShapeItems.Items)
+                s.Animated = animated.Contains(s.Id.ToString());
         }
 
         /// <summary>Maps EMU in a group's child space to slide points.</summary>
@@ -92,6 +97,13 @@ namespace PowerPointStandIn
                         bool movie = media.GetFirstChild<A.VideoFromFile>() != null, sound = media.GetFirstChild<A.AudioFromFile>() != null;
                         s = New(into, nv, movie || sound ? O.MsoShapeType.msoMedia : O.MsoShapeType.msoPicture);
                         s.Media = movie ? PP.PpMediaType.ppMediaTypeMovie : sound ? PP.PpMediaType.ppMediaTypeSound : s.Media;
+                        if (pic.BlipFill?.Blip?.Embed?.Value is string embed && part.GetPartById(embed) is ImagePart img)
+                            using (var data = img.GetStream())
+                            using (var copy = new System.IO.MemoryStream())
+                            {
+                                data.CopyTo(copy);
+                                s.ImageData = copy.ToArray();
+                            }
                         (off, ext) = (pic.ShapeProperties?.Transform2D?.Offset, pic.ShapeProperties?.Transform2D?.Extents);
                         if (pic.BlipFill?.SourceRectangle is A.SourceRectangle src && ext != null)
                         {

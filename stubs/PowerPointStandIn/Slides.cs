@@ -15,7 +15,7 @@ namespace PowerPointStandIn
         readonly Pres pres;
         internal readonly ShapeList ShapeItems;
         internal SlideImpl MasterSlide;
-        internal bool Hidden;
+        internal bool Hidden, Transition;
         internal string LayoutName = "", LayoutType;
         internal readonly int SlideId;
 
@@ -37,7 +37,7 @@ namespace PowerPointStandIn
             : LayoutType == "obj" || LayoutType == "tx" ? PP.PpSlideLayout.ppLayoutText : PP.PpSlideLayout.ppLayoutCustom;
         public PP.SlideShowTransition SlideShowTransition => this;
         O.MsoTriState PP.SlideShowTransition.Hidden => Reader.Tri(Hidden);
-        public PP.PpEntryEffect EntryEffect => PP.PpEntryEffect.ppEffectNone;
+        public PP.PpEntryEffect EntryEffect => Transition ? PP.PpEntryEffect.ppEffectCut : PP.PpEntryEffect.ppEffectNone;
         public PP.Application Application => pres.App;
         internal Pres Presentation => pres;
         public void Select() => pres.App.Window.CurrentSlide = SlideIndex;
@@ -165,6 +165,7 @@ namespace PowerPointStandIn
         internal PP.PpMediaType Media = PP.PpMediaType.ppMediaTypeOther;
         internal O.MsoAutoShapeType AutoShape = O.MsoAutoShapeType.msoShapeRectangle;
         internal ShapeImpl[,] Cells;
+        internal byte[] ImageData;
 
         public ShapeImpl(ShapeList owner, int id, string name, O.MsoShapeType type)
         {
