@@ -114,5 +114,151 @@ namespace PAW.Tests
             var completed = data.SelectNodes("//Checkpoint[@Completed='yes']").Cast<XmlElement>().Select(e => e.OuterXml).ToList();
             Assert.True(completed.Count >= applicable.Count, string.Join("\n", completed));
         }
+
+        /// <summary>Replaces the picture of the deck's first slide with the given text drawn large.</summary>
+        static void PictureOfText(string path, string text)
+        {
+            using (var doc = PresentationDocument.Open(path, true))
+            using (var bmp = new Bitmap(600, 120))
+            using (var g = Graphics.FromImage(bmp))
+            using (var png = new MemoryStream())
+            {
+                g.Clear(Color.White);
+                g.DrawString(text, new Font(FontFamily.GenericSansSerif, 48), Brushes.Black, 10, 20);
+                bmp.Save(png, ImageFormat.Png);
+                png.Position = 0;
+                ((SlidePart)doc.PresentationPart.GetPartById("rIdS1")).GetPartById("rIdImg").FeedData(png);
+            }
+        }
+
+        [Fact]
+        public void ScannedImages_PictureWithoutAltText_ReadByOcrIntoItsText()
+        {
+            string text = null, stored = null;
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                string deck = Deck("ocr.pptx", Pptx.Title(2, "Scan") + Pptx.Picture(3, "") + Pptx.Picture(4, "Chart of sales"));
+                PictureOfText(deck, "HELLO WORLD");
+                var nodes = Panel(deck, "WCAG 2.0", out var panel, out var app);
+                using (panel)
+                {
+                    var ocr = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.OCRImage.frmOCRImage>(nodes);
+                    Assert.True(ocr.IsApplicable);
+                    ListBox list = Installation.Find<ListBox>(ocr, "ImagesListBox");
+                    listed = list.Items.Cast<PPUtility.ShapeInfo>().Select(i => i.shape.Name).ToList();
+                    list.ClearSelected();
+                    list.SelectedIndex = 0;
+                    text = ((PPUtility.ShapeInfo)list.Items[0]).AlternativeText;
+                    stored = new PPUtility.ShapeInfo(app.ActivePresentation.Slides[1], Shape(app, 1, "Picture 3"), Shape(app, 1, "Picture 3"), null, null, -1).AlternativeText;
+                }
+            });
+            Assert.Equal(new[] { "Picture 3" }, listed);
+            Assert.Contains("HELLO WORLD", text);
+            Assert.Equal(text, stored);
+        }
+
+        [Fact]
+        public void ImagePatterns_ListsPicturesAndFigures()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(Deck("patterns.pptx", Pptx.Title(2, "Charts") + Pptx.Picture(3, "Sales") + TextBox(4, "Plain", "Arial")), "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var patterns = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.ImagePatterns.frmImageColor>(nodes);
+                    patterns.LoadData();
+                    listed = Installation.Find<ListBox>(patterns, "ImagesListBox").Items.Cast<PPUtility.ITaggableObject>().Select(i => ((PPUtility.ShapeInfo)i).shape.Name).ToList();
+                }
+            });
+            Assert.Equal(new[] { "Picture 3" }, listed);
+        }
+
+        [Fact]
+        public void Grouping_GroupsAndUngroupsTheSelectedShapes()
+        {
+            List<string> before = null, grouped = null, ungrouped = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(Deck("group.pptx", Pptx.Title(2, "Parts") + Pptx.Picture(3, "Logo") + TextBox(4, "Caption", "Arial")), "WCAG 2.0", out var panel, out var app);
+                using (panel)
+                {
+                    var grouping = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.Grouping.frmPPGrouping>(nodes);
+                    grouping.LoadData();
+                    ListBox list = Installation.Find<ListBox>(grouping, "lstImages");
+                    Func<List<string>> names = () => list.Items.Cast<PPUtility.ShapeInfo>().Select(i => i.shape.Name).ToList();
+                    before = names();
+                    list.SelectedIndices.Add(0);
+                    list.SelectedIndices.Add(1);
+                    Installation.Find<Button>(grouping, "btnGroup").PerformClick();
+                    grouped = names();
+                    var group = app.ActivePresentation.Slides[1].Shapes[2];
+                    Assert.Equal(MsoShapeType.msoGroup, group.Type);
+                    Assert.Equal(2, group.GroupItems.Count);
+                    list.ClearSelected();
+                    list.SelectedIndex = 0;
+                    Installation.Find<Button>(grouping, "btnUnGroup").PerformClick();
+                    ungrouped = names();
+                }
+            });
+            Assert.Equal(new[] { "Picture 3", "TextBox 4" }, before);
+            Assert.Single(grouped);
+            Assert.Equal(before, ungrouped);
+            Assert.Empty(Installation.Dialogs);
+        }
+
+        [Fact]
+        public void Fonts_ReportsFontsOutsideTheRecommendedList()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(Deck("fonts.pptx", Pptx.Title(2, "Fonts") + TextBox(3, "Fancy", "Comic Sans MS") + TextBox(4, "Plain", "Arial")), "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var fonts = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.FontsUsed.frmFontsUsed>(nodes);
+                    Assert.Contains(nodes, n => n.Tag is Plugin p && p.PluginInterface == fonts && n.ImageIndex != 2);
+                    fonts.LoadData();
+                    listed = Installation.Find<ListBox>(fonts, "lstFonts").Items.Cast<string>().ToList();
+                }
+            });
+            Assert.Equal(new[] { "Comic Sans MS" }, listed);
+        }
+
+        [Fact]
+        public void Empty_ReportsMediaTransitionsAndAnimations()
+        {
+            var messages = new List<string>();
+            Installation.Run(() =>
+            {
+                string movie = "<p:pic><p:nvPicPr><p:cNvPr id=\"5\" name=\"Movie 5\"/><p:cNvPicPr/><p:nvPr><a:videoFile r:link=\"rIdH\"/></p:nvPr></p:nvPicPr>" +
+                               $"<p:blipFill><a:blip r:embed=\"rIdImg\"/></p:blipFill><p:spPr>{Pptx.Xfrm(10, 10, 50, 50)}</p:spPr></p:pic>";
+                string plain = Deck("empty-plain.pptx", Pptx.Title(2, "Still"));
+                string rich = Deck("empty-rich.pptx", Pptx.Title(2, "Moving") + TextBox(3, "Fly in", "Arial") + movie, Pptx.Title(2, "Cut"));
+                AppendToSlide(rich, 1, "<p:timing><p:tnLst><p:par><p:cTn id=\"1\"><p:childTnLst><p:set><p:cBhvr><p:cTn id=\"2\"/><p:tgtEl><p:spTgt spid=\"3\"/></p:tgtEl></p:cBhvr></p:set></p:childTnLst></p:cTn></p:par></p:tnLst></p:timing>");
+                AppendToSlide(rich, 2, "<p:transition/>");
+                foreach (string deck in new[] { plain, rich })
+                {
+                    var nodes = Panel(deck, "WCAG 2.0", out var panel, out _);
+                    using (panel)
+                    {
+                        var empty = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.Empty.frmEmptyInfo>(nodes);
+                        Label message = Installation.Find<Label>(empty, "messageLabel");
+                        foreach (string name in new[] { "Scripts, Plug-ins and Animations", "Applets and Plug-ins", "Timed Response" })
+                        {
+                            empty.VerifierInfo = new VerifierInformation(name, name, "", "", name, "");
+                            empty.LoadData();
+                            messages.Add(message.Text);
+                        }
+                    }
+                }
+            });
+            Assert.Equal("Not applicable; no scripts detected.", messages[0]);
+            Assert.StartsWith("Not applicable; no objects", messages[1]);
+            Assert.Equal("Not applicable; no animations are present.", messages[2]);
+            Assert.StartsWith("This document contains one or more objects requiring an applet", messages[4]);
+            Assert.Contains("has detected animation effects", messages[5]);
+        }
     }
 }

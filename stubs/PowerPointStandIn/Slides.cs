@@ -186,7 +186,8 @@ namespace PowerPointStandIn
         public O.MsoTriState Visible => Reader.Tri(!Hidden);
         public O.MsoShapeType Type { get; internal set; }
         public O.MsoTriState HasTextFrame => Reader.Tri(Body != null);
-        public PP.TextFrame TextFrame => Body == null ? null : this;
+        /// <summary>Every shape answers with a frame; one that holds no text has no text.</summary>
+        public PP.TextFrame TextFrame => this;
         public PP.TextFrame2 TextFrame2 => Body == null ? null : this;
         public O.MsoTriState HasTable => Reader.Tri(Cells != null);
         public PP.Table Table => Cells == null ? null : this;
@@ -266,7 +267,7 @@ namespace PowerPointStandIn
         // Text frame (PowerPoint's TextFrame and TextFrame2 over one body)
         public PP.TextRange TextRange => Body.All();
         O.TextRange2 PP.TextFrame2.TextRange => Body.All();
-        public O.MsoTriState HasText => Reader.Tri(Body.Text.Length > 0);
+        public O.MsoTriState HasText => Reader.Tri(Body != null && Body.Text.Length > 0);
         public O.MsoTextOrientation Orientation { get => Body.Orientation; set => Body.Orientation = value; }
         public float MarginTop => Body.MarginTop;
         public O.ThreeDFormat ThreeD => this;
