@@ -181,7 +181,7 @@ namespace PowerPointStandIn
             var pic = Selected.Items.FirstOrDefault(s => s.ImageData != null);
             if (pic != null)
                 using (var img = System.Drawing.Image.FromStream(new MemoryStream(pic.ImageData)))
-                    System.Windows.Forms.Clipboard.SetImage(new System.Drawing.Bitmap(img));
+                    System.Windows.Forms.Clipboard.SetDataObject(new System.Windows.Forms.DataObject(System.Windows.Forms.DataFormats.Bitmap, new System.Drawing.Bitmap(img)), false);
         }
         public void Unselect() => Selected.Items.Clear();
     }

@@ -19,6 +19,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Empty
 
         public frmEmptyInfo()
         {
+            base.InitializeComponent();
             InitializeComponent();
         }
 
