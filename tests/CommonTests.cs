@@ -131,7 +131,8 @@ namespace PAW.Tests
     {
         /// <summary>
         /// The Word converter's checkpoint classes, as the panel finds them: [Plugin(Verifier)] types in an
-        /// assembly named like the converter, whose namespace segment is the BIN of Verifiers.xml.
+        /// assembly named like the converter, whose namespace segments are the BIN of Verifiers.xml
+        /// ("Checkpoints." + BIN here, so the converter's own checkpoints are not picked).
         /// </summary>
         private static readonly Lazy<Assembly> WordCheckpoints = new Lazy<Assembly>(() =>
         {
@@ -142,7 +143,7 @@ namespace PAW.Tests
             var plugin = new CustomAttributeBuilder(typeof(PluginAttribute).GetConstructor(new[] { typeof(PluginType) }), new object[] { PluginType.Verifier });
             foreach (XmlNode bin in xml.SelectNodes("//Verifier[not(@PP)]/BIN"))
             {
-                var type = module.DefineType("GarsaNex.PAW.Converters.Word.Verifiers." + bin.InnerText + ".frmCheck", TypeAttributes.Public, typeof(StandInVerifier));
+                var type = module.DefineType("GarsaNex.PAW.Converters.Word.Checkpoints." + bin.InnerText + ".frmCheck", TypeAttributes.Public, typeof(StandInVerifier));
                 type.DefineDefaultConstructor(MethodAttributes.Public);
                 type.SetCustomAttribute(plugin);
                 type.CreateType();
@@ -156,6 +157,7 @@ namespace PAW.Tests
             Globals.CONVERTER = new StandInConverter();
             Globals.StatusEvent = (progress, max, message) => { };
             Globals.SelectedRadioButton = standard;
+            CheckpointFile.Layout("Checkpoints.");
             return new VerifierParent();
         }
 
@@ -174,7 +176,7 @@ namespace PAW.Tests
                     TreeNode[] checkpoints = tree.Nodes.Cast<TreeNode>().SelectMany(c => c.Nodes.Cast<TreeNode>()).SelectMany(s => s.Nodes.Cast<TreeNode>()).ToArray();
                     Assert.Equal(6 + 9, checkpoints.Length);
                     Assert.All(checkpoints, n => Assert.IsAssignableFrom<StandInVerifier>(((Plugin)n.Tag).PluginInterface));
-                    Assert.Equal("GarsaNex.PAW.Converters.Word.Verifiers.ColorContrast.frmCheck", ((Plugin)wcag.Nodes[1].Nodes[0].Tag).Path);
+                    Assert.Equal("GarsaNex.PAW.Converters.Word.Checkpoints.ColorContrast.frmCheck", ((Plugin)wcag.Nodes[1].Nodes[0].Tag).Path);
                 }
             });
             Assert.Empty(Installation.Dialogs);

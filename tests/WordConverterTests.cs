@@ -18,7 +18,7 @@ namespace PAW.Tests
     /// The Word converter's jobs as the add-in runs them: the factory loads the converter for the Word
     /// stand-in opened on a .docx made here, then validation, tagging, PDF generation and change detection.
     /// </summary>
-    [Collection("Word")]
+    [Collection("Settings.xml")]
     public class WordConverterTests
     {
         private static readonly string Dir = Path.Combine(Path.GetTempPath(), "wordtests");

@@ -218,8 +218,9 @@ namespace GarsaNex.PAW.Common
         public static Stream GetResource(string resourceName)
         {
             // The first loaded assembly with an exactly matching manifest name wins. Returns null
-            // when none matches. The caller owns and disposes the stream.
-            Stream rcs = AppDomain.CurrentDomain.GetAssemblies()
+            // when none matches. The caller owns and disposes the stream. Dynamic assemblies hold
+            // no manifest resources (asking them throws).
+            Stream rcs = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                 .SelectMany(a => a.GetManifestResourceNames(), (a, b) => new { Assembly = a, Resource = b })
                 .Where(a => a.Resource == resourceName)
                 .Select(a => a.Assembly.GetManifestResourceStream(a.Resource))

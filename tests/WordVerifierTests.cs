@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Common.VerifierContainer;
+using Microsoft.Win32;
+using Xunit;
+using static PAW.Tests.WordConverterTests;
+
+namespace PAW.Tests
+{
+    /// <summary>
+    /// Writes Verifiers.xml from data/ with the chosen entries, each BIN prefixed, into a folder that
+    /// VerifiersLocation then names (inside Installation.Run, which restores it).
+    /// </summary>
+    internal static class CheckpointFile
+    {
+        public static void Layout(string prefix, params string[] bins)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "checkpoints-" + prefix.Trim('.'));
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Installation.Data))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)), true);
+            var xml = new XmlDocument();
+            xml.Load(Path.Combine(Installation.Data, "Verifiers.xml"));
+            foreach (XmlElement verifier in xml.SelectNodes("//Verifier").Cast<XmlElement>().ToList())
+            {
+                XmlElement bin = verifier["BIN"];
+                if (bins.Length > 0 && (verifier.HasAttribute("PP") || !bins.Contains(bin.InnerText)))
+                    verifier.ParentNode.RemoveChild(verifier);
+                else if (bin.InnerText != "")
+                    bin.InnerText = prefix + bin.InnerText;
+            }
+            xml.Save(Path.Combine(dir, "Verifiers.xml"));
+            Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("VerifiersLocation", dir);
+        }
+    }
+
+    /// <summary>
+    /// The Word checkpoints as the panel runs them: the converter attached to the stand-in opened on a .docx
+    /// made here, the panel loading the checkpoints named by Verifiers.xml ("Verifiers." + BIN, the
+    /// converter's own classes) and the user stepping through them.
+    /// </summary>
+    [Collection("Settings.xml")]
+    public class WordVerifierTests
+    {
+        /// <summary>The panel on the given checkpoints of standard, hosted in a shown form, verification data loaded.</summary>
+        private static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent, XmlDocManager> job)
+        {
+            WithConverter(docx, c =>
+            {
+                c.Initialize();
+                Globals.SelectedRadioButton = standard;
+                Globals.StatusEvent = (progress, max, message) => { };
+                CheckpointFile.Layout("Verifiers.", bins);
+                using (var panel = new VerifierParent())
+                using (var host = new Form())
+                {
+                    // What the add-in's panel host is to do (nothing in 003 does it yet): a listener and the button shown.
+                    panel.AddClearVerificationListener((s, e) => { });
+                    panel.ShowVerificationRest = true;
+                    host.Controls.Add(panel);
+                    host.Show();
+                    XmlDocManager data = VerifiersUtility.GetVerificationDataXmlDoc(Path.GetFileName(docx));
+                    panel.Initialize(data);
+                    panel.StartVerification();
+                    job(panel, data);
+                }
+            });
+        }
+
+        private static string Selected(VerifierParent panel)
+        {
+            TreeNode node = Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode;
+            string[] path = (node?.Tag as Plugin)?.Path.Split('.');
+            return path == null ? node?.Text : path[path.Length - 2];
+        }
+
+        private static void Click(VerifierParent panel, string button)
+        {
+            Installation.Find<Button>(panel, button).PerformClick();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void PanelWalksTheApplicableCheckpointsAndRecordsCompletion()
+        {
+            var walk = new System.Collections.Generic.List<string>();
+            string completed = null, cleared = null;
+            int linkTasks = 0;
+            WithPanel(MakeDocx(Sample() + Link("Again ", "our site")), "WCAG 2.0", new[] { "ListBoundries", "NavigationLinks", "VitalContent" }, (panel, data) =>
+            {
+                walk.Add(Selected(panel));
+                Click(panel, "btnNextCheckpoint");
+                walk.Add(Selected(panel));
+                for (; Selected(panel) == "NavigationLinks" && linkTasks < 10; linkTasks++)
+                    Click(panel, "btnNextTask");
+                walk.Add(Selected(panel));
+                Click(panel, "btnPreviousCheckpoint");
+                walk.Add(Selected(panel));
+                completed = string.Join(",", data.SelectNodes("//Checkpoint[@Completed='yes']/@name").Cast<XmlNode>().Select(n => n.Value));
+                Click(panel, "btnClearVerificationData");
+                walk.Add(Selected(panel));
+                cleared = string.Join(",", data.SelectNodes("//Checkpoint[@Completed]/@name").Cast<XmlNode>().Select(n => n.Value));
+            });
+            Assert.Equal(new[] { "ListBoundries", "NavigationLinks", "VitalContent", "NavigationLinks", "ListBoundries" }, walk);
+            Assert.Equal(2, linkTasks);
+            Assert.Equal("Lists,Links,Headers and Footers", completed);
+            Assert.Equal("", cleared);
+            Assert.Empty(Installation.Dialogs);
+        }
+    }
+}
