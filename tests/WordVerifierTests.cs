@@ -1,4 +1,6 @@
 using System;
+using InlineShape = Microsoft.Office.Interop.Word.InlineShape;
+using ObjectExtension = Microsoft.Office.Interop.Word.ObjectExtension;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -78,6 +80,12 @@ namespace PAW.Tests
             return path == null ? node?.Text : path[path.Length - 2];
         }
 
+        /// <summary>The checkpoint form of the selected node.</summary>
+        private static VerifierBase Checkpoint(VerifierParent panel)
+        {
+            return (VerifierBase)((Plugin)Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode.Tag).PluginInterface;
+        }
+
         private static void Click(VerifierParent panel, string button)
         {
             Installation.Find<Button>(panel, button).PerformClick();
@@ -110,6 +118,30 @@ namespace PAW.Tests
             Assert.Equal("Lists,Links,Headers and Footers", completed);
             Assert.Equal("", cleared);
             Assert.Empty(Installation.Dialogs);
+        }
+
+        [Fact]
+        public void OCRImageListsThePicturesWithoutAltTextAndStepsThroughThem()
+        {
+            var listed = new System.Collections.Generic.List<string>();
+            var walk = new System.Collections.Generic.List<string>();
+            WithPanel(MakeDocx(Picture("Company logo") + P("Scanned pages") + Picture("") + Picture("")), "WCAG 2.0", new[] { "OCRImage", "VitalContent" }, (panel, data) =>
+            {
+                Click(panel, "btnNextCheckpoint");
+                ListBox images = Installation.Find<ListBox>(Checkpoint(panel), "ImagesListBox");
+                listed.AddRange(images.Items.Cast<object>().Select(i => i.ToString()));
+                for (int i = 0; i < 2; i++)
+                {
+                    walk.Add(Selected(panel) + images.SelectedIndex);
+                    Click(panel, "btnNextTask");
+                }
+                walk.Add(Selected(panel) + images.SelectedIndex);
+                Click(panel, "btnPreviousTask");
+                walk.Add(Selected(panel) + images.SelectedIndex);
+            });
+            string none = ResourceManager.GetString("DIALOG_IMAGE") + "{" + ResourceManager.GetString("DIALOG_IMAGE_NO_ALT_TEXT") + "}";
+            Assert.Equal(new[] { none, none }, listed);
+            Assert.Equal(new[] { "OCRImage-1", "OCRImage0", "OCRImage1", "OCRImage0" }, walk);
         }
     }
 }

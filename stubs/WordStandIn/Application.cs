@@ -249,7 +249,14 @@ namespace WordStandIn
         internal WSelection(WRange range) { r = range; }
         internal void Set(WRange range) { r = (WRange)range.Duplicate; }
         public int End { get { return r.End; } set { r.End = value; } }
-        public void Copy() { }
+        /// <summary>Puts the picture the selection holds on the clipboard (as Word copies a selected picture).</summary>
+        public void Copy()
+        {
+            PicM pic = r.S.Pics.FirstOrDefault(p => p.Data != null && p.Start < Math.Max(r.End, r.Start + 1) && p.End > r.Start);
+            if (pic != null)
+                using (var image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(pic.Data)))
+                    System.Windows.Forms.Clipboard.SetImage(new System.Drawing.Bitmap(image));
+        }
         public WRangeType GoTo(ref object What, ref object Which, ref object Count, ref object Name)
         {
             int page = Count is int c ? c : Name != null && int.TryParse(Name.ToString(), out c) ? c : 1;

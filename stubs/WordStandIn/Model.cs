@@ -26,7 +26,7 @@ namespace WordStandIn
     internal class Span { public int Start, End; }
     internal class RunM : Span { public RunFmt F; }
     internal class MarkM : Span { public string Name; }
-    internal class PicM : Span { public string Alt = ""; public float W, H; }
+    internal class PicM : Span { public string Alt = ""; public float W, H; public byte[] Data; }
     internal class LinkM : Span { public string Address = "", Sub = "", Tip = ""; }
     internal class ListM { public string NumId; public int Level; public string Text = ""; public WdListType Type; }
     internal class FormM { public string Name = "", Help = "", Status = "", Default = ""; public bool Checked, CheckDefault; public float Size = 10; public int Width; public List<string> Entries = new List<string>(); }
@@ -130,6 +130,14 @@ namespace WordStandIn
         {
             foreach (var a in e.GetAttributes()) if (a.LocalName == name) return a.Value;
             return null;
+        }
+        /// <summary>The bytes of the image part a blip names, or null.</summary>
+        byte[] ImageData(OpenXmlElement blip)
+        {
+            string id = blip == null ? null : Attr(blip, "embed");
+            if (id == null || !part.Parts.Any(p => p.RelationshipId == id)) return null;
+            using (var stream = part.GetPartById(id).GetStream())
+            using (var copy = new System.IO.MemoryStream()) { stream.CopyTo(copy); return copy.ToArray(); }
         }
         static OpenXmlElement Child(OpenXmlElement e, string name) { return e?.Elements().FirstOrDefault(c => c.LocalName == name); }
         static string ChildVal(OpenXmlElement e, string name) { var c = Child(e, name); return c == null ? null : Attr(c, "val"); }
@@ -420,7 +428,8 @@ namespace WordStandIn
                                     st.Pics.Add(new PicM
                                     {
                                         Start = st.Sb.Length, End = st.Sb.Length + 1, Alt = (docPr == null ? null : Attr(docPr, "descr")) ?? "",
-                                        W = ext == null ? 72 : long.Parse(Attr(ext, "cx")) / 12700f, H = ext == null ? 72 : long.Parse(Attr(ext, "cy")) / 12700f
+                                        W = ext == null ? 72 : long.Parse(Attr(ext, "cx")) / 12700f, H = ext == null ? 72 : long.Parse(Attr(ext, "cy")) / 12700f,
+                                        Data = ImageData(inline.Descendants().FirstOrDefault(d => d.LocalName == "blip"))
                                     });
                                     st.Sb.Append('/');
                                     break;

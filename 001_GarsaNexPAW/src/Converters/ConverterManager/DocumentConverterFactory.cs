@@ -61,7 +61,7 @@ namespace GarsaNex.PAW.Converters.ConverterManager
 				Assembly converterAssembly =Assembly.LoadFrom(PowrPointConverterAssembly);
 				if(converterAssembly!=null)
 				{
-					foreach (Type type in Common.VerifierContainer.VerifierParent.LoadableTypes(converterAssembly))
+					foreach (Type type in GarsaNex.PAW.Common.VerifierContainer.VerifierParent.LoadableTypes(converterAssembly))
 					{
 						if (type.GetCustomAttributes( typeof( ConverterAttribute ), true ).Length == 1 )
 						{
@@ -86,7 +86,7 @@ namespace GarsaNex.PAW.Converters.ConverterManager
 				Assembly converterAssembly = Assembly.LoadFrom( WordConverterAssembly );
 				if(converterAssembly!=null)
 				{
-					foreach (Type type in Common.VerifierContainer.VerifierParent.LoadableTypes(converterAssembly))
+					foreach (Type type in GarsaNex.PAW.Common.VerifierContainer.VerifierParent.LoadableTypes(converterAssembly))
 					{
 						if (type.GetCustomAttributes( typeof( ConverterAttribute ), true ).Length == 1 )
 						{

@@ -19,6 +19,22 @@ namespace GarsaNex.PAW.Converters.Word.CommonClasses
         private ListBox parentList;
         private object oMissing = Type.Missing;
 
+        /// <summary>
+        /// The document's pictures, as the picture checkpoints list them: inline pictures of the
+        /// main text, then floating pictures.
+        /// </summary>
+        public static System.Collections.Generic.List<ShapeInfo> GetImages(ListBox list)
+        {
+            var images = new System.Collections.Generic.List<ShapeInfo>();
+            foreach (InlineShape inline in WordConverter.WDoc.Content.InlineShapes)
+                if (inline.Type == WdInlineShapeType.wdInlineShapePicture || inline.Type == WdInlineShapeType.wdInlineShapeLinkedPicture)
+                    images.Add(new ShapeInfo(inline, list));
+            foreach (Shape floating in WordConverter.WDoc.Shapes)
+                if (floating.Type == Microsoft.Office.Core.MsoShapeType.msoPicture || floating.Type == Microsoft.Office.Core.MsoShapeType.msoLinkedPicture)
+                    images.Add(new ShapeInfo(floating, list));
+            return images;
+        }
+
         public ShapeInfo(object shape, ListBox list)
         {
             this.shape = shape;

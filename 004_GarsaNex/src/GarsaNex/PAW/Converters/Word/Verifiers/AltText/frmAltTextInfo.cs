@@ -158,6 +158,15 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
             return true;
         }
 
+        /// <summary>Lists the document's pictures (those without alternative text unless all are shown).</summary>
+        public override void LoadData()
+        {
+            lstData = lstImages;
+            shapes.Clear();
+            shapes.AddRange(ShapeInfo.GetImages(lstImages));
+            LoadImagesToList();
+        }
+
         /// <summary>
         /// Load the images from Word document into the listbox.
         /// </summary>

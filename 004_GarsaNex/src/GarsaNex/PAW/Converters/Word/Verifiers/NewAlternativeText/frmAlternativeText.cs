@@ -145,6 +145,15 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 
 		#region Load images to list
 
+		/// <summary>Lists the document's pictures (those without alternative text unless all are shown).</summary>
+		public override void LoadData()
+		{
+			lstData = lstImages;
+			shapes.Clear();
+			shapes.AddRange(ShapeInfo.GetImages(lstImages));
+			LoadImagesToList();
+		}
+
 		private void LoadImagesToList()
 		{
 			try

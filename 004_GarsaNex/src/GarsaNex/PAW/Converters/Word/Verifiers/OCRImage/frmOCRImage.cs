@@ -161,6 +161,18 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.OCRImage
       return true;
     }
 
+    /// <summary>Lists the document's pictures that have no alternative text.</summary>
+    public override void LoadData()
+    {
+      lstData = ImagesListBox;
+      _updatingImageListView = true;
+      ImagesListBox.Items.Clear();
+      foreach (ShapeInfo si in ShapeInfo.GetImages(ImagesListBox))
+        if (string.IsNullOrEmpty(si.AlternativeText) || StringUtility.IsStringEmpty(si.AlternativeText))
+          si.listIndex = ImagesListBox.Items.Add(si);
+      _updatingImageListView = false;
+    }
+
     public override bool Activate(bool reloadData)
     {
       Visible = true;
@@ -297,7 +309,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.OCRImage
         return false;
       }
       ImagesListBox.SelectedIndex++;
-      return false;
+      return true;
     }
 
     public override bool PreviousTask()
