@@ -143,5 +143,29 @@ namespace PAW.Tests
             Assert.Equal(new[] { none, none }, listed);
             Assert.Equal(new[] { "OCRImage-1", "OCRImage0", "OCRImage1", "OCRImage0" }, walk);
         }
+
+        /// <summary>A paragraph anchoring a floating picture in front of the text, placed from the page's top-left corner (points).</summary>
+        private static string Floating(string text, string alt, int left, int top)
+        {
+            return "<w:p><w:r><w:drawing><wp:anchor behindDoc=\"0\" simplePos=\"0\" relativeHeight=\"1\" locked=\"0\" layoutInCell=\"1\" allowOverlap=\"1\">" +
+                "<wp:simplePos x=\"0\" y=\"0\"/><wp:positionH relativeFrom=\"page\"><wp:posOffset>" + left * 12700 + "</wp:posOffset></wp:positionH>" +
+                "<wp:positionV relativeFrom=\"page\"><wp:posOffset>" + top * 12700 + "</wp:posOffset></wp:positionV><wp:extent cx=\"508000\" cy=\"508000\"/><wp:wrapNone/>" +
+                "<wp:docPr id=\"9\" name=\"Shape\" descr=\"" + alt + "\"/><a:graphic><a:graphicData uri=\"http://schemas.openxmlformats.org/drawingml/2006/picture\"><pic:pic>" +
+                "<pic:nvPicPr><pic:cNvPr id=\"9\" name=\"s.png\"/><pic:cNvPicPr/></pic:nvPicPr><pic:blipFill><a:blip r:embed=\"rIdImg\"/></pic:blipFill><pic:spPr/></pic:pic>" +
+                "</a:graphicData></a:graphic></wp:anchor></w:drawing></w:r><w:r><w:t>" + text + "</w:t></w:r></w:p>";
+        }
+
+        [Fact]
+        public void OverlappingListsTheFloatingShapeOverTextButNotTheOneOverBlankSpace()
+        {
+            var listed = new System.Collections.Generic.List<string>();
+            string docx = MakeDocx(Floating("Quarterly figures are shown below.", "Stamp over text", 80, 70) + Floating("More text.", "Margin mark", 560, 300) + P("Closing words."));
+            WithPanel(docx, "Content Preparation", new[] { "Overlapping" }, (panel, data) =>
+            {
+                Assert.Equal("Overlapping", Selected(panel));
+                listed.AddRange(Installation.Find<ListBox>(Checkpoint(panel), "lstOverlappingObjects").Items.Cast<object>().Select(i => i.ToString()));
+            });
+            Assert.Equal(new[] { ResourceManager.GetString("MSG_OBJECT") + " - Stamp over text" }, listed);
+        }
     }
 }

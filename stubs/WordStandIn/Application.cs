@@ -113,7 +113,7 @@ namespace WordStandIn
         public int Width => (int)Math.Round(r.Width);
         public int Height => (int)Math.Round(r.Height);
         public WRangeType Range => doc.R(r.Story, r.Start, r.End);
-        public WdRectangleType RectangleType => WdRectangleType.wdTextRectangle;
+        public WdRectangleType RectangleType => r.Float != null ? WdRectangleType.wdShapeRectangle : WdRectangleType.wdTextRectangle;
         public Lines Lines => new WLines(r.Lines.Select(l => (Line)new WLine(doc, l, page)));
     }
 
@@ -181,7 +181,7 @@ namespace WordStandIn
         public Footnotes Footnotes => new WFootnotes(new Footnote[0]);
         public Endnotes Endnotes => new WEndnotes(new Endnote[0]);
         public Lists Lists => new WLists(Main.Paras.Where(p => p.List != null).GroupBy(p => p.List.NumId).Select(g => (List)new WList(this, Main, g.ToList())));
-        public Shapes Shapes => new WShapes(new Shape[0]);
+        public Shapes Shapes => new WShapes(Main.Floats.Select(f => (Shape)new WShape(this, Main, f)));
         public Sections Sections => Whole().Sections;
         public StoryRanges StoryRanges => new WStoryRanges(M.Stories.Values.Select(s => (WRangeType)R(s, 0, s.Length)));
         public TablesOfContents TablesOfContents => new WTablesOfContents(new TableOfContents[0]);

@@ -24,6 +24,7 @@ namespace WordStandIn
         public Story Story; public int Start, End;
         public float Left, Top, Width, Height;
         public List<LineBox> Lines = new List<LineBox>();
+        public FloatM Float;                           // set for a floating shape's rectangle
     }
 
     internal class PageM
@@ -33,7 +34,7 @@ namespace WordStandIn
         public RectM Main;
     }
 
-    internal class Layout
+    internal partial class Layout
     {
         public const float LineH = 12, CharW = 6;
         public List<PageM> Pages = new List<PageM>();
@@ -68,6 +69,7 @@ namespace WordStandIn
                 var header = pm.Rects.FirstOrDefault(r => r.Story.Type == WdStoryType.wdPrimaryHeaderStory);
                 if (header != null) { pm.Rects.Remove(header); pm.Rects.Insert(0, header); }
             }
+            AddFloats(main);
         }
 
         static void Prepare(Story s)

@@ -55,13 +55,14 @@ namespace WordStandIn
         public List<LinkM> Links = new List<LinkM>();
         public List<MarkM> Marks = new List<MarkM>();
         public List<PicM> Pics = new List<PicM>();
+        public List<FloatM> Floats = new List<FloatM>();
         public LineBox[] CharLine; public float[] CharX;     // layout, per position
         public List<LineBox> Lines = new List<LineBox>();
         public int Length { get { return Text.Length; } }
     }
 
     /// <summary>Reads a .docx into stories (main, headers, footers) plus the few document-wide facts callers ask.</summary>
-    internal class DocModel
+    internal partial class DocModel
     {
         const string W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
         public Dictionary<WdStoryType, Story> Stories = new Dictionary<WdStoryType, Story>();
@@ -423,7 +424,7 @@ namespace WordStandIn
                             case "drawing":
                                 {
                                     var inline = c.Descendants().FirstOrDefault(d => d.LocalName == "inline");
-                                    if (inline == null) break;
+                                    if (inline == null) { var anchor = c.Descendants().FirstOrDefault(d => d.LocalName == "anchor"); if (anchor != null) ReadFloat(st, anchor); break; }
                                     var ext = Child(inline, "extent"); var docPr = Child(inline, "docPr");
                                     st.Pics.Add(new PicM
                                     {

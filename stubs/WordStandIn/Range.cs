@@ -80,7 +80,7 @@ namespace WordStandIn
         public FormFields FormFields => new WFormFields(S.Fields.Where(f => f.Form != null && (start == end ? Overlaps(f) : Inside(f))).Select(f => (FormField)new WFormField(Doc, S, f)));
         public Hyperlinks Hyperlinks => new WHyperlinks(Doc, S, S.Links.Where(l => start == end ? Overlaps(l) : Inside(l)).Select(l => (Hyperlink)new WHyperlink(Doc, S, l)));
         public InlineShapes InlineShapes => new WInlineShapes(S.Pics.Where(Inside).Select(p => (InlineShape)new WInlineShape(Doc, S, p)));
-        public ShapeRange ShapeRange => new WShapeRange();
+        public ShapeRange ShapeRange => new WShapeRange(S.Floats.Where(f => f.Start >= start && (f.Start < end || f.Start == start)).Select(f => (Shape)new WShape(Doc, S, f)));
         public Footnotes Footnotes => new WFootnotes(new Footnote[0]);
         public Endnotes Endnotes => new WEndnotes(new Endnote[0]);
         public FootnoteOptions FootnoteOptions { get; } = new WNoteOptions(WdNoteNumberStyle.wdNoteNumberStyleArabic);
@@ -401,21 +401,6 @@ namespace WordStandIn
     }
 
     public class WShapes : Coll<Shape>, Shapes { internal WShapes(IEnumerable<Shape> c) : base(c) { } public Shape this[object Index] => base[Convert.ToInt32(Index)]; }
-
-    // Floating shapes are not read: a range's ShapeRange is always empty.
-    public class WShapeRange : Coll<Shape>, ShapeRange
-    {
-        internal WShapeRange() : base(new Shape[0]) { }
-        public WRangeType Anchor => null;
-        public MsoShapeType Type => MsoShapeType.msoShapeTypeMixed;
-        public TextFrame TextFrame => null;
-        public TextFrame2 TextFrame2 => null;
-        public float Left { get; set; }
-        public float Top { get; set; }
-        public WrapFormat WrapFormat => null;
-        public string AlternativeText { get; set; } = "";
-        public void Select(ref object Replace) { }
-    }
 
     public class WFootnotes : Coll<Footnote>, Footnotes { internal WFootnotes(IEnumerable<Footnote> c) : base(c) { } }
     public class WEndnotes : Coll<Endnote>, Endnotes { internal WEndnotes(IEnumerable<Endnote> c) : base(c) { } }

@@ -174,7 +174,7 @@ namespace GarsaNex.PAW.Converters.Word
                             IsValid = isGoodRect,
                             RectangleType = type,
                             StoryType = rangePageRect.StoryType,
-                            IsRectangleWithinPage = (type == WdRectangleType.wdTextRectangle && MSWordUtility.IsRectangleWithinPage(pageRegion, rect))
+                            IsRectangleWithinPage = ((type == WdRectangleType.wdTextRectangle || type == WdRectangleType.wdShapeRectangle) && MSWordUtility.IsRectangleWithinPage(pageRegion, rect))
                         });
                     }
                 }
