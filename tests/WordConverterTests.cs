@@ -83,7 +83,7 @@ namespace PAW.Tests
                 MainDocumentPart main = doc.AddMainDocumentPart();
                 main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles("<w:styles " + WNs + ">" +
                     Style("paragraph", "Normal", "Normal", null, true) + Style("paragraph", "Heading1", "heading 1", "Normal") +
-                    Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
+                    Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "Heading3", "heading 3", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
                     Style("character", "Hyperlink", "Hyperlink", null) + "</w:styles>");
                 main.AddNewPart<NumberingDefinitionsPart>().Numbering = new W.Numbering("<w:numbering " + WNs + "><w:abstractNum w:abstractNumId=\"0\">" +
                     "<w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.\"/><w:pPr><w:ind w:left=\"720\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
@@ -125,7 +125,6 @@ namespace PAW.Tests
         {
             Installation.Run(() =>
             {
-                var fa = new log4net.Appender.FileAppender { File = "/tmp/wordtests/log.txt", AppendToFile = true, Layout = new log4net.Layout.PatternLayout("%message%newline%exception") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa); // DBG
                 // The installer records the folder with its trailing separator; the factory appends the file name.
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("AppFolder", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
                 var factory = typeof(DocumentConverterFactory);
@@ -136,7 +135,7 @@ namespace PAW.Tests
                 IDocumentConverter converter = DocumentConverterFactory.LoadConverter(app);
                 Globals.CONVERTER = converter;
                 Globals.TempDocName = Path.Combine(Dir, Path.GetFileNameWithoutExtension(docx));
-                job((WordConverter)converter);
+                job(Assert.IsType<WordConverter>(converter));
             });
         }
 
@@ -165,13 +164,13 @@ namespace PAW.Tests
         }
 
         /// <summary>What the Tables checkpoint records for each table: a data table with one header row.</summary>
-        internal static void VerifyTables()
+        internal static void VerifyTables(int headingRows = 1)
         {
             foreach (Microsoft.Office.Interop.Word.Table table in WordConverter.WDoc.Tables)
             {
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.TableType, "1");
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadingRows, "1");
-                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.HeadColumns, "0");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.ntype, "1");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.nHdrRows, headingRows.ToString());
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.nHdrCols, "0");
             }
         }
 
@@ -189,13 +188,13 @@ namespace PAW.Tests
         }
 
         /// <summary>Initialize then TagDocument, as the add-in's generation does; returns the .tag file read back.</summary>
-        internal static XmlDocument Tag(string docx)
+        internal static XmlDocument Tag(string docx, int headingRows = 1)
         {
             XmlDocument tag = new XmlDocument();
             WithConverter(docx, c =>
             {
                 c.Initialize();
-                VerifyTables();
+                VerifyTables(headingRows);
                 using (var pd = Progress())
                     c.TagDocument(pd);
                 Assert.True(File.Exists(Globals.TempDocName + ".tag"), string.Join("\n", Installation.Dialogs));
@@ -205,13 +204,152 @@ namespace PAW.Tests
             return tag;
         }
 
+        private static string Attr(XmlNode n, string name) { return n?.Attributes?[name]?.Value; }
+
+        private static IEnumerable<string> Names(XmlNode parent) { return parent.ChildNodes.Cast<XmlNode>().Select(n => n.Name); }
+
         [Fact]
         public void TagDocumentWritesStructureInReadingOrder()
         {
             XmlDocument tag = Tag(MakeDocx(Sample()));
-            File.Copy(Globals.TempDocName + ".tag", Path.Combine(Dir, "last.tag"), true);
             XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
-            Assert.NotNull(doc);
+            Assert.Equal(new[] { "H1", "P", "H2", "Table", "L", "P", "P" }, Names(doc));
+            Assert.Equal("Annual Report", Attr(doc.SelectSingleNode("H1"), "bookmark"));
+            // Table rows and cells; list items with the nested list after the item's own text.
+            Assert.Equal(new[] { "TR", "TR" }, Names(doc.SelectSingleNode("Table")));
+            XmlNode firstBody = doc.SelectSingleNode("L/LI/LBody");
+            Assert.Equal(new[] { "P", "L" }, Names(firstBody));
+            Assert.Equal(2, doc.SelectNodes("L/LI").Count);
+            // The text of each structure element is in the data, in reading order.
+            XmlNode data = tag.SelectSingleNode("/PAW/Data");
+            var spans = data.SelectNodes("Span[@dataType='text']").Cast<XmlNode>().Select(n => Attr(n, "text").Trim()).ToList();
+            Assert.Equal(new[] { "Annual Report", "Intro text of the report.", "Details", "Name", "Value", "Alpha", "One",
+                "First item", "Nested item", "Second item", "See", "Closing words." }, spans);
+            Assert.Equal("Company logo", Attr(data.SelectSingleNode("Figure"), "altText"));
+            XmlNode link = tag.SelectSingleNode("/PAW/HyperLinks/Link");
+            Assert.Equal("http://example.com/", Attr(link, "address"));
+            Assert.Equal("our site", Attr(link, "text"));
+            Assert.Equal("Link", Attr(data.SelectSingleNode("Link"), "pdftag"));
+            XmlNode bookmark = tag.SelectSingleNode("/PAW/Bookmarks/bookmark");
+            Assert.Equal("Closing", Attr(bookmark, "name"));
+            Assert.Equal("Closing words.", Attr(bookmark, "text"));
+        }
+
+        [Fact]
+        public void GeneratedPdfFollowsTheTagFileAndHoldsTheText()
+        {
+            string pdf = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".pdf");
+            WithConverter(MakeDocx(Sample()), c =>
+            {
+                c.Initialize();
+                VerifyTables();
+                using (var pd = Progress())
+                {
+                    c.PrePDFGeneration(pd);
+                    c.TagDocument(pd);
+                    // The add-in hands the pages' metafiles to the converter as files.
+                    var pages = WordConverter.WWin.Panes[1].Pages;
+                    var files = new List<string>();
+                    for (int i = 1; i <= pages.Count; i++)
+                    {
+                        files.Add(Path.ChangeExtension(pdf, i + ".emf"));
+                        File.WriteAllBytes(files.Last(), (byte[])((WordStandIn.WPage)pages[i]).EnhMetaFileBits);
+                    }
+                    c.ProcessEMFFiles(files.ToArray(), pdf, pd);
+                    c.PostPDFGeneration(pd);
+                }
+            });
+            Assert.True(Installation.Dialogs.Count == 0, string.Join("\n", Installation.Dialogs));
+
+            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+            var root = reader.Catalog.GetAsDict(iTextSharp.text.pdf.PdfName.Structtreeroot);
+            Assert.NotNull(root);
+            var tags = new List<string>();
+            Kids(root, tags);
+            // The structure tree follows the tag file: the document, its headings, table, list.
+            Assert.Equal("Document", tags.First());
+            Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
+            Assert.Contains("TH", tags);
+            Assert.Contains("LI", tags);
+            // The page's text is marked as the content of those elements; header and footer are artifacts.
+            string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
+            Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
+            Assert.Matches(@"/P <</MCID \d+>> BDC", content);
+            Assert.Contains("/Artifact", content);
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+            // The stand-in places characters on a fixed 6 pt grid, so the extracted text is compared without spaces.
+            string text = string.Concat(p.StandardOutput.ReadToEnd().Where(ch => !char.IsWhiteSpace(ch)));
+            p.WaitForExit();
+            foreach (string words in new[] { "AnnualReport", "Introtextofthereport.", "Alpha", "Nesteditem", "Seeoursite", "Closingwords." })
+                Assert.Contains(words, text);
+        }
+
+        private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into)
+        {
+            var k = iTextSharp.text.pdf.PdfReader.GetPdfObject(elem.Get(iTextSharp.text.pdf.PdfName.K));
+            var list = k is iTextSharp.text.pdf.PdfArray a ? a.ArrayList.Select(iTextSharp.text.pdf.PdfReader.GetPdfObject).ToList() : new List<iTextSharp.text.pdf.PdfObject> { k };
+            foreach (var d in list.OfType<iTextSharp.text.pdf.PdfDictionary>().Where(d => d.Get(iTextSharp.text.pdf.PdfName.S) != null))
+            {
+                into.Add(iTextSharp.text.pdf.PdfName.DecodeName(d.GetAsName(iTextSharp.text.pdf.PdfName.S).ToString()));
+                Kids(d, into);
+            }
+        }
+
+        [Fact]
+        public void DocumentHashFollowsTheTextAndResetClearsVerificationData()
+        {
+            string path = MakeDocx(Sample());
+            WithConverter(path, c =>
+            {
+                c.Initialize();
+                string before = c.GetDocumentHash();
+                Assert.False(c.DocumentChanged);
+                // The same file with a longer introduction, opened again (the stand-in does not edit text).
+                File.Copy(MakeDocx(Sample("A much longer introduction than before.")), path, true);
+                c.OfficeApplicationObject = new WordStandIn.WordApplication(path);
+                Assert.NotEqual(before, c.GetDocumentHash());
+                Assert.True(c.DocumentChanged);
+                Assert.False(c.DocumentChanged);
+
+                VerifyTables();
+                var table = WordConverter.WDoc.Tables[1];
+                Assert.Equal("1", Microsoft.Office.Interop.Word.ObjectExtension.GetMetaAtt(table, System.Xml.enMetaTags.TableType));
+                c.ResetVerificationData();
+                Assert.Equal(0, WordConverter.MetaData.ChildNodes.Count);
+                Assert.Null(Microsoft.Office.Interop.Word.ObjectExtension.GetMetaAtt(table, System.Xml.enMetaTags.TableType));
+            });
+        }
+
+        [Fact]
+        public void TaggingRulesForHeadingsHeaderRowsListLevelsAndPageArtifacts()
+        {
+            XmlDocument tag = Tag(MakeDocx(P("Title", "Heading1") + P("Section", "Heading2") + P("Detail", "Heading3") +
+                Table(new[] { "Year", "Sales" }, new[] { "Unit", "Euro" }, new[] { "2024", "10" }) +
+                Item("One", 0) + Item("Two", 1) + Item("Three", 2) + Item("Four", 0)), headingRows: 2);
+            XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
+            // Heading styles give heading levels, each a bookmark of its text.
+            Assert.Equal(new[] { "H1", "H2", "H3", "Table", "L" }, Names(doc));
+            Assert.Equal("Detail", Attr(doc.SelectSingleNode("H3"), "bookmark"));
+            // Two header rows: their cells are column headers; a data cell names the nearest header above it.
+            XmlNodeList rows = doc.SelectNodes("Table/TR");
+            Assert.Equal(new[] { "TH", "TH" }, Names(rows[0]));
+            Assert.Equal(new[] { "TH", "TH" }, Names(rows[1]));
+            Assert.Equal(new[] { "TD", "TD" }, Names(rows[2]));
+            Assert.Equal("Column", Attr(rows[1].FirstChild, "CellHeaderScope"));
+            Assert.Equal(Attr(rows[1].FirstChild, "CellID"), Attr(rows[2].FirstChild, "HeaderIDs"));
+            Assert.Equal(Attr(rows[0].LastChild, "CellID"), Attr(rows[1].LastChild, "HeaderIDs"));
+            // Three list levels, each nested list inside the item before it, after that item's text.
+            XmlNode level1 = doc.SelectSingleNode("L/LI/LBody");
+            Assert.Equal(new[] { "P", "L" }, Names(level1));
+            Assert.Equal(new[] { "P", "L" }, Names(level1.SelectSingleNode("L/LI/LBody")));
+            Assert.NotNull(level1.SelectSingleNode("L/LI/LBody/L/LI/LBody/P"));
+            Assert.Equal(2, doc.SelectNodes("L/LI").Count);
+            // Header and footer text is a page artifact, outside the structure.
+            XmlNode header = tag.SelectSingleNode("/PAW/Data/Header"), footer = tag.SelectSingleNode("/PAW/Data/Footer");
+            Assert.Equal("yes", Attr(header, "PageArtifact"));
+            Assert.Equal("yes", Attr(footer, "PageArtifact"));
+            Assert.Equal("Report header", Attr(header, "Content").Trim());
+            Assert.Null(doc.SelectSingleNode(".//*[@type='wdPrimaryHeaderStory' or @type='wdPrimaryFooterStory']"));
         }
     }
 }

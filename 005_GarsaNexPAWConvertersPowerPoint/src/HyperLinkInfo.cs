@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 
+using System.Xml;
 using GarsaNex.PAW.Common;
 using Exception = System.Exception;
 
@@ -159,7 +160,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
         /// </summary>
         public void Select()
         {
-            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.NO) return;
+            if (Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No) return;
 
             try
             {

@@ -1,19 +1,13 @@
-using System;
 using System.Drawing;
 
 namespace GarsaNex.PAW.Common.CommonFunctions
 {
-    /// <summary>The colours an OpenXML reader finds for a shape or table cell: fill behind the text and the text colour.</summary>
+    /// <summary>Fore (font) and back colour found for a shape or table cell.</summary>
     public class ShapeColorScheme
     {
         public Color BackColor { get; set; }
         public Color FontColor { get; set; }
-        /// <summary>True when the font colour is a default, not one the document sets.</summary>
+        /// <summary>True when FontColor is only the default, so a colour read elsewhere may replace it.</summary>
         public bool CanOverwriteFontColor { get; set; }
-    }
-
-    /// <summary>What the Word and PowerPoint OpenXML readers have in common for their callers.</summary>
-    public interface IOpenXMLProcessor : IDisposable
-    {
     }
 }
