@@ -24,6 +24,7 @@ namespace WordStandIn
         public Story Story; public int Start, End;
         public float Left, Top, Width, Height;
         public List<LineBox> Lines = new List<LineBox>();
+        public FloatM Float;                           // set for a floating shape's rectangle
     }
 
     internal class PageM
@@ -33,7 +34,7 @@ namespace WordStandIn
         public RectM Main;
     }
 
-    internal class Layout
+    internal partial class Layout
     {
         public const float LineH = 12, CharW = 6;
         public List<PageM> Pages = new List<PageM>();
@@ -68,6 +69,7 @@ namespace WordStandIn
                 var header = pm.Rects.FirstOrDefault(r => r.Story.Type == WdStoryType.wdPrimaryHeaderStory);
                 if (header != null) { pm.Rects.Remove(header); pm.Rects.Insert(0, header); }
             }
+            AddFloats(main);
         }
 
         static void Prepare(Story s)
@@ -186,6 +188,15 @@ namespace WordStandIn
         {
             var recs = new List<byte[]>();
             int handles = 1;
+            // As Word's page metafiles start: an EMF+ comment with the EMF+ header (72 dpi: one device
+            // unit per point) and GetDC, then the GDI records.
+            recs.Add(Record(70, w =>
+            {
+                w.Write(4 + 28 + 12); w.Write(0x2B464D45);                                           // EMR_COMMENT, "EMF+"
+                w.Write((ushort)0x4001); w.Write((ushort)1); w.Write(28); w.Write(16);              // EmfPlusHeader
+                w.Write(unchecked((int)0xDBC01002)); w.Write(0); w.Write(72); w.Write(72);
+                w.Write((ushort)0x4004); w.Write((ushort)0); w.Write(12); w.Write(0);               // EmfPlusGetDC
+            }));
             foreach (var rect in pm.Rects)
                 foreach (var line in rect.Lines.SelectMany(l => l.Row != null ? l.Cells.SelectMany(c => c.Lines) : new[] { l }))
                     foreach (var run in line.Story.Runs.Where(r => r.Start < line.End && r.End > line.Start))

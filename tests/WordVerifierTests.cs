@@ -1,0 +1,171 @@
+using System;
+using InlineShape = Microsoft.Office.Interop.Word.InlineShape;
+using ObjectExtension = Microsoft.Office.Interop.Word.ObjectExtension;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Common.VerifierContainer;
+using Microsoft.Win32;
+using Xunit;
+using static PAW.Tests.WordConverterTests;
+
+namespace PAW.Tests
+{
+    /// <summary>
+    /// Writes Verifiers.xml from data/ with the chosen entries, each BIN prefixed, into a folder that
+    /// VerifiersLocation then names (inside Installation.Run, which restores it).
+    /// </summary>
+    internal static class CheckpointFile
+    {
+        public static void Layout(string prefix, params string[] bins)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "checkpoints-" + prefix.Trim('.'));
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Installation.Data))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)), true);
+            var xml = new XmlDocument();
+            xml.Load(Path.Combine(Installation.Data, "Verifiers.xml"));
+            foreach (XmlElement verifier in xml.SelectNodes("//Verifier").Cast<XmlElement>().ToList())
+            {
+                XmlElement bin = verifier["BIN"];
+                if (bins.Length > 0 && (verifier.HasAttribute("PP") || !bins.Contains(bin.InnerText)))
+                    verifier.ParentNode.RemoveChild(verifier);
+                else if (bin.InnerText != "")
+                    bin.InnerText = prefix + bin.InnerText;
+            }
+            xml.Save(Path.Combine(dir, "Verifiers.xml"));
+            Registry.LocalMachine.CreateSubKey(RegistryUtility.APPLICATION_REG_KEY).SetValue("VerifiersLocation", dir);
+        }
+    }
+
+    /// <summary>
+    /// The Word checkpoints as the panel runs them: the converter attached to the stand-in opened on a .docx
+    /// made here, the panel loading the checkpoints named by Verifiers.xml ("Verifiers." + BIN, the
+    /// converter's own classes) and the user stepping through them.
+    /// </summary>
+    [Collection("Settings.xml")]
+    public class WordVerifierTests
+    {
+        /// <summary>The panel on the given checkpoints of standard, hosted in a shown form, verification data loaded.</summary>
+        private static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent, XmlDocManager> job)
+        {
+            WithConverter(docx, c =>
+            {
+                c.Initialize();
+                Globals.SelectedRadioButton = standard;
+                Globals.StatusEvent = (progress, max, message) => { };
+                CheckpointFile.Layout("Verifiers.", bins);
+                using (var panel = new VerifierParent())
+                using (var host = new Form())
+                {
+                    // What the add-in's panel host is to do (nothing in 003 does it yet): a listener and the button shown.
+                    panel.AddClearVerificationListener((s, e) => { });
+                    panel.ShowVerificationRest = true;
+                    host.Controls.Add(panel);
+                    host.Show();
+                    XmlDocManager data = VerifiersUtility.GetVerificationDataXmlDoc(Path.GetFileName(docx));
+                    panel.Initialize(data);
+                    panel.StartVerification();
+                    job(panel, data);
+                }
+            });
+        }
+
+        private static string Selected(VerifierParent panel)
+        {
+            TreeNode node = Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode;
+            string[] path = (node?.Tag as Plugin)?.Path.Split('.');
+            return path == null ? node?.Text : path[path.Length - 2];
+        }
+
+        /// <summary>The checkpoint form of the selected node.</summary>
+        private static VerifierBase Checkpoint(VerifierParent panel)
+        {
+            return (VerifierBase)((Plugin)Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode.Tag).PluginInterface;
+        }
+
+        private static void Click(VerifierParent panel, string button)
+        {
+            Installation.Find<Button>(panel, button).PerformClick();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void PanelWalksTheApplicableCheckpointsAndRecordsCompletion()
+        {
+            var walk = new System.Collections.Generic.List<string>();
+            string completed = null, cleared = null;
+            int linkTasks = 0;
+            WithPanel(MakeDocx(Sample() + Link("Again ", "our site")), "WCAG 2.0", new[] { "ListBoundries", "NavigationLinks", "VitalContent" }, (panel, data) =>
+            {
+                walk.Add(Selected(panel));
+                Click(panel, "btnNextCheckpoint");
+                walk.Add(Selected(panel));
+                for (; Selected(panel) == "NavigationLinks" && linkTasks < 10; linkTasks++)
+                    Click(panel, "btnNextTask");
+                walk.Add(Selected(panel));
+                Click(panel, "btnPreviousCheckpoint");
+                walk.Add(Selected(panel));
+                completed = string.Join(",", data.SelectNodes("//Checkpoint[@Completed='yes']/@name").Cast<XmlNode>().Select(n => n.Value));
+                Click(panel, "btnClearVerificationData");
+                walk.Add(Selected(panel));
+                cleared = string.Join(",", data.SelectNodes("//Checkpoint[@Completed]/@name").Cast<XmlNode>().Select(n => n.Value));
+            });
+            Assert.Equal(new[] { "ListBoundries", "NavigationLinks", "VitalContent", "NavigationLinks", "ListBoundries" }, walk);
+            Assert.Equal(2, linkTasks);
+            Assert.Equal("Lists,Links,Headers and Footers", completed);
+            Assert.Equal("", cleared);
+            Assert.Empty(Installation.Dialogs);
+        }
+
+        [Fact]
+        public void OCRImageListsThePicturesWithoutAltTextAndStepsThroughThem()
+        {
+            var listed = new System.Collections.Generic.List<string>();
+            var walk = new System.Collections.Generic.List<string>();
+            WithPanel(MakeDocx(Picture("Company logo") + P("Scanned pages") + Picture("") + Picture("")), "WCAG 2.0", new[] { "OCRImage", "VitalContent" }, (panel, data) =>
+            {
+                Click(panel, "btnNextCheckpoint");
+                ListBox images = Installation.Find<ListBox>(Checkpoint(panel), "ImagesListBox");
+                listed.AddRange(images.Items.Cast<object>().Select(i => i.ToString()));
+                for (int i = 0; i < 2; i++)
+                {
+                    walk.Add(Selected(panel) + images.SelectedIndex);
+                    Click(panel, "btnNextTask");
+                }
+                walk.Add(Selected(panel) + images.SelectedIndex);
+                Click(panel, "btnPreviousTask");
+                walk.Add(Selected(panel) + images.SelectedIndex);
+            });
+            string none = ResourceManager.GetString("DIALOG_IMAGE") + "{" + ResourceManager.GetString("DIALOG_IMAGE_NO_ALT_TEXT") + "}";
+            Assert.Equal(new[] { none, none }, listed);
+            Assert.Equal(new[] { "OCRImage-1", "OCRImage0", "OCRImage1", "OCRImage0" }, walk);
+        }
+
+        /// <summary>A paragraph anchoring a floating picture in front of the text, placed from the page's top-left corner (points).</summary>
+        private static string Floating(string text, string alt, int left, int top)
+        {
+            return "<w:p><w:r><w:drawing><wp:anchor behindDoc=\"0\" simplePos=\"0\" relativeHeight=\"1\" locked=\"0\" layoutInCell=\"1\" allowOverlap=\"1\">" +
+                "<wp:simplePos x=\"0\" y=\"0\"/><wp:positionH relativeFrom=\"page\"><wp:posOffset>" + left * 12700 + "</wp:posOffset></wp:positionH>" +
+                "<wp:positionV relativeFrom=\"page\"><wp:posOffset>" + top * 12700 + "</wp:posOffset></wp:positionV><wp:extent cx=\"508000\" cy=\"508000\"/><wp:wrapNone/>" +
+                "<wp:docPr id=\"9\" name=\"Shape\" descr=\"" + alt + "\"/><a:graphic><a:graphicData uri=\"http://schemas.openxmlformats.org/drawingml/2006/picture\"><pic:pic>" +
+                "<pic:nvPicPr><pic:cNvPr id=\"9\" name=\"s.png\"/><pic:cNvPicPr/></pic:nvPicPr><pic:blipFill><a:blip r:embed=\"rIdImg\"/></pic:blipFill><pic:spPr/></pic:pic>" +
+                "</a:graphicData></a:graphic></wp:anchor></w:drawing></w:r><w:r><w:t>" + text + "</w:t></w:r></w:p>";
+        }
+
+        [Fact]
+        public void OverlappingListsTheFloatingShapeOverTextButNotTheOneOverBlankSpace()
+        {
+            var listed = new System.Collections.Generic.List<string>();
+            string docx = MakeDocx(Floating("Quarterly figures are shown below.", "Stamp over text", 80, 70) + Floating("More text.", "Margin mark", 560, 300) + P("Closing words."));
+            WithPanel(docx, "Content Preparation", new[] { "Overlapping" }, (panel, data) =>
+            {
+                Assert.Equal("Overlapping", Selected(panel));
+                listed.AddRange(Installation.Find<ListBox>(Checkpoint(panel), "lstOverlappingObjects").Items.Cast<object>().Select(i => i.ToString()));
+            });
+            Assert.Equal(new[] { ResourceManager.GetString("MSG_OBJECT") + " - Stamp over text" }, listed);
+        }
+    }
+}
