@@ -1394,7 +1394,7 @@ namespace System.Xml
         type = Type,
         // Names the Word checkpoints (004 Verifiers) use: new attributes, then other spellings of existing ones.
         [Description("MATHDETECT")]
-        MATHDETECT = Alt + 1,
+        MATHDETECT = table_Merge_Activity + 1,
         [Description("requiresFixing")]
         requiresFixing,
         [Description("PossLinkText")]
