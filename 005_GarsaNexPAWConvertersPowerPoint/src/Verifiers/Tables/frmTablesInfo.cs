@@ -760,7 +760,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
                 // A failed step is recorded on the checkpoint as not done before the wizard leaves
                 // it.
                 System.Xml.XMLExtensions.SetXMLAttributeValue(xCheckPoint, System.Xml.enMetaTags.eStatus, "no");
-                xCheckPoint.Attributes.RemoveNamedItem(System.Xml.enMetaTags.eIsToc.ToString());
+                System.Xml.XMLExtensions.DeleteAttribute(xCheckPoint, System.Xml.enMetaTags.eIsToc);
                 return false;
             }
 
@@ -827,7 +827,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
             // The status attribute is removed only while tables remain to be checked, so an
             // unfinished step does not keep an old status.
             if (!bLast)
-                xCheckPoint.Attributes.RemoveNamedItem(System.Xml.enMetaTags.eStatus.ToString());
+                System.Xml.XMLExtensions.DeleteAttribute(xCheckPoint, System.Xml.enMetaTags.eStatus);
 
             return !bLast;
         }
