@@ -24,9 +24,10 @@ namespace PAW.Tests
     [Collection("Settings.xml")]
     public class PowerPointVerifierTests
     {
-        static string TextBox(int id, string text, string font)
+        static string TextBox(int id, string text, string font, string rgb = null)
             => $"<p:sp><p:nvSpPr><p:cNvPr id=\"{id}\" name=\"TextBox {id}\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr><p:spPr>{Pptx.Xfrm(36, 300, 200, 40)}</p:spPr>" +
-               $"<p:txBody><a:bodyPr/><a:p><a:r><a:rPr lang=\"en-US\"><a:latin typeface=\"{font}\"/></a:rPr><a:t>{text}</a:t></a:r></a:p></p:txBody></p:sp>";
+               $"<p:txBody><a:bodyPr/><a:p><a:r><a:rPr lang=\"en-US\">{(rgb == null ? "" : $"<a:solidFill><a:srgbClr val=\"{rgb}\"/></a:solidFill>")}" +
+               $"<a:latin typeface=\"{font}\"/></a:rPr><a:t>{text}</a:t></a:r></a:p></p:txBody></p:sp>";
 
         static string Deck(string name, params string[] slides)
             => Pptx.Make(Path.Combine(PowerPointConverterTests.Dir, name), slides.Select(s => (false, s)).ToArray());
@@ -46,6 +47,28 @@ namespace PAW.Tests
 
         /// <summary>Checkpoints whose forms hold WPF panels: they cannot be made under Mono (and stop the panel's load there).</summary>
         static readonly string[] Wpf = { "StyleMapping", "AltText", "AlternativeText", "AltTextOCR", "Tables", "Forms", "FormRequiredElements" };
+
+        /// <summary>Gives the deck a theme with the usual colour scheme (dark 1 black, light 1 white).</summary>
+        static void Theme(string path)
+        {
+            const string colors = "dk1=000000 lt1=FFFFFF dk2=44546A lt2=E7E6E6 accent1=4472C4 accent2=ED7D31 accent3=A5A5A5 accent4=FFC000 accent5=5B9BD5 accent6=70AD47 hlink=0563C1 folHlink=954F72";
+            string scheme = string.Concat(colors.Split(' ').Select(c => c.Split('=')).Select(c => $"<a:{c[0]}><a:srgbClr val=\"{c[1]}\"/></a:{c[0]}>"));
+            string font = "<a:latin typeface=\"Calibri\"/><a:ea typeface=\"\"/><a:cs typeface=\"\"/>";
+            string fill = "<a:solidFill><a:schemeClr val=\"phClr\"/></a:solidFill>";
+            string line = "<a:ln><a:solidFill><a:schemeClr val=\"phClr\"/></a:solidFill></a:ln>";
+            string xml = "<a:theme xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" name=\"Office\"><a:themeElements>" +
+                $"<a:clrScheme name=\"Office\">{scheme}</a:clrScheme><a:fontScheme name=\"Office\"><a:majorFont>{font}</a:majorFont><a:minorFont>{font}</a:minorFont></a:fontScheme>" +
+                $"<a:fmtScheme name=\"Office\"><a:fillStyleLst>{fill}{fill}{fill}</a:fillStyleLst><a:lnStyleLst>{line}{line}{line}</a:lnStyleLst>" +
+                "<a:effectStyleLst><a:effectStyle><a:effectLst/></a:effectStyle><a:effectStyle><a:effectLst/></a:effectStyle><a:effectStyle><a:effectLst/></a:effectStyle></a:effectStyleLst>" +
+                $"<a:bgFillStyleLst>{fill}{fill}{fill}</a:bgFillStyleLst></a:fmtScheme></a:themeElements></a:theme>";
+            using (var doc = PresentationDocument.Open(path, true))
+            using (var s = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
+            {
+                var theme = doc.PresentationPart.AddNewPart<ThemePart>("rIdT");
+                theme.FeedData(s);
+                doc.PresentationPart.SlideMasterParts.First().AddPart(theme, "rIdT");
+            }
+        }
 
         /// <summary>Attaches the converter to the deck and builds the panel for the standard; returns its checkpoints.</summary>
         static List<TreeNode> Panel(string deck, string standard, out VerifierParent panel, out PowerPointApp app)
@@ -236,6 +259,69 @@ namespace PAW.Tests
             Assert.Equal("Not applicable; no animations are present.", messages[2]);
             Assert.StartsWith("This document contains one or more objects requiring an applet", messages[4]);
             Assert.Contains("has detected animation effects", messages[5]);
+        }
+
+        [Fact]
+        public void Links_ListsRepeatedLinkTargets()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(Deck("links.pptx", Pptx.Title(2, "Links") + Pptx.Bullets(3, "Home|http://example.com/", "Plain", "Again|http://example.com/")), "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var links = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.NavigationLinks.frmNavigationLinksInfo>(nodes);
+                    Assert.True(links.IsApplicable);
+                    links.LoadData();
+                    listed = Installation.Find<ListBox>(links, "lstHyperlinks").Items.Cast<HyperLinkInfo>().Select(l => l.hyperLink.Address).ToList();
+                }
+            });
+            Assert.Equal(new[] { "http://example.com/", "http://example.com/" }, listed);
+        }
+
+        [Fact]
+        public void UseOfColor_ListsSlidesWithImagesAndTables_MakesGreyFilterLens()
+        {
+            List<string> listed = null;
+            bool filterShown = false;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(Deck("color.pptx", Pptx.Title(2, "Logo") + Pptx.Picture(3, "Logo"), Pptx.Title(2, "Words"),
+                    Pptx.Title(2, "Figures") + Pptx.Table(3, new[,] { { "A", "B" }, { "1", "2" } })), "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var color = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.UseColor.frmUseColor>(nodes);
+                    color.LoadData();
+                    listed = Installation.Find<ListBox>(color, "lstPages").Items.Cast<object>().Select(i => i.ToString()).ToList();
+                    // Showing the lens (a shaped, screen-capturing window) ends a Mono process; its making is run.
+                    using (var filter = new GarsaNex.PAW.Converters.PowerPoint.Verifiers.UseColor.UseColorFilter())
+                        filterShown = filter.Region != null && typeof(GarsaNex.PAW.Converters.PowerPoint.Verifiers.UseColor.UseColorFilter)
+                            .GetField("_Background", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(filter) is Bitmap b && b.Width == 300;
+                }
+            });
+            Assert.Equal(2, listed.Count);
+            Assert.Contains("1", listed[0]);
+            Assert.Contains("3", listed[1]);
+            Assert.True(filterShown);
+        }
+
+        [Fact]
+        public void ColorContrast_ListsTextWhoseColoursFailTheRatio()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                string deck = Deck("contrast.pptx", Pptx.Title(2, "Contrast") + TextBox(3, "Pale", "Arial", "FFFF66") + TextBox(4, "Dark", "Arial", "000000"));
+                Theme(deck);
+                var nodes = Panel(deck, "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var contrast = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast.frmColorContrast>(nodes);
+                    contrast.LoadData();
+                    listed = Installation.Find<ListBox>(contrast, "lstStyles").Items.Cast<PPUtility.ShapeInfo>().Select(i => i.shape.Name).ToList();
+                }
+            });
+            Assert.Equal(new[] { "TextBox 3" }, listed);
         }
     }
 }
