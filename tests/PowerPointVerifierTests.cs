@@ -323,5 +323,47 @@ namespace PAW.Tests
             });
             Assert.Equal(new[] { "TextBox 3" }, listed);
         }
+
+        static string FormDeck(string name)
+            => Deck(name, Pptx.Title(2, "Order") + Pptx.Ole(3, "Forms.TextBox.1") + Pptx.Ole(4, "Forms.Label.1") + Pptx.Ole(5, "Forms.TextBox.1") + Pptx.Ole(6, "Forms.CheckBox.1"));
+
+        [Fact]
+        public void FormSize_ListsFieldsWithTheirSizes()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(FormDeck("formsize.pptx"), "Section 508", out var panel, out _);
+                using (panel)
+                {
+                    var size = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormSize.frmFormSize>(nodes);
+                    size.LoadData();
+                    listed = Installation.Find<ListBox>(size, "lstFromControls").Items.Cast<PPUtility.FormField>().Select(f => $"{f} {f.Width}x{f.Height}").ToList();
+                }
+            });
+            Assert.Equal(new[] { "Object 3 200x100", "Object 5 200x100", "Object 6 200x100" }, listed);
+        }
+
+        [Fact]
+        public void DuplicateLabels_ListsFieldsSharingTheirLabel()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                var nodes = Panel(FormDeck("duplicates.pptx"), "WCAG 2.0", out var panel, out var app);
+                using (panel)
+                {
+                    // The labels (help texts) the form checkpoints store for each field.
+                    var slide = app.ActivePresentation.Slides[1];
+                    foreach (var (shape, label) in new[] { ("Object 3", "Name"), ("Object 5", "Name"), ("Object 6", "Subscribe") })
+                        new PPUtility.FormField(slide, slide.Shapes[shape], null).HelpText = label;
+                    var duplicates = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.DuplicateLabelsandHeadings.frmDuplicateLabelsandHeadings>(nodes);
+                    Assert.True(duplicates.IsApplicable);
+                    duplicates.LoadData();
+                    listed = Installation.Find<ListBox>(duplicates, "FormsListBox").Items.Cast<PPUtility.FormField>().Select(f => f.ToString()).ToList();
+                }
+            });
+            Assert.Equal(new[] { "Object 3", "Object 5" }, listed);
+        }
     }
 }

@@ -198,7 +198,9 @@ namespace PowerPointStandIn
         public string AlternativeText { get; set; } = "";
         public PP.OLEFormat OLEFormat => ProgId == null ? null : this;
         public string ProgID => ProgId;
-        public object Object => null;
+        FormControl control;
+        /// <summary>An ActiveX form control ("Forms.*") answers with its properties; other objects with none.</summary>
+        public object Object => control ?? (control = ProgId != null && ProgId.StartsWith("Forms.") ? new FormControl { Name = Name, Width = Width, Height = Height } : null);
         public PP.TextEffectFormat TextEffect => Body == null || Body.Text.Length == 0 ? null : this;
         public string FontName => Body.RunAt(0).Font;
         public string Text => Body.Text;
@@ -290,6 +292,18 @@ namespace PowerPointStandIn
                 if (s != null && !s.Hidden)
                     yield return s;
         }
+    }
+
+    /// <summary>The properties of an ActiveX form control that callers read by name (plain defaults).</summary>
+    public class FormControl
+    {
+        public string Name { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+        public int MaxLength { get; set; }
+        public string Text { get; set; } = "";
+        public string Caption { get; set; } = "";
+        public bool Value { get; set; }
     }
 
     class CellImpl : PP.Cell
