@@ -77,7 +77,7 @@ namespace CLOUpdateManager
 
             string encryptedURL = string.Empty;
             if (settingDoc != null)
-                settingDoc.GetUpdateURL(ref encryptedURL);
+                settingDoc.GetUpdateURL(out encryptedURL);
 
             if (!string.IsNullOrWhiteSpace(encryptedURL))
             {

@@ -613,9 +613,7 @@ public class BoundingPolygon
         {
             int minutes;
 
-            // Elapsed.Minutes is the 0-59 minutes component, not the total. For example, 75
-            // elapsed minutes give 15.
-            minutes = LicenseManagerImplementation.stopwatch.Elapsed.Minutes;
+            minutes = (int)LicenseManagerImplementation.stopwatch.Elapsed.TotalMinutes;
 
             return minutes;
         }
@@ -627,9 +625,8 @@ public class BoundingPolygon
 
             LicenseManagerImplementation.stopwatch.Stop();
 
-            // The carried-over minutes are added to the elapsed time before the component is
-            // taken. For example, 50 + 20 elapsed gives 70 minutes, which returns 10.
-            minutes = new TimeSpan(0, currentMinutes, 0).Add(LicenseManagerImplementation.stopwatch.Elapsed).Minutes;
+            // The carried-over minutes are added to the elapsed time.
+            minutes = (int)new TimeSpan(0, currentMinutes, 0).Add(LicenseManagerImplementation.stopwatch.Elapsed).TotalMinutes;
 
 
             return minutes;

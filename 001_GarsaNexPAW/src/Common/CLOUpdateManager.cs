@@ -62,14 +62,14 @@ namespace GarsaNex.PAW.Common
                 return;
             }
 
-            // A blank or the listed default address is replaced by the URL in application
+            // A blank or the retired default address is replaced by the URL in application
             // settings, then a trailing slash is ensured.
             if (string.IsNullOrWhiteSpace(_UpdatesLocation))
             {
                 _UpdatesLocation = Properties.Settings.Default.UpdateURL;
             }
 
-            if (string.Compare(_UpdatesLocation, "https://downloads.vendor.example/download/PAW/", true) == 0)
+            if (string.Compare(_UpdatesLocation, "https://www.vendor.example/download/PAW/", true) == 0)
             {
                 _UpdatesLocation = Properties.Settings.Default.UpdateURL;
             }

@@ -173,7 +173,7 @@ namespace GarsaNex.PAW.Common
 		/// <param name="stringId"></param>
 		/// <param name="msgParms"></param>
 		/// <returns></returns>
-		public static string GetString(string stringId, string[] msgParms)
+		public static string GetString(string stringId, params string[] msgParms)
 		{
 			// "{0}", "{1}" and so on are replaced by position, e.g. "Saved {0} of {1}" with
 			// ["3","5"] gives "Saved 3 of 5". msgParms must not be null.

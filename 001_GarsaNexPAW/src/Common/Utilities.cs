@@ -5,7 +5,7 @@ using System.IO;
 
 namespace GarsaNex.PAW.Common
 {
-    public static class Utilities
+    public static partial class Utilities
     {
         private const string initVector = "pemgail9uzpgzl88";
         private const int keysize = 256;

@@ -15,6 +15,7 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using System.ServiceModel.Channels;
 using GarsaNex.PAW.Common.Properties;
+using static GarsaNex.PAW.Common.PropertiesForm;
 
 
 
@@ -124,7 +125,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                         string data = string.Empty;
                         SettingFile.GetIsSecurity(out data);
                         byte secureLicense = 1;
-                        byte.TryParse(data, out secureLicense);
+                        if (!byte.TryParse(data, out secureLicense)) secureLicense = 1;
                         isSecurity = secureLicense == 0;
                         client = !isSecurity ? new Client() {
                             Name = System.Environment.MachineName, 
@@ -456,7 +457,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                             {
                                 string keepTrying = string.Empty;
                                 enYesNo yesNo = enYesNo.Yes;
-                                if (Utilities.Utilities.SettingFile.GetKeepTrying(out keepTrying))
+                                if (Utilities.SettingFile.GetKeepTrying(out keepTrying))
                                 {
                                     byte val;
                                     if (!string.IsNullOrWhiteSpace(keepTrying))
@@ -645,7 +646,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                 activationkey = GetChecksum(activationkey, 5) + activationkey;
                 SettingFile.SetActivationKey(activationkey);
 
-                WriteExpiryDate(dtmTrialExpiryDate.ToString("yyyyMMddhhmmss"), dtmTimestamp.ToString("yyyyMMddhhmmss"), productkey,
+                WriteExpiryDate(dtmTrialExpiryDate.ToString("yyyyMMddHHmmss"), dtmTimestamp.ToString("yyyyMMddHHmmss"), productkey,
                 period.ToString("D3"));
             }
             else
@@ -655,8 +656,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
                     lastIndexOf = activationkey.LastIndexOf(":");
                     activationkey = activationkey.Remove(lastIndexOf + 1) + 0.ToString("D18");
                     DateTime dtmMinValue = DateTime.MinValue;
-                    WriteExpiryDate(dtmMinValue.ToString("yyyyMMddhhmmss"),
-                            DateTime.MaxValue.ToString("yyyyMMddhhmmss"), productkey,
+                    WriteExpiryDate(dtmMinValue.ToString("yyyyMMddHHmmss"),
+                            DateTime.MaxValue.ToString("yyyyMMddHHmmss"), productkey,
                             period.ToString("D3"));
                 }
             }
