@@ -9,6 +9,23 @@ namespace GarsaNex.PAW.Common.LicenseManager
     public class HardwareInfo
     {
         /// <summary>
+        /// The WMI class's instances, or null where the platform has no WMI (Mono throws
+        /// NotImplementedException); the identifier is then unknown, like a failed read.
+        /// </summary>
+        private ManagementObjectCollection GetInstances(string sWmiClass)
+        {
+            try
+            {
+                return new ManagementClass(sWmiClass).GetInstances();
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.LogException(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Find the appropriate identifier matching the WMI class and property.
         /// </summary>
         /// <param name="sWmiClass">WMI class identifier.</param>
@@ -19,8 +36,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
         {
             string sResult = "";
 
-            ManagementClass mgmtClass = new ManagementClass(sWmiClass);
-            ManagementObjectCollection moc = mgmtClass.GetInstances();
+            ManagementObjectCollection moc = GetInstances(sWmiClass);
+            if (moc == null) return null;
 
             foreach (ManagementObject mo in moc)
             {
@@ -50,8 +67,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
         {
             string result = "";
 
-            ManagementClass mgmtClass = new ManagementClass(sWmiClass);
-            ManagementObjectCollection moc = mgmtClass.GetInstances();
+            ManagementObjectCollection moc = GetInstances(sWmiClass);
+            if (moc == null) return null;
 
             foreach (ManagementObject mo in moc)
             {

@@ -90,7 +90,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
 
                             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                             binding.ReceiveTimeout = new TimeSpan(0, 3, 0);
-                            binding.ReliableSession.InactivityTimeout = new TimeSpan(0, 3, 0);
+                            if (binding.ReliableSession != null) // Mono's NetTcpBinding has none
+                                binding.ReliableSession.InactivityTimeout = new TimeSpan(0, 3, 0);
                             channel = new DuplexChannelFactory<IClientServer>(context, binding, new EndpointAddress(uri));
 
                             serverClient = channel.CreateChannel();
