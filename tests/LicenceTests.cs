@@ -10,6 +10,9 @@ using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Common.LicenseManager;
 using Xunit;
 
+// The tests share Settings.xml and, under Mono, one WinForms message machinery: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PAW.Tests
 {
     /// <summary>
@@ -42,15 +45,26 @@ namespace PAW.Tests
                         shown.Add(f);
                         var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         if (text != null) Messages.Add((string)text.GetValue(f));
-                        f.DialogResult = DialogResult.Cancel;
+                        // Message boxes are answered OK, other dialogs cancelled; the installer's progress form closes itself.
+                        if (f is GarsaNex.PAW.Common.UpdateManager.InstallationProgressBar) continue;
+                        f.DialogResult = text != null ? DialogResult.OK : DialogResult.Cancel;
                     }
                 }
             };
             var thread = new Thread(() =>
             {
-                Application.Idle += closer;
+                // A fresh UI thread, as in the programs: not the test runner's context (WinForms installs its own).
+                SynchronizationContext.SetSynchronizationContext(null);
+                // Mono's WinForms context posts through one static control made on the process's first UI
+                // thread; point it at this thread, or posted callbacks (the updater's download events) never run.
+                var invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+                if (invokeControl != null) { var c = new Control(); c.CreateControl(); invokeControl.SetValue(null, c); }
+                // A timer, not Application.Idle: Mono raises no Idle in loops nested in DoEvents.
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += closer;
+                timer.Start();
                 try { action(); } catch (Exception e) { error = e; }
-                finally { Application.Idle -= closer; }
+                finally { timer.Dispose(); }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
