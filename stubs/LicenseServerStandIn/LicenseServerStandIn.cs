@@ -39,10 +39,9 @@ namespace LicenseServerStandIn
         static void Main(string[] args)
         {
             int port = int.Parse(args[0]);
-            ServiceHost host = Open(port);
-            Console.WriteLine("Licence server stand-in (refuses every client) on port {0}; Enter stops it.", port);
-            Console.ReadLine();
-            host.Close();
+            Open(port);
+            Console.WriteLine("Licence server stand-in (refuses every client) on port {0}; Ctrl+C stops it.", port);
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
     }
 }

@@ -2,6 +2,7 @@
 // over HTTP (GET and HEAD) under the address of the UpdateURL setting of GarsaNex.PAW.Common
 // (this program's app.config), which must point at this machine (http://127.0.0.1:<port>/...).
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -62,12 +63,14 @@ namespace UpdateServerStandIn
 
         static void Main(string[] args)
         {
-            string url = GarsaNex.PAW.Common.Properties.Settings.Default.UpdateURL;
+            // Mono's settings provider skips the userSettings of the exe's config, so the entry is read directly.
+            ClientSettingsSection section = ConfigurationManager.GetSection("userSettings/GarsaNex.PAW.Common.Properties.Settings") as ClientSettingsSection;
+            SettingElement setting = section != null ? section.Settings.Get("UpdateURL") : null;
+            string url = setting != null ? setting.Value.ValueXml.InnerText : GarsaNex.PAW.Common.Properties.Settings.Default.UpdateURL;
             string folder = Path.GetFullPath(args.Length > 0 ? args[0] : ".");
-            HttpListener listener = Start(url, folder);
-            Console.WriteLine("Update server stand-in: {0} serves {1}; Enter stops it.", url, folder);
-            Console.ReadLine();
-            listener.Stop();
+            Start(url, folder);
+            Console.WriteLine("Update server stand-in: {0} serves {1}; Ctrl+C stops it.", url, folder);
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 }

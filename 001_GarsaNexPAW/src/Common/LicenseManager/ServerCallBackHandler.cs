@@ -6,7 +6,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
     /// <summary>
     /// Receives the licence server's calls and hands them to the LicenseManager that opened the channel.
     /// </summary>
-    [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
+    [CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Reentrant)]
     public class ServerCallBackHandler : IClientServerCallback
     {
         private readonly LicenseManager _licenseManager;
