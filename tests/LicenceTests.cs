@@ -84,7 +84,7 @@ namespace PAW.Tests
 
         public static string Settings(string licensing = "", string updates = "")
         {
-            return "<PAW><Licensing>" + licensing + "<OldKey/><ActivationKey/><UpdateURL/></Licensing><NxOxM/><UpdateHistory>" + updates + "</UpdateHistory></PAW>";
+            return "<PAW><Licensing>" + licensing + "</Licensing><NxOxM/><UpdateHistory>" + updates + "</UpdateHistory></PAW>";
         }
     }
 
@@ -92,8 +92,8 @@ namespace PAW.Tests
     public class LicenceTests
     {
         [Theory]
-        [InlineData("<Key/>", true)]                                                            // no key
-        [InlineData("<Key>12345</Key><ActivationKey>0000010000</ActivationKey>", true)]             // key of the wrong size
+        [InlineData("<Key/><ActivationKey/>", true)]                                                 // no key
+        [InlineData("<Key>12345</Key><ActivationKey>0000010000</ActivationKey>", true)]              // key of the wrong size
         [InlineData("<Key>ABCDE12345</Key><ActivationKey>12345000ABCDE12345Somebody</ActivationKey>", false)] // made-up activation key
         public void CheckNewLicenseRefusesWithoutValidKey(string licensing, bool asksForKey)
         {

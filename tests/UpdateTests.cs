@@ -87,7 +87,7 @@ namespace PAW.Tests
             }, Ui.Settings(updates: Update(100)));
 
             Assert.True(isError);
-            Assert.Equal(new[] { "FailConnectServer" }, Ui.Messages.ConvertAll(m => m.Contains("FailConnectServer") ? "FailConnectServer" : m));
+            Assert.Equal(new[] { ResourceManager.GetString("FailConnectServer") }, Ui.Messages);
         }
 
         [Fact]
@@ -110,7 +110,8 @@ namespace PAW.Tests
                 settingsAfter = File.ReadAllText(Ui.SettingsPath);
             }, Ui.Settings(updates: Update(100)));
 
-            Assert.Equal(new[] { "SuccessfullyUpdated" }, Ui.Messages);
+            File.Delete(Path.Combine(Path.GetTempPath(), "PAWSetup64.exe"));   // the download, renamed after File64
+            Assert.Equal(new[] { string.Format(ResourceManager.GetString("SuccessfullyUpdated"), "7.101") }, Ui.Messages);
             Assert.True(File.Exists(mark), "installer did not run");
             var doc = new XmlDocument();
             doc.LoadXml(settingsAfter);
