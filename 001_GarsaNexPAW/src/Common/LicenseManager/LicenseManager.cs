@@ -15,6 +15,7 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using System.ServiceModel.Channels;
 using GarsaNex.PAW.Common.Properties;
+using static GarsaNex.PAW.Common.PropertiesForm;
 
 
 
@@ -89,7 +90,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
 
                             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                             binding.ReceiveTimeout = new TimeSpan(0, 3, 0);
-                            binding.ReliableSession.InactivityTimeout = new TimeSpan(0, 3, 0);
+                            if (binding.ReliableSession != null) // Mono's NetTcpBinding has none
+                                binding.ReliableSession.InactivityTimeout = new TimeSpan(0, 3, 0);
                             channel = new DuplexChannelFactory<IClientServer>(context, binding, new EndpointAddress(uri));
 
                             serverClient = channel.CreateChannel();
@@ -124,7 +126,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                         string data = string.Empty;
                         SettingFile.GetIsSecurity(out data);
                         byte secureLicense = 1;
-                        byte.TryParse(data, out secureLicense);
+                        if (!byte.TryParse(data, out secureLicense)) secureLicense = 1;
                         isSecurity = secureLicense == 0;
                         client = !isSecurity ? new Client() {
                             Name = System.Environment.MachineName, 
@@ -456,7 +458,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                             {
                                 string keepTrying = string.Empty;
                                 enYesNo yesNo = enYesNo.Yes;
-                                if (Utilities.Utilities.SettingFile.GetKeepTrying(out keepTrying))
+                                if (Utilities.SettingFile.GetKeepTrying(out keepTrying))
                                 {
                                     byte val;
                                     if (!string.IsNullOrWhiteSpace(keepTrying))
@@ -645,7 +647,7 @@ namespace GarsaNex.PAW.Common.LicenseManager
                 activationkey = GetChecksum(activationkey, 5) + activationkey;
                 SettingFile.SetActivationKey(activationkey);
 
-                WriteExpiryDate(dtmTrialExpiryDate.ToString("yyyyMMddhhmmss"), dtmTimestamp.ToString("yyyyMMddhhmmss"), productkey,
+                WriteExpiryDate(dtmTrialExpiryDate.ToString("yyyyMMddHHmmss"), dtmTimestamp.ToString("yyyyMMddHHmmss"), productkey,
                 period.ToString("D3"));
             }
             else
@@ -655,8 +657,8 @@ namespace GarsaNex.PAW.Common.LicenseManager
                     lastIndexOf = activationkey.LastIndexOf(":");
                     activationkey = activationkey.Remove(lastIndexOf + 1) + 0.ToString("D18");
                     DateTime dtmMinValue = DateTime.MinValue;
-                    WriteExpiryDate(dtmMinValue.ToString("yyyyMMddhhmmss"),
-                            DateTime.MaxValue.ToString("yyyyMMddhhmmss"), productkey,
+                    WriteExpiryDate(dtmMinValue.ToString("yyyyMMddHHmmss"),
+                            DateTime.MaxValue.ToString("yyyyMMddHHmmss"), productkey,
                             period.ToString("D3"));
                 }
             }
