@@ -166,7 +166,7 @@ namespace PAW.Tests
             Assert.DoesNotContain(Installation.Dialogs, d => d != "PDF");
         }
 
-        private static XmlDocument Tag(IDocumentConverter converter)
+        internal static XmlDocument Tag(IDocumentConverter converter)
         {
             var fa = new log4net.Appender.FileAppender { File = "/tmp/ppt.log", Layout = new log4net.Layout.PatternLayout("%message%newline%exception") };
             fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa);

@@ -365,5 +365,30 @@ namespace PAW.Tests
             });
             Assert.Equal(new[] { "Object 3", "Object 5" }, listed);
         }
+
+        /// <summary>
+        /// The alt-text and style-mapping checkpoints (WPF panels, not made under Mono) store what is entered through
+        /// the object's ShapeInfo; the tagger reads it from there.
+        /// </summary>
+        [Fact]
+        public void AltTextAndStyleMapping_EnteredValuesReachTheTagFile()
+        {
+            XmlDocument tag = null;
+            Installation.Run(() =>
+            {
+                var converter = PowerPointConverterTests.Attach(Deck("mapping.pptx", Pptx.Title(2, "Plan") + TextBox(3, "Milestones", "Arial") + Pptx.Picture(4, "")), out var app);
+                var slide = app.ActivePresentation.Slides[1];
+                var note = new PPUtility.ShapeInfo(slide, Shape(app, 1, "TextBox 3"), Shape(app, 1, "TextBox 3"), null, null, -1);
+                note.PDFTag = "H2";
+                note.IsBookMark = true;
+                var picture = new PPUtility.ShapeInfo(slide, Shape(app, 1, "Picture 4"), Shape(app, 1, "Picture 4"), null, null, -1);
+                picture.AlternativeText = "Timeline of the plan";
+                picture.Artifact = false;
+                tag = PowerPointConverterTests.Tag(converter);
+            }, f => f is ProgressDialog);
+            // The text box is a level-2 heading that is bookmarked under its text; the picture carries the alt text.
+            Assert.Equal("Milestones", ((XmlElement)tag.SelectSingleNode("/PAW/Structure/Document/H2")).GetAttribute("BookmarkTitle"));
+            Assert.Equal("Timeline of the plan", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Figure")).GetAttribute("Alt"));
+        }
     }
 }
