@@ -49,7 +49,7 @@ namespace PAW.Tests
         static readonly string[] Wpf = { "StyleMapping", "AltText", "AlternativeText", "AltTextOCR", "Tables", "Forms", "FormRequiredElements" };
 
         /// <summary>Gives the deck a theme with the usual colour scheme (dark 1 black, light 1 white).</summary>
-        static void Theme(string path)
+        internal static void Theme(string path)
         {
             const string colors = "dk1=000000 lt1=FFFFFF dk2=44546A lt2=E7E6E6 accent1=4472C4 accent2=ED7D31 accent3=A5A5A5 accent4=FFC000 accent5=5B9BD5 accent6=70AD47 hlink=0563C1 folHlink=954F72";
             string scheme = string.Concat(colors.Split(' ').Select(c => c.Split('=')).Select(c => $"<a:{c[0]}><a:srgbClr val=\"{c[1]}\"/></a:{c[0]}>"));
@@ -71,7 +71,7 @@ namespace PAW.Tests
         }
 
         /// <summary>Attaches the converter to the deck and builds the panel for the standard; returns its checkpoints.</summary>
-        static List<TreeNode> Panel(string deck, string standard, out VerifierParent panel, out PowerPointApp app)
+        internal static List<TreeNode> Panel(string deck, string standard, out VerifierParent panel, out PowerPointApp app)
         {
             PowerPointConverterTests.Attach(deck, out app);
             Globals.BusyEvent = busy => { };
@@ -89,7 +89,7 @@ namespace PAW.Tests
                 .SelectMany(c => c.Nodes.Cast<TreeNode>()).SelectMany(s => s.Nodes.Cast<TreeNode>()).ToList();
         }
 
-        static T Checkpoint<T>(List<TreeNode> nodes) where T : VerifierBase
+        internal static T Checkpoint<T>(List<TreeNode> nodes) where T : VerifierBase
             => nodes.Select(n => (n.Tag as Plugin)?.PluginInterface).OfType<T>().Single();
 
         static PPI.Shape Shape(PowerPointApp app, int slide, string name)

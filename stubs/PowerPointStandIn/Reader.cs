@@ -117,10 +117,14 @@ namespace PowerPointStandIn
                         var table = gf.Descendants<A.Table>().FirstOrDefault();
                         var ole = gf.Descendants<P.OleObject>().FirstOrDefault();
                         var uri = gf.Graphic?.GraphicData?.Uri?.Value ?? "";
-                        s = New(into, nv, table != null ? O.MsoShapeType.msoTable : uri.EndsWith("/chart") ? O.MsoShapeType.msoChart
+                        // A table put in a content placeholder is a placeholder shape that holds a table.
+                        var gph = gf.NonVisualGraphicFrameProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
+                        s = New(into, nv, table != null ? (gph != null ? O.MsoShapeType.msoPlaceholder : O.MsoShapeType.msoTable) : uri.EndsWith("/chart") ? O.MsoShapeType.msoChart
                             : uri.EndsWith("/diagram") ? O.MsoShapeType.msoSmartArt : O.MsoShapeType.msoEmbeddedOLEObject);
                         s.Chart = s.Type == O.MsoShapeType.msoChart;
                         s.ProgId = ole?.ProgId?.Value;
+                        if (gph != null)
+                            s.Placeholder = PlaceholderType(gph);
                         (off, ext) = (gf.Transform?.Offset, gf.Transform?.Extents);
                         break;
                     case P.GroupShape gs:
@@ -144,7 +148,7 @@ namespace PowerPointStandIn
                 var txBody = el.GetFirstChild<P.TextBody>();
                 if (el is P.Shape)
                     s.Body = Text(s, txBody, s.Placeholder);
-                if (el is P.GraphicFrame gframe && s.Type == O.MsoShapeType.msoTable)
+                if (el is P.GraphicFrame gframe && gframe.Descendants<A.Table>().Any())
                     Table(s, gframe.Descendants<A.Table>().First());
                 if (el is P.GroupShape grp && grp.GroupShapeProperties?.TransformGroup is A.TransformGroup tg)
                 {

@@ -304,6 +304,20 @@ namespace PowerPointStandIn
         public string Text { get; set; } = "";
         public string Caption { get; set; } = "";
         public bool Value { get; set; }
+        public ControlFont Font { get; } = new ControlFont();
+        public int ForeColor { get; set; }
+        public int BackColor { get; set; } = 0xFFFFFF;
+        public string GroupName { get; set; } = "";
+        public int Alignment { get; set; } = 1;
+    }
+
+    /// <summary>A form control's font (the size is a decimal, as the ActiveX control gives it).</summary>
+    public class ControlFont
+    {
+        public string Name { get; set; } = "Calibri";
+        public decimal Size { get; set; } = 11;
+        public bool Bold { get; set; }
+        public bool Italic { get; set; }
     }
 
     class CellImpl : PP.Cell

@@ -336,9 +336,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
                                 // on mixed formatting. In that case fontColor stays null and the
                                 // scheme's font color is kept.
                                 var intColor = cell.Shape.TextFrame2.TextRange.Font.Fill.ForeColor.RGB;
-                                // The Office RGB value is used directly as an ARGB integer. The
-                                // channel order and alpha are not adjusted here.
-                                fontColor = System.Drawing.Color.FromArgb(intColor);
+                                // Office gives the colour as 0x00BBGGRR.
+                                fontColor = System.Drawing.ColorTranslator.FromOle(intColor);
                             }
                             catch
                             {
@@ -347,7 +346,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
 
                         var schemeColor = openXMLProcessor.GetCellShapeShcemeColor(slideIndex, tableIndex, rowIndex, columnIndex);
 
-                        var backColor = System.Drawing.Color.FromArgb (cell.Shape.Fill.ForeColor.RGB);
+                        var backColor = System.Drawing.ColorTranslator.FromOle(cell.Shape.Fill.ForeColor.RGB);
                         // The interop fill color replaces the scheme background only when the
                         // scheme reports white and the fill is not white. The comparison uses
                         // ToArgb, because Color equality also compares names.

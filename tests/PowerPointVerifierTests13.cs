@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Converters.PowerPoint;
+using GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables;
+using PowerPointStandIn;
+using Xunit;
+
+namespace PAW.Tests
+{
+    /// <summary>
+    /// The PowerPoint form, table and colour checkpoints (issue 13). The form and table editors (Forms,
+    /// FormRequiredElements, Tables) and StyleMapping are WPF panels that Mono cannot make: what they write is
+    /// written here through the same objects their handlers use (FormField, PPTable), and the tagger reads it.
+    /// </summary>
+    [Collection("Settings.xml")]
+    public class PowerPointVerifierTests13
+    {
+        static string Deck(string name, params string[] slides)
+            => Pptx.Make(System.IO.Path.Combine(PowerPointConverterTests.Dir, name), slides.Select(s => (false, s)).ToArray());
+
+        static PPUtility.FormField Field(PowerPointApp app, string name)
+        {
+            var slide = app.ActivePresentation.Slides[1];
+            return new PPUtility.FormField(slide, slide.Shapes[name], null);
+        }
+
+        [Fact]
+        public void Forms_EnteredFieldDataReachesTheTagFile()
+        {
+            XmlDocument tag = null;
+            Installation.Run(() =>
+            {
+                var converter = PowerPointConverterTests.Attach(Deck("forms.pptx", Pptx.Title(2, "Order") + Pptx.Ole(3, "Forms.TextBox.1")
+                    + Pptx.Ole(4, "Forms.Label.1") + Pptx.Ole(5, "Forms.CommandButton.1") + Pptx.Ole(6, "Forms.CheckBox.1")), out var app);
+                // The fields the checkpoints list (labels left out), and what their editors store for them.
+                var slide = app.ActivePresentation.Slides[1];
+                Assert.Equal(new[] { "Object 3", "Object 5", "Object 6" }, slide.Shapes.Cast<Microsoft.Office.Interop.PowerPoint.Shape>()
+                    .Where(s => PPUtility.IsFormField(s) && !PPUtility.IsFormLabel(s)).Select(s => s.Name));
+                var name = Field(app, "Object 3");
+                name.HelpText = "Your name";
+                name.MaxFieldLength = 40;
+                var send = Field(app, "Object 5");
+                send.HelpText = "Send the order";
+                send.ActionType = "Submit";
+                send.SubmitType = "HTML";
+                send.SubmitURL = " http://127.0.0.1/order ";
+                tag = PowerPointConverterTests.Tag(converter);
+            }, f => f is ProgressDialog);
+            var fields = tag.SelectNodes("/PAW/Data/Form").Cast<XmlElement>().ToDictionary(e => e.GetAttribute("FieldName"));
+            Assert.Equal("Your name|40", fields["Object 3"].GetAttribute("ToolTip") + "|" + fields["Object 3"].GetAttribute("MaxLen"));
+            Assert.Equal("Submit|HTML|http://127.0.0.1/order", string.Join("|", new[] { "ActionType", "SubmitType", "SubmitURL" }.Select(fields["Object 5"].GetAttribute)));
+            // The check box got no help text: nothing is stored for it.
+            Assert.Equal("", fields["Object 6"].GetAttribute("ToolTip"));
+        }
+
+        [Fact]
+        public void Tables_TypeAndHeadersStored_ComplexTableHeadersReachTheTagFile()
+        {
+            XmlDocument tag = null;
+            List<string> dialogs = null;
+            Installation.Run(() =>
+            {
+                var cells = new[,] { { "Region", "Sales" }, { "North", "120" } };
+                var converter = PowerPointConverterTests.Attach(Deck("tables.pptx", Pptx.Title(2, "Sales") + Pptx.Table(3, cells),
+                    Pptx.Title(2, "Costs") + Pptx.Table(3, cells)), out var app);
+                PPUtility.PPTable Table(int slide) => new PPUtility.PPTable(app.ActivePresentation.Slides[slide], app.ActivePresentation.Slides[slide].Shapes["Table 3"]);
+                // The first table as the checkpoint saves a column-headers table (one header row) with its summary.
+                var simple = Table(1);
+                simple.TableType = (int)TableType.ColumnHeaders;
+                simple.HeaderRows = 1;
+                simple.HeaderColumns = 0;
+                Microsoft.Office.Core.CustomXMLExt.SetAttribute(simple.xTable, System.Xml.enMetaTags.eTableSummary, "Sales by region");
+                Assert.Equal("Sales by region", Microsoft.Office.Core.CustomXMLExt.GetAttribute(Table(1).xTable, System.Xml.enMetaTags.eTableSummary, ""));
+                // The second is an "other" table: its cells are set in the complex-table dialog (first row as column headers).
+                var complex = Table(2);
+                complex.TableType = (int)TableType.OtherTable;
+                using (var dlg = new frmComplexTable { Table = complex })
+                    Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                Installation.Dialogs.Clear();
+                tag = PowerPointConverterTests.Tag(converter);
+            }, f =>
+            {
+                if (!(f is frmComplexTable dlg)) return f is ProgressDialog;
+                var grid = Installation.Find<DataGridViewEx>(dlg, "grdCellProperties");
+                grid.ClearSelection();
+                grid[0, 0].Selected = grid[1, 0].Selected = true;
+                ((ToolStripMenuItem)typeof(frmComplexTable).GetField("columnScopeToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg)).PerformClick();
+                Installation.Find<Button>(dlg, "btnOK").PerformClick();
+                return true;
+            });
+            var tables = tag.SelectNodes("//Structure//Table").Cast<XmlNode>().ToList();
+            Assert.Equal(2, tables.Count);
+            foreach (var table in tables)
+            {
+                var rows = table.SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))).ToList();
+                Assert.Equal(new[] { "TH,TH", "TD,TD" }, rows);
+                Assert.Equal("Column", ((XmlElement)table.SelectSingleNode("TR/TH")).GetAttribute("Scope"));
+            }
+        }
+
+        [Fact]
+        public void ColorContrast_ListsTableCellsWhoseColoursFailTheRatio()
+        {
+            List<string> listed = null;
+            Installation.Run(() =>
+            {
+                string Run(string text, string rgb) => $"<a:r><a:rPr lang=\"en-US\"><a:solidFill><a:srgbClr val=\"{rgb}\"/></a:solidFill></a:rPr><a:t>{text}</a:t></a:r>";
+                // A table in the content placeholder: red text on white and white text on a red cell (ratio 4.0) fail,
+                // black on white passes.
+                string table = Pptx.Table(3, new[,] { { "Region", "Sales" }, { "Alert", "Late" } })
+                    .Replace("<a:r><a:t>Late</a:t></a:r>", Run("Late", "FF0000"))
+                    .Replace("<a:r><a:t>Alert</a:t></a:r></a:p></a:txBody></a:tc>", Run("Alert", "FFFFFF") + "</a:p></a:txBody><a:tcPr><a:solidFill><a:srgbClr val=\"FF0000\"/></a:solidFill></a:tcPr></a:tc>")
+                    .Replace("<p:nvPr/></p:nvGraphicFramePr>", "<p:nvPr><p:ph idx=\"1\"/></p:nvPr></p:nvGraphicFramePr>");
+                string deck = Deck("cells.pptx", Pptx.Title(2, "Contrast") + table);
+                PowerPointVerifierTests.Theme(deck);
+                var nodes = PowerPointVerifierTests.Panel(deck, "WCAG 2.0", out var panel, out _);
+                using (panel)
+                {
+                    var contrast = PowerPointVerifierTests.Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast.frmColorContrast>(nodes);
+                    contrast.LoadData();
+                    listed = Installation.Find<ListBox>(contrast, "lstStyles").Items.Cast<PPUtility.ShapeInfo>()
+                        .Select(i => i.PDFTag + ":" + i.shape.TextFrame.TextRange.Text).ToList();
+                }
+            });
+            Assert.Equal(new[] { "[Table Cell]:Alert", "[Table Cell]:Late" }, listed);
+        }
+    }
+}
