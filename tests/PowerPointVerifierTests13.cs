@@ -58,7 +58,7 @@ namespace PAW.Tests
         }
 
         [Fact]
-        public void Tables_TypeAndHeadersStored_ComplexTableHeadersReachTheTagFile()
+        public void Tables_TypeHeadersAndDirectionStored_ComplexTableHeadersReachTheTagFile()
         {
             XmlDocument tag = null;
             List<string> dialogs = null;
@@ -66,7 +66,7 @@ namespace PAW.Tests
             {
                 var cells = new[,] { { "Region", "Sales" }, { "North", "120" } };
                 var converter = PowerPointConverterTests.Attach(Deck("tables.pptx", Pptx.Title(2, "Sales") + Pptx.Table(3, cells),
-                    Pptx.Title(2, "Costs") + Pptx.Table(3, cells)), out var app);
+                    Pptx.Title(2, "Costs") + Pptx.Table(3, cells), Pptx.Title(2, "Plan") + Pptx.Table(3, new[,] { { "Q1", "Q2", "Q3" }, { "Plan", "Build", "Ship" } })), out var app);
                 PPUtility.PPTable Table(int slide) => new PPUtility.PPTable(app.ActivePresentation.Slides[slide], app.ActivePresentation.Slides[slide].Shapes["Table 3"]);
                 // The first table as the checkpoint saves a column-headers table (one header row) with its summary.
                 var simple = Table(1);
@@ -81,6 +81,10 @@ namespace PAW.Tests
                 using (var dlg = new frmComplexTable { Table = complex })
                     Assert.Equal(DialogResult.OK, dlg.ShowDialog());
                 Installation.Dialogs.Clear();
+                // The third, a presentation table the checkpoint marks to be read column by column.
+                var layout = Table(3);
+                layout.TableType = (int)TableType.Presentation;
+                Microsoft.Office.Core.CustomXMLExt.SetAttribute(layout.xTable, System.Xml.enMetaTags.ppmattexttag, "V");
                 tag = PowerPointConverterTests.Tag(converter);
             }, f =>
             {
@@ -93,8 +97,9 @@ namespace PAW.Tests
                 return true;
             });
             var tables = tag.SelectNodes("//Structure//Table").Cast<XmlNode>().ToList();
-            Assert.Equal(2, tables.Count);
-            foreach (var table in tables)
+            Assert.Equal(3, tables.Count);
+            Assert.Equal(new[] { "P,P", "P,P", "P,P" }, tables[2].SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))));
+            foreach (var table in tables.Take(2))
             {
                 var rows = table.SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))).ToList();
                 Assert.Equal(new[] { "TH,TH", "TD,TD" }, rows);
