@@ -108,6 +108,32 @@ namespace PAW.Tests
         }
 
         [Fact]
+        public void ComplexTable_DataCellsWithoutHeader_AreRefusedAndNothingIsSaved()
+        {
+            DialogResult result = DialogResult.None;
+            bool anyHeader = true;
+            Installation.Run(() =>
+            {
+                PowerPointConverterTests.Attach(Deck("complex.pptx", Pptx.Title(2, "Costs") + Pptx.Table(3, new[,] { { "Region", "Sales" }, { "North", "120" } })), out var app);
+                var table = new PPUtility.PPTable(app.ActivePresentation.Slides[1], app.ActivePresentation.Slides[1].Shapes["Table 3"]);
+                table.TableType = (int)TableType.OtherTable;
+                using (var dlg = new frmComplexTable { Table = table })
+                    result = dlg.ShowDialog();
+                anyHeader = Enumerable.Range(1, 2).Any(r => Enumerable.Range(1, 2).Any(c => table[r, c].Header));
+            }, f =>
+            {
+                if (!(f is frmComplexTable dlg)) return false;
+                // OK with no header cell set: refused with a message; the dialog is then cancelled.
+                Installation.Find<Button>(dlg, "btnOK").PerformClick();
+                Installation.Find<Button>(dlg, "btnCancel").PerformClick();
+                return true;
+            });
+            Assert.Contains(Installation.Dialogs, d => d.Contains(ResourceManager.GetString("ERR_DATACELL_WITH_NO_HEADER")));
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.False(anyHeader);
+        }
+
+        [Fact]
         public void ColorContrast_ListsTableCellsWhoseColoursFailTheRatio()
         {
             List<string> listed = null;
