@@ -390,5 +390,27 @@ namespace PAW.Tests
             Assert.Equal("Milestones", ((XmlElement)tag.SelectSingleNode("/PAW/Structure/Document/H2")).GetAttribute("BookmarkTitle"));
             Assert.Equal("Timeline of the plan", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Figure")).GetAttribute("Alt"));
         }
+
+        /// <summary>What the table checkpoint (WPF panel) stores per table: type, header rows, reading direction.</summary>
+        [Fact]
+        public void Tables_TypeAndHeadersStoredPerTable_ReachTheTagFile()
+        {
+            XmlDocument tag = null;
+            Installation.Run(() =>
+            {
+                var converter = PowerPointConverterTests.Attach(Deck("tabletypes.pptx", Pptx.Title(2, "Sales") + Pptx.Table(3, new[,] { { "Region", "Sales" }, { "North", "120" } })), out _);
+                var table = PPUtility.LoadTables(PowerPointConverter.PPDoc, true).Values.Single();
+                table.TableType = PPUtility.DataTableType.TABULAR_MATRIX;
+                table.HeaderRows = 1;
+                table.HeaderColumns = 0;
+                Microsoft.Office.Core.CustomXMLExt.SetAttribute(table.xTable, System.Xml.enMetaTags.ppmattexttag, "H");
+                tag = PowerPointConverterTests.Tag(converter);
+            }, f => f is ProgressDialog);
+            var rows = tag.SelectNodes("/PAW/Structure/Document/Table/TR").Cast<XmlElement>().ToList();
+            Assert.Equal(new[] { "TH:Column", "TH:Column" }, rows[0].ChildNodes.Cast<XmlElement>().Select(c => c.Name + ":" + c.GetAttribute("Scope")));
+            Assert.Equal(new[] { "TD", "TD" }, rows[1].ChildNodes.Cast<XmlElement>().Select(c => c.Name));
+            Assert.Equal(((XmlElement)rows[0].FirstChild).GetAttribute("CellID"), ((XmlElement)rows[1].FirstChild).GetAttribute("LinkedHeaders"));
+            Assert.Equal("H", ((XmlElement)rows[0].ParentNode).GetAttribute("ppmattexttag"));
+        }
     }
 }

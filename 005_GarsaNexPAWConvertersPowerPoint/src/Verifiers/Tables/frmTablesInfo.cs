@@ -332,8 +332,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
                // If no linearize value is stored, horizontal is the default. Vertical is checked
                // only for an explicit "V", and any other stored value leaves both options
                // unchecked.
-               _frmTables.rb_Linearize_Horzintally.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, "H") == "H");
-               _frmTables.rb_LineraizeVertically.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, "H") == "V");
+               _frmTables.rb_Linearize_Horzintally.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, "H") == "H");
+               _frmTables.rb_LineraizeVertically.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, "H") == "V");
 
                 // Passing false keeps the stored header counts instead of resetting them to the
                 // type's defaults.
@@ -397,7 +397,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
 
                 // A null IsChecked counts as false, so any state other than checked is stored as
                 // "V".
-                Microsoft.Office.Core.CustomXMLExt.SetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
+                Microsoft.Office.Core.CustomXMLExt.SetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
 
             }
             catch (Exception ex)
@@ -992,7 +992,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
         /// </summary>
         private void rb_Linearize_Horzintally_CheckedChanged(object sender, EventArgs e)
         {
-            Microsoft.Office.Core.CustomXMLExt.SetAttribute(SelectedTable.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders,  _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
+            Microsoft.Office.Core.CustomXMLExt.SetAttribute(SelectedTable.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag,  _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
         }
     }
 }
