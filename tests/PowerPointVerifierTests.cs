@@ -412,5 +412,24 @@ namespace PAW.Tests
             Assert.Equal(((XmlElement)rows[0].FirstChild).GetAttribute("CellID"), ((XmlElement)rows[1].FirstChild).GetAttribute("LinkedHeaders"));
             Assert.Equal("H", ((XmlElement)rows[0].ParentNode).GetAttribute("ppmattexttag"));
         }
+
+        /// <summary>What the form checkpoints (WPF panels) store per field: help text and maximum length.</summary>
+        [Fact]
+        public void Forms_FieldDataStoredPerField_ReachesTheTagFile()
+        {
+            XmlDocument tag = null;
+            Installation.Run(() =>
+            {
+                var converter = PowerPointConverterTests.Attach(FormDeck("formdata.pptx"), out var app);
+                var slide = app.ActivePresentation.Slides[1];
+                var field = new PPUtility.FormField(slide, slide.Shapes["Object 3"], null);
+                field.HelpText = "Your name";
+                field.MaxFieldLength = 20;
+                tag = PowerPointConverterTests.Tag(converter);
+            }, f => f is ProgressDialog);
+            var form = (XmlElement)tag.SelectSingleNode("/PAW/Data/Form[@FieldName='Object 3']");
+            Assert.Equal("Your name|20", form.GetAttribute("ToolTip") + "|" + form.GetAttribute("MaxLen"));
+            Assert.Equal("", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Form[@FieldName='Object 5']")).GetAttribute("ToolTip"));
+        }
     }
 }
