@@ -1394,7 +1394,7 @@ namespace System.Xml
         type = Type,
         // Names the Word checkpoints (004 Verifiers) use: new attributes, then other spellings of existing ones.
         [Description("MATHDETECT")]
-        MATHDETECT = Alt + 1,
+        MATHDETECT = table_Merge_Activity + 1,
         [Description("requiresFixing")]
         requiresFixing,
         [Description("PossLinkText")]
@@ -1415,20 +1415,6 @@ namespace System.Xml
         sKey,
         [Description("stitle")]
         stitle,
-        [Description("tableCaption")]
-        tableCaption,
-        [Description("tableCell")]
-        tableCell,
-        [Description("tableCellCol")]
-        tableCellCol,
-        [Description("tableCellRow")]
-        tableCellRow,
-        [Description("tableCellRange")]
-        tableCellRange,
-        [Description("tableFooter")]
-        tableFooter,
-        [Description("tableHeaderDirection")]
-        tableHeaderDirection,
         [Description("Height")]
         enHeight = Height,
         [Description("Height")]
@@ -1543,9 +1529,25 @@ namespace System.Xml
         summary = Summary,
         [Description("Header")]
         header = Header,
-        [Description("LinkedHeaders")]
-        tableLinkedHeaders = LinkedHeaders,
+        [Description("HeaderIDs")]
+        tableLinkedHeaders = HeaderIDs,
         [Description("IsVitalContent")]
-        VitalContent = IsVitalContent
+        VitalContent = IsVitalContent,
+        // The complex-table editor's cell records, read by the table tagger (TGTable): tableCaption "yes"
+        // marks a header cell and tableCell "yes" a caption (as the editor reads them back).
+        [Description("Range")]
+        tableCellRange = Range,
+        [Description("Row")]
+        tableCellRow = Row,
+        [Description("Col")]
+        tableCellCol = Col,
+        [Description("HeaderCell")]
+        tableCaption = HeaderCell,
+        [Description("CaptionCell")]
+        tableCell = CaptionCell,
+        [Description("ExcludeFromReading")]
+        tableFooter = ExcludeFromReading,
+        [Description("CellHeaderScope")]
+        tableHeaderDirection = CellHeaderScope
     }
 }
