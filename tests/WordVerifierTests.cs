@@ -86,6 +86,24 @@ namespace PAW.Tests
             return (VerifierBase)((Plugin)Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode.Tag).PluginInterface;
         }
 
+        /// <summary>The checkpoint form the panel loaded for a BIN (selected or not).</summary>
+        private static VerifierBase Checkpoint(VerifierParent panel, string bin)
+        {
+            return Nodes(Installation.Find<TreeView>(panel, "treVerifiers").Nodes).Select(n => n.Tag).OfType<Plugin>()
+                .Where(p => p.Path.Contains(".Verifiers." + bin + ".")).Select(p => (VerifierBase)p.PluginInterface).Single();
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+        }
+
+        /// <summary>The texts of the labels of a checkpoint form (its messages).</summary>
+        private static string[] Messages(Control form)
+        {
+            return form.Controls.Cast<Control>().SelectMany(c => (c is Label && c.Text != "" ? new[] { c.Text } : new string[0]).Concat(Messages(c))).ToArray();
+        }
+
         private static void Click(VerifierParent panel, string button)
         {
             Installation.Find<Button>(panel, button).PerformClick();
@@ -166,6 +184,80 @@ namespace PAW.Tests
                 listed.AddRange(Installation.Find<ListBox>(Checkpoint(panel), "lstOverlappingObjects").Items.Cast<object>().Select(i => i.ToString()));
             });
             Assert.Equal(new[] { ResourceManager.GetString("MSG_OBJECT") + " - Stamp over text" }, listed);
+        }
+
+        [Fact]
+        public void NavigationLinksListsLinksWhoseAddressRepeats()
+        {
+            string[] listed = null, message = null;
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text") + Link("Again ", "the site") + Link("Also ", "here")), "WCAG 2.0", new[] { "NavigationLinks" }, (panel, data) =>
+            {
+                Assert.Equal("NavigationLinks", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lsthyperlinks").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+            });
+            Assert.Equal(3, listed.Length);
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text")), "WCAG 2.0", new[] { "NavigationLinks", "VitalContent" }, (panel, data) =>
+            {
+                Assert.Equal("VitalContent", Selected(panel));
+                VerifierBase links = Checkpoint(panel, "NavigationLinks");
+                Assert.Empty(Installation.Find<ListBox>(links, "lsthyperlinks").Items);
+                links.LoadData();
+                message = Messages(links);
+            });
+            Assert.Contains(ResourceManager.GetString("MSG_NO_REPEATIVE_LINK"), message);
+        }
+
+        [Fact]
+        public void ListBoundriesBuildsTheListTreeFromTheListParagraphs()
+        {
+            string tree = null;
+            WithPanel(MakeDocx(P("Items:") + Item("First item", 0) + Item("Nested item", 1) + Item("Second item", 0) + P("After")), "WCAG 2.0", new[] { "ListBoundries" }, (panel, data) =>
+            {
+                Assert.Equal("ListBoundries", Selected(panel));
+                Func<TreeNodeCollection, string> show = null;
+                show = nodes => string.Join(",", nodes.Cast<TreeNode>().Select(n => n.ImageIndex + ":" + n.Text.Trim() + (n.Nodes.Count > 0 ? "(" + show(n.Nodes) + ")" : "")));
+                tree = show(Installation.Find<TreeView>(Checkpoint(panel), "tvLists").Nodes);
+            });
+            // List (image 0) and List Item (image 1) nodes nest as the list levels do.
+            Assert.Equal("0:List(1:List Item(0:List(1:List Item)),1:List Item)", tree);
+        }
+
+        [Fact]
+        public void StylesListsTheUsedStylesAndWarnsWithoutHeadingStyles()
+        {
+            string[] listed = null, message = null;
+            string docx = MakeDocx(P("Title", "ListParagraph") + P("Body text"));
+            using (var doc = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, true))
+                foreach (var style in doc.MainDocumentPart.StyleDefinitionsPart.Styles.Elements<DocumentFormat.OpenXml.Wordprocessing.Style>().ToList())
+                    if (style.StyleName.Val.Value.StartsWith("heading")) style.Remove();
+            WithPanel(docx, "WCAG 2.0", new[] { "Styles" }, (panel, data) =>
+            {
+                Assert.Equal("Styles", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lstStyles").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                message = Messages(Checkpoint(panel));
+            });
+            Assert.Equal(new[] { "Hyperlink", "List Paragraph", "Normal" }, listed);
+            Assert.Contains(ResourceManager.GetString("MSG_NO_HEADING_STYLES"), message);
+        }
+
+        [Fact]
+        public void VitalContentListsEachHeaderAndFooterTextOnceAndRecordsTheVitalMark()
+        {
+            string[] listed = null;
+            string mark = null;
+            WithPanel(MakeDocx(Sample() + "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>" + P("Second page")), "WCAG 2.0", new[] { "VitalContent" }, (panel, data) =>
+            {
+                Assert.Equal("VitalContent", Selected(panel));
+                VerifierBase vital = Checkpoint(panel);
+                ListBox list = Installation.Find<ListBox>(vital, "VitalContentListBox");
+                listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                list.SelectedIndex = 1;
+                Installation.Find<CheckBox>(vital, "chbIsVitalContent").Checked = true;
+                Click(panel, "btnNextTask");
+                mark = ObjectExtension.GetMetaAtt(list.Items[1].GetType().GetProperty("Rect").GetValue(list.Items[1]), System.Xml.enMetaTags.IsVitalContent);
+            });
+            Assert.Equal(new[] { "Report header", "Report footer" }, listed.Select(t => t.Trim()));
+            Assert.Equal("True", mark);
         }
     }
 }

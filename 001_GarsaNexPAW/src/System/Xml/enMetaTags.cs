@@ -1401,12 +1401,6 @@ namespace System.Xml
         PossLinkText,
         [Description("SubList")]
         SubList,
-        [Description("ST")]
-        ST,
-        [Description("SeDNST")]
-        SeDNST,
-        [Description("SeDNED")]
-        SeDNED,
         [Description("DELETED")]
         DELETED,
         [Description("hasHdrPageTag")]
@@ -1533,6 +1527,13 @@ namespace System.Xml
         tableLinkedHeaders = HeaderIDs,
         [Description("IsVitalContent")]
         VitalContent = IsVitalContent,
+        // The list tree the Lists checkpoint reads from MSWordUtility.AddList's markup.
+        [Description("start")]
+        SeDNST = Start,
+        [Description("end")]
+        SeDNED = End,
+        [Description("ListText")]
+        ST = ListText,
         // The complex-table editor's cell records, read by the table tagger (TGTable): tableCaption "yes"
         // marks a header cell and tableCell "yes" a caption (as the editor reads them back).
         [Description("Range")]
