@@ -259,5 +259,27 @@ namespace PAW.Tests
             Assert.Equal(new[] { "Report header", "Report footer" }, listed.Select(t => t.Trim()));
             Assert.Equal("True", mark);
         }
+
+        [Fact]
+        public void LinkCheckpointsStepThroughEveryHyperlinkSelectingIt()
+        {
+            var walk = new System.Collections.Generic.List<string>();
+            string question = null;
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text") + Link("Also ", "the site")), "WCAG 2.0", new[] { "LinksDisplayText", "LinksAnotherFile" }, (panel, data) =>
+            {
+                Utilities.ScreenReaderMode = PropertiesForm.enYesNo.Yes;
+                var links = GarsaNex.PAW.Converters.Word.WordConverter.WDoc.Hyperlinks.Cast<Microsoft.Office.Interop.Word.Hyperlink>().Select(l => l.Range.End).ToList();
+                for (int i = 0; i < 6; i++)
+                {
+                    ListBox list = Installation.Find<ListBox>(Checkpoint(panel), "linksListBox");
+                    int end = GarsaNex.PAW.Converters.Word.WordConverter.WordApp.Selection.End;
+                    walk.Add(Selected(panel) + list.SelectedIndex + (list.SelectedIndex >= 0 && links[list.SelectedIndex] == end ? " selected" : ""));
+                    if (Selected(panel) == "LinksAnotherFile") question = Installation.Find<TextBox>(Checkpoint(panel), "lblQuestion").Text;
+                    Click(panel, "btnNextTask");
+                }
+            });
+            Assert.Equal(new[] { "LinksDisplayText-1", "LinksDisplayText0 selected", "LinksDisplayText1 selected", "LinksAnotherFile-1", "LinksAnotherFile0 selected", "LinksAnotherFile1 selected" }, walk);
+            Assert.Equal("Are you sure it links or embed another file?", question);
+        }
     }
 }

@@ -76,6 +76,18 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
             return true;
         }
 
+        /// <summary>Lists every hyperlink of the document, in document order.</summary>
+        public override void LoadData()
+        {
+            lstData = linksListBox;
+            linksListBox.Items.Clear();
+            foreach (Microsoft.Office.Interop.Word.Hyperlink link in WordConverter.WDoc.Hyperlinks)
+            {
+                HyperLinkInfo hli = new HyperLinkInfo(link, xCheckPoint, linksListBox);
+                hli.listIndex = linksListBox.Items.Add(hli);
+            }
+        }
+
         public override bool Activate(bool reloadData)
         {
             this.Visible = true;
