@@ -281,5 +281,44 @@ namespace PAW.Tests
             Assert.Equal(new[] { "LinksDisplayText-1", "LinksDisplayText0 selected", "LinksDisplayText1 selected", "LinksAnotherFile-1", "LinksAnotherFile0 selected", "LinksAnotherFile1 selected" }, walk);
             Assert.Equal("Are you sure it links or embed another file?", question);
         }
+
+        /// <summary>A paragraph with a label and a legacy text form field (status text, maximum length).</summary>
+        private static string FormText(string label, string status, int maxLength = 0)
+        {
+            return "<w:p><w:r><w:t xml:space=\"preserve\">" + label + " </w:t></w:r><w:r><w:fldChar w:fldCharType=\"begin\"><w:ffData><w:name w:val=\"" + label.Replace(" ", "") +
+                "\"/><w:enabled/><w:statusText w:type=\"text\" w:val=\"" + status + "\"/><w:textInput>" + (maxLength > 0 ? "<w:maxLength w:val=\"" + maxLength + "\"/>" : "") +
+                "</w:textInput></w:ffData></w:fldChar></w:r><w:r><w:instrText xml:space=\"preserve\"> FORMTEXT </w:instrText></w:r><w:r><w:fldChar w:fldCharType=\"separate\"/></w:r>" +
+                "<w:r><w:t xml:space=\"preserve\">     </w:t></w:r><w:r><w:fldChar w:fldCharType=\"end\"/></w:r></w:p>";
+        }
+
+        [Fact]
+        public void DuplicateLabelsAndHeadingsListsTheRepeatedOnes()
+        {
+            string[] headings = null, fields = null;
+            string docx = MakeDocx(P("Summary", "Heading1") + P("Details", "Heading2") + P("Text") + P("Details", "Heading2") +
+                FormText("Name", "Your name") + FormText("Email", "Your email") + FormText("Name again", "Your name"));
+            WithPanel(docx, "Content Preparation", new[] { "DuplicateLabelsandHeadings" }, (panel, data) =>
+            {
+                Assert.Equal("DuplicateLabelsandHeadings", Selected(panel));
+                headings = Installation.Find<ListBox>(Checkpoint(panel), "headingListBox").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                fields = Installation.Find<ListBox>(Checkpoint(panel), "FormsListBox").Items.Cast<object>().Select(i => ((GarsaNex.PAW.Converters.Word.WordFieldInfo)i).HelpText).ToArray();
+            });
+            Assert.Equal(new[] { "heading 2 (PDF tag: )", "heading 2 (PDF tag: )" }, headings);
+            Assert.Equal(new[] { "Your name", "Your name" }, fields);
+        }
+
+        [Fact]
+        public void FormSizeListsTheFormFieldsWithTheirSize()
+        {
+            string[] sizes = null;
+            WithPanel(MakeDocx(FormText("Name", "Your name", 20) + FormText("Email", "Your email")), "Section 508", new[] { "FormSize" }, (panel, data) =>
+            {
+                Assert.Equal("FormSize", Selected(panel));
+                sizes = Installation.Find<ListBox>(Checkpoint(panel), "lstFromControls").Items.Cast<GarsaNex.PAW.Converters.Word.WordFieldInfo>()
+                    .Select(f => f.Width + "x" + f.Height + " " + f.Unit + " max " + f.MaxFieldLength).ToArray();
+            });
+            // Width and height in points as the stand-in lays the fields out (the rest of the label's line, one line high).
+            Assert.Equal(new[] { "438x14 Points max 20", "432x14 Points max 0" }, sizes);
+        }
     }
 }

@@ -160,6 +160,7 @@ namespace Microsoft.Office.Interop.Word
         Tables Tables { get; }
         Fields Fields { get; }
         FormFields FormFields { get; }
+        ContentControls ContentControls { get; }
         Hyperlinks Hyperlinks { get; }
         Footnotes Footnotes { get; }
         Endnotes Endnotes { get; }
@@ -383,6 +384,9 @@ namespace Microsoft.Office.Interop.Word
         Columns Columns { get; }
         Tables Tables { get; }
     }
+
+    [ComImport, Guid("5B0C1B38-7D4A-5E0F-9C59-6A3B1E2F4D70")]
+    public interface ContentControls : IEnumerable { int Count { get; } }
 
     [ComImport, Guid("3E962199-610A-53F5-ACE0-B439E79E26B6")]
     public interface Rows : IEnumerable { int Count { get; } }

@@ -51,6 +51,8 @@ namespace WordStandIn
         public event ApplicationEvents4_DocumentOpenEventHandler DocumentOpen;
     }
 
+    public class WContentControls : Coll<ContentControl>, ContentControls { internal WContentControls() : base(new ContentControl[0]) { } }
+
     public class WDocuments : Coll<Document>, Documents
     {
         internal WDocuments(IEnumerable<Document> d) : base(d) { }
@@ -177,6 +179,8 @@ namespace WordStandIn
         public Tables Tables => Whole().Tables;
         public Fields Fields => Whole().Fields;
         public FormFields FormFields => Whole().FormFields;
+        // Content controls (w:sdt) are not read: the document has none.
+        public ContentControls ContentControls => new WContentControls();
         public Hyperlinks Hyperlinks => Whole().Hyperlinks;
         public Footnotes Footnotes => new WFootnotes(new Footnote[0]);
         public Endnotes Endnotes => new WEndnotes(new Endnote[0]);

@@ -303,6 +303,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 ocx.Select();
             }
         }
+        /// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
+        public override void LoadData()
+        {
+            lstData = lstFromControls;
+            lstFromControls.Items.Clear();
+            foreach (FormField field in WordConverter.WDoc.FormFields)
+                if (IsSupportedField(field)) LoadFormField(field);
+            foreach (ContentControl contentCtrl in WordConverter.WDoc.ContentControls)
+                if (IsSupportedField(contentCtrl)) LoadContentControl(contentCtrl);
+            foreach (Field field in WordConverter.WDoc.Fields)
+                if (field.Type == WdFieldType.wdFieldOCX) LoadOCXField(field);
+        }
+
         public static bool IsSupportedField(ContentControl contentControl)
         {
             if (contentControl != null)
