@@ -1401,12 +1401,6 @@ namespace System.Xml
         PossLinkText,
         [Description("SubList")]
         SubList,
-        [Description("ST")]
-        ST,
-        [Description("SeDNST")]
-        SeDNST,
-        [Description("SeDNED")]
-        SeDNED,
         [Description("DELETED")]
         DELETED,
         [Description("hasHdrPageTag")]
@@ -1415,20 +1409,6 @@ namespace System.Xml
         sKey,
         [Description("stitle")]
         stitle,
-        [Description("tableCaption")]
-        tableCaption,
-        [Description("tableCell")]
-        tableCell,
-        [Description("tableCellCol")]
-        tableCellCol,
-        [Description("tableCellRow")]
-        tableCellRow,
-        [Description("tableCellRange")]
-        tableCellRange,
-        [Description("tableFooter")]
-        tableFooter,
-        [Description("tableHeaderDirection")]
-        tableHeaderDirection,
         [Description("Height")]
         enHeight = Height,
         [Description("Height")]
@@ -1543,9 +1523,32 @@ namespace System.Xml
         summary = Summary,
         [Description("Header")]
         header = Header,
-        [Description("LinkedHeaders")]
-        tableLinkedHeaders = LinkedHeaders,
+        [Description("HeaderIDs")]
+        tableLinkedHeaders = HeaderIDs,
         [Description("IsVitalContent")]
-        VitalContent = IsVitalContent
+        VitalContent = IsVitalContent,
+        // The list tree the Lists checkpoint reads from MSWordUtility.AddList's markup.
+        [Description("start")]
+        SeDNST = Start,
+        [Description("end")]
+        SeDNED = End,
+        [Description("ListText")]
+        ST = ListText,
+        // The complex-table editor's cell records, read by the table tagger (TGTable): tableCaption "yes"
+        // marks a header cell and tableCell "yes" a caption (as the editor reads them back).
+        [Description("Range")]
+        tableCellRange = Range,
+        [Description("Row")]
+        tableCellRow = Row,
+        [Description("Col")]
+        tableCellCol = Col,
+        [Description("HeaderCell")]
+        tableCaption = HeaderCell,
+        [Description("CaptionCell")]
+        tableCell = CaptionCell,
+        [Description("ExcludeFromReading")]
+        tableFooter = ExcludeFromReading,
+        [Description("CellHeaderScope")]
+        tableHeaderDirection = CellHeaderScope
     }
 }
