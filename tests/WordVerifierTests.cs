@@ -86,6 +86,24 @@ namespace PAW.Tests
             return (VerifierBase)((Plugin)Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode.Tag).PluginInterface;
         }
 
+        /// <summary>The checkpoint form the panel loaded for a BIN (selected or not).</summary>
+        private static VerifierBase Checkpoint(VerifierParent panel, string bin)
+        {
+            return Nodes(Installation.Find<TreeView>(panel, "treVerifiers").Nodes).Select(n => n.Tag).OfType<Plugin>()
+                .Where(p => p.Path.Contains(".Verifiers." + bin + ".")).Select(p => (VerifierBase)p.PluginInterface).Single();
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+        }
+
+        /// <summary>The texts of the labels of a checkpoint form (its messages).</summary>
+        private static string[] Messages(Control form)
+        {
+            return form.Controls.Cast<Control>().SelectMany(c => (c is Label && c.Text != "" ? new[] { c.Text } : new string[0]).Concat(Messages(c))).ToArray();
+        }
+
         private static void Click(VerifierParent panel, string button)
         {
             Installation.Find<Button>(panel, button).PerformClick();
@@ -166,6 +184,141 @@ namespace PAW.Tests
                 listed.AddRange(Installation.Find<ListBox>(Checkpoint(panel), "lstOverlappingObjects").Items.Cast<object>().Select(i => i.ToString()));
             });
             Assert.Equal(new[] { ResourceManager.GetString("MSG_OBJECT") + " - Stamp over text" }, listed);
+        }
+
+        [Fact]
+        public void NavigationLinksListsLinksWhoseAddressRepeats()
+        {
+            string[] listed = null, message = null;
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text") + Link("Again ", "the site") + Link("Also ", "here")), "WCAG 2.0", new[] { "NavigationLinks" }, (panel, data) =>
+            {
+                Assert.Equal("NavigationLinks", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lsthyperlinks").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+            });
+            Assert.Equal(3, listed.Length);
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text")), "WCAG 2.0", new[] { "NavigationLinks", "VitalContent" }, (panel, data) =>
+            {
+                Assert.Equal("VitalContent", Selected(panel));
+                VerifierBase links = Checkpoint(panel, "NavigationLinks");
+                Assert.Empty(Installation.Find<ListBox>(links, "lsthyperlinks").Items);
+                links.LoadData();
+                message = Messages(links);
+            });
+            Assert.Contains(ResourceManager.GetString("MSG_NO_REPEATIVE_LINK"), message);
+        }
+
+        [Fact]
+        public void ListBoundriesBuildsTheListTreeFromTheListParagraphs()
+        {
+            string tree = null;
+            WithPanel(MakeDocx(P("Items:") + Item("First item", 0) + Item("Nested item", 1) + Item("Second item", 0) + P("After")), "WCAG 2.0", new[] { "ListBoundries" }, (panel, data) =>
+            {
+                Assert.Equal("ListBoundries", Selected(panel));
+                Func<TreeNodeCollection, string> show = null;
+                show = nodes => string.Join(",", nodes.Cast<TreeNode>().Select(n => n.ImageIndex + ":" + n.Text.Trim() + (n.Nodes.Count > 0 ? "(" + show(n.Nodes) + ")" : "")));
+                tree = show(Installation.Find<TreeView>(Checkpoint(panel), "tvLists").Nodes);
+            });
+            // List (image 0) and List Item (image 1) nodes nest as the list levels do.
+            Assert.Equal("0:List(1:List Item(0:List(1:List Item)),1:List Item)", tree);
+        }
+
+        [Fact]
+        public void StylesListsTheUsedStylesAndWarnsWithoutHeadingStyles()
+        {
+            string[] listed = null, message = null;
+            string docx = MakeDocx(P("Title", "ListParagraph") + P("Body text"));
+            using (var doc = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, true))
+                foreach (var style in doc.MainDocumentPart.StyleDefinitionsPart.Styles.Elements<DocumentFormat.OpenXml.Wordprocessing.Style>().ToList())
+                    if (style.StyleName.Val.Value.StartsWith("heading")) style.Remove();
+            WithPanel(docx, "WCAG 2.0", new[] { "Styles" }, (panel, data) =>
+            {
+                Assert.Equal("Styles", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lstStyles").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                message = Messages(Checkpoint(panel));
+            });
+            Assert.Equal(new[] { "Hyperlink", "List Paragraph", "Normal" }, listed);
+            Assert.Contains(ResourceManager.GetString("MSG_NO_HEADING_STYLES"), message);
+        }
+
+        [Fact]
+        public void VitalContentListsEachHeaderAndFooterTextOnceAndRecordsTheVitalMark()
+        {
+            string[] listed = null;
+            string mark = null;
+            WithPanel(MakeDocx(Sample() + "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>" + P("Second page")), "WCAG 2.0", new[] { "VitalContent" }, (panel, data) =>
+            {
+                Assert.Equal("VitalContent", Selected(panel));
+                VerifierBase vital = Checkpoint(panel);
+                ListBox list = Installation.Find<ListBox>(vital, "VitalContentListBox");
+                listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                list.SelectedIndex = 1;
+                Installation.Find<CheckBox>(vital, "chbIsVitalContent").Checked = true;
+                Click(panel, "btnNextTask");
+                mark = ObjectExtension.GetMetaAtt(list.Items[1].GetType().GetProperty("Rect").GetValue(list.Items[1]), System.Xml.enMetaTags.IsVitalContent);
+            });
+            Assert.Equal(new[] { "Report header", "Report footer" }, listed.Select(t => t.Trim()));
+            Assert.Equal("True", mark);
+        }
+
+        [Fact]
+        public void LinkCheckpointsStepThroughEveryHyperlinkSelectingIt()
+        {
+            var walk = new System.Collections.Generic.List<string>();
+            string question = null;
+            WithPanel(MakeDocx(Link("See ", "our site") + P("Text") + Link("Also ", "the site")), "WCAG 2.0", new[] { "LinksDisplayText", "LinksAnotherFile" }, (panel, data) =>
+            {
+                Utilities.ScreenReaderMode = PropertiesForm.enYesNo.Yes;
+                var links = GarsaNex.PAW.Converters.Word.WordConverter.WDoc.Hyperlinks.Cast<Microsoft.Office.Interop.Word.Hyperlink>().Select(l => l.Range.End).ToList();
+                for (int i = 0; i < 6; i++)
+                {
+                    ListBox list = Installation.Find<ListBox>(Checkpoint(panel), "linksListBox");
+                    int end = GarsaNex.PAW.Converters.Word.WordConverter.WordApp.Selection.End;
+                    walk.Add(Selected(panel) + list.SelectedIndex + (list.SelectedIndex >= 0 && links[list.SelectedIndex] == end ? " selected" : ""));
+                    if (Selected(panel) == "LinksAnotherFile") question = Installation.Find<TextBox>(Checkpoint(panel), "lblQuestion").Text;
+                    Click(panel, "btnNextTask");
+                }
+            });
+            Assert.Equal(new[] { "LinksDisplayText-1", "LinksDisplayText0 selected", "LinksDisplayText1 selected", "LinksAnotherFile-1", "LinksAnotherFile0 selected", "LinksAnotherFile1 selected" }, walk);
+            Assert.Equal("Are you sure it links or embed another file?", question);
+        }
+
+        /// <summary>A paragraph with a label and a legacy text form field (status text, maximum length).</summary>
+        private static string FormText(string label, string status, int maxLength = 0)
+        {
+            return "<w:p><w:r><w:t xml:space=\"preserve\">" + label + " </w:t></w:r><w:r><w:fldChar w:fldCharType=\"begin\"><w:ffData><w:name w:val=\"" + label.Replace(" ", "") +
+                "\"/><w:enabled/><w:statusText w:type=\"text\" w:val=\"" + status + "\"/><w:textInput>" + (maxLength > 0 ? "<w:maxLength w:val=\"" + maxLength + "\"/>" : "") +
+                "</w:textInput></w:ffData></w:fldChar></w:r><w:r><w:instrText xml:space=\"preserve\"> FORMTEXT </w:instrText></w:r><w:r><w:fldChar w:fldCharType=\"separate\"/></w:r>" +
+                "<w:r><w:t xml:space=\"preserve\">     </w:t></w:r><w:r><w:fldChar w:fldCharType=\"end\"/></w:r></w:p>";
+        }
+
+        [Fact]
+        public void DuplicateLabelsAndHeadingsListsTheRepeatedOnes()
+        {
+            string[] headings = null, fields = null;
+            string docx = MakeDocx(P("Summary", "Heading1") + P("Details", "Heading2") + P("Text") + P("Details", "Heading2") +
+                FormText("Name", "Your name") + FormText("Email", "Your email") + FormText("Name again", "Your name"));
+            WithPanel(docx, "Content Preparation", new[] { "DuplicateLabelsandHeadings" }, (panel, data) =>
+            {
+                Assert.Equal("DuplicateLabelsandHeadings", Selected(panel));
+                headings = Installation.Find<ListBox>(Checkpoint(panel), "headingListBox").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                fields = Installation.Find<ListBox>(Checkpoint(panel), "FormsListBox").Items.Cast<object>().Select(i => ((GarsaNex.PAW.Converters.Word.WordFieldInfo)i).HelpText).ToArray();
+            });
+            Assert.Equal(new[] { "heading 2 (PDF tag: )", "heading 2 (PDF tag: )" }, headings);
+            Assert.Equal(new[] { "Your name", "Your name" }, fields);
+        }
+
+        [Fact]
+        public void FormSizeListsTheFormFieldsWithTheirSize()
+        {
+            string[] sizes = null;
+            WithPanel(MakeDocx(FormText("Name", "Your name", 20) + FormText("Email", "Your email")), "Section 508", new[] { "FormSize" }, (panel, data) =>
+            {
+                Assert.Equal("FormSize", Selected(panel));
+                sizes = Installation.Find<ListBox>(Checkpoint(panel), "lstFromControls").Items.Cast<GarsaNex.PAW.Converters.Word.WordFieldInfo>()
+                    .Select(f => f.Width + "x" + f.Height + " " + f.Unit + " max " + f.MaxFieldLength).ToArray();
+            });
+            // Width and height in points as the stand-in lays the fields out (the rest of the label's line, one line high).
+            Assert.Equal(new[] { "438x14 Points max 20", "432x14 Points max 0" }, sizes);
         }
     }
 }
