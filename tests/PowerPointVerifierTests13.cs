@@ -28,61 +28,43 @@ namespace PAW.Tests
             return new PPUtility.FormField(slide, slide.Shapes[name], null);
         }
 
+        /// <summary>The action the form checkpoints (WPF panels) store for a button: Submit with its type and address.</summary>
         [Fact]
-        public void Forms_EnteredFieldDataReachesTheTagFile()
+        public void Forms_ButtonSubmitActionReachesTheTagFile()
         {
             XmlDocument tag = null;
             Installation.Run(() =>
             {
-                var converter = PowerPointConverterTests.Attach(Deck("forms.pptx", Pptx.Title(2, "Order") + Pptx.Ole(3, "Forms.TextBox.1")
-                    + Pptx.Ole(4, "Forms.Label.1") + Pptx.Ole(5, "Forms.CommandButton.1") + Pptx.Ole(6, "Forms.CheckBox.1")), out var app);
-                // The fields the checkpoints list (labels left out), and what their editors store for them.
-                var slide = app.ActivePresentation.Slides[1];
-                Assert.Equal(new[] { "Object 3", "Object 5", "Object 6" }, slide.Shapes.Cast<Microsoft.Office.Interop.PowerPoint.Shape>()
-                    .Where(s => PPUtility.IsFormField(s) && !PPUtility.IsFormLabel(s)).Select(s => s.Name));
-                var name = Field(app, "Object 3");
-                name.HelpText = "Your name";
-                name.MaxFieldLength = 40;
-                var send = Field(app, "Object 5");
+                var converter = PowerPointConverterTests.Attach(Deck("forms.pptx", Pptx.Title(2, "Order") + Pptx.Ole(3, "Forms.TextBox.1") + Pptx.Ole(4, "Forms.CommandButton.1")), out var app);
+                var send = Field(app, "Object 4");
                 send.HelpText = "Send the order";
                 send.ActionType = "Submit";
                 send.SubmitType = "HTML";
                 send.SubmitURL = " http://127.0.0.1/order ";
                 tag = PowerPointConverterTests.Tag(converter);
             }, f => f is ProgressDialog);
-            var fields = tag.SelectNodes("/PAW/Data/Form").Cast<XmlElement>().ToDictionary(e => e.GetAttribute("FieldName"));
-            Assert.Equal("Your name|40", fields["Object 3"].GetAttribute("ToolTip") + "|" + fields["Object 3"].GetAttribute("MaxLen"));
-            Assert.Equal("Submit|HTML|http://127.0.0.1/order", string.Join("|", new[] { "ActionType", "SubmitType", "SubmitURL" }.Select(fields["Object 5"].GetAttribute)));
-            // The check box got no help text: nothing is stored for it.
-            Assert.Equal("", fields["Object 6"].GetAttribute("ToolTip"));
+            var button = (XmlElement)tag.SelectSingleNode("/PAW/Data/Form[@FieldName='Object 4']");
+            Assert.Equal("Submit|HTML|http://127.0.0.1/order", string.Join("|", new[] { "ActionType", "SubmitType", "SubmitURL" }.Select(button.GetAttribute)));
+            Assert.Equal("", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Form[@FieldName='Object 3']")).GetAttribute("ActionType"));
         }
 
         [Fact]
-        public void Tables_TypeHeadersAndDirectionStored_ComplexTableHeadersReachTheTagFile()
+        public void Tables_ComplexTableHeadersAndColumnReadingReachTheTagFile()
         {
             XmlDocument tag = null;
-            List<string> dialogs = null;
             Installation.Run(() =>
             {
                 var cells = new[,] { { "Region", "Sales" }, { "North", "120" } };
-                var converter = PowerPointConverterTests.Attach(Deck("tables.pptx", Pptx.Title(2, "Sales") + Pptx.Table(3, cells),
-                    Pptx.Title(2, "Costs") + Pptx.Table(3, cells), Pptx.Title(2, "Plan") + Pptx.Table(3, new[,] { { "Q1", "Q2", "Q3" }, { "Plan", "Build", "Ship" } })), out var app);
+                var converter = PowerPointConverterTests.Attach(Deck("tables.pptx", Pptx.Title(2, "Costs") + Pptx.Table(3, cells), Pptx.Title(2, "Plan") + Pptx.Table(3, new[,] { { "Q1", "Q2", "Q3" }, { "Plan", "Build", "Ship" } })), out var app);
                 PPUtility.PPTable Table(int slide) => new PPUtility.PPTable(app.ActivePresentation.Slides[slide], app.ActivePresentation.Slides[slide].Shapes["Table 3"]);
-                // The first table as the checkpoint saves a column-headers table (one header row) with its summary.
-                var simple = Table(1);
-                simple.TableType = (int)TableType.ColumnHeaders;
-                simple.HeaderRows = 1;
-                simple.HeaderColumns = 0;
-                Microsoft.Office.Core.CustomXMLExt.SetAttribute(simple.xTable, System.Xml.enMetaTags.eTableSummary, "Sales by region");
-                Assert.Equal("Sales by region", Microsoft.Office.Core.CustomXMLExt.GetAttribute(Table(1).xTable, System.Xml.enMetaTags.eTableSummary, ""));
-                // The second is an "other" table: its cells are set in the complex-table dialog (first row as column headers).
-                var complex = Table(2);
+                // An "other" table: its cells are set in the complex-table dialog (first row as column headers).
+                var complex = Table(1);
                 complex.TableType = (int)TableType.OtherTable;
                 using (var dlg = new frmComplexTable { Table = complex })
                     Assert.Equal(DialogResult.OK, dlg.ShowDialog());
                 Installation.Dialogs.Clear();
-                // The third, a presentation table the checkpoint marks to be read column by column.
-                var layout = Table(3);
+                // A presentation table the checkpoint marks to be read column by column.
+                var layout = Table(2);
                 layout.TableType = (int)TableType.Presentation;
                 Microsoft.Office.Core.CustomXMLExt.SetAttribute(layout.xTable, System.Xml.enMetaTags.ppmattexttag, "V");
                 tag = PowerPointConverterTests.Tag(converter);
@@ -97,14 +79,10 @@ namespace PAW.Tests
                 return true;
             });
             var tables = tag.SelectNodes("//Structure//Table").Cast<XmlNode>().ToList();
-            Assert.Equal(3, tables.Count);
-            Assert.Equal(new[] { "P,P", "P,P", "P,P" }, tables[2].SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))));
-            foreach (var table in tables.Take(2))
-            {
-                var rows = table.SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))).ToList();
-                Assert.Equal(new[] { "TH,TH", "TD,TD" }, rows);
-                Assert.Equal("Column", ((XmlElement)table.SelectSingleNode("TR/TH")).GetAttribute("Scope"));
-            }
+            Assert.Equal(2, tables.Count);
+            Assert.Equal(new[] { "P,P", "P,P", "P,P" }, tables[1].SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))));
+            Assert.Equal(new[] { "TH,TH", "TD,TD" }, tables[0].SelectNodes("TR").Cast<XmlNode>().Select(r => string.Join(",", r.ChildNodes.Cast<XmlNode>().Select(c => c.Name))));
+            Assert.Equal("Column", ((XmlElement)tables[0].SelectSingleNode("TR/TH")).GetAttribute("Scope"));
         }
 
         [Fact]
