@@ -78,6 +78,7 @@ namespace PAW.Tests
         /// <summary>Each slide: (hidden, shape-tree content).</summary>
         public static string Make(string path, params (bool hidden, string shapes)[] slides)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (var doc = PresentationDocument.Create(path, PresentationDocumentType.Presentation))
             {
                 var pres = doc.AddPresentationPart();
@@ -125,7 +126,6 @@ namespace PAW.Tests
         /// <summary>The deck the jobs run on: title, bullets with a link, table and picture; a hidden slide; a closing slide.</summary>
         internal static string Deck(string name, string bullet = "Revenue grew")
         {
-            Directory.CreateDirectory(Dir);
             return Pptx.Make(Path.Combine(Dir, name),
                 (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, bullet, "See the site|http://example.com/")
                         + Pptx.Table(4, new[,] { { "Region", "Sales" }, { "North", "120" } }) + Pptx.Picture(5, "Company logo")),

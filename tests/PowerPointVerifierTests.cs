@@ -30,7 +30,7 @@ namespace PAW.Tests
                $"<a:latin typeface=\"{font}\"/></a:rPr><a:t>{text}</a:t></a:r></a:p></p:txBody></p:sp>";
 
         static string Deck(string name, params string[] slides)
-            => Pptx.Make(Path.Combine(Directory.CreateDirectory(PowerPointConverterTests.Dir).FullName, name), slides.Select(s => (false, s)).ToArray());
+            => Pptx.Make(Path.Combine(PowerPointConverterTests.Dir, name), slides.Select(s => (false, s)).ToArray());
 
         /// <summary>Appends slide-level XML (transition, timing) to a slide of the written deck.</summary>
         static void AppendToSlide(string path, int slide, string xml)
