@@ -160,6 +160,7 @@ namespace Microsoft.Office.Interop.Word
         Tables Tables { get; }
         Fields Fields { get; }
         FormFields FormFields { get; }
+        ContentControls ContentControls { get; }
         Hyperlinks Hyperlinks { get; }
         Footnotes Footnotes { get; }
         Endnotes Endnotes { get; }
@@ -384,8 +385,14 @@ namespace Microsoft.Office.Interop.Word
         Tables Tables { get; }
     }
 
+    [ComImport, Guid("5B0C1B38-7D4A-5E0F-9C59-6A3B1E2F4D70")]
+    public interface ContentControls : IEnumerable { int Count { get; } }
+
     [ComImport, Guid("3E962199-610A-53F5-ACE0-B439E79E26B6")]
     public interface Rows : IEnumerable { int Count { get; } }
+
+    [ComImport, Guid("F2A2A36B-4B1B-5C8D-9C7E-2D1E8F0A6B31")]
+    public interface Row { Cells Cells { get; } int Index { get; } }
 
     [ComImport, Guid("951BD079-A72B-574E-A7D1-B6B3F6425588")]
     public interface Columns : IEnumerable { int Count { get; } }

@@ -51,6 +51,11 @@ namespace PowerPointStandIn
             }
             part = sp;
             Tree(sp.Slide.CommonSlideData.ShapeTree, slide.ShapeItems, null, new Xf());
+            slide.Transition = sp.Slide.Transition != null;
+            // Shapes an animation of the slide's timing targets.
+            var animated = new HashSet<string>(sp.Slide.Timing?.Descendants<P.ShapeTarget>().Select(t => t.ShapeId?.Value) ?? Enumerable.Empty<string>());
+            foreach (var s in slide.ShapeItems.Items)
+                s.Animated = animated.Contains(s.Id.ToString());
         }
 
         /// <summary>Maps EMU in a group's child space to slide points.</summary>
@@ -92,6 +97,13 @@ namespace PowerPointStandIn
                         bool movie = media.GetFirstChild<A.VideoFromFile>() != null, sound = media.GetFirstChild<A.AudioFromFile>() != null;
                         s = New(into, nv, movie || sound ? O.MsoShapeType.msoMedia : O.MsoShapeType.msoPicture);
                         s.Media = movie ? PP.PpMediaType.ppMediaTypeMovie : sound ? PP.PpMediaType.ppMediaTypeSound : s.Media;
+                        if (pic.BlipFill?.Blip?.Embed?.Value is string embed && part.GetPartById(embed) is ImagePart img)
+                            using (var data = img.GetStream())
+                            using (var copy = new System.IO.MemoryStream())
+                            {
+                                data.CopyTo(copy);
+                                s.ImageData = copy.ToArray();
+                            }
                         (off, ext) = (pic.ShapeProperties?.Transform2D?.Offset, pic.ShapeProperties?.Transform2D?.Extents);
                         if (pic.BlipFill?.SourceRectangle is A.SourceRectangle src && ext != null)
                         {
@@ -105,10 +117,14 @@ namespace PowerPointStandIn
                         var table = gf.Descendants<A.Table>().FirstOrDefault();
                         var ole = gf.Descendants<P.OleObject>().FirstOrDefault();
                         var uri = gf.Graphic?.GraphicData?.Uri?.Value ?? "";
-                        s = New(into, nv, table != null ? O.MsoShapeType.msoTable : uri.EndsWith("/chart") ? O.MsoShapeType.msoChart
+                        // A table put in a content placeholder is a placeholder shape that holds a table.
+                        var gph = gf.NonVisualGraphicFrameProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
+                        s = New(into, nv, table != null ? (gph != null ? O.MsoShapeType.msoPlaceholder : O.MsoShapeType.msoTable) : uri.EndsWith("/chart") ? O.MsoShapeType.msoChart
                             : uri.EndsWith("/diagram") ? O.MsoShapeType.msoSmartArt : O.MsoShapeType.msoEmbeddedOLEObject);
                         s.Chart = s.Type == O.MsoShapeType.msoChart;
                         s.ProgId = ole?.ProgId?.Value;
+                        if (gph != null)
+                            s.Placeholder = PlaceholderType(gph);
                         (off, ext) = (gf.Transform?.Offset, gf.Transform?.Extents);
                         break;
                     case P.GroupShape gs:
@@ -132,7 +148,7 @@ namespace PowerPointStandIn
                 var txBody = el.GetFirstChild<P.TextBody>();
                 if (el is P.Shape)
                     s.Body = Text(s, txBody, s.Placeholder);
-                if (el is P.GraphicFrame gframe && s.Type == O.MsoShapeType.msoTable)
+                if (el is P.GraphicFrame gframe && gframe.Descendants<A.Table>().Any())
                     Table(s, gframe.Descendants<A.Table>().First());
                 if (el is P.GroupShape grp && grp.GroupShapeProperties?.TransformGroup is A.TransformGroup tg)
                 {

@@ -51,6 +51,8 @@ namespace WordStandIn
         public event ApplicationEvents4_DocumentOpenEventHandler DocumentOpen;
     }
 
+    public class WContentControls : Coll<ContentControl>, ContentControls { internal WContentControls() : base(new ContentControl[0]) { } }
+
     public class WDocuments : Coll<Document>, Documents
     {
         internal WDocuments(IEnumerable<Document> d) : base(d) { }
@@ -113,7 +115,7 @@ namespace WordStandIn
         public int Width => (int)Math.Round(r.Width);
         public int Height => (int)Math.Round(r.Height);
         public WRangeType Range => doc.R(r.Story, r.Start, r.End);
-        public WdRectangleType RectangleType => WdRectangleType.wdTextRectangle;
+        public WdRectangleType RectangleType => r.Float != null ? WdRectangleType.wdShapeRectangle : WdRectangleType.wdTextRectangle;
         public Lines Lines => new WLines(r.Lines.Select(l => (Line)new WLine(doc, l, page)));
     }
 
@@ -177,11 +179,13 @@ namespace WordStandIn
         public Tables Tables => Whole().Tables;
         public Fields Fields => Whole().Fields;
         public FormFields FormFields => Whole().FormFields;
+        // Content controls (w:sdt) are not read: the document has none.
+        public ContentControls ContentControls => new WContentControls();
         public Hyperlinks Hyperlinks => Whole().Hyperlinks;
         public Footnotes Footnotes => new WFootnotes(new Footnote[0]);
         public Endnotes Endnotes => new WEndnotes(new Endnote[0]);
         public Lists Lists => new WLists(Main.Paras.Where(p => p.List != null).GroupBy(p => p.List.NumId).Select(g => (List)new WList(this, Main, g.ToList())));
-        public Shapes Shapes => new WShapes(new Shape[0]);
+        public Shapes Shapes => new WShapes(Main.Floats.Select(f => (Shape)new WShape(this, Main, f)));
         public Sections Sections => Whole().Sections;
         public StoryRanges StoryRanges => new WStoryRanges(M.Stories.Values.Select(s => (WRangeType)R(s, 0, s.Length)));
         public TablesOfContents TablesOfContents => new WTablesOfContents(new TableOfContents[0]);
@@ -249,7 +253,14 @@ namespace WordStandIn
         internal WSelection(WRange range) { r = range; }
         internal void Set(WRange range) { r = (WRange)range.Duplicate; }
         public int End { get { return r.End; } set { r.End = value; } }
-        public void Copy() { }
+        /// <summary>Puts the picture the selection holds on the clipboard (as Word copies a selected picture).</summary>
+        public void Copy()
+        {
+            PicM pic = r.S.Pics.FirstOrDefault(p => p.Data != null && p.Start < Math.Max(r.End, r.Start + 1) && p.End > r.Start);
+            if (pic != null)
+                using (var image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(pic.Data)))
+                    System.Windows.Forms.Clipboard.SetImage(new System.Drawing.Bitmap(image));
+        }
         public WRangeType GoTo(ref object What, ref object Which, ref object Count, ref object Name)
         {
             int page = Count is int c ? c : Name != null && int.TryParse(Name.ToString(), out c) ? c : 1;

@@ -46,6 +46,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             _wpfPPAltTextInfo.mlAltText.PreviewKeyDown += this.txtDown_PreviewKeyDown;
 
             _wpfPPAltTextInfo.OCRReferesh.Click += OCRReferesh_Click;
+            _wpfPPAltTextInfo.OCRReferesh.Visibility = System.Windows.Visibility.Visible;
 
             _wpfPPAltTextInfo.mlActualText.TextChanged += mlActualText_MuliLnaguageTextChanged;
             _wpfPPAltTextInfo.mlActualText.KeyDown += mlActualText_MuliLnaguageKeyPressed;
@@ -873,13 +874,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             if (reloadData)
                 LoadData();
 
-            // Hide skips this verifier, Manual always stops on it, and otherwise it stops only
+            // Never skips this verifier, Always always stops on it, and otherwise it stops only
             // when items exist, with the first one selected.
-            if (BrowseMode == VerifierBrowseMode.Hide)
+            if (BrowseMode == VerifierBrowseMode.Never)
             {
                 return false;
             }
-            else if (BrowseMode == VerifierBrowseMode.Manual)
+            else if (BrowseMode == VerifierBrowseMode.Always)
             {
                 return true;
             }
@@ -935,13 +936,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
                 {
                     return false;
                 }
-                // Manual always applies and Hide never does; otherwise any visible tagged figure
+                // Always always applies and Never never does; otherwise any visible tagged figure
                 // or formula, styled shape or image makes it apply.
-                if (BrowseMode == VerifierBrowseMode.Manual)
+                if (BrowseMode == VerifierBrowseMode.Always)
                 {
                     return true;
                 }
-                if (BrowseMode == VerifierBrowseMode.Hide)
+                if (BrowseMode == VerifierBrowseMode.Never)
                 {
                     return false;
                 }

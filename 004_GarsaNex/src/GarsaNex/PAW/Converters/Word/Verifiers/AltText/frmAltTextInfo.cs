@@ -1,6 +1,7 @@
 using GarsaNex.PAW.Common;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 using System;
+using System.Xml;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
@@ -155,6 +156,15 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
                 if (!ValidateItem(lstImages.Items[i] as ShapeInfo)) return false;
             }
             return true;
+        }
+
+        /// <summary>Lists the document's pictures (those without alternative text unless all are shown).</summary>
+        public override void LoadData()
+        {
+            lstData = lstImages;
+            shapes.Clear();
+            shapes.AddRange(ShapeInfo.GetImages(lstImages));
+            LoadImagesToList();
         }
 
         /// <summary>
@@ -618,8 +628,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
             this.Visible = true;
             if (reloadData)
                 LoadData();
-            if (BrowseMode == VerifierBrowseMode.Off) return false;
-            if (BrowseMode == VerifierBrowseMode.Forward) return true;
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip) return false;
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop) return true;
             return lstImages.Items.Count > 0;
         }
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
@@ -6,11 +7,10 @@ using System.Windows.Forms;
 using GarsaNex.PAW.Common;
 using Microsoft.Office.Interop.Word;
 using GarsaNex.PAW.Converters.Word.Verifiers.FormSize.Properties;
-using GarsaNex.PAW.Converters.Word.Verifiers.FormControlsSummary;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
 {
-    [GarsaNex.PAW.Common.Plugin(PluginType.Converter)]
+    [GarsaNex.PAW.Common.Plugin(PluginType.Verifier)]
     public class frmFormSize : GarsaNex.PAW.Common.VerifierBase
     {
         private Button btnApply;
@@ -303,6 +303,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 ocx.Select();
             }
         }
+        /// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
+        public override void LoadData()
+        {
+            lstData = lstFromControls;
+            lstFromControls.Items.Clear();
+            foreach (FormField field in WordConverter.WDoc.FormFields)
+                if (IsSupportedField(field)) LoadFormField(field);
+            foreach (ContentControl contentCtrl in WordConverter.WDoc.ContentControls)
+                if (IsSupportedField(contentCtrl)) LoadContentControl(contentCtrl);
+            foreach (Field field in WordConverter.WDoc.Fields)
+                if (field.Type == WdFieldType.wdFieldOCX) LoadOCXField(field);
+        }
+
         public static bool IsSupportedField(ContentControl contentControl)
         {
             if (contentControl != null)
@@ -442,12 +455,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
             {
                 return false;
             }
-            // In AllErrors mode this verifier never activates. In All mode it always does, even
+            // In AlwaysSkip mode this verifier never activates. In AlwaysStop mode it always does, even
             // with an empty list.
-            if (BrowseMode == VerifierBrowseMode.AllErrors)
+            if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                 return false;
 
-            if (BrowseMode == VerifierBrowseMode.All)
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                 return true;
 
             return lstFromControls.Items.Count > 0;
@@ -473,10 +486,10 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 if (WordConverter.WWin == null)
                     return false;
 
-                if (BrowseMode == VerifierBrowseMode.All)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
 
-                if (BrowseMode == VerifierBrowseMode.AllErrors)
+                if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Fields is a 1-based COM collection, which is why the loop runs from 1 to Count

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.PropertiesForm;
+using static GarsaNex.PAW.Common.PropertiesForm;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
@@ -77,6 +77,18 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
 
             return true;
         }
+        /// <summary>Lists every hyperlink of the document, in document order.</summary>
+        public override void LoadData()
+        {
+            lstData = linksListBox;
+            linksListBox.Items.Clear();
+            foreach (Microsoft.Office.Interop.Word.Hyperlink link in WordConverter.WDoc.Hyperlinks)
+            {
+                HyperLinkInfo hli = new HyperLinkInfo(link, xCheckPoint, linksListBox);
+                hli.listIndex = linksListBox.Items.Add(hli);
+            }
+        }
+
         public override bool Activate(bool reloadData)
         {
             this.Visible = true;
@@ -89,14 +101,14 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
         {
             get
             {
-                // No Word window means the step is not applicable, even in Always mode.
+                // No Word window means the step is not applicable, even in AlwaysStop mode.
                 if (WordConverter.WWin == null)
                     return false;
 
 
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Reached only in OnlyIfApplicable mode. The step then applies only if the

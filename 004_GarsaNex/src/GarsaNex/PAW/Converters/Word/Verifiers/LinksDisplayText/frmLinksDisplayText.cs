@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 
 using GarsaNex.PAW.Common;
-using GarsaNex.PAW.Common.PropertiesForm;
+using static GarsaNex.PAW.Common.PropertiesForm;
 using GarsaNex.PAW.Converters.Word.CommonClasses;
 
 namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
@@ -76,6 +76,18 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
             return true;
         }
 
+        /// <summary>Lists every hyperlink of the document, in document order.</summary>
+        public override void LoadData()
+        {
+            lstData = linksListBox;
+            linksListBox.Items.Clear();
+            foreach (Microsoft.Office.Interop.Word.Hyperlink link in WordConverter.WDoc.Hyperlinks)
+            {
+                HyperLinkInfo hli = new HyperLinkInfo(link, xCheckPoint, linksListBox);
+                hli.listIndex = linksListBox.Items.Add(hli);
+            }
+        }
+
         public override bool Activate(bool reloadData)
         {
             this.Visible = true;
@@ -93,9 +105,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
                     return false;
 
 
-                if (BrowseMode == VerifierBrowseMode.Always)
+                if (BrowseMode == VerifierBrowseMode.AlwaysStop)
                     return true;
-                else if (BrowseMode == VerifierBrowseMode.Never)
+                else if (BrowseMode == VerifierBrowseMode.AlwaysSkip)
                     return false;
 
                 // Only OnlyIfApplicable, the stored default, gets this far, so reading this
