@@ -174,7 +174,7 @@ namespace PAW.Tests
                     Assert.Equal(new[] { "Level A", "Level AA" }, wcag.Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Assert.Equal(new[] { "Color Contrast", "Scanned Images" }, wcag.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
                     TreeNode[] checkpoints = tree.Nodes.Cast<TreeNode>().SelectMany(c => c.Nodes.Cast<TreeNode>()).SelectMany(s => s.Nodes.Cast<TreeNode>()).ToArray();
-                    Assert.Equal(6 + 9, checkpoints.Length);
+                    Assert.Equal(6 + 11, checkpoints.Length);
                     Assert.All(checkpoints, n => Assert.IsAssignableFrom<StandInVerifier>(((Plugin)n.Tag).PluginInterface));
                     Assert.Equal("GarsaNex.PAW.Converters.Word.Checkpoints.ColorContrast.frmCheck", ((Plugin)wcag.Nodes[1].Nodes[0].Tag).Path);
                 }

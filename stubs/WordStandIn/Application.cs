@@ -249,6 +249,8 @@ namespace WordStandIn
         internal WSelection(WRange range) { r = range; }
         internal void Set(WRange range) { r = (WRange)range.Duplicate; }
         public int End { get { return r.End; } set { r.End = value; } }
+        /// <summary>What the selection covers (Selection.Range in Word).</summary>
+        public Range Range => r;
         /// <summary>Puts the picture the selection holds on the clipboard (as Word copies a selected picture).</summary>
         public void Copy()
         {

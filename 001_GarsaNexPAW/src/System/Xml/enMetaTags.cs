@@ -1401,12 +1401,6 @@ namespace System.Xml
         PossLinkText,
         [Description("SubList")]
         SubList,
-        [Description("ST")]
-        ST,
-        [Description("SeDNST")]
-        SeDNST,
-        [Description("SeDNED")]
-        SeDNED,
         [Description("DELETED")]
         DELETED,
         [Description("hasHdrPageTag")]
@@ -1525,6 +1519,12 @@ namespace System.Xml
         END = End,
         [Description("type")]
         TYPE = Type,
+        [Description("type")]
+        ST = Type,
+        [Description("start")]
+        SeDNST = Start,
+        [Description("end")]
+        SeDNED = End,
         [Description("Summary")]
         summary = Summary,
         [Description("Header")]

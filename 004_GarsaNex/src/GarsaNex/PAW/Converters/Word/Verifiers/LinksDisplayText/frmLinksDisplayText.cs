@@ -76,6 +76,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
             return true;
         }
 
+        /// <summary>Lists the document's hyperlinks; the list is the task list the panel steps through.</summary>
+        public override void LoadData()
+        {
+            linksListBox.Items.Clear();
+            foreach (Hyperlink link in WordConverter.WDoc.Hyperlinks)
+            {
+                HyperLinkInfo hli = new HyperLinkInfo(link, xCheckPoint, linksListBox);
+                hli.listIndex = linksListBox.Items.Add(hli);
+            }
+            lstData = linksListBox;
+            SelectCurrentTask();
+        }
+
         public override bool Activate(bool reloadData)
         {
             this.Visible = true;

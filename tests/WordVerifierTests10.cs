@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using GarsaNex.PAW.Common;
+using GarsaNex.PAW.Common.VerifierContainer;
+using GarsaNex.PAW.Converters.Word;
+using Xunit;
+using static PAW.Tests.WordConverterTests;
+
+namespace PAW.Tests
+{
+    /// <summary>
+    /// The Word checkpoints for links, lists, styles, tables of contents, colour use and header/footer
+    /// content, each loaded by the panel from Verifiers.xml and driven on a stand-in document holding what
+    /// it checks.
+    /// </summary>
+    [Collection("Settings.xml")]
+    public class WordVerifierTests10
+    {
+        private static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent> job, bool screenReader = false)
+        {
+            WithConverter(docx, c =>
+            {
+                c.Initialize();
+                if (screenReader)
+                    Utilities.ScreenReaderMode = PropertiesForm.enYesNo.Yes;
+                Globals.SelectedRadioButton = standard;
+                Globals.StatusEvent = (progress, max, message) => { };
+                CheckpointFile.Layout("Verifiers.", bins);
+                using (var panel = new VerifierParent())
+                using (var host = new Form())
+                {
+                    panel.AddClearVerificationListener((s, e) => { });
+                    host.Controls.Add(panel);
+                    host.Show();
+                    panel.Initialize(VerifiersUtility.GetVerificationDataXmlDoc(Path.GetFileName(docx)));
+                    panel.StartVerification();
+                    job(panel);
+                }
+            });
+        }
+
+        private static TreeView Tree(VerifierParent panel) { return Installation.Find<TreeView>(panel, "treVerifiers"); }
+
+        private static string Selected(VerifierParent panel)
+        {
+            string[] path = (Tree(panel).SelectedNode?.Tag as Plugin)?.Path.Split('.');
+            if (path == null) return Tree(panel).SelectedNode?.Text;
+            return path[path.Length - 2];
+        }
+
+        private static VerifierBase Checkpoint(VerifierParent panel) { return (VerifierBase)((Plugin)Tree(panel).SelectedNode.Tag).PluginInterface; }
+
+        private static T Part<T>(VerifierParent panel, string name) where T : Control { return Installation.Find<T>(Checkpoint(panel), name); }
+
+        private static void Click(VerifierParent panel, string button)
+        {
+            Installation.Find<Button>(panel, button).PerformClick();
+            Application.DoEvents();
+        }
+
+        private static string Selection() { return ((WordStandIn.WSelection)WordConverter.WordApp.Selection).Range.Text; }
+
+        private static string Message(VerifierParent panel)
+        {
+            Label message = Part<Label>(panel, "messageLabel");
+            return message.Visible ? message.Text : null;
+        }
+
+        [Fact]
+        public void LinkCheckpointsStepThroughEveryLinkSelectingItWithTheirQuestion()
+        {
+            var walk = new List<string>();
+            string question = null;
+            WithPanel(MakeDocx(Sample() + Link("Again ", "the site")), "WCAG 2.0", new[] { "LinksDisplayText", "LinksAnotherFile" }, panel =>
+            {
+                for (int i = 0; i < 6 && walk.Count < 6; i++)
+                {
+                    walk.Add(Selected(panel) + ":" + Selection());
+                    if (question == null && Selected(panel) == "LinksAnotherFile")
+                        question = Part<TextBox>(panel, "lblQuestion").Text;
+                    Click(panel, "btnNextTask");
+                }
+            }, screenReader: true);
+            Assert.Equal(new[] { "LinksDisplayText:our site", "LinksDisplayText:the site", "LinksAnotherFile:our site", "LinksAnotherFile:the site" }, walk.Take(4));
+            Assert.Equal("Are you sure it links or embed another file?", question);
+        }
+
+        [Fact]
+        public void NavigationLinksWithoutRepeatedLinksShowsItsMessage()
+        {
+            string message = null;
+            int listed = -1;
+            WithPanel(MakeDocx(Sample()), "WCAG 2.0", new[] { "NavigationLinks", "VitalContent" }, panel =>
+            {
+                // The walk skips it (nothing repeats) and stops at the header/footer checkpoint; the user
+                // then picks it in the tree and opens it (double-click shows the checkpoint tab).
+                Assert.Equal("VitalContent", Selected(panel));
+                TabControl tabs = Installation.Find<TabControl>(panel, "tabWorkingArea");
+                tabs.SelectedIndex = 0;
+                Tree(panel).SelectedNode = Tree(panel).SelectedNode.PrevNode;
+                tabs.SelectedIndex = 1;
+                Application.DoEvents();
+                Assert.Equal("NavigationLinks", Selected(panel));
+                message = Message(panel);
+                listed = Part<ListBox>(panel, "lsthyperlinks").Items.Count;
+            });
+            Assert.Equal(0, listed);
+            Assert.Equal(ResourceManager.GetString("MSG_NO_REPEATIVE_LINK"), message);
+        }
+
+        private static IEnumerable<string> Tree(TreeNodeCollection nodes, string indent = "")
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { indent + n.Text }.Concat(Tree(n.Nodes, indent + " ")));
+        }
+
+        [Fact]
+        public void ListBoundriesBuildsTheListTreeFromTheListParagraphs()
+        {
+            string[] tree = null;
+            WithPanel(MakeDocx(P("Shopping") + Item("Bread", 0) + Item("Rye", 1) + Item("Milk", 0) + P("Done.")), "Content Preparation", new[] { "ListBoundries" }, panel =>
+            {
+                Assert.Equal("ListBoundries", Selected(panel));
+                tree = Tree(Part<TreeView>(panel, "tvLists").Nodes).ToArray();
+            });
+            Assert.Equal(new[] { "List", " List Item", "  List", "   List Item", " List Item" }, tree);
+        }
+
+        /// <summary>The document with the heading styles taken out of its style definitions (as Word saves a document that never used them).</summary>
+        private static string WithoutHeadingStyles(string docx)
+        {
+            using (var doc = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, true))
+                foreach (var style in doc.MainDocumentPart.StyleDefinitionsPart.Styles.Elements<DocumentFormat.OpenXml.Wordprocessing.Style>().ToList())
+                    if (style.StyleId.Value.StartsWith("Heading"))
+                        style.Remove();
+            return docx;
+        }
+
+        [Fact]
+        public void StylesListsTheUsedStylesAndWarnsWithoutHeadingStyles()
+        {
+            string[] styles = null;
+            string warning = null;
+            WithPanel(WithoutHeadingStyles(MakeDocx(P("Plain title") + Item("One", 0) + P("Body text."))), "Content Preparation", new[] { "Styles" }, panel =>
+            {
+                Assert.Equal("Styles", Selected(panel));
+                styles = Part<ListBox>(panel, "lstStyles").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                Label message = Part<Label>(panel, "lblMessage");
+                warning = message.Parent.Visible ? message.Text : null;
+            });
+            Assert.Contains("List Paragraph", styles);
+            Assert.Equal(ResourceManager.GetString("MSG_NO_HEADING_STYLES"), warning);
+        }
+    }
+}
