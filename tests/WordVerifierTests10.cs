@@ -154,5 +154,35 @@ namespace PAW.Tests
             Assert.Contains("List Paragraph", styles);
             Assert.Equal(ResourceManager.GetString("MSG_NO_HEADING_STYLES"), warning);
         }
+
+        /// <summary>A TOC field (its code, e.g. \o for headings, \c "Figure" for a table of figures) whose result is one paragraph per entry, indented in twips.</summary>
+        private static string Toc(string code, params string[] entries)
+        {
+            string field = "<w:r><w:fldChar w:fldCharType=\"begin\"/></w:r><w:r><w:instrText xml:space=\"preserve\"> TOC " + code + " </w:instrText></w:r><w:r><w:fldChar w:fldCharType=\"separate\"/></w:r>";
+            return string.Concat(entries.Select((e, i) => "<w:p><w:pPr><w:ind w:left=\"" + e.Split('|')[1] + "\"/></w:pPr>" + (i == 0 ? field : "") +
+                "<w:r><w:t>" + e.Split('|')[0] + "</w:t></w:r></w:p>")) + "<w:p><w:r><w:fldChar w:fldCharType=\"end\"/></w:r></w:p>";
+        }
+
+        [Fact]
+        public void TOCListsTheContentsAndFigureEntriesAndSelectsThem()
+        {
+            string[] tree = null;
+            var selected = new List<string>();
+            string docx = MakeDocx(Toc("\\o \"1-3\" \\h", "Annual Report|0", "Details|240") + Toc("\\h \\c \"Figure\"", "Figure 1 Sales|0") +
+                P("Annual Report", "Heading1") + P("Details", "Heading2") + P("Figure 1 Sales"));
+            WithPanel(docx, "Content Preparation", new[] { "TOC" }, panel =>
+            {
+                Assert.Equal("TOC", Selected(panel));
+                TreeView toc = Part<TreeView>(panel, "tvLists");
+                tree = Tree(toc.Nodes).ToArray();
+                foreach (TreeNode node in new[] { toc.Nodes[0].Nodes[0].Nodes[0].Nodes[0], toc.Nodes[1].Nodes[0] })
+                {
+                    toc.SelectedNode = node;
+                    selected.Add(Selection().TrimEnd('\r'));
+                }
+            }, screenReader: true);
+            Assert.Equal(new[] { "TOC", " TOCI", "  TOC", "   TOCI", "TOC", " TOCI" }, tree);
+            Assert.Equal(new[] { "Details", "Figure 1 Sales" }, selected);
+        }
     }
 }

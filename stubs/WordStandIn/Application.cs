@@ -184,8 +184,10 @@ namespace WordStandIn
         public Shapes Shapes => new WShapes(Main.Floats.Select(f => (Shape)new WShape(this, Main, f)));
         public Sections Sections => Whole().Sections;
         public StoryRanges StoryRanges => new WStoryRanges(M.Stories.Values.Select(s => (WRangeType)R(s, 0, s.Length)));
-        public TablesOfContents TablesOfContents => new WTablesOfContents(new TableOfContents[0]);
-        public TablesOfFigures TablesOfFigures => new WTablesOfFigures(new TableOfFigures[0]);
+        public TablesOfContents TablesOfContents => new WTablesOfContents(Tocs(false).Select(r => (TableOfContents)new WToc(r)));
+        public TablesOfFigures TablesOfFigures => new WTablesOfFigures(Tocs(true).Select(r => (TableOfFigures)new WToc(r)));
+        /// <summary>The results of the TOC fields; those built from captions (\c, \a) are tables of figures.</summary>
+        IEnumerable<WRange> Tocs(bool figures) => Main.Fields.Where(f => f.Type == WdFieldType.wdFieldTOC && (f.Code.Contains("\\c") || f.Code.Contains("\\a")) == figures).Select(f => R(Main, f.Start, f.End));
         public Comments Comments => new WComments(M.Comments);
         public Revisions Revisions => new WRevisions(M.Revisions);
         public OMaths OMaths => new WOMaths(M.OMaths);

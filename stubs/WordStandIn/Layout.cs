@@ -41,6 +41,23 @@ namespace WordStandIn
         readonly DocModel m;
         float y; int page;
 
+        /// <summary>The page's main-text rectangle, cut where a table of contents (a TOC field's result) begins and ends: Word gives it text rectangles of its own.</summary>
+        IEnumerable<RectM> Pieces(RectM main)
+        {
+            var tocs = main.Story.Fields.Where(f => f.Type == WdFieldType.wdFieldTOC).ToList();
+            var groups = new List<List<LineBox>>();
+            int last = -2;
+            foreach (var l in main.Lines)
+            {
+                int key = tocs.FindIndex(f => f.Start <= l.Start && l.Start < f.End);
+                if (key != last) groups.Add(new List<LineBox>());
+                groups.Last().Add(l);
+                last = key;
+            }
+            if (groups.Count < 2) return new[] { main };
+            return groups.Select(g => new RectM { Story = main.Story, Start = g[0].Start, End = g.Last().End, Left = main.Left, Top = g[0].Top, Width = main.Width, Height = g.Last().Top + g.Last().Height - g[0].Top, Lines = g });
+        }
+
         public Layout(DocModel model)
         {
             m = model;
@@ -63,7 +80,7 @@ namespace WordStandIn
             // Only the primary header and footer are laid out; they repeat on every page.
             AddRepeating(WdStoryType.wdPrimaryHeaderStory, true);
             AddRepeating(WdStoryType.wdPrimaryFooterStory, false);
-            foreach (var pm in Pages) { pm.Rects.Insert(pm.Rects.Count(r => r.Story.Type != WdStoryType.wdPrimaryFooterStory), pm.Main); }
+            foreach (var pm in Pages) { pm.Rects.InsertRange(pm.Rects.Count(r => r.Story.Type != WdStoryType.wdPrimaryFooterStory), Pieces(pm.Main)); }
             foreach (var pm in Pages)
             {
                 var header = pm.Rects.FirstOrDefault(r => r.Story.Type == WdStoryType.wdPrimaryHeaderStory);

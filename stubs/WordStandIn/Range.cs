@@ -489,6 +489,14 @@ namespace WordStandIn
     }
 
     public class WTablesOfContents : Coll<TableOfContents>, TablesOfContents { internal WTablesOfContents(IEnumerable<TableOfContents> c) : base(c) { } }
+    /// <summary>A table of contents or of figures: the range of its field's result.</summary>
+    public class WToc : TableOfContents, TableOfFigures
+    {
+        readonly WRange r;
+        internal WToc(WRange range) { r = range; }
+        public WRangeType Range => r;
+        public void UpdatePageNumbers() { }
+    }
     public class WTablesOfFigures : Coll<TableOfFigures>, TablesOfFigures { internal WTablesOfFigures(IEnumerable<TableOfFigures> c) : base(c) { } }
     public class WComments : Coll<int>, Comments { internal WComments(int n) : base(Enumerable.Range(1, n)) { } }
     public class WRevisions : Coll<int>, Revisions { internal WRevisions(int n) : base(Enumerable.Range(1, n)) { } }
