@@ -184,5 +184,64 @@ namespace PAW.Tests
             Assert.Equal(new[] { "TOC", " TOCI", "  TOC", "   TOCI", "TOC", " TOCI" }, tree);
             Assert.Equal(new[] { "Details", "Figure 1 Sales" }, selected);
         }
+    
+        private const string PageBreak = "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>";
+
+        [Fact]
+        public void UseColorListsThePagesUsingColourAndItsFilterShowsThemGrey()
+        {
+            string[] pages = null;
+            System.Drawing.Color preview = System.Drawing.Color.Empty;
+            string docx = MakeDocx(P("Plain words.") + PageBreak + "<w:p><w:r><w:rPr><w:color w:val=\"FF0000\"/></w:rPr><w:t>Overdue items are red.</w:t></w:r></w:p>" + PageBreak + P("More plain words."));
+            WithPanel(docx, "WCAG 2.0", new[] { "UseColor" }, panel =>
+            {
+                Assert.Equal("UseColor", Selected(panel));
+                pages = Part<ListBox>(panel, "lstPages").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                // The grey preview of a red area: a red window under the filter, which captures the screen there.
+                using (var red = new Form { BackColor = System.Drawing.Color.Red, FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(0, 0, 500, 500) })
+                {
+                    red.Show();
+                    Application.DoEvents();
+                    Part<Button>(panel, "btnShowFilter").PerformClick();
+                    Form filter = Application.OpenForms.OfType<GarsaNex.PAW.Converters.Word.Verifiers.UseColor.UseColorFilter>().Single();
+                    Assert.Equal(ResourceManager.GetString("MSG_BW_FILTER_INFO"), Installation.Find<Label>(filter, "lblInfo").Text);
+                    Installation.Find<Label>(filter, "lblInfo").Visible = false;
+                    filter.Location = new System.Drawing.Point(100, 100);
+                    Application.DoEvents();
+                    using (var shot = new System.Drawing.Bitmap(300, 300))
+                    {
+                        filter.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, 300, 300));
+                        preview = shot.GetPixel(150, 150);
+                    }
+                    filter.Close();
+                }
+            });
+            Assert.Equal(new[] { ResourceManager.GetString("MSG_PAGE") + " 2" }, pages);
+            Assert.Equal(76, preview.R);
+            Assert.Equal(preview.R, preview.G);
+            Assert.Equal(preview.R, preview.B);
+        }
+
+        [Fact]
+        public void VitalContentListsHeaderAndFooterOnceAndAVitalOneIsNoArtifact()
+        {
+            string[] listed = null;
+            var tag = new XmlDocument();
+            WithPanel(MakeDocx(P("First page.") + PageBreak + P("Second page.")), "WCAG 2.0", new[] { "VitalContent" }, panel =>
+            {
+                Assert.Equal("VitalContent", Selected(panel));
+                ListBox list = Part<ListBox>(panel, "VitalContentListBox");
+                listed = list.Items.Cast<object>().Select(i => i.ToString().Trim()).ToArray();
+                list.SelectedIndex = 0;
+                Part<CheckBox>(panel, "chbIsVitalContent").Checked = true;
+                using (var pd = Progress())
+                    ((WordConverter)Globals.CONVERTER).TagDocument(pd);
+                tag.Load(Globals.TempDocName + ".tag");
+            });
+            Assert.Equal(new[] { "Report header", "Report footer" }, listed);
+            Assert.Equal(2, tag.SelectNodes("/PAW/Data/Header").Count);
+            Assert.Empty(tag.SelectNodes("/PAW/Data/Header[@PageArtifact]").Cast<XmlNode>());
+            Assert.Equal(2, tag.SelectNodes("/PAW/Data/Footer[@PageArtifact='yes']").Count);
+        }
     }
 }

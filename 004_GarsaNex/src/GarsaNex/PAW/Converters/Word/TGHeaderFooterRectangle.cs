@@ -187,7 +187,9 @@ namespace GarsaNex.PAW.Converters.Word
         // Page artifacts lie outside the reading order, so start and end are both 0.
         structureNode.SetXMLAttributeValue(enMetaTags.Start, "0");
         structureNode.SetXMLAttributeValue(enMetaTags.End, "0");
-        structureNode.SetXMLAttributeValue(enMetaTags.PageArtifact, "yes");
+        // Text the user marked vital (VitalContent checkpoint) stays content, not a page artifact.
+        if (rect.GetMetaAtt(enMetaTags.IsVitalContent) != bool.TrueString)
+            structureNode.SetXMLAttributeValue(enMetaTags.PageArtifact, "yes");
         structureNode.SetXMLAttributeValue(enMetaTags.PrintOrder, PrintOrder.ToString());
         AddDataNode(structureNode, null, false);
         return true;
