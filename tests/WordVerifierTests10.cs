@@ -243,5 +243,37 @@ namespace PAW.Tests
             Assert.Empty(tag.SelectNodes("/PAW/Data/Header[@PageArtifact]").Cast<XmlNode>());
             Assert.Equal(2, tag.SelectNodes("/PAW/Data/Footer[@PageArtifact='yes']").Count);
         }
+    
+        /// <summary>
+        /// StyleMapping's form is WPF (not run here): what it does with a choice, handing the style's tag and
+        /// bookmark flag to the mapper, saves the style map, and the converter then tags that style's
+        /// paragraphs with the chosen tag and a bookmark.
+        /// </summary>
+        [Fact]
+        public void StyleMappingChoiceIsSavedAndUsedByTheTagging()
+        {
+            string original = GarsaNex.PAW.Common.Properties.Settings.Default.StyleMap;
+            string docx = MakeDocx(P("Intro text.") + P("Key point", "Callout") + P("More text."));
+            using (var doc = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, true))
+                doc.MainDocumentPart.StyleDefinitionsPart.Styles.AppendChild(new DocumentFormat.OpenXml.Wordprocessing.Style(
+                    "<w:style xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" w:type=\"paragraph\" w:styleId=\"Callout\"><w:name w:val=\"Callout\"/><w:basedOn w:val=\"Normal\"/></w:style>"));
+            try
+            {
+                Styles2PDFMapper.SetTagForStyle("Callout", "H2", true);
+                var saved = new XmlDocument();
+                saved.LoadXml(GarsaNex.PAW.Common.Properties.Settings.Default.StyleMap);
+                XmlElement map = (XmlElement)saved.SelectSingleNode("//map[@style='Callout']");
+                Assert.Equal("H2", map.GetAttribute("pdftag"));
+                Assert.Equal("yes", map.GetAttribute("bookmark"));
+                XmlNode node = Tag(docx).SelectSingleNode("/PAW/Structure/Document/H2");
+                Assert.Equal("Key point", node?.Attributes["bookmark"]?.Value);
+            }
+            finally
+            {
+                GarsaNex.PAW.Common.Properties.Settings.Default.StyleMap = original;
+                GarsaNex.PAW.Common.Properties.Settings.Default.Save();
+                Styles2PDFMapper.Reload();
+            }
+        }
     }
 }

@@ -357,7 +357,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
             public TagInfo(XmlNode xTag)
             {
                 Style = xTag.GetXMLAttributeValue(enMetaTags.Style) ?? "";
-                Tag = xTag.GetXMLAttributeValue(enMetaTags.Tag);
+                Tag = xTag.GetXMLAttributeValue(enMetaTags.PDFTag);
                 // The bookmark is on only when the attribute reads "yes", ignoring case; a missing
                 // attribute means off.
                 Bookmark = xTag.GetXMLAttributeValue(enMetaTags.Bookmark) != null && xTag.GetXMLAttributeValue(enMetaTags.Bookmark).ToLower() == "yes";
@@ -525,7 +525,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
                         styleMapXmlDoc.DocumentElement.AppendChild(map);
                     }
                     map.SetXMLAttributeValue(enMetaTags.Style, ti.Style);
-                    map.SetXMLAttributeValue(enMetaTags.Tag, ti.Tag);
+                    map.SetXMLAttributeValue(enMetaTags.PDFTag, ti.Tag);
                     // The bookmark attribute is only written as "yes", never cleared, so turning a
                     // bookmark off is not recorded in the saved XML.
                     if (ti.Bookmark)
