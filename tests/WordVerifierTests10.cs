@@ -77,15 +77,15 @@ namespace PAW.Tests
             string question = null;
             WithPanel(MakeDocx(Sample() + Link("Again ", "the site")), "WCAG 2.0", new[] { "LinksDisplayText", "LinksAnotherFile" }, panel =>
             {
-                for (int i = 0; i < 6 && walk.Count < 6; i++)
+                for (int i = 0; i < 4; i++)
                 {
+                    if (i > 0)
+                        Click(panel, "btnNextTask");
                     walk.Add(Selected(panel) + ":" + Selection());
-                    if (question == null && Selected(panel) == "LinksAnotherFile")
-                        question = Part<TextBox>(panel, "lblQuestion").Text;
-                    Click(panel, "btnNextTask");
                 }
+                question = Part<TextBox>(panel, "lblQuestion").Text;
             }, screenReader: true);
-            Assert.Equal(new[] { "LinksDisplayText:our site", "LinksDisplayText:the site", "LinksAnotherFile:our site", "LinksAnotherFile:the site" }, walk.Take(4));
+            Assert.Equal(new[] { "LinksDisplayText:our site", "LinksDisplayText:the site", "LinksAnotherFile:our site", "LinksAnotherFile:the site" }, walk);
             Assert.Equal("Are you sure it links or embed another file?", question);
         }
 
