@@ -193,7 +193,7 @@ namespace PAW.Tests
                     Assert.Equal(new[] { "Section 508" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                     panel.ResetTasksAndStartOver();
                     var verifiers = tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => (VerifierBase)((Plugin)n.Tag).PluginInterface).ToList();
-                    Assert.Equal(2, verifiers.Count);
+                    Assert.Equal(3, verifiers.Count);
                     Assert.All(verifiers, v => Assert.False(v.Resetting));
                 }
             });

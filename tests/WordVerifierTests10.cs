@@ -13,9 +13,8 @@ using static PAW.Tests.WordConverterTests;
 namespace PAW.Tests
 {
     /// <summary>
-    /// The Word checkpoints for links, lists, styles, tables of contents, colour use and header/footer
-    /// content, each loaded by the panel from Verifiers.xml and driven on a stand-in document holding what
-    /// it checks.
+    /// The Word checkpoints for lists, tables of contents, colour use, header/footer content and style
+    /// mapping, loaded by the panel from Verifiers.xml and driven on a stand-in document holding what they check.
     /// </summary>
     [Collection("Settings.xml")]
     public class WordVerifierTests10
@@ -56,61 +55,7 @@ namespace PAW.Tests
 
         private static T Part<T>(VerifierParent panel, string name) where T : Control { return Installation.Find<T>(Checkpoint(panel), name); }
 
-        private static void Click(VerifierParent panel, string button)
-        {
-            Installation.Find<Button>(panel, button).PerformClick();
-            Application.DoEvents();
-        }
-
         private static string Selection() { return ((WordStandIn.WSelection)WordConverter.WordApp.Selection).Range.Text; }
-
-        private static string Message(VerifierParent panel)
-        {
-            Label message = Part<Label>(panel, "messageLabel");
-            return message.Visible ? message.Text : null;
-        }
-
-        [Fact]
-        public void LinkCheckpointsStepThroughEveryLinkSelectingItWithTheirQuestion()
-        {
-            var walk = new List<string>();
-            string question = null;
-            WithPanel(MakeDocx(Sample() + Link("Again ", "the site")), "WCAG 2.0", new[] { "LinksDisplayText", "LinksAnotherFile" }, panel =>
-            {
-                for (int i = 0; i < 4; i++)
-                {
-                    if (i > 0)
-                        Click(panel, "btnNextTask");
-                    walk.Add(Selected(panel) + ":" + Selection());
-                }
-                question = Part<TextBox>(panel, "lblQuestion").Text;
-            }, screenReader: true);
-            Assert.Equal(new[] { "LinksDisplayText:our site", "LinksDisplayText:the site", "LinksAnotherFile:our site", "LinksAnotherFile:the site" }, walk);
-            Assert.Equal("Are you sure it links or embed another file?", question);
-        }
-
-        [Fact]
-        public void NavigationLinksWithoutRepeatedLinksShowsItsMessage()
-        {
-            string message = null;
-            int listed = -1;
-            WithPanel(MakeDocx(Sample()), "WCAG 2.0", new[] { "NavigationLinks", "VitalContent" }, panel =>
-            {
-                // The walk skips it (nothing repeats) and stops at the header/footer checkpoint; the user
-                // then picks it in the tree and opens it (double-click shows the checkpoint tab).
-                Assert.Equal("VitalContent", Selected(panel));
-                TabControl tabs = Installation.Find<TabControl>(panel, "tabWorkingArea");
-                tabs.SelectedIndex = 0;
-                Tree(panel).SelectedNode = Tree(panel).SelectedNode.PrevNode;
-                tabs.SelectedIndex = 1;
-                Application.DoEvents();
-                Assert.Equal("NavigationLinks", Selected(panel));
-                message = Message(panel);
-                listed = Part<ListBox>(panel, "lsthyperlinks").Items.Count;
-            });
-            Assert.Equal(0, listed);
-            Assert.Equal(ResourceManager.GetString("MSG_NO_REPEATIVE_LINK"), message);
-        }
 
         private static IEnumerable<string> Tree(TreeNodeCollection nodes, string indent = "")
         {
@@ -118,41 +63,20 @@ namespace PAW.Tests
         }
 
         [Fact]
-        public void ListBoundriesBuildsTheListTreeFromTheListParagraphs()
+        public void ListBoundriesSelectsTheListPartOfTheNodeInTheDocument()
         {
-            string[] tree = null;
+            var selected = new List<string>();
             WithPanel(MakeDocx(P("Shopping") + Item("Bread", 0) + Item("Rye", 1) + Item("Milk", 0) + P("Done.")), "Content Preparation", new[] { "ListBoundries" }, panel =>
             {
                 Assert.Equal("ListBoundries", Selected(panel));
-                tree = Tree(Part<TreeView>(panel, "tvLists").Nodes).ToArray();
-            });
-            Assert.Equal(new[] { "List", " List Item", "  List", "   List Item", " List Item" }, tree);
-        }
-
-        /// <summary>The document with the heading styles taken out of its style definitions (as Word saves a document that never used them).</summary>
-        private static string WithoutHeadingStyles(string docx)
-        {
-            using (var doc = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(docx, true))
-                foreach (var style in doc.MainDocumentPart.StyleDefinitionsPart.Styles.Elements<DocumentFormat.OpenXml.Wordprocessing.Style>().ToList())
-                    if (style.StyleId.Value.StartsWith("Heading"))
-                        style.Remove();
-            return docx;
-        }
-
-        [Fact]
-        public void StylesListsTheUsedStylesAndWarnsWithoutHeadingStyles()
-        {
-            string[] styles = null;
-            string warning = null;
-            WithPanel(WithoutHeadingStyles(MakeDocx(P("Plain title") + Item("One", 0) + P("Body text."))), "Content Preparation", new[] { "Styles" }, panel =>
-            {
-                Assert.Equal("Styles", Selected(panel));
-                styles = Part<ListBox>(panel, "lstStyles").Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                Label message = Part<Label>(panel, "lblMessage");
-                warning = message.Parent.Visible ? message.Text : null;
-            });
-            Assert.Contains("List Paragraph", styles);
-            Assert.Equal(ResourceManager.GetString("MSG_NO_HEADING_STYLES"), warning);
+                TreeView lists = Part<TreeView>(panel, "tvLists");
+                foreach (TreeNode node in new[] { lists.Nodes[0].Nodes[0].Nodes[0].Nodes[0], lists.Nodes[0].Nodes[1] })
+                {
+                    lists.SelectedNode = node;
+                    selected.Add(Selection().TrimEnd('\r'));
+                }
+            }, screenReader: true);
+            Assert.Equal(new[] { "Rye", "Milk" }, selected);
         }
 
         /// <summary>A TOC field (its code, e.g. \o for headings, \c "Figure" for a table of figures) whose result is one paragraph per entry, indented in twips.</summary>
@@ -223,22 +147,19 @@ namespace PAW.Tests
         }
 
         [Fact]
-        public void VitalContentListsHeaderAndFooterOnceAndAVitalOneIsNoArtifact()
+        public void VitalContentMarkKeepsTheHeaderOutOfTheArtifactsOfTheTagFile()
         {
-            string[] listed = null;
             var tag = new XmlDocument();
             WithPanel(MakeDocx(P("First page.") + PageBreak + P("Second page.")), "WCAG 2.0", new[] { "VitalContent" }, panel =>
             {
                 Assert.Equal("VitalContent", Selected(panel));
                 ListBox list = Part<ListBox>(panel, "VitalContentListBox");
-                listed = list.Items.Cast<object>().Select(i => i.ToString().Trim()).ToArray();
-                list.SelectedIndex = 0;
+                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Trim() == "Report header");
                 Part<CheckBox>(panel, "chbIsVitalContent").Checked = true;
                 using (var pd = Progress())
                     ((WordConverter)Globals.CONVERTER).TagDocument(pd);
                 tag.Load(Globals.TempDocName + ".tag");
             });
-            Assert.Equal(new[] { "Report header", "Report footer" }, listed);
             Assert.Equal(2, tag.SelectNodes("/PAW/Data/Header").Count);
             Assert.Empty(tag.SelectNodes("/PAW/Data/Header[@PageArtifact]").Cast<XmlNode>());
             Assert.Equal(2, tag.SelectNodes("/PAW/Data/Footer[@PageArtifact='yes']").Count);

@@ -1519,12 +1519,6 @@ namespace System.Xml
         END = End,
         [Description("type")]
         TYPE = Type,
-        [Description("type")]
-        ST = Type,
-        [Description("start")]
-        SeDNST = Start,
-        [Description("end")]
-        SeDNED = End,
         [Description("Summary")]
         summary = Summary,
         [Description("Header")]
@@ -1533,6 +1527,13 @@ namespace System.Xml
         tableLinkedHeaders = HeaderIDs,
         [Description("IsVitalContent")]
         VitalContent = IsVitalContent,
+        // The list tree the Lists checkpoint reads from MSWordUtility.AddList's markup.
+        [Description("start")]
+        SeDNST = Start,
+        [Description("end")]
+        SeDNED = End,
+        [Description("type")]
+        ST = Type,
         // The complex-table editor's cell records, read by the table tagger (TGTable): tableCaption "yes"
         // marks a header cell and tableCell "yes" a caption (as the editor reads them back).
         [Description("Range")]

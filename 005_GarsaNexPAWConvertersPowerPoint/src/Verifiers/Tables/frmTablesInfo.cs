@@ -1,13 +1,12 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using PPUtility = GarsaNex.PAW.Converters.PowerPoint.Utility;
+using PPUtility = GarsaNex.PAW.Converters.PowerPoint.PPUtility;
 
 using PPInterop = Microsoft.Office.Interop.PowerPoint;
 
 using Utility = GarsaNex.PAW.Common.Utilities;
 using ResourceManager = GarsaNex.PAW.Common.ResourceManager;
-using IOUtility = GarsaNex.PAW.Common.IOUtilities;
 
 
 using GarsaNex.PAW.Common;
@@ -333,8 +332,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
                // If no linearize value is stored, horizontal is the default. Vertical is checked
                // only for an explicit "V", and any other stored value leaves both options
                // unchecked.
-               _frmTables.rb_Linearize_Horzintally.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, "H") == "H");
-               _frmTables.rb_LineraizeVertically.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, "H") == "V");
+               _frmTables.rb_Linearize_Horzintally.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, "H") == "H");
+               _frmTables.rb_LineraizeVertically.IsChecked = (Microsoft.Office.Core.CustomXMLExt.GetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, "H") == "V");
 
                 // Passing false keeps the stored header counts instead of resetting them to the
                 // type's defaults.
@@ -398,7 +397,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
 
                 // A null IsChecked counts as false, so any state other than checked is stored as
                 // "V".
-                Microsoft.Office.Core.CustomXMLExt.SetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders, _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
+                Microsoft.Office.Core.CustomXMLExt.SetAttribute(tbl.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag, _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
 
             }
             catch (Exception ex)
@@ -761,7 +760,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
                 // A failed step is recorded on the checkpoint as not done before the wizard leaves
                 // it.
                 System.Xml.XMLExtensions.SetXMLAttributeValue(xCheckPoint, System.Xml.enMetaTags.eStatus, "no");
-                xCheckPoint.Attributes.RemoveNamedItem(System.Xml.enMetaTags.eIsToc.ToString());
+                System.Xml.XMLExtensions.DeleteAttribute(xCheckPoint, System.Xml.enMetaTags.eIsToc);
                 return false;
             }
 
@@ -828,7 +827,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
             // The status attribute is removed only while tables remain to be checked, so an
             // unfinished step does not keep an old status.
             if (!bLast)
-                xCheckPoint.Attributes.RemoveNamedItem(System.Xml.enMetaTags.eStatus.ToString());
+                System.Xml.XMLExtensions.DeleteAttribute(xCheckPoint, System.Xml.enMetaTags.eStatus);
 
             return !bLast;
         }
@@ -993,7 +992,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
         /// </summary>
         private void rb_Linearize_Horzintally_CheckedChanged(object sender, EventArgs e)
         {
-            Microsoft.Office.Core.CustomXMLExt.SetAttribute(SelectedTable.TableInfo.xTable, System.Xml.enMetaTags.ePAWTableLinearizeHeaders,  _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
+            Microsoft.Office.Core.CustomXMLExt.SetAttribute(SelectedTable.TableInfo.xTable, System.Xml.enMetaTags.ppmattexttag,  _frmTables.rb_Linearize_Horzintally.IsChecked ?? default(bool) ? "H" : "V");
         }
     }
 }

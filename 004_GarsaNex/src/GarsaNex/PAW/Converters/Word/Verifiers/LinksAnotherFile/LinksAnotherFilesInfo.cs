@@ -77,17 +77,16 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
 
             return true;
         }
-        /// <summary>Lists the document's hyperlinks; the list is the task list the panel steps through.</summary>
+        /// <summary>Lists every hyperlink of the document, in document order.</summary>
         public override void LoadData()
         {
+            lstData = linksListBox;
             linksListBox.Items.Clear();
-            foreach (Hyperlink link in WordConverter.WDoc.Hyperlinks)
+            foreach (Microsoft.Office.Interop.Word.Hyperlink link in WordConverter.WDoc.Hyperlinks)
             {
                 HyperLinkInfo hli = new HyperLinkInfo(link, xCheckPoint, linksListBox);
                 hli.listIndex = linksListBox.Items.Add(hli);
             }
-            lstData = linksListBox;
-            SelectCurrentTask();
         }
 
         public override bool Activate(bool reloadData)
