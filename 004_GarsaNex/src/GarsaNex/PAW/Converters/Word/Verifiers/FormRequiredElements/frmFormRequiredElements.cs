@@ -387,6 +387,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 		/// Content controls in text frames are never supported. Among the types, only text, rich
 		/// text, combo box, drop-down list and group controls are.
 		/// </summary>
+		/// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
+		public override void LoadData()
+		{
+			lstData = lstFromControls;
+			lstFromControls.Items.Clear();
+			foreach (Microsoft.Office.Interop.Word.FormField field in WordConverter.WDoc.FormFields)
+				if (IsSupportedField(field)) LoadFormField(field);
+			foreach (Microsoft.Office.Interop.Word.ContentControl contentCtrl in WordConverter.WDoc.ContentControls)
+				if (IsSupportedField(contentCtrl)) LoadContentControl(contentCtrl);
+			foreach (Microsoft.Office.Interop.Word.Field field in WordConverter.WDoc.Fields)
+				if (field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) LoadOCXField(field);
+		}
+
 		public static bool IsSupportedField(Microsoft.Office.Interop.Word.ContentControl contentControl)
 		{
 			if (contentControl != null )
@@ -594,15 +607,15 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 		}
 
 		/// <summary>
-		/// The activation check counts only legacy FormFields, so a document with only content
-		/// controls or ActiveX fields returns false even when they are listed.
+		/// The step is shown only when the document has fields to list: legacy form fields,
+		/// content controls or form controls.
 		/// </summary>
 		public override bool Activate(bool reloadData)
 		{
 			Visible = true;
 			if (reloadData == true) LoadData();
 
-			if (WordConverter.WDoc.FormFields.Count == 0)
+			if (lstFromControls.Items.Count == 0)
             {
                 return false;
             }

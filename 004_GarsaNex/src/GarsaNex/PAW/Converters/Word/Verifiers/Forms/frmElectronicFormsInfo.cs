@@ -335,6 +335,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
         /// building-block galleries are rejected explicitly; any type not in the list falls through
         /// to false.
         /// </summary>
+        /// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
+        public override void LoadData()
+        {
+            lstData = lstFromControls;
+            lstFromControls.Items.Clear();
+            foreach (Microsoft.Office.Interop.Word.FormField field in WordConverter.WDoc.FormFields)
+                if (IsSupportedField(field)) LoadFormField(field);
+            foreach (Microsoft.Office.Interop.Word.ContentControl contentCtrl in WordConverter.WDoc.ContentControls)
+                if (IsSupportedField(contentCtrl)) LoadContentControl(contentCtrl);
+            foreach (Microsoft.Office.Interop.Word.Field field in WordConverter.WDoc.Fields)
+                if (field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) LoadOCXField(field);
+        }
+
         public static bool IsSupportedField(Microsoft.Office.Interop.Word.ContentControl contentControl)
         {
 
@@ -517,8 +530,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
         }
         
         /// <summary>
-        /// The step is shown only when the document has legacy form fields. With zero form fields
-        /// it returns false even if OCX fields or content controls were loaded.
+        /// The step is shown only when the document has fields to list: legacy form fields,
+        /// content controls or form controls.
         /// </summary>
         public override bool Activate(bool reloadData)
         {
@@ -527,7 +540,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             {
                 LoadData();
             }
-            if (WordConverter.WDoc.FormFields.Count == 0)
+            if (lstFromControls.Items.Count == 0)
             {
                 return false;
             }
