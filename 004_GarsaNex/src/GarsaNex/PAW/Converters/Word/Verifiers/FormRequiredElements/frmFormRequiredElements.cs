@@ -383,10 +383,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 		}
 
 		
-		/// <summary>
-		/// Content controls in text frames are never supported. Among the types, only text, rich
-		/// text, combo box, drop-down list and group controls are.
-		/// </summary>
 		/// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
 		public override void LoadData()
 		{
@@ -400,6 +396,10 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 				if (field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) LoadOCXField(field);
 		}
 
+		/// <summary>
+		/// Content controls in text frames are never supported. Among the types, only text, rich
+		/// text, combo box, drop-down list and group controls are.
+		/// </summary>
 		public static bool IsSupportedField(Microsoft.Office.Interop.Word.ContentControl contentControl)
 		{
 			if (contentControl != null )

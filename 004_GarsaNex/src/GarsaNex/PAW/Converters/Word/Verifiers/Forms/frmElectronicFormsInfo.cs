@@ -330,11 +330,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             // Select field after loading data.
             wfi.Select();
         }
-        /// <summary>
-        /// A content control in a text-frame story is never supported. Among the types,
-        /// building-block galleries are rejected explicitly; any type not in the list falls through
-        /// to false.
-        /// </summary>
         /// <summary>Lists the document's supported form fields, content controls and form controls.</summary>
         public override void LoadData()
         {
@@ -348,6 +343,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
                 if (field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) LoadOCXField(field);
         }
 
+        /// <summary>
+        /// A content control in a text-frame story is never supported. Among the types,
+        /// building-block galleries are rejected explicitly; any type not in the list falls through
+        /// to false.
+        /// </summary>
         public static bool IsSupportedField(Microsoft.Office.Interop.Word.ContentControl contentControl)
         {
 
