@@ -320,5 +320,27 @@ namespace PAW.Tests
             // Width and height in points as the stand-in lays the fields out (the rest of the label's line, one line high).
             Assert.Equal(new[] { "438x14 Points max 20", "432x14 Points max 0" }, sizes);
         }
+
+        /// <summary>A table cell whose text has the given colour on the given fill (hex RGB).</summary>
+        private static string ColouredCell(string text, string colour, string fill)
+        {
+            return "<w:tc><w:tcPr><w:tcW w:w=\"3000\" w:type=\"dxa\"/><w:shd w:val=\"clear\" w:color=\"auto\" w:fill=\"" + fill + "\"/></w:tcPr><w:p><w:r><w:rPr><w:color w:val=\"" + colour +
+                "\"/></w:rPr><w:t>" + text + "</w:t></w:r></w:p></w:tc>";
+        }
+
+        [Fact]
+        public void ColorContrastListsTheTableCellsWhoseColoursFailTheContrastRatio()
+        {
+            string[] listed = null;
+            string table = "<w:tbl><w:tblPr><w:tblW w:w=\"6000\" w:type=\"dxa\"/></w:tblPr><w:tblGrid><w:gridCol w:w=\"3000\"/><w:gridCol w:w=\"3000\"/></w:tblGrid>" +
+                "<w:tr>" + ColouredCell("Faint", "BBBBBB", "FFFFFF") + ColouredCell("Clear", "000000", "FFFFFF") + "</w:tr>" +
+                "<w:tr>" + ColouredCell("Dark", "333333", "000080") + ColouredCell("Bright", "FFFF00", "000080") + "</w:tr></w:tbl>";
+            WithPanel(MakeDocx(P("Figures") + table + P("End")), "WCAG 2.0", new[] { "ColorContrast" }, (panel, data) =>
+            {
+                Assert.Equal("ColorContrast", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lstStyles").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+            });
+            Assert.Equal(new[] { "Faint", "Dark" }, listed);
+        }
     }
 }

@@ -230,7 +230,14 @@ namespace WordStandIn
     }
 
     public class WTables : Coll<Table>, Tables { internal WTables(IEnumerable<Table> c) : base(c) { } }
-    public class WRows : Coll<int>, Rows { internal WRows(int n) : base(Enumerable.Range(1, n)) { } }
+    public class WRows : Coll<Row>, Rows { internal WRows(IEnumerable<Row> r) : base(r) { } }
+    public class WRow : Row
+    {
+        readonly WDocument doc; readonly Story s; readonly RowM r; readonly int index;
+        internal WRow(WDocument d, Story st, RowM row, int i) { doc = d; s = st; r = row; index = i; }
+        public Cells Cells => new WCells(r.Cells.Select(c => (Cell)new WCell(doc, s, c)));
+        public int Index => index;
+    }
     public class WColumns : Coll<int>, Columns { internal WColumns(int n) : base(Enumerable.Range(1, n)) { } }
     public class WCells : Coll<Cell>, Cells { internal WCells(IEnumerable<Cell> c) : base(c) { } }
 
@@ -244,7 +251,7 @@ namespace WordStandIn
         public void Select() { ((WRange)Range).Select(); }
         public Shading Shading { get; } = new WShading();
         public Borders Borders { get; set; } = new WBorders();
-        public Rows Rows => new WRows(t.Rows.Count);
+        public Rows Rows => new WRows(t.Rows.Select((r, i) => (Row)new WRow(doc, s, r, i + 1)));
         public Columns Columns => new WColumns(t.Cols);
         public Tables Tables => new WTables(s.Tables.Where(x => x.Parent != null && x.Parent.Table == t).Select(x => (Table)new WTable(doc, s, x)));
     }
