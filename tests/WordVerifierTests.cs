@@ -342,5 +342,19 @@ namespace PAW.Tests
             });
             Assert.Equal(new[] { "Faint", "Dark" }, listed);
         }
+
+        [Fact]
+        public void UseColorListsThePagesThatUseColour()
+        {
+            string[] listed = null;
+            string red = "<w:p><w:r><w:t xml:space=\"preserve\">Status: </w:t></w:r><w:r><w:rPr><w:color w:val=\"FF0000\"/></w:rPr><w:t>late</w:t></w:r></w:p>";
+            string pageBreak = "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>";
+            WithPanel(MakeDocx(P("Plain first page") + pageBreak + red + pageBreak + P("Plain last page")), "WCAG 2.0", new[] { "UseColor" }, (panel, data) =>
+            {
+                Assert.Equal("UseColor", Selected(panel));
+                listed = Installation.Find<ListBox>(Checkpoint(panel), "lstPages").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+            });
+            Assert.Equal(new[] { ResourceManager.GetString("MSG_PAGE") + " 2" }, listed);
+        }
     }
 }

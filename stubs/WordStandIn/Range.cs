@@ -204,7 +204,8 @@ namespace WordStandIn
         public float Size { get { return f.Size; } set { runs.ForEach(r => r.Size = value); } }
         public int Bold { get { return f.Bold ? -1 : 0; } set { runs.ForEach(r => r.Bold = value != 0); } }
         public int Italic { get { return f.Italic ? -1 : 0; } set { runs.ForEach(r => r.Italic = value != 0); } }
-        public WdColor Color { get { return (WdColor)f.Color; } set { runs.ForEach(r => r.Color = (int)value); } }
+        // A range whose runs differ in colour answers wdUndefined, as Word does.
+        public WdColor Color { get { return runs.Select(r => r.Color).Distinct().Count() > 1 ? (WdColor)WdConstants.wdUndefined : (WdColor)f.Color; } set { runs.ForEach(r => r.Color = (int)value); } }
         public WdColor UnderlineColor { get; set; } = WdColor.wdColorAutomatic;
         public WdColor DiacriticColor { get; set; } = WdColor.wdColorAutomatic;
         public Shading Shading { get; } = new WShading();
