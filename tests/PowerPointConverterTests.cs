@@ -120,10 +120,10 @@ namespace PAW.Tests
     [Collection("Settings.xml")]
     public class PowerPointConverterTests
     {
-        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "paw-ppt-tests");
+        internal static readonly string Dir = Path.Combine(Path.GetTempPath(), "paw-ppt-tests");
 
         /// <summary>The deck the jobs run on: title, bullets with a link, table and picture; a hidden slide; a closing slide.</summary>
-        private static string Deck(string name, string bullet = "Revenue grew")
+        internal static string Deck(string name, string bullet = "Revenue grew")
         {
             Directory.CreateDirectory(Dir);
             return Pptx.Make(Path.Combine(Dir, name),
@@ -135,7 +135,7 @@ namespace PAW.Tests
 
         /// <summary>Opens the deck in the stand-in and attaches the converter as the add-in does (factory, validation,
         /// working file name, preparation).</summary>
-        private static IDocumentConverter Attach(string pptx, out PowerPointApp app)
+        internal static IDocumentConverter Attach(string pptx, out PowerPointApp app)
         {
             app = new PowerPointApp();
             app.Open(pptx);
@@ -166,7 +166,7 @@ namespace PAW.Tests
             Assert.DoesNotContain(Installation.Dialogs, d => d != "PDF");
         }
 
-        private static XmlDocument Tag(IDocumentConverter converter)
+        internal static XmlDocument Tag(IDocumentConverter converter)
         {
             var fa = new log4net.Appender.FileAppender { File = "/tmp/ppt.log", Layout = new log4net.Layout.PatternLayout("%message%newline%exception") };
             fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa);

@@ -15,7 +15,7 @@ namespace PowerPointStandIn
         readonly Pres pres;
         internal readonly ShapeList ShapeItems;
         internal SlideImpl MasterSlide;
-        internal bool Hidden;
+        internal bool Hidden, Transition;
         internal string LayoutName = "", LayoutType;
         internal readonly int SlideId;
 
@@ -37,7 +37,7 @@ namespace PowerPointStandIn
             : LayoutType == "obj" || LayoutType == "tx" ? PP.PpSlideLayout.ppLayoutText : PP.PpSlideLayout.ppLayoutCustom;
         public PP.SlideShowTransition SlideShowTransition => this;
         O.MsoTriState PP.SlideShowTransition.Hidden => Reader.Tri(Hidden);
-        public PP.PpEntryEffect EntryEffect => PP.PpEntryEffect.ppEffectNone;
+        public PP.PpEntryEffect EntryEffect => Transition ? PP.PpEntryEffect.ppEffectCut : PP.PpEntryEffect.ppEffectNone;
         public PP.Application Application => pres.App;
         internal Pres Presentation => pres;
         public void Select() => pres.App.Window.CurrentSlide = SlideIndex;
@@ -165,6 +165,7 @@ namespace PowerPointStandIn
         internal PP.PpMediaType Media = PP.PpMediaType.ppMediaTypeOther;
         internal O.MsoAutoShapeType AutoShape = O.MsoAutoShapeType.msoShapeRectangle;
         internal ShapeImpl[,] Cells;
+        internal byte[] ImageData;
 
         public ShapeImpl(ShapeList owner, int id, string name, O.MsoShapeType type)
         {
@@ -185,7 +186,8 @@ namespace PowerPointStandIn
         public O.MsoTriState Visible => Reader.Tri(!Hidden);
         public O.MsoShapeType Type { get; internal set; }
         public O.MsoTriState HasTextFrame => Reader.Tri(Body != null);
-        public PP.TextFrame TextFrame => Body == null ? null : this;
+        /// <summary>Every shape answers with a frame; one that holds no text has no text.</summary>
+        public PP.TextFrame TextFrame => this;
         public PP.TextFrame2 TextFrame2 => Body == null ? null : this;
         public O.MsoTriState HasTable => Reader.Tri(Cells != null);
         public PP.Table Table => Cells == null ? null : this;
@@ -196,7 +198,9 @@ namespace PowerPointStandIn
         public string AlternativeText { get; set; } = "";
         public PP.OLEFormat OLEFormat => ProgId == null ? null : this;
         public string ProgID => ProgId;
-        public object Object => null;
+        FormControl control;
+        /// <summary>An ActiveX form control ("Forms.*") answers with its properties; other objects with none.</summary>
+        public object Object => control ?? (control = ProgId != null && ProgId.StartsWith("Forms.") ? new FormControl { Name = Name, Width = Width, Height = Height } : null);
         public PP.TextEffectFormat TextEffect => Body == null || Body.Text.Length == 0 ? null : this;
         public string FontName => Body.RunAt(0).Font;
         public string Text => Body.Text;
@@ -265,7 +269,7 @@ namespace PowerPointStandIn
         // Text frame (PowerPoint's TextFrame and TextFrame2 over one body)
         public PP.TextRange TextRange => Body.All();
         O.TextRange2 PP.TextFrame2.TextRange => Body.All();
-        public O.MsoTriState HasText => Reader.Tri(Body.Text.Length > 0);
+        public O.MsoTriState HasText => Reader.Tri(Body != null && Body.Text.Length > 0);
         public O.MsoTextOrientation Orientation { get => Body.Orientation; set => Body.Orientation = value; }
         public float MarginTop => Body.MarginTop;
         public O.ThreeDFormat ThreeD => this;
@@ -288,6 +292,18 @@ namespace PowerPointStandIn
                 if (s != null && !s.Hidden)
                     yield return s;
         }
+    }
+
+    /// <summary>The properties of an ActiveX form control that callers read by name (plain defaults).</summary>
+    public class FormControl
+    {
+        public string Name { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+        public int MaxLength { get; set; }
+        public string Text { get; set; } = "";
+        public string Caption { get; set; } = "";
+        public bool Value { get; set; }
     }
 
     class CellImpl : PP.Cell
