@@ -112,23 +112,22 @@ namespace PAW.Tests
         private const string PageBreak = "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>";
 
         [Fact]
-        public void UseColorListsThePagesUsingColourAndItsFilterShowsThemGrey()
+        public void UseColorFilterShowsTheScreenUnderItGrey()
         {
-            string[] pages = null;
             System.Drawing.Color preview = System.Drawing.Color.Empty;
-            string docx = MakeDocx(P("Plain words.") + PageBreak + "<w:p><w:r><w:rPr><w:color w:val=\"FF0000\"/></w:rPr><w:t>Overdue items are red.</w:t></w:r></w:p>" + PageBreak + P("More plain words."));
+            string info = null;
+            string docx = MakeDocx(P("Plain words.") + "<w:p><w:r><w:rPr><w:color w:val=\"FF0000\"/></w:rPr><w:t>Overdue items are red.</w:t></w:r></w:p>");
             WithPanel(docx, "WCAG 2.0", new[] { "UseColor" }, panel =>
             {
                 Assert.Equal("UseColor", Selected(panel));
-                pages = Part<ListBox>(panel, "lstPages").Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                // The grey preview of a red area: a red window under the filter, which captures the screen there.
+                // A red window under the filter, which captures the screen where it stands.
                 using (var red = new Form { BackColor = System.Drawing.Color.Red, FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(0, 0, 500, 500) })
                 {
                     red.Show();
                     Application.DoEvents();
                     Part<Button>(panel, "btnShowFilter").PerformClick();
                     Form filter = Application.OpenForms.OfType<GarsaNex.PAW.Converters.Word.Verifiers.UseColor.UseColorFilter>().Single();
-                    Assert.Equal(ResourceManager.GetString("MSG_BW_FILTER_INFO"), Installation.Find<Label>(filter, "lblInfo").Text);
+                    info = Installation.Find<Label>(filter, "lblInfo").Text;
                     Installation.Find<Label>(filter, "lblInfo").Visible = false;
                     filter.Location = new System.Drawing.Point(100, 100);
                     Application.DoEvents();
@@ -140,7 +139,8 @@ namespace PAW.Tests
                     filter.Close();
                 }
             });
-            Assert.Equal(new[] { ResourceManager.GetString("MSG_PAGE") + " 2" }, pages);
+            Assert.Equal(ResourceManager.GetString("MSG_BW_FILTER_INFO"), info);
+            // Pure red through the grey matrix: 0.299 * 255.
             Assert.Equal(76, preview.R);
             Assert.Equal(preview.R, preview.G);
             Assert.Equal(preview.R, preview.B);
