@@ -41,7 +41,7 @@ namespace WordStandIn
         readonly DocModel m;
         float y; int page;
 
-        /// <summary>The page's main-text rectangle, cut where a table of contents (a TOC field's result) begins and ends: Word gives it text rectangles of its own.</summary>
+        /// <summary>The page's main-text rectangle, cut where a table of contents (a TOC field's result) begins and ends, so the table has text rectangles of its own (the TOC checkpoint looks for one inside it).</summary>
         IEnumerable<RectM> Pieces(RectM main)
         {
             var tocs = main.Story.Fields.Where(f => f.Type == WdFieldType.wdFieldTOC).ToList();
