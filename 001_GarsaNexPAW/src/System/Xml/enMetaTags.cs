@@ -1532,8 +1532,8 @@ namespace System.Xml
         SeDNST = Start,
         [Description("end")]
         SeDNED = End,
-        [Description("ListText")]
-        ST = ListText,
+        [Description("type")]
+        ST = Type,
         // The complex-table editor's cell records, read by the table tagger (TGTable): tableCaption "yes"
         // marks a header cell and tableCell "yes" a caption (as the editor reads them back).
         [Description("Range")]
