@@ -183,6 +183,7 @@ namespace PAW.Tests
 
         [Theory]
         [InlineData(false)]
+        [InlineData(true)]
         public void GeneratePdfFromThePaneWritesATaggedPdf(bool powerPoint)
         {
             string pdf = Path.Combine(Path.GetTempPath(), "AddinTest.pdf");

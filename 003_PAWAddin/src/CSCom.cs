@@ -253,7 +253,7 @@ namespace PAW_Addin
                     }
                     else
                     {
-                        Type exporter = converter.GetType().Assembly.GetTypes().First(t => typeof(IMsoDocExporter).IsAssignableFrom(t));
+                        Type exporter = VerifierParent.LoadableTypes(converter.GetType().Assembly).First(t => typeof(IMsoDocExporter).IsAssignableFrom(t));
                         converter.GeneratePDF(pdfFile, Activator.CreateInstance(exporter, p), p);
                     }
                     if (!p.IsAborting)

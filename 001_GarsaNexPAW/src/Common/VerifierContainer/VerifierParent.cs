@@ -83,7 +83,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
         /// The types of a converter assembly that load. Where the WPF assemblies are missing (Mono),
         /// the WPF panel classes fail to load and the checkpoints are found among the others.
         /// </summary>
-        internal static Type[] LoadableTypes(System.Reflection.Assembly assembly)
+        public static Type[] LoadableTypes(System.Reflection.Assembly assembly)
         {
             try { return assembly.GetTypes(); }
             catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
