@@ -321,7 +321,7 @@ namespace PAW.Tests
         }
 
         [Fact]
-        public void TaggingRulesForHeadingsHeaderRowsListLevelsAndPageArtifacts()
+        public void TaggingRulesForHeadingsHeaderRowsListLevelsAndArtifacts()
         {
             XmlDocument tag = Tag(MakeDocx(P("Title", "Heading1") + P("Section", "Heading2") + P("Detail", "Heading3") +
                 Table(new[] { "Year", "Sales" }, new[] { "Unit", "Euro" }, new[] { "2024", "10" }) +

@@ -1055,12 +1055,8 @@ namespace System.Xml
         PageArtifact,
         [Description("PageCount")]
         PageCount,
-        [Description("PageHeightPoints")]
-        PageHeightPoints,
         [Description("PageLabel")]
         PageLabel,
-        [Description("PageWidthPoints")]
-        PageWidthPoints,
         [Description("PaginationPattern")]
         PaginationPattern,
         [Description("PaginationPatternRegEx")]
@@ -1155,8 +1151,6 @@ namespace System.Xml
         linkAltText,
         [Description("modBottom")]
         modBottom,
-        [Description("pageColor")]
-        pageColor,
         [Description("pg")]
         pg,
         [Description("pleading")]
@@ -1361,6 +1355,13 @@ namespace System.Xml
         nHdrCols = HeadColumns,
         [Description("GenerateVerificationData")]
         linearizeAll = GenerateVerificationData,
+        // Page metadata: TGPage writes the page's size and background colour, TGSorter reads them back.
+        [Description("PageWidth")]
+        PageWidthPoints = PageWidth,
+        [Description("PageHeight")]
+        PageHeightPoints = PageHeight,
+        [Description("BackgroundColor")]
+        pageColor = BackgroundColor,
         // Used by the Word and the PowerPoint converters.
         [Description("Alt")]
         Alt = xmlcursor + 1,
