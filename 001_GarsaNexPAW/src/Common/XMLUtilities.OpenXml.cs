@@ -69,7 +69,7 @@ namespace GarsaNex.PAW.Common
 
         /// <summary>
         /// One style id per character of a span's WordOpenXML (a run's w:rStyle, else its paragraph's w:pStyle;
-        /// a paragraph mark takes the paragraph's). Null when the characters found do not match text/count.
+        /// a paragraph or cell mark takes the paragraph's). Null when the characters found do not match text/count.
         /// </summary>
         public static string[] TryBuildCharStyleIdMap(string spanOpenXml, string text, int count)
         {
@@ -92,7 +92,8 @@ namespace GarsaNex.PAW.Common
                         for (int i = 0; i < n; i++) ids.Add(style);
                     }
                 }
-                if (ids.Count < text.Length && text[ids.Count] == '\r')
+                // The paragraph mark, and in a table cell the end-of-cell mark, take the paragraph's style.
+                while (ids.Count < text.Length && (text[ids.Count] == '\r' || text[ids.Count] == '\a'))
                     ids.Add(pStyle);
             }
             return (ids.Count == count && ids.Count == text.Length) ? ids.ToArray() : null;
