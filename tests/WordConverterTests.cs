@@ -225,7 +225,7 @@ namespace PAW.Tests
             var spans = data.SelectNodes("Span[@dataType='text']").Cast<XmlNode>().Select(n => Attr(n, "text").Trim()).ToList();
             Assert.Equal(new[] { "Annual Report", "Intro text of the report.", "Details", "Name", "Value", "Alpha", "One",
                 "First item", "Nested item", "Second item", "See", "Closing words." }, spans);
-            Assert.Equal("Company logo", Attr(data.SelectSingleNode("Figure"), "altText"));
+            Assert.Equal("Company logo", Attr(data.SelectSingleNode("Figure"), "XPalinAltText"));
             XmlNode link = tag.SelectSingleNode("/PAW/HyperLinks/Link");
             Assert.Equal("http://example.com/", Attr(link, "address"));
             Assert.Equal("our site", Attr(link, "text"));
@@ -265,12 +265,16 @@ namespace PAW.Tests
             var root = reader.Catalog.GetAsDict(iTextSharp.text.pdf.PdfName.Structtreeroot);
             Assert.NotNull(root);
             var tags = new List<string>();
-            Kids(root, tags);
+            var elems = new List<iTextSharp.text.pdf.PdfDictionary>();
+            Kids(root, tags, elems);
             // The structure tree follows the tag file: the document, its headings, table, list.
             Assert.Equal("Document", tags.First());
             Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
             Assert.Contains("TH", tags);
             Assert.Contains("LI", tags);
+            // The picture is a Figure with its alternative text, in reading order after the list, before the last two paragraphs.
+            Assert.Equal(new[] { "Figure", "P", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
+            Assert.Equal("Company logo", elems[tags.IndexOf("Figure")].GetAsString(iTextSharp.text.pdf.PdfName.Alt).ToUnicodeString());
             // The page's text is marked as the content of those elements; header and footer are artifacts.
             string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
             Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
@@ -284,14 +288,15 @@ namespace PAW.Tests
                 Assert.Contains(words, text);
         }
 
-        private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into)
+        private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into, List<iTextSharp.text.pdf.PdfDictionary> elems = null)
         {
             var k = iTextSharp.text.pdf.PdfReader.GetPdfObject(elem.Get(iTextSharp.text.pdf.PdfName.K));
             var list = k is iTextSharp.text.pdf.PdfArray a ? a.ArrayList.Select(iTextSharp.text.pdf.PdfReader.GetPdfObject).ToList() : new List<iTextSharp.text.pdf.PdfObject> { k };
             foreach (var d in list.OfType<iTextSharp.text.pdf.PdfDictionary>().Where(d => d.Get(iTextSharp.text.pdf.PdfName.S) != null))
             {
                 into.Add(iTextSharp.text.pdf.PdfName.DecodeName(d.GetAsName(iTextSharp.text.pdf.PdfName.S).ToString()));
-                Kids(d, into);
+                elems?.Add(d);
+                Kids(d, into, elems);
             }
         }
 

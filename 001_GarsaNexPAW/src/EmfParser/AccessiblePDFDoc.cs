@@ -72,10 +72,22 @@ namespace GarsaNex.PAW.EmfParser
 		/// <summary>
 		/// One structure element per element (role: pdftag, else the element name); elements
 		/// marked artifact="yes" become artifact tags without one, and so do their children.
+		/// The Data section's figures (their ParentID names the element) go in among its children,
+		/// before the first one that starts at or after their end.
 		/// </summary>
 		private void BuildTags(XmlNode xParent, TaggingInfo parent, PdfStructureElement parentElem)
 		{
-			foreach (XmlNode x in xParent.ChildNodes)
+			List<XmlNode> kids = xParent.ChildNodes.Cast<XmlNode>().ToList();
+			string pid = xParent.GetXMLAttributeValue(enMetaTags.ID);
+			if (pid != null)
+				foreach (XmlNode d in m_TagDoc.SelectNodes("/PAW/Data/Figure[@ParentID='" + pid + "']"))
+				{
+					int end;
+					int.TryParse(d.GetXMLAttributeValue(enMetaTags.End), out end);
+					int at = kids.FindIndex(k => k.ParentNode == xParent && int.TryParse(k.GetXMLAttributeValue(enMetaTags.Start), out int s) && s >= end);
+					kids.Insert(at < 0 ? kids.Count : at, d);
+				}
+			foreach (XmlNode x in kids)
 			{
 				if (x.NodeType != XmlNodeType.Element)
 					continue;

@@ -842,6 +842,8 @@ namespace System.Xml
         AltDescription = XPalinAltText,
         [Description("XPalinAltText")]
         AltText = XPalinAltText,
+        [Description("XPalinAltText")]
+        altText = XPalinAltText,
         [Description("CellID")]
         cellId = CellID,
         [Description("Col")]
@@ -1113,8 +1115,6 @@ namespace System.Xml
         UALPageNumber,
         [Description("ZoneType")]
         ZoneType,
-        [Description("altText")]
-        altText,
         [Description("bcolor")]
         bcolor,
         [Description("changeType")]
@@ -1181,7 +1181,7 @@ namespace System.Xml
         table_Merge_Activity,
         [Description("ActualText")]
         ACTUALTEXT = ActualText,
-        [Description("altText")]
+        [Description("XPalinAltText")]
         ALTTEXT = altText,
         [Description("dataType")]
         ELEMENT_TYPE = DataType,
@@ -1195,7 +1195,7 @@ namespace System.Xml
         STORY_TYPE = Type,
         [Description("ShapeID")]
         ShapeId = ShapeID,
-        [Description("altText")]
+        [Description("XPalinAltText")]
         TAG_ALTERNATE_TEXT = altText,
         [Description("bottom")]
         TAG_BOTTOM = Bottom,
