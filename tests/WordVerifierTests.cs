@@ -49,18 +49,20 @@ namespace PAW.Tests
     public class WordVerifierTests
     {
         /// <summary>The panel on the given checkpoints of standard, hosted in a shown form, verification data loaded.</summary>
-        private static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent, XmlDocManager> job)
+        internal static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent, XmlDocManager> job, bool screenReader = false)
         {
             WithConverter(docx, c =>
             {
                 c.Initialize();
+                if (screenReader)
+                    Utilities.ScreenReaderMode = PropertiesForm.enYesNo.Yes;
                 Globals.SelectedRadioButton = standard;
                 Globals.StatusEvent = (progress, max, message) => { };
                 CheckpointFile.Layout("Verifiers.", bins);
                 using (var panel = new VerifierParent())
                 using (var host = new Form())
                 {
-                    // What the add-in's panel host is to do (nothing in 003 does it yet): a listener and the button shown.
+                    // What CSCom does when it opens the pane: a listener and the button shown.
                     panel.AddClearVerificationListener((s, e) => { });
                     panel.ShowVerificationRest = true;
                     host.Controls.Add(panel);
@@ -73,7 +75,7 @@ namespace PAW.Tests
             });
         }
 
-        private static string Selected(VerifierParent panel)
+        internal static string Selected(VerifierParent panel)
         {
             TreeNode node = Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode;
             string[] path = (node?.Tag as Plugin)?.Path.Split('.');
@@ -81,7 +83,7 @@ namespace PAW.Tests
         }
 
         /// <summary>The checkpoint form of the selected node.</summary>
-        private static VerifierBase Checkpoint(VerifierParent panel)
+        internal static VerifierBase Checkpoint(VerifierParent panel)
         {
             return (VerifierBase)((Plugin)Installation.Find<TreeView>(panel, "treVerifiers").SelectedNode.Tag).PluginInterface;
         }

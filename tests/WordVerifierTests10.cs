@@ -9,6 +9,7 @@ using GarsaNex.PAW.Common.VerifierContainer;
 using GarsaNex.PAW.Converters.Word;
 using Xunit;
 using static PAW.Tests.WordConverterTests;
+using static PAW.Tests.WordVerifierTests;
 
 namespace PAW.Tests
 {
@@ -19,39 +20,7 @@ namespace PAW.Tests
     [Collection("Settings.xml")]
     public class WordVerifierTests10
     {
-        private static void WithPanel(string docx, string standard, string[] bins, Action<VerifierParent> job, bool screenReader = false)
-        {
-            WithConverter(docx, c =>
-            {
-                c.Initialize();
-                if (screenReader)
-                    Utilities.ScreenReaderMode = PropertiesForm.enYesNo.Yes;
-                Globals.SelectedRadioButton = standard;
-                Globals.StatusEvent = (progress, max, message) => { };
-                CheckpointFile.Layout("Verifiers.", bins);
-                using (var panel = new VerifierParent())
-                using (var host = new Form())
-                {
-                    panel.AddClearVerificationListener((s, e) => { });
-                    host.Controls.Add(panel);
-                    host.Show();
-                    panel.Initialize(VerifiersUtility.GetVerificationDataXmlDoc(Path.GetFileName(docx)));
-                    panel.StartVerification();
-                    job(panel);
-                }
-            });
-        }
-
         private static TreeView Tree(VerifierParent panel) { return Installation.Find<TreeView>(panel, "treVerifiers"); }
-
-        private static string Selected(VerifierParent panel)
-        {
-            string[] path = (Tree(panel).SelectedNode?.Tag as Plugin)?.Path.Split('.');
-            if (path == null) return Tree(panel).SelectedNode?.Text;
-            return path[path.Length - 2];
-        }
-
-        private static VerifierBase Checkpoint(VerifierParent panel) { return (VerifierBase)((Plugin)Tree(panel).SelectedNode.Tag).PluginInterface; }
 
         private static T Part<T>(VerifierParent panel, string name) where T : Control { return Installation.Find<T>(Checkpoint(panel), name); }
 
@@ -66,7 +35,7 @@ namespace PAW.Tests
         public void ListBoundriesSelectsTheListPartOfTheNodeInTheDocument()
         {
             var selected = new List<string>();
-            WithPanel(MakeDocx(P("Shopping") + Item("Bread", 0) + Item("Rye", 1) + Item("Milk", 0) + P("Done.")), "Content Preparation", new[] { "ListBoundries" }, panel =>
+            WithPanel(MakeDocx(P("Shopping") + Item("Bread", 0) + Item("Rye", 1) + Item("Milk", 0) + P("Done.")), "Content Preparation", new[] { "ListBoundries" }, (panel, _) =>
             {
                 Assert.Equal("ListBoundries", Selected(panel));
                 TreeView lists = Part<TreeView>(panel, "tvLists");
@@ -94,7 +63,7 @@ namespace PAW.Tests
             var selected = new List<string>();
             string docx = MakeDocx(Toc("\\o \"1-3\" \\h", "Annual Report|0", "Details|240") + Toc("\\h \\c \"Figure\"", "Figure 1 Sales|0") +
                 P("Annual Report", "Heading1") + P("Details", "Heading2") + P("Figure 1 Sales"));
-            WithPanel(docx, "Content Preparation", new[] { "TOC" }, panel =>
+            WithPanel(docx, "Content Preparation", new[] { "TOC" }, (panel, _) =>
             {
                 Assert.Equal("TOC", Selected(panel));
                 TreeView toc = Part<TreeView>(panel, "tvLists");
@@ -117,7 +86,7 @@ namespace PAW.Tests
             System.Drawing.Color preview = System.Drawing.Color.Empty;
             string info = null;
             string docx = MakeDocx(P("Plain words.") + "<w:p><w:r><w:rPr><w:color w:val=\"FF0000\"/></w:rPr><w:t>Overdue items are red.</w:t></w:r></w:p>");
-            WithPanel(docx, "WCAG 2.0", new[] { "UseColor" }, panel =>
+            WithPanel(docx, "WCAG 2.0", new[] { "UseColor" }, (panel, _) =>
             {
                 Assert.Equal("UseColor", Selected(panel));
                 // A red window under the filter, which captures the screen where it stands.
@@ -150,7 +119,7 @@ namespace PAW.Tests
         public void VitalContentMarkKeepsTheHeaderOutOfTheArtifactsOfTheTagFile()
         {
             var tag = new XmlDocument();
-            WithPanel(MakeDocx(P("First page.") + PageBreak + P("Second page.")), "WCAG 2.0", new[] { "VitalContent" }, panel =>
+            WithPanel(MakeDocx(P("First page.") + PageBreak + P("Second page.")), "WCAG 2.0", new[] { "VitalContent" }, (panel, _) =>
             {
                 Assert.Equal("VitalContent", Selected(panel));
                 ListBox list = Part<ListBox>(panel, "VitalContentListBox");
