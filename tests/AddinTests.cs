@@ -48,7 +48,7 @@ namespace PAW.Tests
                 Pptx.Make(file, (false, Pptx.Title(2, "Quarterly report") + Pptx.Bullets(3, "Revenue grew")));
             else
                 using (WordprocessingDocument doc = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-                    doc.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Paragraph(new W.Run(new W.Text("Text.")))));
+                    doc.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Paragraph(new W.Run(new W.Text("Text."))), new W.Paragraph(new W.Run(new W.Text("More text.")))));
             Hosted host = new Hosted();
             var root = ((Hierarchy)log4net.LogManager.GetRepository()).Root;
             Installation.Run(() =>
@@ -182,9 +182,10 @@ namespace PAW.Tests
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void GeneratePdfFromThePaneWritesATaggedPdf(bool powerPoint)
+        [InlineData(false, false)]
+        [InlineData(false, true)] // a plain page: one text rectangle, no header or footer
+        [InlineData(true, false)]
+        public void GeneratePdfFromThePaneWritesATaggedPdf(bool powerPoint, bool plain)
         {
             string pdf = Path.Combine(Path.GetTempPath(), "AddinTest.pdf");
             var offered = new List<string>();
@@ -222,7 +223,7 @@ namespace PAW.Tests
                 else
                     return false;
                 return true;
-            }, powerPoint: powerPoint, document: powerPoint ? null : WordConverterTests.MakeDocx(WordConverterTests.Sample()));
+            }, powerPoint: powerPoint, document: powerPoint || plain ? null : WordConverterTests.MakeDocx(WordConverterTests.Sample()));
         }
 
         [Fact]

@@ -3900,7 +3900,7 @@ namespace GarsaNex.PAW.Converters.Word
             // a BGR integer here. Values that cannot be parsed fall back to white.
             for (int i = 1; i <= rectCount; i++)
             {
-                PageRectInfo pageRect = pageRects[i];
+                PageRectInfo pageRect = pageRects[i - 1];
                 if (!pageRect.IsValid) continue;
 
                 //if we have a rectbackcolor then return from here.
