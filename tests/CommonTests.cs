@@ -223,7 +223,11 @@ namespace PAW.Tests
                         panel.Initialize(VerifiersUtility.GetVerificationDataXmlDoc("Report.docx"));
                         panel.StartVerification();
                         Installation.Find<Button>(panel, "btnNextCheckpoint").PerformClick();
-                        panel.GenerateReport(Globals.PageCount);
+                        Installation.Find<Button>(panel, "btnGenerateReport").PerformClick();
+                        panel.ShowVerificationRest = true; // as the add-in shows it, with its listener
+                        panel.AddClearVerificationListener((s, e) => { });
+                        Installation.Find<Button>(panel, "btnClearVerificationData").PerformClick();
+                        Assert.False(Installation.Find<Button>(panel, "btnGenerateReport").Enabled);
                     }
                 }, dialog => SaveAs(dialog, report));
 

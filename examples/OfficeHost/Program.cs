@@ -1,5 +1,5 @@
 // Example host: plays Office for the add-in, as Word or PowerPoint would load it. It lays out what the installer
-// would (registry values, Settings.xml), opens the document of its command line in the Word or PowerPoint stand-in,
+// would (registry values, Settings.xml, the report style sheet), opens the document of its command line in the Word or PowerPoint stand-in,
 // connects the add-in, shows one button per ribbon button of its custom UI and hosts its task pane.
 using System;
 using System.IO;
@@ -49,7 +49,7 @@ namespace OfficeHost
             return 0;
         }
 
-        /// <summary>What the installer leaves: AppFolder (converter DLLs: this folder), VerifiersLocation (data/), WorkingFolder, Settings.xml.</summary>
+        /// <summary>What the installer leaves: AppFolder (converter DLLs: this folder), VerifiersLocation (data/), WorkingFolder, Settings.xml, the report's XSL.</summary>
         private static void Install()
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
@@ -68,6 +68,11 @@ namespace OfficeHost
                 Directory.CreateDirectory(Path.GetDirectoryName(settings));
                 File.Copy(Path.Combine(data, "Settings.xml"), settings);
             }
+            // The report's style sheet, under the name the panel reads (XSLPath uses none of the panel's state, so no panel is built).
+            var panel = (GarsaNex.PAW.Common.VerifierContainer.VerifierParent)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(GarsaNex.PAW.Common.VerifierContainer.VerifierParent));
+            GC.SuppressFinalize(panel);
+            if (!File.Exists(panel.XSLPath))
+                File.Copy(Path.Combine(data, "OfficeHTML.xsl"), panel.XSLPath);
         }
     }
 }

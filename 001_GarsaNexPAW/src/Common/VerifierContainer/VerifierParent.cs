@@ -985,6 +985,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                         treVerifiers.EndUpdate();
                         IVerifier Verifier = GetSelectedVerifier();
                         TriggerChekPointLoad(Verifier);
+                        btnGenerateReport.Enabled = _verificationDataXmlDoc.SelectNodes("//Checkpoint[@Completed]").Count > 0;
                     }
                 }
                 catch { }
@@ -1072,6 +1073,7 @@ namespace GarsaNex.PAW.Common.VerifierContainer
                         treVerifiers.EndUpdate();
                         IVerifier Verifier = GetSelectedVerifier();
                         TriggerChekPointLoad(Verifier);
+                        btnGenerateReport.Enabled = _verificationDataXmlDoc.SelectNodes("//Checkpoint[@Completed]").Count > 0;
                     }
                 }
                 catch { }
