@@ -109,6 +109,8 @@ namespace PAW.Tests
         private static Func<Form, bool> ChooseWcag(List<string> offered) => f =>
         {
             if (f.GetType().Name != "StandardForm") return false;
+            // Both buttons show in full: left unanswered (cancelled) where one lies outside the dialog's client area.
+            if (f.Controls[0].Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Control>().Any(b => !f.ClientRectangle.Contains(f.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))))) return false;
             var choices = f.Controls[0].Controls.OfType<RadioButton>().ToList();
             offered.Add(string.Join(",", choices.Select(r => r.Text + (r.Checked ? "*" : ""))));
             choices.Single(r => r.Text == "WCAG 2.0").Checked = true;

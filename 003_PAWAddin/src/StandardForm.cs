@@ -36,8 +36,9 @@ namespace PAW_Addin
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             choices.FlowDirection = FlowDirection.TopDown;
+            choices.WrapContents = false;
             choices.AutoSize = true;
-            choices.Dock = DockStyle.Fill;
+            choices.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             choices.Padding = new Padding(10);
             foreach (string category in categories)
                 choices.Controls.Add(new RadioButton { Text = category, AutoSize = true, Checked = category == selected });
@@ -45,7 +46,7 @@ namespace PAW_Addin
                 ((RadioButton)choices.Controls[0]).Checked = true;
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
             Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true };
+            FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
             buttons.Controls.AddRange(new Control[] { ok, cancel });
             choices.Controls.Add(buttons);
             Controls.Add(choices);
