@@ -206,9 +206,9 @@ namespace PAW.Tests
                 // Titles and texts as spans of the visible slides (1 and 3, now pages 1 and 2).
                 Assert.Equal(new[] { "Quarterly report|1", "Revenue grew|1", "See the site|1", "Region|1", "Sales|1", "North|1", "120|1", "Summary|2", "Thank you|2" },
                     data.SelectNodes("*[@AT!='']").Cast<XmlElement>().Select(e => e.GetAttribute("AT").Trim() + "|" + e.GetAttribute("pageNo")));
-                // The bulleted body is a list of two items, the closing slide's a list of one.
+                // The bulleted body is a list of two items on page 1, the closing slide's a list of one on page 2.
                 var lists = tag.SelectNodes("/PAW/Structure/Document/L");
-                Assert.Equal(new[] { 2, 1 }, lists.Cast<XmlNode>().Select(l => l.SelectNodes("LI/LBody").Count));
+                Assert.Equal(new[] { "2|1", "1|2" }, lists.Cast<XmlElement>().Select(l => l.SelectNodes("LI/LBody").Count + "|" + l.GetAttribute("pageNo")));
                 // The table with its rows and cells, read from the slide's 2x2 table.
                 Assert.Equal(new[] { 2, 2 }, tag.SelectNodes("//Structure//Table/TR").Cast<XmlNode>().Select(r => r.ChildNodes.Count));
                 // The picture with its alternative text; the link with its address and text.
@@ -258,9 +258,10 @@ namespace PAW.Tests
                 }));
                 var reader = new PdfReader(pdf);
                 Assert.Equal(2, reader.NumberOfPages);
-                // The structure of the .tag: the document, the two lists, the table with its rows.
+                // The structure of the .tag: the document, each slide's title before its list, the table with its rows.
                 var tags = Structure(reader.Catalog.GetAsDict(PdfName.Structtreeroot), new List<string>());
-                Assert.Equal("Document", tags[0]);
+                Assert.Equal(new[] { "Document", "P", "L" }, tags.Take(3));
+                Assert.Equal("P", tags[tags.LastIndexOf("L") - 1]);
                 Assert.Equal(2, tags.Count(t => t == "L"));
                 Assert.Equal(3, tags.Count(t => t == "LI"));
                 Assert.Equal(2, tags.Count(t => t == "TR"));

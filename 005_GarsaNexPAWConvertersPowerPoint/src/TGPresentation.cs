@@ -84,19 +84,19 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 			DataNode = new SortedDataTagsNode(element_Data);
 
 
-			// Metadata and lists must be added after the root node exists, since both append to
-			// it.
+			// Metadata must be added after the root node exists, since it appends to it. Lists are
+			// added by their text frames (AddLists), before the frame's paragraphs.
 			AddDocumentProperties();
-			AddLists();
 			bool doneMasterRead = false;
 			HashSet<string> textMasterTaggedLayout = new HashSet<string>();
 
 			for (int i = 1; i <= Prs.Slides.Count; i++)
 			{
-				pageNo = i;
 				Slide slide = Prs.Slides[i];
 				if (slide.SlideShowTransition.Hidden != MsoTriState.msoTrue)
 				{
+					// One PDF page per visible slide.
+					pageNo++;
 					TGSlide tgSlide = new TGSlide(this, slide);
 					// The master is tagged for the first visible slide whose master has shapes;
 					// afterwards only for empty slides, once per layout name.
@@ -134,11 +134,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 			return true;
 		}
 
-		private void AddLists()
+		/// <summary>Adds the lists of the text frame with this object id.</summary>
+		internal void AddLists(string objectId)
 		{
 			int lcount = PPUtility.ListManager.Lists.Count;
 			for (int i = 0; i < lcount; i++)
-				AddList(PPUtility.ListManager.Lists[i], null);
+				if (PPUtility.ListManager.Lists[i].ObjectID == objectId)
+					AddList(PPUtility.ListManager.Lists[i], null);
 		}
 
 		private void AddList(PPUtility.PPList list, XmlNode parentNode)

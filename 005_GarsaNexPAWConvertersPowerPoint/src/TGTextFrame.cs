@@ -55,6 +55,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         public override bool Tag()
         {
+            // The frame's lists come first, so its paragraphs are placed in them.
+            Taggable root = this;
+            while (root.Parent != null)
+                root = root.Parent;
+            (root as TGPresentation)?.AddLists(ObjectID);
             // Paragraphs are requested by index until one of zero length comes back at the
             // cursor's position. That is treated as reading past the last paragraph.
             int par = 1;
