@@ -212,7 +212,7 @@ namespace PAW.Tests
                 // The table with its rows and cells, read from the slide's 2x2 table.
                 Assert.Equal(new[] { 2, 2 }, tag.SelectNodes("//Structure//Table/TR").Cast<XmlNode>().Select(r => r.ChildNodes.Count));
                 // The picture with its alternative text; the link with its address and text.
-                Assert.Equal("Company logo", ((XmlElement)data.SelectSingleNode("Figure")).GetAttribute("Alt"));
+                Assert.Equal("Company logo", ((XmlElement)data.SelectSingleNode("Figure")).GetAttribute("XPalinAltText"));
                 var link = (XmlElement)tag.SelectSingleNode("/PAW/HyperLinks/Link");
                 Assert.Equal("http://example.com/|See the site", link.GetAttribute("TargetURL") + "|" + link.GetAttribute("text"));
                 // Nothing of the hidden slide.
@@ -230,7 +230,7 @@ namespace PAW.Tests
         }
 
         /// <summary>Structure element names under a structure dictionary, depth first, with their /Alt.</summary>
-        private static List<string> Structure(PdfDictionary elem, List<string> into)
+        private static List<string> Structure(PdfDictionary elem, List<string> into, List<PdfDictionary> elems = null)
         {
             PdfObject k = PdfReader.GetPdfObject(elem.Get(PdfName.K));
             var kids = k is PdfArray a ? a.ArrayList.Select(PdfReader.GetPdfObject).ToList() : new List<PdfObject> { k };
@@ -238,7 +238,8 @@ namespace PAW.Tests
             {
                 var alt = d.GetAsString(PdfName.Alt);
                 into.Add(PdfName.DecodeName(d.GetAsName(PdfName.S).ToString()) + (alt == null ? "" : "=" + alt.ToUnicodeString()));
-                Structure(d, into);
+                elems?.Add(d);
+                Structure(d, into, elems);
             }
             return into;
         }
@@ -259,9 +260,13 @@ namespace PAW.Tests
                 var reader = new PdfReader(pdf);
                 Assert.Equal(2, reader.NumberOfPages);
                 // The structure of the .tag: the document, each slide's title before its list, the table with its rows.
-                var tags = Structure(reader.Catalog.GetAsDict(PdfName.Structtreeroot), new List<string>());
+                var elems = new List<PdfDictionary>();
+                var tags = Structure(reader.Catalog.GetAsDict(PdfName.Structtreeroot), new List<string>(), elems);
                 Assert.Equal(new[] { "Document", "P", "L" }, tags.Take(3));
                 Assert.Equal("P", tags[tags.LastIndexOf("L") - 1]);
+                // The picture with its alternative text in its slide's reading order, before the closing slide; the link's text a Link to its address.
+                Assert.Equal(new[] { "Figure=Company logo", "P", "L" }, tags.SkipWhile(t => !t.StartsWith("Figure")).Take(3));
+                Assert.Equal("http://example.com/", WordConverterTests.LinkUri(elems[tags.IndexOf("Link")]));
                 Assert.Equal(2, tags.Count(t => t == "L"));
                 Assert.Equal(3, tags.Count(t => t == "LI"));
                 Assert.Equal(2, tags.Count(t => t == "TR"));

@@ -388,7 +388,7 @@ namespace PAW.Tests
             }, f => f is ProgressDialog);
             // The text box is a level-2 heading that is bookmarked under its text; the picture carries the alt text.
             Assert.Equal("Milestones", ((XmlElement)tag.SelectSingleNode("/PAW/Structure/Document/H2")).GetAttribute("BookmarkTitle"));
-            Assert.Equal("Timeline of the plan", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Figure")).GetAttribute("Alt"));
+            Assert.Equal("Timeline of the plan", ((XmlElement)tag.SelectSingleNode("/PAW/Data/Figure")).GetAttribute("XPalinAltText"));
         }
 
         /// <summary>What the table checkpoint (WPF panel) stores per table: type, header rows, reading direction.</summary>

@@ -227,7 +227,7 @@ namespace PAW.Tests
                 "First item", "Nested item", "Second item", "See", "Closing words." }, spans);
             Assert.Equal("Company logo", Attr(data.SelectSingleNode("Figure"), "XPalinAltText"));
             XmlNode link = tag.SelectSingleNode("/PAW/HyperLinks/Link");
-            Assert.Equal("http://example.com/", Attr(link, "address"));
+            Assert.Equal("http://example.com/", Attr(link, "TargetURL"));
             Assert.Equal("our site", Attr(link, "text"));
             Assert.Equal("Link", Attr(data.SelectSingleNode("Link"), "pdftag"));
             XmlNode bookmark = tag.SelectSingleNode("/PAW/Bookmarks/bookmark");
@@ -272,9 +272,11 @@ namespace PAW.Tests
             Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
             Assert.Contains("TH", tags);
             Assert.Contains("LI", tags);
-            // The picture is a Figure with its alternative text, in reading order after the list, before the last two paragraphs.
-            Assert.Equal(new[] { "Figure", "P", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
+            // The picture is a Figure with its alternative text, in reading order after the list, before the last two paragraphs;
+            // the link's text is a Link in its paragraph, with a link annotation to its address.
+            Assert.Equal(new[] { "Figure", "P", "Link", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
             Assert.Equal("Company logo", elems[tags.IndexOf("Figure")].GetAsString(iTextSharp.text.pdf.PdfName.Alt).ToUnicodeString());
+            Assert.Equal("http://example.com/", LinkUri(elems[tags.IndexOf("Link")]));
             // The page's text is marked as the content of those elements; header and footer are artifacts.
             string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
             Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
@@ -286,6 +288,16 @@ namespace PAW.Tests
             p.WaitForExit();
             foreach (string words in new[] { "AnnualReport", "Introtextofthereport.", "Alpha", "Nesteditem", "Seeoursite", "Closingwords." })
                 Assert.Contains(words, text);
+        }
+
+        /// <summary>The address of the link annotation that the Link element's OBJR names.</summary>
+        internal static string LinkUri(iTextSharp.text.pdf.PdfDictionary link)
+        {
+            var objr = link.GetAsArray(iTextSharp.text.pdf.PdfName.K).ArrayList.OfType<iTextSharp.text.pdf.PdfDictionary>()
+                .Single(d => new iTextSharp.text.pdf.PdfName("OBJR").Equals(d.GetAsName(iTextSharp.text.pdf.PdfName.TYPE)));
+            var annot = (iTextSharp.text.pdf.PdfDictionary)iTextSharp.text.pdf.PdfReader.GetPdfObject(objr.Get(new iTextSharp.text.pdf.PdfName("Obj")));
+            Assert.Equal(iTextSharp.text.pdf.PdfName.Link, annot.GetAsName(iTextSharp.text.pdf.PdfName.Subtype));
+            return annot.GetAsDict(iTextSharp.text.pdf.PdfName.A).GetAsString(iTextSharp.text.pdf.PdfName.Uri).ToUnicodeString();
         }
 
         private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into, List<iTextSharp.text.pdf.PdfDictionary> elems = null)

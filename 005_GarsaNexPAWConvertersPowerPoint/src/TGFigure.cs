@@ -117,7 +117,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 // check if valid parent node found with required patterns or not
                 if (bBoxNode.Count > 0 && bBoxNode[0].GetXMLAttributeValue(enMetaTags.Artifact) != "yes")
                 {
-                    node.SetXMLAttributeValue(enMetaTags.Parent, bBoxNode[0].GetXMLAttributeValue(enMetaTags.ID));
+                    node.SetXMLAttributeValue(enMetaTags.ParentID, bBoxNode[0].GetXMLAttributeValue(enMetaTags.ID));
                 }
             }
             node.SetXMLAttributeValue(enMetaTags.hyst, BoundingBox.Left.ToString());

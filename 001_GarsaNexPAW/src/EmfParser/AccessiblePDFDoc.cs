@@ -60,6 +60,7 @@ namespace GarsaNex.PAW.EmfParser
 		private readonly Hashtable m_RadioGroups = new Hashtable();
 		private readonly Dictionary<string, iTextSharp.text.Image> m_Images = new Dictionary<string, iTextSharp.text.Image>();
 		private readonly Stack<enMSODOCEXSTRUCTTYPE> m_EmfStructNodes = new Stack<enMSODOCEXSTRUCTTYPE>();
+		private readonly List<TaggingInfo> m_Links = new List<TaggingInfo>();
 
 		public AccessiblePDFDoc(Stream os, string tagXmlFile, bool subEmfProcessing)
 		{
@@ -73,7 +74,9 @@ namespace GarsaNex.PAW.EmfParser
 		/// One structure element per element (role: pdftag, else the element name); elements
 		/// marked artifact="yes" become artifact tags without one, and so do their children.
 		/// The Data section's figures (their ParentID names the element) go in among its children,
-		/// before the first one that starts at or after their end.
+		/// before the first one that starts at or after their end. Figures without a parent go in
+		/// among the document's children in the Data section's reading order: before the one that
+		/// holds the next data (same type, its range within).
 		/// </summary>
 		private void BuildTags(XmlNode xParent, TaggingInfo parent, PdfStructureElement parentElem)
 		{
@@ -85,6 +88,21 @@ namespace GarsaNex.PAW.EmfParser
 					int end;
 					int.TryParse(d.GetXMLAttributeValue(enMetaTags.End), out end);
 					int at = kids.FindIndex(k => k.ParentNode == xParent && int.TryParse(k.GetXMLAttributeValue(enMetaTags.Start), out int s) && s >= end);
+					kids.Insert(at < 0 ? kids.Count : at, d);
+				}
+			if (parent != null && parent.Tag == xParent && xParent.ParentNode.Name == "Structure")
+				foreach (XmlNode d in m_TagDoc.SelectNodes("/PAW/Data/Figure[not(@ParentID)]"))
+				{
+					if (d.GetXMLAttributeValue(enMetaTags.Artifact) == "yes")
+						continue;
+					XmlNode next = null;
+					foreach (XmlNode n in d.SelectNodes("following-sibling::*[@type and @start and @end]"))
+						if ((next = xParent.SelectSingleNode(".//*[@type='" + n.GetXMLAttributeValue(enMetaTags.Type) + "' and @start<=" +
+							n.GetXMLAttributeValue(enMetaTags.Start) + " and @end>=" + n.GetXMLAttributeValue(enMetaTags.End) + "]")) != null)
+							break;
+					while (next != null && next.ParentNode != xParent)
+						next = next.ParentNode;
+					int at = next == null ? -1 : kids.IndexOf(next);
 					kids.Insert(at < 0 ? kids.Count : at, d);
 				}
 			foreach (XmlNode x in kids)
@@ -156,6 +174,7 @@ namespace GarsaNex.PAW.EmfParser
 				PdfStructureElement docElem = new PdfStructureElement(writer.StructureTreeRoot, new PdfName("Document"));
 				TaggingInfo docInfo = new TaggingInfo(null, TaggingInfo.enTagType.PDS, this, docElem, null, null, 0, root);
 				BuildTags(root, docInfo, docElem);
+				AddLinks();
 			}
 			XmlNode meta = m_TagDoc.SelectSingleNode("//MetaData");
 			if (meta != null)
@@ -179,6 +198,8 @@ namespace GarsaNex.PAW.EmfParser
 			foreach (TaggingInfo t in AllTags.Where(t => t.PageNo == CurrentPageNumber && t.Tag != null && t.Tag.Name == "Form").ToList())
 				t.CreateFormField();
 			writer.flushGraphicsBuffer();
+			foreach (TaggingInfo link in m_Links.Where(t => t.PageNo == CurrentPageNumber))
+				HangLink(link);
 			foreach (TaggingInfo t in AllTags)
 				if (t.PageNo == CurrentPageNumber)
 					t.ReleaseGdiResources();
@@ -192,6 +213,99 @@ namespace GarsaNex.PAW.EmfParser
 					writer.AddAnnotation(group);
 			}
 			base.Close();
+		}
+		#endregion
+
+		#region Links
+		/// <summary>
+		/// One Link element per link of the markup's HyperLinks (page and box), under the innermost
+		/// element whose region holds that box, with the box as its region, a layer above the
+		/// parent's and the parent's order. iText gives an element either marked content or elements, so the link stays out of
+		/// its parent's kids until its page is written (HangLink).
+		/// </summary>
+		private void AddLinks()
+		{
+			List<TaggingInfo> tags = AllTags.Where(t => t.StructElement != null).ToList();
+			foreach (XmlNode x in m_TagDoc.SelectNodes("/PAW/HyperLinks/Link"))
+			{
+				if (x.GetXMLAttributeValue(enMetaTags.Left) == null)
+					continue;
+				RectangleF box = RectangleF.FromLTRB(float.Parse(x.GetXMLAttributeValue(enMetaTags.Left)), float.Parse(x.GetXMLAttributeValue(enMetaTags.Top)),
+					float.Parse(x.GetXMLAttributeValue(enMetaTags.Right)), float.Parse(x.GetXMLAttributeValue(enMetaTags.Bottom)));
+				TaggingInfo parent = tags.Where(t => t.PageNo.ToString() == x.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER) && t.IsRectangleInTag(box))
+					.OrderByDescending(t => t.Layer).ThenBy(t => t.Area).FirstOrDefault();
+				if (parent == null)
+					continue;
+				PdfStructureElement elem = new PdfStructureElement(parent.StructElement, new PdfName("Link"));
+				PdfArray kids = parent.StructElement.GetAsArray(PdfName.K);
+				kids.Remove(kids.Size - 1);
+				if (kids.Size == 0)
+					parent.StructElement.Remove(PdfName.K);
+				x.SetXMLAttributeValue(enMetaTags.Layer, (parent.Layer + 1).ToString());
+				m_Links.Add(new TaggingInfo(parent, TaggingInfo.enTagType.PDS, this, elem, null, null, parent.Order, x));
+			}
+		}
+
+		/// <summary>
+		/// Once the link's page is written: its annotation over its box (a URI action for TargetURL,
+		/// else a GoTo to the bookmark BookmarkName names), tied to it by an OBJR, and the link among
+		/// its parent's kids before the first marked content of this page that comes after its own.
+		/// iText writes a kids array that starts with a marked-content id as it is, so the link goes
+		/// in by reference and is written here; where it would come first, an empty marked content of
+		/// the parent is put before it.
+		/// </summary>
+		private void HangLink(TaggingInfo link)
+		{
+			PdfAction action = null;
+			string url = link.Tag.GetXMLAttributeValue(enMetaTags.TargetURL);
+			XmlNode mark = m_TagDoc.SelectSingleNode("/PAW/Bookmarks/bookmark[@name='" + link.Tag.GetXMLAttributeValue(enMetaTags.BookmarkName) + "']");
+			if (!string.IsNullOrEmpty(url))
+				action = new PdfAction(XMLUtilities.Decode(url));
+			else if (mark != null)
+				action = PdfAction.GotoLocalPage(int.Parse(mark.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER)),
+					new PdfDestination(PdfDestination.FITH, CurrentPageHeight - float.Parse(mark.GetXMLAttributeValue(enMetaTags.Top))), writer);
+			PdfStructureElement elem = link.StructElement, parent = (PdfStructureElement)elem.Parent;
+			if (action != null)
+			{
+				RectangleF box = link.GetBounds();
+				PdfAnnotation annot = new PdfAnnotation(writer, box.Left, CurrentPageHeight - box.Bottom, box.Right, CurrentPageHeight - box.Top, action);
+				writer.AddAnnotation(annot);
+				elem.addAnnotationRef(annot);
+			}
+			PdfObject k = parent.Get(PdfName.K);
+			if (k is PdfArray && !((PdfArray)k)[0].IsNumber())
+			{
+				// The parent holds elements only: the link joins them as iText adds one.
+				((PdfArray)k).Add(elem);
+				return;
+			}
+			Func<PdfObject, int> mcid = o => o is PdfNumber ? ((PdfNumber)o).IntValue : (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
+			PdfObject own = elem.Get(PdfName.K);
+			int first = mcid(own is PdfArray ? ((PdfArray)own)[0] : own);
+			PdfArray kids = k as PdfArray ?? new PdfArray(k == null ? new PdfObject[0] : new[] { k });
+			int at = 0;
+			while (at < kids.Size && !(mcid(kids[at]) > first && first >= 0 &&
+				writer.GetPageReference(CurrentPageNumber).Number == ((PdfIndirectReference)((kids[at] as PdfDictionary) ?? parent).Get(PdfName.Pg)).Number))
+				at++;
+			if (at == 0)
+			{
+				writer.DirectContent.BeginMarkedContentSequence(parent);
+				writer.DirectContent.EndMarkedContentSequence();
+				kids = parent.GetAsArray(PdfName.K);
+				if (kids == null)
+					kids = new PdfArray(parent.Get(PdfName.K));
+				else
+				{
+					// All of the parent's content is on this page, after the link: the new id leads.
+					PdfObject empty = kids[kids.Size - 1];
+					kids.Remove(kids.Size - 1);
+					kids.Add(0, new PdfNumber(mcid(empty)));
+				}
+				at = 1;
+			}
+			kids.Add(at, elem.Reference);
+			parent.Put(PdfName.K, kids);
+			writer.AddToBody(elem, elem.Reference);
 		}
 		#endregion
 

@@ -836,8 +836,8 @@ namespace System.Xml
         YBox = yPath,
         [Description("yPath")]
         YPath = yPath,
-        [Description("Alt")]
-        alt = Alt,
+        [Description("XPalinAltText")]
+        alt = XPalinAltText,
         [Description("XPalinAltText")]
         AltDescription = XPalinAltText,
         [Description("XPalinAltText")]

@@ -2204,7 +2204,8 @@ namespace GarsaNex.PAW.Converters.Word
 
         /// <summary>
         /// A Link node for the HyperLinks list: page, the link's box on it, its shown range (start/end),
-        /// display text, address and sub-address. The box is the link range's box in this tagger's rectangle.
+        /// display text, and its address (TargetURL) or, for a link inside the document, the bookmark
+        /// it goes to (BookmarkName). The box is the link range's box in this tagger's rectangle.
         /// </summary>
         protected XmlNode CreateHyperlinkNode(Microsoft.Office.Interop.Word.Hyperlink hyperlink, int pageNo)
         {
@@ -2238,9 +2239,10 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 // A link inside the document has no address, only a sub-address (a bookmark name).
                 if (!string.IsNullOrWhiteSpace(hyperlink.Address))
-                    hl.SetXMLAttributeValue(enMetaTags.Address, XMLUtilities.Encode(hyperlink.Address));
-                if (!string.IsNullOrWhiteSpace(hyperlink.SubAddress))
-                    hl.SetXMLAttributeValue(enMetaTags.Subaddress, XMLUtilities.Encode(hyperlink.SubAddress));
+                    hl.SetXMLAttributeValue(enMetaTags.TargetURL, XMLUtilities.Encode(hyperlink.Address +
+                        (string.IsNullOrWhiteSpace(hyperlink.SubAddress) ? "" : "#" + hyperlink.SubAddress)));
+                else if (!string.IsNullOrWhiteSpace(hyperlink.SubAddress))
+                    hl.SetXMLAttributeValue(enMetaTags.BookmarkName, XMLUtilities.Encode(hyperlink.SubAddress));
             }
             catch (Exception ex) { ErrorLogger.LogException(ex); }
             return hl;
