@@ -21,6 +21,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 		private int _cursor = 1;
 		private Presentation Prs;
 		private int pageNo;
+		/// <summary>The presentation's lists by the object id of their text frame.</summary>
+		private ILookup<string, PPUtility.PPList> lists;
 
 		public override int PageNumber { get { return pageNo; } }
 		public override Presentation Presentation { get { return Prs; } }
@@ -87,6 +89,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 			// Metadata must be added after the root node exists, since it appends to it. Lists are
 			// added by their text frames (AddLists), before the frame's paragraphs.
 			AddDocumentProperties();
+			lists = PPUtility.ListManager.Lists.ToLookup(l => l.ObjectID);
 			bool doneMasterRead = false;
 			HashSet<string> textMasterTaggedLayout = new HashSet<string>();
 
@@ -137,10 +140,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 		/// <summary>Adds the lists of the text frame with this object id.</summary>
 		internal void AddLists(string objectId)
 		{
-			int lcount = PPUtility.ListManager.Lists.Count;
-			for (int i = 0; i < lcount; i++)
-				if (PPUtility.ListManager.Lists[i].ObjectID == objectId)
-					AddList(PPUtility.ListManager.Lists[i], null);
+			foreach (PPUtility.PPList list in lists[objectId])
+				AddList(list, null);
 		}
 
 		private void AddList(PPUtility.PPList list, XmlNode parentNode)

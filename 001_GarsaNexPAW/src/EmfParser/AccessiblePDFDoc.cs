@@ -90,7 +90,7 @@ namespace GarsaNex.PAW.EmfParser
 					int at = kids.FindIndex(k => k.ParentNode == xParent && int.TryParse(k.GetXMLAttributeValue(enMetaTags.Start), out int s) && s >= end);
 					kids.Insert(at < 0 ? kids.Count : at, d);
 				}
-			if (parent != null && parent.Tag == xParent && xParent.ParentNode.Name == "Structure")
+			if (xParent.ParentNode.Name == "Structure")
 				foreach (XmlNode d in m_TagDoc.SelectNodes("/PAW/Data/Figure[not(@ParentID)]"))
 				{
 					if (d.GetXMLAttributeValue(enMetaTags.Artifact) == "yes")
@@ -220,8 +220,8 @@ namespace GarsaNex.PAW.EmfParser
 		/// <summary>
 		/// One Link element per link of the markup's HyperLinks (page and box), under the innermost
 		/// element whose region holds that box, with the box as its region, a layer above the
-		/// parent's and the parent's order. iText gives an element either marked content or elements, so the link stays out of
-		/// its parent's kids until its page is written (HangLink).
+		/// parent's and the parent's order. iText gives an element either marked content or
+		/// elements, so the link stays out of its parent's kids until its page is written (HangLink).
 		/// </summary>
 		private void AddLinks()
 		{
