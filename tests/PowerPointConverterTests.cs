@@ -249,7 +249,9 @@ namespace PAW.Tests
         {
             Installation.Run(() =>
             {
-                var converter = Attach(Deck("pdf.pptx"), out _);
+                // The first bullet jumps to the next slide shown from the middle of its text.
+                var converter = Attach(Deck("pdf.pptx", "Go to </a:t></a:r><a:r><a:rPr lang=\"en-US\"><a:hlinkClick r:id=\"\" action=\"ppaction://hlinkshowjump?jump=nextslide\"/>" +
+                    "</a:rPr><a:t>the summary</a:t></a:r><a:r><a:rPr lang=\"en-US\"/><a:t> now."), out _);
                 string pdf = Path.Combine(Dir, "pdf.pdf");
                 File.Delete(pdf);
                 Jobs(("Tagging", converter.TagDocument), ("Generating the PDF", p =>
@@ -266,7 +268,11 @@ namespace PAW.Tests
                 Assert.Equal("P", tags[tags.LastIndexOf("L") - 1]);
                 // The picture with its alternative text in its slide's reading order, before the closing slide; the link's text a Link to its address.
                 Assert.Equal(new[] { "Figure=Company logo", "P", "L" }, tags.SkipWhile(t => !t.StartsWith("Figure")).Take(3));
-                Assert.Equal("http://example.com/", WordConverterTests.LinkUri(elems[tags.IndexOf("Link")]));
+                Assert.Equal("http://example.com/", WordConverterTests.LinkUri(elems[tags.LastIndexOf("Link")]));
+                // The jump's text is a Link in a Reference between the bullet's words, going to its slide's page.
+                Assert.Equal("/GoTo", WordConverterTests.LinkUri(elems[tags.IndexOf("Link")]));
+                string structure = string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
+                Assert.Matches(@"""Go to ""\|Reference \(inline\)\|Link \(inline\)\|""the summary""\|Object \d+ 0\|"" now\.""", structure);
                 Assert.Equal(2, tags.Count(t => t == "L"));
                 Assert.Equal(3, tags.Count(t => t == "LI"));
                 Assert.Equal(2, tags.Count(t => t == "TR"));

@@ -239,7 +239,12 @@ namespace PAW.Tests
         public void GeneratedPdfFollowsTheTagFileAndHoldsTheText()
         {
             string pdf = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".pdf");
-            WithConverter(MakeDocx(Sample()), c =>
+            // A paragraph with an internal link inside its text, and one with a picture between words.
+            string body = Sample().Replace(Bookmarked("Closing", "Closing words."), "<w:p><w:r><w:t xml:space=\"preserve\">Read </w:t></w:r><w:hyperlink w:anchor=\"Closing\">" +
+                "<w:r><w:t>the closing words</w:t></w:r></w:hyperlink><w:r><w:t xml:space=\"preserve\"> for scores.</w:t></w:r></w:p>" +
+                Picture("Logo").Replace("<w:p>", "<w:p><w:r><w:t xml:space=\"preserve\">Our logo </w:t></w:r>").Replace("</w:p>", "<w:r><w:t xml:space=\"preserve\"> is blue.</w:t></w:r></w:p>") +
+                Bookmarked("Closing", "Closing words."));
+            WithConverter(MakeDocx(body), c =>
             {
                 c.Initialize();
                 VerifyTables();
@@ -272,11 +277,16 @@ namespace PAW.Tests
             Assert.Equal(new[] { "H1", "P", "H2", "Table" }, tags.Where(t => t == "H1" || t == "H2" || t == "Table" || t == "P").Take(4));
             Assert.Contains("TH", tags);
             Assert.Contains("LI", tags);
-            // The picture is a Figure with its alternative text, in reading order after the list, before the last two paragraphs;
+            // The picture is a Figure with its alternative text, in reading order after the list, before the paragraphs;
             // the link's text is a Link in its paragraph, with a link annotation to its address.
-            Assert.Equal(new[] { "Figure", "P", "Link", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
+            Assert.Equal(new[] { "Figure", "P", "Link", "P", "Reference", "Link", "P", "Figure", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
             Assert.Equal("Company logo", elems[tags.IndexOf("Figure")].GetAsString(iTextSharp.text.pdf.PdfName.Alt).ToUnicodeString());
             Assert.Equal("http://example.com/", LinkUri(elems[tags.IndexOf("Link")]));
+            // The internal link and the inline picture stand between their paragraph's words; the link goes to its bookmark.
+            Assert.Equal("/GoTo", LinkUri(elems[tags.LastIndexOf("Link")]));
+            string structure = string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
+            Assert.Matches(@"""Read""\|Reference \(inline\)\|Link \(inline\)\|""the closing words""\|Object \d+ 0\|"" for scores\.""", structure);
+            Assert.Contains("\"Our logo\"|Figure|\"\"|\" is blue.\"", structure);
             // The page's text is marked as the content of those elements; header and footer are artifacts.
             string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
             Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
@@ -290,14 +300,15 @@ namespace PAW.Tests
                 Assert.Contains(words, text);
         }
 
-        /// <summary>The address of the link annotation that the Link element's OBJR names.</summary>
+        /// <summary>The address of the link annotation that the Link element's OBJR names (else its action's type).</summary>
         internal static string LinkUri(iTextSharp.text.pdf.PdfDictionary link)
         {
             var objr = link.GetAsArray(iTextSharp.text.pdf.PdfName.K).ArrayList.OfType<iTextSharp.text.pdf.PdfDictionary>()
                 .Single(d => new iTextSharp.text.pdf.PdfName("OBJR").Equals(d.GetAsName(iTextSharp.text.pdf.PdfName.TYPE)));
             var annot = (iTextSharp.text.pdf.PdfDictionary)iTextSharp.text.pdf.PdfReader.GetPdfObject(objr.Get(new iTextSharp.text.pdf.PdfName("Obj")));
             Assert.Equal(iTextSharp.text.pdf.PdfName.Link, annot.GetAsName(iTextSharp.text.pdf.PdfName.Subtype));
-            return annot.GetAsDict(iTextSharp.text.pdf.PdfName.A).GetAsString(iTextSharp.text.pdf.PdfName.Uri).ToUnicodeString();
+            var action = annot.GetAsDict(iTextSharp.text.pdf.PdfName.A);
+            return action.GetAsString(iTextSharp.text.pdf.PdfName.Uri)?.ToUnicodeString() ?? action.GetAsName(iTextSharp.text.pdf.PdfName.S).ToString();
         }
 
         private static void Kids(iTextSharp.text.pdf.PdfDictionary elem, List<string> into, List<iTextSharp.text.pdf.PdfDictionary> elems = null)

@@ -410,7 +410,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                                 refer.SetXMLAttributeValue(enMetaTags.Start, start);
                                                 refer.SetXMLAttributeValue(enMetaTags.End, end);
                                                 refer.SetXMLAttributeValue(enMetaTags.AT, "");
-                                                refer.SetXMLAttributeValue(enMetaTags.Page, page.ToString());
+                                                refer.SetXMLAttributeValue(enMetaTags.Page, PageNumber.ToString());
                                                 refer.SetXMLAttributeValue(enMetaTags.Left, crrRunBox.Left);
                                                 refer.SetXMLAttributeValue(enMetaTags.Top, crrRunBox.Top);
                                                 refer.SetXMLAttributeValue(enMetaTags.Right, crrRunBox.Right);

@@ -1,5 +1,5 @@
 // PowerPoint stand-in's renderer: a slide as a small enhanced metafile written record by record (EMR_HEADER, one
-// EMR_RECTANGLE per shape, each text line as a font plus EMR_EXTTEXTOUTW, EMR_EOF; logical units are twips, 1/20 pt),
+// EMR_RECTANGLE per shape, each run of a text line as a font plus EMR_EXTTEXTOUTW, EMR_EOF; logical units are twips, 1/20 pt),
 // and a slide or shape as a picture file (fills and outlines only) for Slide.Export and Shape.Export.
 using System;
 using System.Collections.Generic;
@@ -53,11 +53,14 @@ namespace PowerPointStandIn
                 if (s.Body == null)
                     continue;
                 foreach (var p in s.Body.Paras)
-                {
-                    string text = s.Body.Text.Substring(p.Start, p.Length).TrimEnd('\r').Replace('\v', ' ');
-                    if (text.Trim().Length > 0)
-                        records += Line(w, text, s.Body.RunAt(p.Start), s.Body.LineLeft(p), s.Body.LineTop(p), p.Size);
-                }
+                    foreach (var r in s.Body.Runs.Where(r => r.Start < p.Start + p.Length && r.Start + r.Length > p.Start))
+                    {
+                        // Each run of the line in its own font, from its place in the line.
+                        int a = Math.Max(r.Start, p.Start), b = Math.Min(r.Start + r.Length, p.Start + p.Length);
+                        string text = s.Body.Text.Substring(a, b - a).TrimEnd('\r').Replace('\v', ' ');
+                        if (text.Trim().Length > 0)
+                            records += Line(w, text, r.Props, s.Body.LineLeft(p) + (a - p.Start) * p.Size * 0.5f, s.Body.LineTop(p), p.Size);
+                    }
             }
 
             w.Write(14); w.Write(20); w.Write(0); w.Write(16); w.Write(20);     // EMR_EOF

@@ -228,13 +228,17 @@ namespace WordStandIn
                             else if (c >= ' ' && !(c == '/' && line.Story.Pics.Any(p => p.Start == i))) sb.Append(c);
                         }
                         string text = sb.ToString().TrimEnd();
-                        if (text.Trim().Length == 0) continue;
-                        recs.Add(FontRecord(handles, run.F));
-                        recs.Add(Record(37, w => w.Write(handles)));       // EMR_SELECTOBJECT
-                        handles++;
-                        int bgr = run.F.Color == (int)WdColor.wdColorAutomatic ? 0 : run.F.Color;
-                        recs.Add(Record(24, w => w.Write(bgr)));          // EMR_SETTEXTCOLOR (COLORREF is 0x00BBGGRR, as WdColor)
-                        recs.Add(TextRecord(line.Story.CharX[from], line.Top, text));
+                        if (text.Trim().Length > 0)
+                        {
+                            recs.Add(FontRecord(handles, run.F));
+                            recs.Add(Record(37, w => w.Write(handles)));       // EMR_SELECTOBJECT
+                            handles++;
+                            int bgr = run.F.Color == (int)WdColor.wdColorAutomatic ? 0 : run.F.Color;
+                            recs.Add(Record(24, w => w.Write(bgr)));          // EMR_SETTEXTCOLOR (COLORREF is 0x00BBGGRR, as WdColor)
+                            recs.Add(TextRecord(line.Story.CharX[from], line.Top, text));
+                        }
+                        foreach (var pic in line.Story.Pics.Where(p => p.Start >= from && p.Start < to && p.Data != null))
+                            recs.Add(PictureRecord(line.Story.CharX[pic.Start], line.Top, pic));
                     }
             recs.Add(Record(14, w => { w.Write(0); w.Write(16); w.Write(20); }));   // EMR_EOF
             int w0 = (int)Math.Round(m.PageW), h0 = (int)Math.Round(m.PageH);
@@ -270,6 +274,28 @@ namespace WordStandIn
                 w.Flush();
                 return ms.ToArray();
             }
+        }
+
+        // An inline picture as Word's page metafiles draw it: an EMF+ block with the image object (the picture's
+        // own file as compressed bitmap data), DrawImage over the picture's box, and GetDC for the GDI records after it.
+        static byte[] PictureRecord(float x, float y, PicM pic)
+        {
+            int width, height;
+            using (var img = System.Drawing.Image.FromStream(new MemoryStream(pic.Data))) { width = img.Width; height = img.Height; }
+            int data = (28 + pic.Data.Length + 3) & ~3;
+            return Record(70, w =>
+            {
+                w.Write(4 + 12 + data + 52 + 12); w.Write(0x2B464D45);                              // EMR_COMMENT, "EMF+"
+                w.Write((ushort)0x4008); w.Write((ushort)(5 << 8)); w.Write(12 + data); w.Write(data); // EmfPlusObject: image 0
+                w.Write(unchecked((int)0xDBC01002)); w.Write(1);                                      // EmfPlusImage: bitmap
+                w.Write(width); w.Write(height); w.Write(0); w.Write(0); w.Write(1);                 // EmfPlusBitmap: compressed
+                w.Write(pic.Data); w.Write(new byte[data - 28 - pic.Data.Length]);
+                w.Write((ushort)0x401A); w.Write((ushort)0); w.Write(52); w.Write(40);               // EmfPlusDrawImage of image 0
+                w.Write(1); w.Write(2);                                                               // no image attributes, pixels
+                w.Write(0f); w.Write(0f); w.Write((float)width); w.Write((float)height);
+                w.Write(x); w.Write(y); w.Write(pic.W); w.Write(pic.H);
+                w.Write((ushort)0x4004); w.Write((ushort)0); w.Write(12); w.Write(0);               // EmfPlusGetDC
+            });
         }
 
         static byte[] FontRecord(int handle, RunFmt f)

@@ -61,6 +61,8 @@ namespace GarsaNex.PAW.EmfParser
 		private readonly Dictionary<string, iTextSharp.text.Image> m_Images = new Dictionary<string, iTextSharp.text.Image>();
 		private readonly Stack<enMSODOCEXSTRUCTTYPE> m_EmfStructNodes = new Stack<enMSODOCEXSTRUCTTYPE>();
 		private readonly List<TaggingInfo> m_Links = new List<TaggingInfo>();
+		private readonly List<TaggingInfo> m_Detached = new List<TaggingInfo>();
+		private readonly List<PdfStructureElement> m_HungByReference = new List<PdfStructureElement>();
 
 		public AccessiblePDFDoc(Stream os, string tagXmlFile, bool subEmfProcessing)
 		{
@@ -198,8 +200,9 @@ namespace GarsaNex.PAW.EmfParser
 			foreach (TaggingInfo t in AllTags.Where(t => t.PageNo == CurrentPageNumber && t.Tag != null && t.Tag.Name == "Form").ToList())
 				t.CreateFormField();
 			writer.flushGraphicsBuffer();
-			foreach (TaggingInfo link in m_Links.Where(t => t.PageNo == CurrentPageNumber))
+			foreach (TaggingInfo link in m_Links.Where(t => t.PageNo == CurrentPageNumber).Concat(m_Detached).ToList())
 				HangLink(link);
+			m_Detached.Clear();
 			foreach (TaggingInfo t in AllTags)
 				if (t.PageNo == CurrentPageNumber)
 					t.ReleaseGdiResources();
@@ -211,12 +214,44 @@ namespace GarsaNex.PAW.EmfParser
 			{
 				foreach (PdfFormField group in m_RadioGroups.Values)
 					writer.AddAnnotation(group);
+				foreach (PdfStructureElement elem in m_HungByReference)
+					WriteElement(elem);
 			}
 			base.Close();
 		}
+
+		/// <summary>
+		/// iText's tree walk stops at kids led by marked content, so an element hung among them is
+		/// written here, with the elements under it, once all its kids are known.
+		/// </summary>
+		private void WriteElement(PdfStructureElement elem)
+		{
+			PdfArray kids = elem.GetAsArray(PdfName.K);
+			for (int i = 0; kids != null && i < kids.Size; i++)
+				if (kids[i] is PdfStructureElement kid)
+				{
+					kids[i] = kid.Reference;
+					WriteElement(kid);
+				}
+			writer.AddToBody(elem, elem.Reference);
+		}
 		#endregion
 
-		#region Links
+		#region Links and nested elements
+		/// <summary>
+		/// Called before the tag's own marked content begins: the elements under it leave its kids,
+		/// as iText gives an element either marked content or elements, and are hung among its
+		/// marked content once the page is written (HangLink).
+		/// </summary>
+		public void DetachKids(TaggingInfo tag)
+		{
+			PdfArray kids = tag.StructElement.GetAsArray(PdfName.K);
+			if (kids == null || kids[0].IsNumber())
+				return;
+			m_Detached.AddRange(tag.Children.Where(c => c.StructElement != null && kids.Contains(c.StructElement)));
+			tag.StructElement.Remove(PdfName.K);
+		}
+
 		/// <summary>
 		/// One Link element per link of the markup's HyperLinks (page and box), under the innermost
 		/// element whose region holds that box, with the box as its region, a layer above the
@@ -232,8 +267,8 @@ namespace GarsaNex.PAW.EmfParser
 					continue;
 				RectangleF box = RectangleF.FromLTRB(float.Parse(x.GetXMLAttributeValue(enMetaTags.Left)), float.Parse(x.GetXMLAttributeValue(enMetaTags.Top)),
 					float.Parse(x.GetXMLAttributeValue(enMetaTags.Right)), float.Parse(x.GetXMLAttributeValue(enMetaTags.Bottom)));
-				TaggingInfo parent = tags.Where(t => t.PageNo.ToString() == x.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER) && t.IsRectangleInTag(box))
-					.OrderByDescending(t => t.Layer).ThenBy(t => t.Area).FirstOrDefault();
+				TaggingInfo parent = tags.Where(t => (t.PageNo == 0 || t.PageNo.ToString() == x.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER)) && t.IsRectangleInTag(box))
+					.OrderBy(t => t.Area).ThenByDescending(t => t.Layer).FirstOrDefault();
 				if (parent == null)
 					continue;
 				PdfStructureElement elem = new PdfStructureElement(parent.StructElement, new PdfName("Link"));
@@ -247,12 +282,12 @@ namespace GarsaNex.PAW.EmfParser
 		}
 
 		/// <summary>
-		/// Once the link's page is written: its annotation over its box (a URI action for TargetURL,
-		/// else a GoTo to the bookmark BookmarkName names), tied to it by an OBJR, and the link among
-		/// its parent's kids before the first marked content of this page that comes after its own.
-		/// iText writes a kids array that starts with a marked-content id as it is, so the link goes
-		/// in by reference and is written here; where it would come first, an empty marked content of
-		/// the parent is put before it.
+		/// Once the page of a link or detached element is written: a link's annotation over its box
+		/// (a URI action for TargetURL, else a GoTo to the bookmark BookmarkName names), tied to it
+		/// by an OBJR, and the element among its parent's kids before the first marked content of
+		/// this page that comes after its own first one. iText writes a kids array that starts with a
+		/// marked-content id as it is, so the element goes in by reference and is written on Close;
+		/// where it would come first, an empty marked content of the parent is put before it.
 		/// </summary>
 		private void HangLink(TaggingInfo link)
 		{
@@ -273,15 +308,20 @@ namespace GarsaNex.PAW.EmfParser
 				elem.addAnnotationRef(annot);
 			}
 			PdfObject k = parent.Get(PdfName.K);
-			if (k is PdfArray && !((PdfArray)k)[0].IsNumber())
+			if (k == null || k is PdfArray && !((PdfArray)k)[0].IsNumber())
 			{
-				// The parent holds elements only: the link joins them as iText adds one.
-				((PdfArray)k).Add(elem);
+				// The parent holds elements only: the element joins them as iText adds one.
+				if (k == null)
+					parent.Put(PdfName.K, new PdfArray(elem));
+				else
+					((PdfArray)k).Add(elem);
 				return;
 			}
-			Func<PdfObject, int> mcid = o => o is PdfNumber ? ((PdfNumber)o).IntValue : (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
-			PdfObject own = elem.Get(PdfName.K);
-			int first = mcid(own is PdfArray ? ((PdfArray)own)[0] : own);
+			// The first marked-content id of an object, an element's taken from its first kid.
+			Func<PdfObject, int> mcid = null;
+			mcid = o => o is PdfNumber ? ((PdfNumber)o).IntValue : o is PdfArray ? mcid(((PdfArray)o)[0]) : o is PdfStructureElement ? mcid(((PdfStructureElement)o).Get(PdfName.K) ?? PdfNull.Pdfnull)
+				: (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
+			int first = mcid(elem);
 			PdfArray kids = k as PdfArray ?? new PdfArray(k == null ? new PdfObject[0] : new[] { k });
 			int at = 0;
 			while (at < kids.Size && !(mcid(kids[at]) > first && first >= 0 &&
@@ -305,7 +345,7 @@ namespace GarsaNex.PAW.EmfParser
 			}
 			kids.Add(at, elem.Reference);
 			parent.Put(PdfName.K, kids);
-			writer.AddToBody(elem, elem.Reference);
+			m_HungByReference.Add(elem);
 		}
 		#endregion
 

@@ -538,6 +538,9 @@ namespace GarsaNex.PAW.EmfParser
             // Tag.
             Tag = xTag;
             CreateTagRegion(xTag);
+            // An element without a layer of its own lies on its parent's.
+            if (xTag.GetXMLAttributeValue(enMetaTags.Layer) == null && parent != null)
+                m_layer = parent.Layer;
         }
 		/// <summary>
 		/// This overload does not link the tag to a parent, so bookmark, table and Used lookups
@@ -2020,6 +2023,7 @@ namespace GarsaNex.PAW.EmfParser
                 PDF.CurrentTag = this;
                 if (Type == enTagType.PDS)
                 {
+                    PDF.DetachKids(this);
                     PDF.writer.BeginMarkedContentSequence(GetBounds(), StructElement, Order, false);
                 }
                 else if (Type == enTagType.ARTIFACT)
