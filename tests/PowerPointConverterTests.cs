@@ -273,6 +273,8 @@ namespace PAW.Tests
                 Assert.Equal("/GoTo", WordConverterTests.LinkUri(elems[tags.IndexOf("Link")]));
                 string structure = string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
                 Assert.Matches(@"""Go to ""\|Reference \(inline\)\|Link \(inline\)\|""the summary""\|Object \d+ 0\|"" now\.""", structure);
+                // Each table cell (an unverified table's cells are P) holds its own text, row by row; none is left outside.
+                Assert.Contains("Table (block)|TR|P (block)|P (block)|\"Region\"|P (block)|P (block)|\"Sales\"|TR|P (block)|P (block)|\"North\"|P (block)|P (block)|\"120\"|Figure|", structure);
                 Assert.Equal(2, tags.Count(t => t == "L"));
                 Assert.Equal(3, tags.Count(t => t == "LI"));
                 Assert.Equal(2, tags.Count(t => t == "TR"));

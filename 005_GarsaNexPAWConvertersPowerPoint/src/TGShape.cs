@@ -142,9 +142,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 // NaN marks "not yet computed", so a real offset of 0 is still cached.
                 if (float.IsNaN(_shiftX))
                 {
-                    // Shapes on a slide already have slide coordinates; nested shapes are offset
-                    // by the bounding box of the nearest ancestor TGShape.
-                    if (Parent is TGSlide)
+                    // Shapes on a slide, and a table cell's shape, already have slide coordinates;
+                    // nested shapes are offset by the bounding box of the nearest ancestor TGShape.
+                    if (Parent is TGSlide || Parent is TGTable)
                     {
                         _shiftX = 0;
                     }
@@ -170,7 +170,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 // Same caching and ancestor rule as ShiftX, using the top edge instead.
                 if (float.IsNaN(_shiftY))
                 {
-                    if (Parent is TGSlide)
+                    if (Parent is TGSlide || Parent is TGTable)
                     {
                         _shiftY = 0;
                     }

@@ -713,8 +713,6 @@ namespace System.Xml
         trailingSpaces,
         [Description("visible")]
         visible,
-        [Description("xmlcursor")]
-        xmlcursor,
         // The same attributes under the other names the PowerPoint converter writes them by.
         [Description("layer")]
         ActualTextIsProper = Layer,
@@ -850,8 +848,8 @@ namespace System.Xml
         col = Col,
         [Description("ColSpan")]
         colspan = ColSpan,
-        [Description("end")]
-        cursor = End,
+        [Description("start")]
+        cursor = Start,
         [Description("Placement")]
         etBlockInline = Placement,
         [Description("xPath")]
@@ -910,6 +908,8 @@ namespace System.Xml
         texttype = Placement,
         [Description("ID")]
         uid = ID,
+        [Description("end")]
+        xmlcursor = End,
         [Description("xbottom")]
         ybottom = xbottom,
         [Description("xtop")]
@@ -918,7 +918,7 @@ namespace System.Xml
         // Names the Word converter (004) uses: new attributes, then other spellings of existing ones
         // (same value and attribute name).
         [Description("AddAdEndOfPage")]
-        AddAdEndOfPage = xmlcursor + 2,
+        AddAdEndOfPage = visible + 3,
         [Description("AfterPrintOrder")]
         AfterPrintOrder,
         [Description("Alignment")]
@@ -1364,7 +1364,7 @@ namespace System.Xml
         pageColor = BackgroundColor,
         // Used by the Word and the PowerPoint converters.
         [Description("Alt")]
-        Alt = xmlcursor + 1,
+        Alt = visible + 2,
         [Description("ID")]
         Id = ID,
         [Description("pageNo")]
