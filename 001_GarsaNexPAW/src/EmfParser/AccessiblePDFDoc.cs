@@ -322,7 +322,7 @@ namespace GarsaNex.PAW.EmfParser
 			mcid = o => o is PdfNumber ? ((PdfNumber)o).IntValue : o is PdfArray ? mcid(((PdfArray)o)[0]) : o is PdfStructureElement ? mcid(((PdfStructureElement)o).Get(PdfName.K) ?? PdfNull.Pdfnull)
 				: (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
 			int first = mcid(elem);
-			PdfArray kids = k as PdfArray ?? new PdfArray(k == null ? new PdfObject[0] : new[] { k });
+			PdfArray kids = k as PdfArray ?? new PdfArray(k);
 			int at = 0;
 			while (at < kids.Size && !(mcid(kids[at]) > first && first >= 0 &&
 				writer.GetPageReference(CurrentPageNumber).Number == ((PdfIndirectReference)((kids[at] as PdfDictionary) ?? parent).Get(PdfName.Pg)).Number))
