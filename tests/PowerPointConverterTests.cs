@@ -222,11 +222,7 @@ namespace PAW.Tests
 
         private static string Text(string pdf, int page)
         {
-            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", $"-f {page} -l {page} \"{pdf}\" -")
-                { RedirectStandardOutput = true, UseShellExecute = false });
-            string text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return text;
+            return EmfTests.Run("pdftotext", $"-f {page} -l {page} \"{pdf}\" -");
         }
 
         /// <summary>Structure element names under a structure dictionary, depth first, with their /Alt.</summary>
@@ -271,7 +267,7 @@ namespace PAW.Tests
                 Assert.Equal("http://example.com/", WordConverterTests.LinkUri(elems[tags.LastIndexOf("Link")]));
                 // The jump's text is a Link in a Reference between the bullet's words, going to its slide's page.
                 Assert.Equal("/GoTo", WordConverterTests.LinkUri(elems[tags.IndexOf("Link")]));
-                string structure = string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
+                string structure = WordConverterTests.StructureText(pdf);
                 Assert.Matches(@"""Go to ""\|Reference \(inline\)\|Link \(inline\)\|""the summary""\|Object \d+ 0\|"" now\.""", structure);
                 // Each table cell (an unverified table's cells are P) holds its own text, row by row; none is left outside.
                 Assert.Contains("Table (block)|TR|P (block)|P (block)|\"Region\"|P (block)|P (block)|\"Sales\"|TR|P (block)|P (block)|\"North\"|P (block)|P (block)|\"120\"|Figure|", structure);

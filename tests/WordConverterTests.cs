@@ -284,7 +284,7 @@ namespace PAW.Tests
             Assert.Equal("http://example.com/", LinkUri(elems[tags.IndexOf("Link")]));
             // The internal link and the inline picture stand between their paragraph's words; the link goes to its bookmark.
             Assert.Equal("/GoTo", LinkUri(elems[tags.LastIndexOf("Link")]));
-            string structure = string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
+            string structure = StructureText(pdf);
             Assert.Matches(@"""Read""\|Reference \(inline\)\|Link \(inline\)\|""the closing words""\|Object \d+ 0\|"" for scores\.""", structure);
             Assert.Contains("\"Our logo\"|Figure|\"\"|\" is blue.\"", structure);
             // The page's text is marked as the content of those elements; header and footer are artifacts.
@@ -292,12 +292,16 @@ namespace PAW.Tests
             Assert.Matches(@"/H1 <</MCID \d+>> BDC", content);
             Assert.Matches(@"/P <</MCID \d+>> BDC", content);
             Assert.Contains("/Artifact", content);
-            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
             // The stand-in places characters on a fixed 6 pt grid, so the extracted text is compared without spaces.
-            string text = string.Concat(p.StandardOutput.ReadToEnd().Where(ch => !char.IsWhiteSpace(ch)));
-            p.WaitForExit();
+            string text = string.Concat(EmfTests.Run("pdftotext", "-layout \"" + pdf + "\" -").Where(ch => !char.IsWhiteSpace(ch)));
             foreach (string words in new[] { "AnnualReport", "Introtextofthereport.", "Alpha", "Nesteditem", "Seeoursite", "Closingwords." })
                 Assert.Contains(words, text);
+        }
+
+        /// <summary>The PDF's structure tree as pdfinfo prints it with its text, one trimmed line per entry, joined by "|".</summary>
+        internal static string StructureText(string pdf)
+        {
+            return string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
         }
 
         /// <summary>The address of the link annotation that the Link element's OBJR names (else its action's type).</summary>
