@@ -200,8 +200,8 @@ namespace GarsaNex.PAW.EmfParser
 			foreach (TaggingInfo t in AllTags.Where(t => t.PageNo == CurrentPageNumber && t.Tag != null && t.Tag.Name == "Form").ToList())
 				t.CreateFormField();
 			writer.flushGraphicsBuffer();
-			foreach (TaggingInfo link in m_Links.Where(t => t.PageNo == CurrentPageNumber).Concat(m_Detached).ToList())
-				HangLink(link);
+			foreach (TaggingInfo tag in m_Links.Where(t => t.PageNo == CurrentPageNumber).Concat(m_Detached))
+				Hang(tag);
 			m_Detached.Clear();
 			foreach (TaggingInfo t in AllTags)
 				if (t.PageNo == CurrentPageNumber)
@@ -241,12 +241,12 @@ namespace GarsaNex.PAW.EmfParser
 		/// <summary>
 		/// Called before the tag's own marked content begins: the elements under it leave its kids,
 		/// as iText gives an element either marked content or elements, and are hung among its
-		/// marked content once the page is written (HangLink).
+		/// marked content once the page is written (Hang).
 		/// </summary>
 		public void DetachKids(TaggingInfo tag)
 		{
 			PdfArray kids = tag.StructElement.GetAsArray(PdfName.K);
-			if (kids == null || kids[0].IsNumber())
+			if (!HoldsElements(kids))
 				return;
 			m_Detached.AddRange(tag.Children.Where(c => c.StructElement != null && kids.Contains(c.StructElement)));
 			tag.StructElement.Remove(PdfName.K);
@@ -256,7 +256,7 @@ namespace GarsaNex.PAW.EmfParser
 		/// One Link element per link of the markup's HyperLinks (page and box), under the innermost
 		/// element whose region holds that box, with the box as its region, a layer above the
 		/// parent's and the parent's order. iText gives an element either marked content or
-		/// elements, so the link stays out of its parent's kids until its page is written (HangLink).
+		/// elements, so the link stays out of its parent's kids until its page is written (Hang).
 		/// </summary>
 		private void AddLinks()
 		{
@@ -289,26 +289,26 @@ namespace GarsaNex.PAW.EmfParser
 		/// marked-content id as it is, so the element goes in by reference and is written on Close;
 		/// where it would come first, an empty marked content of the parent is put before it.
 		/// </summary>
-		private void HangLink(TaggingInfo link)
+		private void Hang(TaggingInfo tag)
 		{
 			PdfAction action = null;
-			string url = link.Tag.GetXMLAttributeValue(enMetaTags.TargetURL);
-			XmlNode mark = m_TagDoc.SelectSingleNode("/PAW/Bookmarks/bookmark[@name='" + link.Tag.GetXMLAttributeValue(enMetaTags.BookmarkName) + "']");
+			string url = tag.Tag.GetXMLAttributeValue(enMetaTags.TargetURL);
+			XmlNode mark = m_TagDoc.SelectSingleNode("/PAW/Bookmarks/bookmark[@name='" + tag.Tag.GetXMLAttributeValue(enMetaTags.BookmarkName) + "']");
 			if (!string.IsNullOrEmpty(url))
 				action = new PdfAction(XMLUtilities.Decode(url));
 			else if (mark != null)
 				action = PdfAction.GotoLocalPage(int.Parse(mark.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER)),
 					new PdfDestination(PdfDestination.FITH, CurrentPageHeight - float.Parse(mark.GetXMLAttributeValue(enMetaTags.Top))), writer);
-			PdfStructureElement elem = link.StructElement, parent = (PdfStructureElement)elem.Parent;
+			PdfStructureElement elem = tag.StructElement, parent = (PdfStructureElement)elem.Parent;
 			if (action != null)
 			{
-				RectangleF box = link.GetBounds();
+				RectangleF box = tag.GetBounds();
 				PdfAnnotation annot = new PdfAnnotation(writer, box.Left, CurrentPageHeight - box.Bottom, box.Right, CurrentPageHeight - box.Top, action);
 				writer.AddAnnotation(annot);
 				elem.addAnnotationRef(annot);
 			}
 			PdfObject k = parent.Get(PdfName.K);
-			if (k == null || k is PdfArray && !((PdfArray)k)[0].IsNumber())
+			if (k == null || HoldsElements(k))
 			{
 				// The parent holds elements only: the element joins them as iText adds one.
 				if (k == null)
@@ -318,9 +318,8 @@ namespace GarsaNex.PAW.EmfParser
 				return;
 			}
 			// The first marked-content id of an object, an element's taken from its first kid.
-			Func<PdfObject, int> mcid = null;
-			mcid = o => o is PdfNumber ? ((PdfNumber)o).IntValue : o is PdfArray ? mcid(((PdfArray)o)[0]) : o is PdfStructureElement ? mcid(((PdfStructureElement)o).Get(PdfName.K) ?? PdfNull.Pdfnull)
-				: (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
+			int mcid(PdfObject o) => o is PdfNumber ? ((PdfNumber)o).IntValue : o is PdfArray ? mcid(((PdfArray)o)[0])
+				: o is PdfStructureElement ? mcid(((PdfStructureElement)o).Get(PdfName.K) ?? PdfNull.Pdfnull) : (o as PdfDictionary)?.GetAsNumber(PdfName.Mcid)?.IntValue ?? -1;
 			int first = mcid(elem);
 			PdfArray kids = k as PdfArray ?? new PdfArray(k);
 			int at = 0;
@@ -331,21 +330,22 @@ namespace GarsaNex.PAW.EmfParser
 			{
 				writer.DirectContent.BeginMarkedContentSequence(parent);
 				writer.DirectContent.EndMarkedContentSequence();
+				// iText adds the new id last; the parent's content here all comes after the element, so it leads.
 				kids = parent.GetAsArray(PdfName.K);
-				if (kids == null)
-					kids = new PdfArray(parent.Get(PdfName.K));
-				else
-				{
-					// All of the parent's content is on this page, after the link: the new id leads.
-					PdfObject empty = kids[kids.Size - 1];
-					kids.Remove(kids.Size - 1);
-					kids.Add(0, new PdfNumber(mcid(empty)));
-				}
+				PdfObject empty = kids[kids.Size - 1];
+				kids.Remove(kids.Size - 1);
+				kids.Add(0, new PdfNumber(mcid(empty)));
 				at = 1;
 			}
 			kids.Add(at, elem.Reference);
 			parent.Put(PdfName.K, kids);
 			m_HungByReference.Add(elem);
+		}
+
+		/// <summary>True for a kids array led by an element: iText's sign that it holds elements only.</summary>
+		private static bool HoldsElements(PdfObject k)
+		{
+			return k is PdfArray && !((PdfArray)k)[0].IsNumber();
 		}
 		#endregion
 
