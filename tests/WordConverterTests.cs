@@ -241,7 +241,8 @@ namespace PAW.Tests
             string pdf = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".pdf");
             // A paragraph with an internal link inside its text, and one with a picture between words.
             string body = Sample().Replace(Bookmarked("Closing", "Closing words."), "<w:p><w:r><w:t xml:space=\"preserve\">Read </w:t></w:r><w:hyperlink w:anchor=\"Closing\">" +
-                "<w:r><w:t>the closing words</w:t></w:r></w:hyperlink><w:r><w:t xml:space=\"preserve\"> for scores.</w:t></w:r></w:p>" +
+                "<w:r><w:t>the closing words</w:t></w:r></w:hyperlink><w:r><w:t xml:space=\"preserve\"> for scores, or the </w:t></w:r><w:hyperlink r:id=\"rIdLink\">" +
+                "<w:r><w:t>club site</w:t></w:r></w:hyperlink><w:r><w:t xml:space=\"preserve\"> today.</w:t></w:r></w:p>" +
                 Picture("Logo").Replace("<w:p>", "<w:p><w:r><w:t xml:space=\"preserve\">Our logo </w:t></w:r>").Replace("</w:p>", "<w:r><w:t xml:space=\"preserve\"> is blue.</w:t></w:r></w:p>") +
                 Bookmarked("Closing", "Closing words."));
             WithConverter(MakeDocx(body), c =>
@@ -279,13 +280,13 @@ namespace PAW.Tests
             Assert.Contains("LI", tags);
             // The picture is a Figure with its alternative text, in reading order after the list, before the paragraphs;
             // the link's text is a Link in its paragraph, with a link annotation to its address.
-            Assert.Equal(new[] { "Figure", "P", "Link", "P", "Reference", "Link", "P", "Figure", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
+            Assert.Equal(new[] { "Figure", "P", "Link", "P", "Reference", "Link", "Link", "P", "Figure", "P" }, tags.Skip(tags.LastIndexOf("LBody") + 2));
             Assert.Equal("Company logo", elems[tags.IndexOf("Figure")].GetAsString(iTextSharp.text.pdf.PdfName.Alt).ToUnicodeString());
             Assert.Equal("http://example.com/", LinkUri(elems[tags.IndexOf("Link")]));
             // The internal link and the inline picture stand between their paragraph's words; the link goes to its bookmark.
-            Assert.Equal("/GoTo", LinkUri(elems[tags.LastIndexOf("Link")]));
+            Assert.Equal("/GoTo", LinkUri(elems[tags.IndexOf("Reference") + 1]));
             string structure = StructureText(pdf);
-            Assert.Matches(@"""Read""\|Reference \(inline\)\|Link \(inline\)\|""the closing words""\|Object \d+ 0\|"" for scores\.""", structure);
+            Assert.Matches(@"""Read""\|Reference \(inline\)\|Link \(inline\)\|""the closing words""\|Object \d+ 0\|"" for scores, or the""\|Link \(inline\)\|""club site""\|Object \d+ 0\|"" today\.""", structure);
             Assert.Contains("\"Our logo\"|Figure|\"\"|\" is blue.\"", structure);
             // The page's text is marked as the content of those elements; header and footer are artifacts.
             string content = System.Text.Encoding.ASCII.GetString(reader.GetPageContent(1));
@@ -304,14 +305,20 @@ namespace PAW.Tests
             return string.Join("|", EmfTests.Run("pdfinfo", "-struct-text \"" + pdf + "\"").Split('\n').Select(l => l.Trim()));
         }
 
-        /// <summary>The address of the link annotation that the Link element's OBJR names (else its action's type).</summary>
-        internal static string LinkUri(iTextSharp.text.pdf.PdfDictionary link)
+        /// <summary>The action of the link annotation that the Link element's OBJR names.</summary>
+        internal static iTextSharp.text.pdf.PdfDictionary LinkAction(iTextSharp.text.pdf.PdfDictionary link)
         {
             var objr = link.GetAsArray(iTextSharp.text.pdf.PdfName.K).ArrayList.OfType<iTextSharp.text.pdf.PdfDictionary>()
                 .Single(d => new iTextSharp.text.pdf.PdfName("OBJR").Equals(d.GetAsName(iTextSharp.text.pdf.PdfName.TYPE)));
             var annot = (iTextSharp.text.pdf.PdfDictionary)iTextSharp.text.pdf.PdfReader.GetPdfObject(objr.Get(new iTextSharp.text.pdf.PdfName("Obj")));
             Assert.Equal(iTextSharp.text.pdf.PdfName.Link, annot.GetAsName(iTextSharp.text.pdf.PdfName.Subtype));
-            var action = annot.GetAsDict(iTextSharp.text.pdf.PdfName.A);
+            return annot.GetAsDict(iTextSharp.text.pdf.PdfName.A);
+        }
+
+        /// <summary>The address of that action (else its type).</summary>
+        internal static string LinkUri(iTextSharp.text.pdf.PdfDictionary link)
+        {
+            var action = LinkAction(link);
             return action.GetAsString(iTextSharp.text.pdf.PdfName.Uri)?.ToUnicodeString() ?? action.GetAsName(iTextSharp.text.pdf.PdfName.S).ToString();
         }
 

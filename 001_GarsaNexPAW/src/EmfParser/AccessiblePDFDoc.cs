@@ -241,14 +241,18 @@ namespace GarsaNex.PAW.EmfParser
 		/// <summary>
 		/// Called before the tag's own marked content begins: the elements under it leave its kids,
 		/// as iText gives an element either marked content or elements, and are hung among its
-		/// marked content once the page is written (Hang).
+		/// marked content once the page is written (Hang). They and the tags under them take its
+		/// order, so the page's content is sorted with its own, as drawn.
 		/// </summary>
 		public void DetachKids(TaggingInfo tag)
 		{
 			PdfArray kids = tag.StructElement.GetAsArray(PdfName.K);
 			if (!HoldsElements(kids))
 				return;
-			m_Detached.AddRange(tag.Children.Where(c => c.StructElement != null && kids.Contains(c.StructElement)));
+			List<TaggingInfo> detached = tag.Children.Where(c => c.StructElement != null && kids.Contains(c.StructElement)).ToList();
+			void takeOrder(TaggingInfo t) { t.Order = tag.Order; t.Children.ForEach(takeOrder); }
+			detached.ForEach(takeOrder);
+			m_Detached.AddRange(detached);
 			tag.StructElement.Remove(PdfName.K);
 		}
 

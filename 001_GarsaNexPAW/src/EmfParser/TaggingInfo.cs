@@ -495,6 +495,10 @@ namespace GarsaNex.PAW.EmfParser
             {
                 return order;
             }
+            set
+            {
+                order = value;
+            }
         }
 
         public bool ForceCreate
