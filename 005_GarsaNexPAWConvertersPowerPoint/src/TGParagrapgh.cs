@@ -379,11 +379,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                                     case PowerPoint.PpActionType.ppActionHyperlink:
                                                         try
                                                         {
-                                                            // The target page is taken from the second
-                                                            // comma-separated field of SubAddress. If there is
-                                                            // no such field or it is not a number, page stays 0
+                                                            // The target page is that of the slide index in the
+                                                            // second comma-separated field of SubAddress. If there
+                                                            // is no such field or it is not a number, page stays 0
                                                             // and the bookmark becomes "_Page0".
-                                                            page = int.Parse(ast.Hyperlink.SubAddress.Split(',')[1]);
+                                                            page = PageOf(int.Parse(ast.Hyperlink.SubAddress.Split(',')[1]));
                                                         }
                                                         catch { }
                                                         break;

@@ -31,7 +31,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 		{
 			get
 			{
-				return Prs.Slides.Count;
+				return PageOf(Prs.Slides.Count);
 			}
 		}
 

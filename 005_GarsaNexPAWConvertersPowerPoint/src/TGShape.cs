@@ -440,10 +440,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                             {
                                                 try
                                                 {
-                                                    // Takes the page from the second comma-separated
-                                                    // part of the sub-address. When parsing fails the
-                                                    // page stays 0, giving "_Page0".
-                                                    destPageNo = Int32.Parse(setting.Hyperlink.SubAddress.Split(',')[1]);
+                                                    // Takes the page of the slide index in the second
+                                                    // comma-separated part of the sub-address. When
+                                                    // parsing fails the page stays 0, giving "_Page0".
+                                                    destPageNo = PageOf(Int32.Parse(setting.Hyperlink.SubAddress.Split(',')[1]));
                                                 }
                                                 catch
                                                 {

@@ -153,17 +153,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint
         {
             get
             {
-                // Cached; int.MinValue means not computed. Hidden slides are not counted, so the
-                // page number differs from the slide index. Example: slide 4 after one hidden
-                // slide is page 3.
+                // Cached; int.MinValue means not computed.
                 if (pageNo != int.MinValue)
                     return pageNo;
-                pageNo = 0;
-                for (int i = 1; i <= _slide.SlideIndex; i++)
-                {
-                    object i_obj = i;
-                    if (this.Presentation.Slides[i_obj].SlideShowTransition.Hidden != Microsoft.Office.Core.MsoTriState.msoTrue) pageNo++;
-                }
+                pageNo = PageOf(_slide.SlideIndex);
 
                 return pageNo;
             }

@@ -129,6 +129,21 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             get { return parent.PageCount; }
         }
 
+        /// <summary>
+        /// The PDF page of a slide: hidden slides are not exported, so it is the slide's place
+        /// among the shown slides. Example: slide 4 after one hidden slide is page 3.
+        /// </summary>
+        public int PageOf(int slideIndex)
+        {
+            int page = 0;
+            for (int i = 1; i <= slideIndex; i++)
+            {
+                object i_obj = i;
+                if (this.Presentation.Slides[i_obj].SlideShowTransition.Hidden != Microsoft.Office.Core.MsoTriState.msoTrue) page++;
+            }
+            return page;
+        }
+
         public virtual void ReportProgress(string message, int min, int max, int pos)
         {
             parent.ReportProgress(message, min, max, pos);
