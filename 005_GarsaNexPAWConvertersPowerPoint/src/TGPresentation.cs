@@ -27,11 +27,15 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 		public override int PageNumber { get { return pageNo; } }
 		public override Presentation Presentation { get { return Prs; } }
 		public override int Cursor { get { return _cursor; } set { _cursor = value; } }
+		/// <summary>Counted once, as each paragraph reads it; int.MinValue means not counted.</summary>
+		private int pageCount = int.MinValue;
 		public override int PageCount
 		{
 			get
 			{
-				return PageOf(Prs.Slides.Count);
+				if (pageCount == int.MinValue)
+					pageCount = PageOf(Prs.Slides.Count);
+				return pageCount;
 			}
 		}
 
