@@ -245,10 +245,10 @@ namespace PAW.Tests
         {
             Installation.Run(() =>
             {
-                // The first bullet jumps to the last slide shown (the hidden one is not a page) before a link to a site, from the middle of its text.
+                // The first bullet jumps to the last slide shown (the hidden one is not a page) before a link to a site (its words going on in a bold run) and a jump to the next slide, from the middle of its text.
                 string run(string click, string text) => "</a:t></a:r><a:r><a:rPr lang=\"en-US\"><a:hlinkClick " + click + "/></a:rPr><a:t>" + text + "</a:t></a:r><a:r><a:rPr lang=\"en-US\"/><a:t>";
                 var converter = Attach(Deck("pdf.pptx", "See " + run("r:id=\"\" action=\"ppaction://hlinkshowjump?jump=lastslide\"", "the end") +
-                    " or " + run("r:id=\"rIdH\"", "our site") + "."), out _);
+                    " or " + run("r:id=\"rIdH\"", "our </a:t></a:r><a:r><a:rPr lang=\"en-US\" b=\"1\"><a:hlinkClick r:id=\"rIdH\"/></a:rPr><a:t>site") + " and " + run("r:id=\"\" action=\"ppaction://hlinkshowjump?jump=nextslide\"", "on") + "."), out _);
                 string pdf = Path.Combine(Dir, "pdf.pdf");
                 File.Delete(pdf);
                 Jobs(("Tagging", converter.TagDocument), ("Generating the PDF", p =>
@@ -266,10 +266,11 @@ namespace PAW.Tests
                 // The picture with its alternative text in its slide's reading order, before the closing slide; the link's text a Link to its address.
                 Assert.Equal(new[] { "Figure=Company logo", "P", "L" }, tags.SkipWhile(t => !t.StartsWith("Figure")).Take(3));
                 Assert.Equal("http://example.com/", WordConverterTests.LinkUri(elems[tags.LastIndexOf("Link")]));
-                // The jump's text is a Link in a Reference between the bullet's words, going to the closing slide's page, the last.
-                Assert.Equal(reader.GetPageOrigRef(2).Number, ((PdfIndirectReference)WordConverterTests.LinkAction(elems[tags.IndexOf("Reference") + 1]).GetAsArray(PdfName.D)[0]).Number);
+                // Each jump's text is a Link of its own in a Reference between the bullet's words, going to the closing slide's page (the last, and the next).
+                foreach (int reference in new[] { tags.IndexOf("Reference"), tags.LastIndexOf("Reference") })
+                    Assert.Equal(reader.GetPageOrigRef(2).Number, ((PdfIndirectReference)WordConverterTests.LinkAction(elems[reference + 1]).GetAsArray(PdfName.D)[0]).Number);
                 string structure = WordConverterTests.StructureText(pdf);
-                Assert.Matches(@"""See ""\|Reference \(inline\)\|Link \(inline\)\|""the end""\|Object \d+ 0\|"" or ""\|Link \(inline\)\|""our site""\|Object \d+ 0\|""\.""\|LI", structure);
+                Assert.Matches(@"""See ""\|Reference \(inline\)\|Link \(inline\)\|""the end""\|Object \d+ 0\|"" or ""\|Link \(inline\)\|""our ""\|""site""\|Object \d+ 0\|"" and ""\|Reference \(inline\)\|Link \(inline\)\|""on""\|Object \d+ 0\|""\.""\|LI", structure);
                 // Each table cell (an unverified table's cells are P) holds its own text, row by row; none is left outside.
                 Assert.Contains("Table (block)|TR|P (block)|P (block)|\"Region\"|P (block)|P (block)|\"Sales\"|TR|P (block)|P (block)|\"North\"|P (block)|P (block)|\"120\"|Figure|", structure);
                 Assert.Equal(2, tags.Count(t => t == "L"));

@@ -243,6 +243,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 bool brokenHyperLink = false;
                 int irefOrder = 0;
                 XmlNode hLinkNode = null;
+                string hLinkTarget = null;
                 // Runs are walked from index 1 until a run repeats the previous start offset; the
                 // loop has no other exit, so this start check is what ends it.
                 for (int r = 1, st = 0; ; r++)
@@ -299,11 +300,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                         var htinfo = new HyperLinkInfo(hly, ParentSlide, ParentShape, line, false);
                                         float hLinkBottom = 0, hLinkLeft = 0;
                                         // A link line continues the previous Link node only when
-                                        // the stored target begins with the same encoded address
-                                        // and the new line sits at or below and at or right of the
-                                        // stored box. Otherwise a new Link node is created.
-                                        if (hLinkNode != null &&
-                                            hLinkNode.GetXMLAttributeValue(enMetaTags.TargetURL).StartsWith(XMLUtilities.Encode(ast.Hyperlink.Address)) &&
+                                        // it is the same link (action, address and sub-address;
+                                        // a slide jump has no address) and the new line sits at or
+                                        // below and at or right of the stored box. Otherwise a new
+                                        // Link node is created.
+                                        string target = ast.Action + ast.Hyperlink.Address + "#" + ast.Hyperlink.SubAddress;
+                                        if (hLinkNode != null && hLinkTarget == target &&
                                             float.TryParse(hLinkNode.GetXMLAttributeValue(enMetaTags.Bottom), out hLinkBottom) &&
                                             hLinkBottom <= crrRunBox.Bottom &&
                                             float.TryParse(hLinkNode.GetXMLAttributeValue(enMetaTags.Left), out hLinkLeft) &&
@@ -359,6 +361,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                             // + "12.100200".
                                             string id = ParentSlide.SlideIndex.ToString() + "-" + PPUtility.GetShapeID(ParentSlide, ParentShape, ParentShape) + line.Start.ToString() + "." + ParentShape.Left.ToString() + ParentShape.Top.ToString();
                                             hLinkNode = CreateHyperlinkNode(hly, crrRunBox, CurrentPageNo, id, htinfo.AltText);
+                                            hLinkTarget = target;
                                             brokenHyperLink = false;
                                             string linkUID = null;
                                             // Slide-jump actions, and hyperlinks without an
