@@ -304,7 +304,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                         // a slide jump has no address) and the new line sits at or
                                         // below and at or right of the stored box. Otherwise a new
                                         // Link node is created.
-                                        string target = ast.Action + ast.Hyperlink.Address + "#" + ast.Hyperlink.SubAddress;
+                                        string target = ast.Action + hly.Address + "#" + hly.SubAddress;
                                         if (hLinkNode != null && hLinkTarget == target &&
                                             float.TryParse(hLinkNode.GetXMLAttributeValue(enMetaTags.Bottom), out hLinkBottom) &&
                                             hLinkBottom <= crrRunBox.Bottom &&
