@@ -163,10 +163,10 @@ namespace GarsaNex.PAW.Common
 			string[] points = xpath.Split(new char[] { ',' });
 			foreach (string p in points)
 			{
-                // Parsed with the current culture and truncated toward zero by the int cast, so
-                // "12.9" gives 12 and "-3.5" gives -3; text that does not parse throws
-                // FormatException.
-                int val = (int)Convert.ToDecimal(p);
+                // Parsed with the invariant culture, as BoundingPolygon writes the lists, and
+                // truncated toward zero by the int cast, so "12.9" gives 12 and "-3.5" gives -3;
+                // text that does not parse throws FormatException.
+                int val = (int)Convert.ToDecimal(p, System.Globalization.CultureInfo.InvariantCulture);
 				if (val < _left) _left = val;
 				if (val > _right) _right = val;
 			}
@@ -174,7 +174,7 @@ namespace GarsaNex.PAW.Common
 			points = ypath.Split(new char[] { ',' });
 			foreach (string p in points)
 			{
-                int val = (int)Convert.ToDecimal(p);
+                int val = (int)Convert.ToDecimal(p, System.Globalization.CultureInfo.InvariantCulture);
 				if (val < _top) _top = val;
 				if (val > _bottom) _bottom = val;
 			}

@@ -471,7 +471,7 @@ public class BoundingPolygon
   #region XPath
   /// <summary>
   /// Comma-separated X values in point order, with the trailing comma removed. For example,
-  /// (1,2),(3.5,4) gives "1,3.5". float.ToString uses the current culture.
+  /// (1,2),(3.5,4) gives "1,3.5". Values are formatted with the invariant culture.
   /// </summary>
   public string XPath()
   {
@@ -479,7 +479,7 @@ public class BoundingPolygon
 
     foreach (PolyPoint p in _points)
     {
-      path += p.X.ToString() + ",";
+      path += p.X.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
     }
 
     if (path.EndsWith(","))
@@ -498,7 +498,7 @@ public class BoundingPolygon
 
     foreach (PolyPoint p in _points)
     {
-      path += p.Y.ToString() + ",";
+      path += p.Y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
     }
 
     if (path.EndsWith(","))

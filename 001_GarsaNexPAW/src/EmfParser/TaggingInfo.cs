@@ -664,7 +664,7 @@ namespace GarsaNex.PAW.EmfParser
                     byte[] types = new byte[_xPath.Length];
                     for (int i = 0; i < _xPath.Length; i++)
                     {
-                        points[i] = new PointF(float.Parse(_xPath[i]), float.Parse(i < _yPath.Length ? _yPath[i] : "0"));
+                        points[i] = new PointF(float.Parse(_xPath[i], CultureInfo.InvariantCulture), float.Parse(i < _yPath.Length ? _yPath[i] : "0", CultureInfo.InvariantCulture));
                         // Path type 0 starts the figure and type 1 draws a line to each later
                         // point, giving one open polygon.
                         types[i] = (byte)(i > 0 ? 1 : 0);
