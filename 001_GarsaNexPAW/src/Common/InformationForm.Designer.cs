@@ -58,9 +58,8 @@ namespace GarsaNex.PAW.Common
             this.webBrowser.Size = new System.Drawing.Size(669, 450);
             this.webBrowser.TabIndex = 1;
             string userDataFolder = System.IO.Path.GetTempPath();
-            Microsoft.Web.WebView2.Core.CoreWebView2Environment environment =
-                Microsoft.Web.WebView2.Core.CoreWebView2Environment.CreateAsync(null, userDataFolder, null).GetAwaiter().GetResult();
-            this.webBrowser.EnsureCoreWebView2Async(environment);
+            this.webBrowser.CreationProperties = new Microsoft.Web.WebView2.WinForms.CoreWebView2CreationProperties { UserDataFolder = userDataFolder };
+            this.webBrowser.EnsureCoreWebView2Async(null);
             // 
             // InformationForm
             // 
