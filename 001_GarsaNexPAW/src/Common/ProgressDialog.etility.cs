@@ -70,6 +70,7 @@ namespace GarsaNex.PAW.Common
 
 			if (CurrentTaskNo == TasksListBox.Items.Count)
 			{
+				AbortWork();
 				Close();
 				return;
 			}
