@@ -64,7 +64,7 @@ namespace GarsaNex.PAW.Common
 				if ((RepeatedChars.IndexOf(ch) >= 0) && (text.Length > startIndex + MinimumRepetition - 1) &&
 					(text.Substring(startIndex, MinimumRepetition).Equals(new string(ch, MinimumRepetition))))
 				{
-					startIndex+=2;
+					startIndex+=MinimumRepetition;
 					while ((text.Length > startIndex) && (text[startIndex] == ch)) startIndex++;
 					
 					if (startIndex > tmpStartIndex)
