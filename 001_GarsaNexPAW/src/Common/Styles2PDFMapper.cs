@@ -124,7 +124,7 @@ namespace GarsaNex.PAW.Common
                 node = MappingDoc.CreateNode(XmlNodeType.Element, "map", "");
                 MappingDoc.DocumentElement.AppendChild(node);
             }
-            node.SetXMLAttributeValue(enMetaTags.Style, style);
+            node.SetXMLAttributeValue(enMetaTags.Style, SecurityElement.Escape(style));
             node.SetXMLAttributeValue(enMetaTags.PDFTag, tag);
             node.SetXMLAttributeValue(enMetaTags.Bookmark, isBookmark ? "yes" : "no");
             node.SetXMLAttributeValue(enMetaTags.Used, "yes");
@@ -179,7 +179,8 @@ namespace GarsaNex.PAW.Common
         /// <summary>
         /// Resolves a paragraph style to a PDF tag, defaulting to "P". Lookup order: escaped name,
         /// then encoded name, then the base style for unmatched styles. Matching ignores case; a
-        /// match differing only in case adds a new entry with the style's exact encoded name.
+        /// match differing only in case adds a new entry with the style's exact encoded name unless
+        /// one already exists.
         /// </summary>
         public static string GetPDFTag(string style, string basicStyle, ref bool isBookmark)
         {
@@ -291,14 +292,22 @@ namespace GarsaNex.PAW.Common
                 }
             }
 
-            // A case-only match still adds an exact-case entry; if the unmapped branch above
-            // already added one, a second entry is appended.
+            // A case-only match adds an exact-case entry unless one already exists; if the
+            // unmapped branch above already added one, a second entry is appended.
             if (!hasMapedStyleInSettings && !string.IsNullOrWhiteSpace(style))
             {
-                targetNode = MappingDoc.CreateNode(XmlNodeType.Element, "map", "");
-                MappingDoc.DocumentElement.AppendChild(targetNode);
-                targetNode.SetXMLAttributeValue(enMetaTags.Style, XMLUtilities.Encode(style));
-                targetNode.SetXMLAttributeValue(enMetaTags.PDFTag, pdfTag);
+                XmlNode exactNode = mappingNodes.Cast<XmlNode>().FirstOrDefault(n => string.Equals(n.Attributes["style"]?.Value, XMLUtilities.Encode(style)));
+                if (exactNode != null)
+                {
+                    targetNode = exactNode;
+                }
+                else
+                {
+                    targetNode = MappingDoc.CreateNode(XmlNodeType.Element, "map", "");
+                    MappingDoc.DocumentElement.AppendChild(targetNode);
+                    targetNode.SetXMLAttributeValue(enMetaTags.Style, XMLUtilities.Encode(style));
+                    targetNode.SetXMLAttributeValue(enMetaTags.PDFTag, pdfTag);
+                }
             }
 
             if (targetNode != null)
