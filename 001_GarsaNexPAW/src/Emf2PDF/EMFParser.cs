@@ -627,6 +627,7 @@ namespace GarsaNex.PAW.Emf2PDF
                     // process the last buffered command
                     bWrote = BufferdCommand.WriteToPDF()
                         && newCmd.WriteToPDF();
+                    BufferdCommand = null;
                 }
                 // check for first record
                 else if (BufferdCommand == null)
