@@ -8,6 +8,7 @@ using System.Drawing.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
+using System.Globalization;
 using GarsaNex.PAW.EmfParser;
 using System.Security.Cryptography;
 using log4net;
@@ -367,15 +368,27 @@ namespace GarsaNex.PAW.Emf2PDF
 						throw new NotImplementedException();
 				}
 				b = new Bitmap(
-					bmih.biWidth, bmih.biHeight, fmt);
-				System.Drawing.Imaging.BitmapData bd = b.LockBits(new Rectangle(0, 0, bmih.biWidth, bmih.biHeight),
+					bmih.biWidth, Math.Abs(bmih.biHeight), fmt);
+				if (bmih.biBitCount <= 8)
+				{
+					ColorPalette pal = b.Palette;
+					int n = Math.Min(bmih.biClrUsed > 0 ? (int)bmih.biClrUsed : 1 << bmih.biBitCount, pal.Entries.Length);
+					for (int i = 0; i < n; i++)
+					{
+						int p = Position + i * 4;
+						pal.Entries[i] = Color.FromArgb(DataArray[p + 2], DataArray[p + 1], DataArray[p]);
+					}
+					b.Palette = pal;
+				}
+				System.Drawing.Imaging.BitmapData bd = b.LockBits(new Rectangle(0, 0, bmih.biWidth, Math.Abs(bmih.biHeight)),
 					System.Drawing.Imaging.ImageLockMode.ReadWrite, b.PixelFormat);
 
 				long capacity = (long)Math.Abs(bd.Stride) * bd.Height;
 				int copyCount = (int)Math.Min((long)cbBits, capacity);
 				System.Runtime.InteropServices.Marshal.Copy(this.DataArray, (int)offBits - 8, bd.Scan0, copyCount);
 				b.UnlockBits(bd);
-				b.RotateFlip(RotateFlipType.Rotate180FlipX);
+				if (bmih.biHeight > 0)
+					b.RotateFlip(RotateFlipType.Rotate180FlipX);
 			}
 			return b;
 		}
@@ -543,7 +556,7 @@ namespace GarsaNex.PAW.Emf2PDF
 			string ret = "";			
 			for (int i = 0; i < count; i++)
 			{
-				ret += GetFloat().ToString();
+				ret += GetFloat().ToString(CultureInfo.InvariantCulture);
 				if (i < count - 1)
 				{
 					ret += ",";
@@ -563,7 +576,7 @@ namespace GarsaNex.PAW.Emf2PDF
 			float[] ret = new float[str_array.Length];
 			for (int i = 0; i < str_array.Length; i++)
 			{
-				ret[i] = float.Parse(str_array[i]);
+				ret[i] = float.Parse(str_array[i], CultureInfo.InvariantCulture);
 			}
 			return ret;
 		}
