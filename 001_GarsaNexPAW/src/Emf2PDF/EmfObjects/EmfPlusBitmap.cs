@@ -70,9 +70,15 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     if (I)
                     {
                         ColorPalette pal = image.Palette;
-                        for (int i = 0; i < pal.Entries.Count(); i++)
+                        GetInt32();
+                        int paletteCount = GetInt32();
+                        for (int i = 0; i < paletteCount; i++)
                         {
-                            pal.Entries[i] = Color.FromArgb(GetByte(), GetByte(), GetByte());
+                            int blue = GetByte();
+                            int green = GetByte();
+                            int red = GetByte();
+                            int alpha = GetByte();
+                            if (i < pal.Entries.Count()) pal.Entries[i] = Color.FromArgb(alpha, red, green, blue);
                         }
                         image.Palette = pal;
                     }
@@ -172,7 +178,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     string tempFilename = Path.GetTempFileName();
 
                     Image image = this["Image"] as Image;
-                    ResizeImage(image, tempFilename, Math.Min(image.Width, (int)GSObject.PAGEWIDTH), (int)GSObject.PAGEHEIGHT, true);
+                    ResizeImage(new Bitmap(image), tempFilename, Math.Min(image.Width, (int)GSObject.PAGEWIDTH), (int)GSObject.PAGEHEIGHT, true);
 
                     bgImage = iTextSharp.text.Image.GetInstance(tempFilename);
                     bgImage.SetAbsolutePosition(0, 0);
@@ -182,8 +188,8 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     
                 }
             }
-            float width = bgImage.Width;
-            float height = bgImage.Height;
+            float width = (null != bgImage) ? bgImage.Width : 0;
+            float height = (null != bgImage) ? bgImage.Height : 0;
             PdfTemplate template = CB.CreateTemplate(width, height);
             if (null != bgImage) template.AddImage(bgImage, width, 0, 0, height, 0, 0);
             return template;
