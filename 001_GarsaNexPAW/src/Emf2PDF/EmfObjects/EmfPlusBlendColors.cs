@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 
 namespace GarsaNex.PAW.Emf2PDF.EmfObjects
 {
@@ -36,7 +37,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     string[] floatstrings = this["BlendPositions"].ToString().Split(separator);
                     for (int i = 0; i < Count; i++)
                     {
-                        m_BlendPositions[i] = float.Parse(floatstrings[i]);
+                        m_BlendPositions[i] = float.Parse(floatstrings[i], CultureInfo.InvariantCulture);
                     }
                 }
                 return m_BlendPositions;
