@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace GarsaNex.PAW.Emf2PDF.EmfObjects
 {
@@ -17,7 +18,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     string[] floatstrings = this["BlendFactors"].ToString().Split(separator);
                     for (int i = 0; i < Count; i++)
                     {
-                        m_belndFactors[i] = float.Parse(floatstrings[i]);
+                        m_belndFactors[i] = float.Parse(floatstrings[i], CultureInfo.InvariantCulture);
                     }
                 }
                 return m_belndFactors;
