@@ -5,7 +5,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
         public EmfPlusPathPointTypeRLE(EMFXmlWriter parent, string name) : base(parent, name)
         {
             int nVal = GetByte();
-            this["B"] = EMFXmlWriter.GetBits3(nVal, 15, 1);
+            this["B"] = EMFXmlWriter.GetBits3(nVal, 7, 1);
             this["RunCount"] = EMFXmlWriter.GetBits3(nVal, 0, 6);
             this["PointType"] = new EmfPlusPathPointType(this, "PointType");
         }
