@@ -30,6 +30,9 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
                 case enModifyWorldTransformMode.MWT_IDENTITY:
                     GSObject.CTM = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, 0.0f, 0.0f);
                     break;
+                case enModifyWorldTransformMode.MWT_LEFTMULTIPLY:
+                    GSObject.CTM = newCTM * GSObject.CTM;
+                    break;
                 case enModifyWorldTransformMode.MWT_RIGHTMULTIPLY:
                     GSObject.CTM = GSObject.CTM * newCTM;
                     break;
