@@ -36,7 +36,6 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
                     GSObject.LineTo(p.X, p.Y);
                 }
             }
-            GSObject.ClosePath();
             GSObject.Strock();
 
             return true;
