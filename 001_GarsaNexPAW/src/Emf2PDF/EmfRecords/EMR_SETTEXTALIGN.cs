@@ -29,6 +29,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
             { this["TextAlignmentModeID"] = 8; this["TextAlignmentMode"] = "TA_BOTTOM"; }
             else
             { this["TextAlignmentModeID"] = 0; this["TextAlignmentMode"] = "TA_LEFT"; }
+            this["TextAlignmentModeID"] = (int)(tms & (TextAlignmentMode.TA_CENTER | TextAlignmentMode.TA_BASELINE));
         }
 
         protected override bool WritePDF()

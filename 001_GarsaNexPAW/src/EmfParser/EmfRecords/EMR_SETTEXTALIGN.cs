@@ -54,6 +54,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                 this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_LEFT;
                 this["TextAlignmentMode"] = "TA_LEFT";
             }
+            this["TextAlignmentModeID"] = (int)(value & (TextAlignmentMode.TA_CENTER | TextAlignmentMode.TA_BASELINE));
         }
         protected override bool WritePDF()
         {
