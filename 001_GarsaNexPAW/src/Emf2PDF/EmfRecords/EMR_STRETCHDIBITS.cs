@@ -54,7 +54,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
                     pixelFormat = PixelFormat.Format16bppRgb555;
                     break;
                 case 32:
-                    pixelFormat = PixelFormat.Format32bppArgb;
+                    pixelFormat = PixelFormat.Format32bppRgb;
                     break;
                 case 4:
                     pixelFormat = PixelFormat.Format4bppIndexed;
