@@ -80,9 +80,9 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
       x4 = smb.X1;
       y4 = smb.Y1 + smb.Height / 2;
       this.GSObject.CurveTo(x2, y2, x3, y3, x4, y4);
-      // The path is closed and filled with whatever object was selected above.
+      // The path is closed and stroked with whatever object was selected above.
       this.GSObject.ClosePath();
-      this.GSObject.Fill();
+      this.GSObject.Strock();
 
       return true;
     }
