@@ -103,6 +103,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
       topY = yt;
 
       float height = topY - bottomY;
+      float recordWidth = rightX - leftX;
 
       float x, y;
       x = leftX;
@@ -151,10 +152,12 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
       }
       else
       {
-        // The first three matrices flip the image about its own vertical centre. Example: height
+        // The first matrix scales the template to the record size; the next three flip it about
+        // its own vertical centre. Example: height
         // 50 maps y=0 to 50 and y=50 to 0. The result is then moved to the record position, mapped
         // by VCTM and flipped into PDF page coordinates, where Y grows upward.
-        Matrix m = new Matrix(1, 0, 0, 1, 0, -height / 2)
+        Matrix m = new Matrix(recordWidth / wwidth, 0, 0, height / wheight, 0, 0)
+          * new Matrix(1, 0, 0, 1, 0, -height / 2)
           * new Matrix(1, 0, 0, sy, 0, 0)
           * new Matrix(1, 0, 0, 1, 0, height / 2)
           * new Matrix(1, 0, 0, 1, x, y)
