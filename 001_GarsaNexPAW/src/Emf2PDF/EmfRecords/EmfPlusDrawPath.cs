@@ -22,7 +22,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
             if (brush != null)
             {
                 EmfPlusARGB argb = brush["BrushData"] as EmfPlusARGB;
-                if (argb.Alpha == 0)
+                if (argb != null && argb.Alpha == 0)
                 {
                     return true;
                 }
