@@ -85,7 +85,7 @@ namespace GarsaNex.PAW.Emf2PDF
             metaObjects[(uint)enBrushStyle.NullBrush] = new EmfPlusBrush(m_parent, (uint)enBrushStyle.NullBrush);
             metaObjects[(uint)enBrushStyle.WhiteBrush] = new EmfPlusBrush(m_parent, (uint)enBrushStyle.WhiteBrush);
 
-            metaObjects[(uint)enPenStyle.StockBlackPen] = new EmfPlusPen(m_parent, (uint)enBrushStyle.WhiteBrush);
+            metaObjects[(uint)enPenStyle.StockBlackPen] = new EmfPlusPen(m_parent, (uint)enPenStyle.StockBlackPen);
             metaObjects[(uint)enPenStyle.StockDCPen] = new EmfPlusPen(m_parent, (uint)enPenStyle.StockDCPen);
             metaObjects[(uint)enPenStyle.StockNullPen] = new EmfPlusPen(m_parent, (uint)enPenStyle.StockNullPen);
             metaObjects[(uint)enPenStyle.StockWhitePen] = new EmfPlusPen(m_parent, (uint)enPenStyle.StockWhitePen);
@@ -143,9 +143,11 @@ namespace GarsaNex.PAW.Emf2PDF
 
         public void RMoveTo(float x, float y)
         {
+            float ox = 0, oy = 0;
+            Transform(ref ox, ref oy);
             Transform(ref x, ref y);
-            m_CurrentX = m_CurrentX + x;
-            m_CurrentY = m_CurrentY + y;
+            m_CurrentX = m_CurrentX + x - ox;
+            m_CurrentY = m_CurrentY + y - oy;
             m_parent.CB.MoveTo(m_CurrentX, m_CurrentY);
         }
 
@@ -158,9 +160,11 @@ namespace GarsaNex.PAW.Emf2PDF
         }
         public void RLineTo(float x, float y)
         {
+            float ox = 0, oy = 0;
+            Transform(ref ox, ref oy);
             Transform(ref x, ref y);
-            m_CurrentX = m_CurrentX + x;
-            m_CurrentY = m_CurrentY + y;
+            m_CurrentX = m_CurrentX + x - ox;
+            m_CurrentY = m_CurrentY + y - oy;
 
             m_parent.CB.LineTo(m_CurrentX, m_CurrentY);
         }
