@@ -165,6 +165,7 @@ namespace GarsaNex.PAW.EmfParser
 			m_fGrayFillValue = float.NaN;
 			m_fPattern = null;
 			m_fShading = null;
+			m_fColor = null;
 		}
 
 		public void setFillColor(BaseColor color)
@@ -636,6 +637,7 @@ namespace GarsaNex.PAW.EmfParser
 			System.Collections.Generic.List<PDFCommand> list = new System.Collections.Generic.List<PDFCommand>();
 			bool bEO = false;
 			bool bNonZero = false;
+			bool bHaveRect = false;
 			foreach(PDFCommand c in m_ClippingOperations)
 			{
 				if (((c as PDFBeginClipCommand) == null)&&
@@ -667,13 +669,14 @@ namespace GarsaNex.PAW.EmfParser
 				{
 					// The first rectangle seeds the result; later ones intersect with it. Example:
 					// (0,0,10,10) and (5,5,10,10) give (5,5,5,5).
-					if (rect.IsEmpty)
+					if (!bHaveRect)
 					{
-						rect = new System.Drawing.RectangleF (((PDFRectangleCommand)c).X,((PDFRectangleCommand)c).Y,((PDFRectangleCommand)c).W,((PDFRectangleCommand)c).H);
+						rect = normalizedRect((PDFRectangleCommand)c);
+						bHaveRect = true;
 					}
 					else
 					{
-						System.Drawing.RectangleF rect2 = new System.Drawing.RectangleF (((PDFRectangleCommand)c).X,((PDFRectangleCommand)c).Y,((PDFRectangleCommand)c).W,((PDFRectangleCommand)c).H);
+						System.Drawing.RectangleF rect2 = normalizedRect((PDFRectangleCommand)c);
 						rect.Intersect(rect2);
 					}
 
@@ -698,6 +701,13 @@ namespace GarsaNex.PAW.EmfParser
 			
 			return list;
 
+		}
+
+		private static System.Drawing.RectangleF normalizedRect(PDFRectangleCommand r)
+		{
+			float x = r.W < 0 ? r.X + r.W : r.X;
+			float y = r.H < 0 ? r.Y + r.H : r.Y;
+			return new System.Drawing.RectangleF(x, y, Math.Abs(r.W), Math.Abs(r.H));
 		}
 	}
 }
