@@ -364,9 +364,11 @@ namespace GarsaNex.PAW.EmfParser
 						isPath = false;
 						record = new EMR_ENDPATH(m_parent);
 						break;
+					case EmfPlusRecordType.EmfCloseFigure:
+						// Ignored for now; the open path and its collected records are kept.
+						return true;
 					// These end or discard the current path. The collected records are thrown
 					// away, and an EMR_ABORTPATH record is sent on in their place.
-					case EmfPlusRecordType.EmfCloseFigure:
 					case EmfPlusRecordType.EmfFillPath:
 					case EmfPlusRecordType.EmfStrokeAndFillPath:
 						isPath = false;
@@ -962,10 +964,11 @@ namespace GarsaNex.PAW.EmfParser
 		{
 			bool bResult = true;
 			// EMR_EOF writes the pending record and then itself. The && stops at the first false,
-			// so EOF is not written if the pending write fails. BufferdCommand is not reset here.
+			// so EOF is not written if the pending write fails. BufferdCommand is then reset.
 			if (BufferdCommand != null && newCmd.GetType().Name == "EMR_EOF")
 			{
 				bResult = BufferdCommand.WriteToPDF() && newCmd.WriteToPDF();
+				BufferdCommand = null;
 			}
 			else if (BufferdCommand == null)
 			{
