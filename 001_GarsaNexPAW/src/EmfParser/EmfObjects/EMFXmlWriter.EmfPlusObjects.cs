@@ -153,9 +153,9 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 
             EmfPlusRectF rf = this["RectF"] as EmfPlusRectF;
             float x0 = (float)rf.X1;
-            float w = rf.Width;
+            float w = rf.Y1 + rf.Height / 2;
             float x1 = x0 + rf.Width;
-            float dy = rf.Height;
+            float dy = w;
 
 
             Matrix DCTM = new Matrix((72.0f / GSObject.LogicalDpiX), 0, 0,
@@ -199,11 +199,9 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             float dy = (float)rf.Height;
             float dy1 = rf.Height;
 
-            if (tm != null)
-            {
-                tm.Matrix.Transform(ref x0, ref dy);
-                tm.Matrix.Transform(ref x1, ref dy1);
-            }
+            Matrix gsm = (tm == null) ? GSObject.DCTM : tm.Matrix * GSObject.DCTM;
+            gsm.Transform(ref x0, ref dy);
+            gsm.Transform(ref x1, ref dy1);
             PdfShading pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, dy, x1, dy1 }, null, pdfDifFunction, new bool[] { true, true });
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
 
@@ -890,9 +888,18 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                             }
                             break;
                         case enPathPointType.PathPointTypeBezier:
-                            GSObject.CurveTo(pointInfo[i].X, pointInfo[i].Y,
-                                             pointInfo[i + 1].X, pointInfo[i + 1].Y,
-                                             pointInfo[i + 2].X, pointInfo[i + 2].Y);
+                            if (bRelative)
+                            {
+                                GSObject.CurveTo(x + pointInfo[i].X, y + pointInfo[i].Y,
+                                                 x + pointInfo[i + 1].X, y + pointInfo[i + 1].Y,
+                                                 x + pointInfo[i + 2].X, y + pointInfo[i + 2].Y);
+                            }
+                            else
+                            {
+                                GSObject.CurveTo(pointInfo[i].X, pointInfo[i].Y,
+                                                 pointInfo[i + 1].X, pointInfo[i + 1].Y,
+                                                 pointInfo[i + 2].X, pointInfo[i + 2].Y);
+                            }
                             i += 2;
                             break;
                         case enPathPointType.PathPointTypeLine:
