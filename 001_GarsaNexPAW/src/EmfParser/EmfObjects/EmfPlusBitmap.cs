@@ -62,7 +62,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             bool LSBIsFirst = (Base.EMFXmlWriter.GetBits3(this.Flags, 14, 1) == 1);
             this["G"] = LSBIsFirst;
 
-            bool HasPalette = (Base.EMFXmlWriter.GetBits3(this.Flags, 15, 1) == 1);
+            bool HasPalette = (((int)this.PixelFormat & (int)System.Drawing.Imaging.PixelFormat.Indexed) != 0);
             this["I"] = HasPalette;
 
             int BitsPerPixel = Base.EMFXmlWriter.GetBits3(this.Flags, 16, 8);
@@ -87,10 +87,19 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 
                 if (HasPalette)
                 {
+                    GetInt32(); // palette style flags
+                    int PaletteCount = GetInt32();
                     ColorPalette cp = bitmap.Palette;
-                    for (int n = 0; n < cp.Entries.Count(); n++)
+                    for (int n = 0; n < PaletteCount; n++)
                     {
-                        cp.Entries[n] = Color.FromArgb(GetByte(), GetByte(), GetByte());
+                        int b = GetByte();
+                        int g = GetByte();
+                        int r = GetByte();
+                        int a = GetByte();
+                        if (n < cp.Entries.Count())
+                        {
+                            cp.Entries[n] = Color.FromArgb(a, r, g, b);
+                        }
                     }
                     bitmap.Palette = cp;
                 }
@@ -217,7 +226,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 {
                     strTmpFileName = System.IO.Path.GetTempFileName();
                     System.Drawing.Image TempImage = this["Image"] as System.Drawing.Image;
-                    this.ResizeImage(TempImage, strTmpFileName, Math.Min(TempImage.Width, (int)PDF.CurrentPageWidth), (int)PDF.CurrentPageHeight, true);
+                    this.ResizeImage(new Bitmap(TempImage), strTmpFileName, Math.Min(TempImage.Width, (int)PDF.CurrentPageWidth), (int)PDF.CurrentPageHeight, true);
                     tmpImage = iTextSharp.text.Image.GetInstance(strTmpFileName);
                     tmpImage.SetAbsolutePosition(0, 0);
                 }
@@ -296,7 +305,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 {
                     strTmpFileName = System.IO.Path.GetTempFileName();
                     System.Drawing.Image TempImage = this["Image"] as System.Drawing.Image;
-                    this.ResizeImage(TempImage, strTmpFileName, Math.Min(TempImage.Width, (int)PDF.CurrentPageWidth), (int)PDF.CurrentPageHeight, true);
+                    this.ResizeImage(new Bitmap(TempImage), strTmpFileName, Math.Min(TempImage.Width, (int)PDF.CurrentPageWidth), (int)PDF.CurrentPageHeight, true);
                     tmpImage = iTextSharp.text.Image.GetInstance(strTmpFileName);
                     tmpImage.SetAbsolutePosition(0, 0);
                 }
@@ -313,12 +322,12 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                     }
                 }
             }
-            float width = tmpImage.Width;
-            float height = tmpImage.Height;
+            float width = tmpImage != null ? tmpImage.Width : 0;
+            float height = tmpImage != null ? tmpImage.Height : 0;
             PdfTemplate mask = CB.CreateTemplate(width, height);
-            tmpImage.Transparency = new int[] { 0xF0, 0xFF };
             if (tmpImage != null)
             {
+                tmpImage.Transparency = new int[] { 0xF0, 0xFF };
                 mask.AddImage(tmpImage, width, 0, 0, height, 0, 0);
             }
             return mask;
