@@ -176,7 +176,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             float scaleY = height / pageHeight;
             PGBrush.ScaleTransform(scaleX, scaleY);
             G.FillRectangle(System.Drawing.Brushes.White, 0f, 0f, width, height);
-            G.FillRectangle(PGBrush, 0, 0, width, height);
+            G.TranslateTransform(-pageX, -pageY);
+            G.FillRectangle(PGBrush, pageX, pageY, width, height);
             try { PGBrush?.Dispose(); } catch {}
             try { G?.Dispose(); } catch { }
             if(CB == OW.DirectContent)
