@@ -40,8 +40,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 			// Only X of the width point is used as the pen width; Y is ignored.
 			float lineWidth = (this["Width"] as PointL).X;
 			ulong penStyle = GetUINT32Attribute("PenStyle");
-			ulong penCap = GetUINT32Attribute("PenCap");
-			ulong penJoin = GetUINT32Attribute("PenJoin");
+			ulong penCap = (GetUINT32Attribute("PenCap") << 8) & 0x0F00;
+			ulong penJoin = (GetUINT32Attribute("PenCap") << 8) & 0xF000;
 			switch( penStyle )
 			{
 				case LogPen.PS_DASH :
@@ -94,7 +94,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 
 			switch( penCap )	
 			{
-				// PS_COSMETIC, PS_ENDCAP_ROUND and PS_JOIN_ROUND share value 0, so a zero cap byte
+				// PS_COSMETIC, PS_ENDCAP_ROUND and PS_JOIN_ROUND share value 0, so a zero cap value
 				// gives round caps (PDF cap 1).
 				case LogPen.PS_COSMETIC :
 					if(CB != OW.DirectContent)
@@ -119,7 +119,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 			}
 			switch( penJoin )	
 			{
-				// A zero join byte gives round joins, which overrides the miter join set by the
+				// A zero join value gives round joins, which overrides the miter join set by the
 				// PS_SOLID case above.
 				case LogPen.PS_JOIN_ROUND :
 					if(CB != OW.DirectContent)
