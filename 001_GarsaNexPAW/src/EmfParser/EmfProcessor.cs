@@ -154,7 +154,7 @@ namespace GarsaNex.PAW.EmfParser
             if (o1 == null || o2 == null)
                 return false;
 
-            return (first["Hash"].ToString() == second["Hash"].ToString());
+            return first["Hash"] != null && second["Hash"] != null && (first["Hash"].ToString() == second["Hash"].ToString());
         }
 
         public static bool operator !=(GarsaNex.PAW.EmfParser.EMFXmlWriter first, GarsaNex.PAW.EmfParser.EMFXmlWriter second)
@@ -264,7 +264,7 @@ namespace GarsaNex.PAW.EmfParser
                             fm = System.Drawing.Imaging.PixelFormat.Format16bppRgb555;
                             break;
                         case 32:
-                            fm = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
+                            fm = System.Drawing.Imaging.PixelFormat.Format32bppRgb;
                             break;
                         case 4:
                             fm = System.Drawing.Imaging.PixelFormat.Format4bppIndexed;
@@ -275,13 +275,25 @@ namespace GarsaNex.PAW.EmfParser
                         default:
                             throw new NotSupportedException();
                     }
-                    img = new System.Drawing.Bitmap(bic.biWidth, bic.biHeight, fm);
-                    System.Drawing.Imaging.BitmapData data = img.LockBits(new System.Drawing.Rectangle(0, 0, bic.biWidth, bic.biHeight), System.Drawing.Imaging.ImageLockMode.ReadWrite, fm);
+                    img = new System.Drawing.Bitmap(bic.biWidth, Math.Abs(bic.biHeight), fm);
+                    if (bic.biBitCount <= 8)
+                    {
+                        System.Drawing.Imaging.ColorPalette pal = img.Palette;
+                        int palCount = Math.Min(pal.Entries.Length, ((int)offBmi - 8 + (int)cbBmi - Position) / 4);
+                        for (int i = 0; i < palCount; i++)
+                        {
+                            int p = Position + i * 4;
+                            pal.Entries[i] = System.Drawing.Color.FromArgb(DataArray[p + 2], DataArray[p + 1], DataArray[p]);
+                        }
+                        img.Palette = pal;
+                    }
+                    System.Drawing.Imaging.BitmapData data = img.LockBits(new System.Drawing.Rectangle(0, 0, bic.biWidth, Math.Abs(bic.biHeight)), System.Drawing.Imaging.ImageLockMode.ReadWrite, fm);
                     long bufferSize = (long)Math.Abs(data.Stride) * data.Height;
                     int copySize = (int)Math.Min((long)cbBits, bufferSize);
                     System.Runtime.InteropServices.Marshal.Copy(this.DataArray, (int)offBits - 8, data.Scan0, copySize);
                     img.UnlockBits(data);
-                    img.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipX);
+                    if (bic.biHeight > 0)
+                        img.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipX);
                 }
                 return img;
             }
@@ -389,7 +401,7 @@ namespace GarsaNex.PAW.EmfParser
                 res += System.Text.Encoding.Unicode.GetString(b2).ToString();
                 if (res.IndexOf('\0') >= 0) break;
             }
-            return res;
+            return res.Substring(0, res.IndexOf('\0'));
         }
 
         public static int GetBits3(int b, int offset, int count)
@@ -398,7 +410,7 @@ namespace GarsaNex.PAW.EmfParser
         }
         public bool IsContains(UInt32 source, object checkValue)
         {
-            UInt64 mask = (UInt64)(checkValue);
+            UInt64 mask = Convert.ToUInt64(checkValue);
             return (source & mask) == mask;
         }
         public string GetFloatArray(int count)
@@ -406,7 +418,7 @@ namespace GarsaNex.PAW.EmfParser
             string res = "";
             for (int i = 0; i < count; i++)
             {
-                res += GetFloat().ToString();
+                res += GetFloat().ToString(System.Globalization.CultureInfo.InvariantCulture);
                 if (i < count - 1) res += ",";
             }
             return res;
@@ -415,7 +427,7 @@ namespace GarsaNex.PAW.EmfParser
         {
             string[] str = this[name].ToString().Split(new char[] { ',' });
             float[] res = new float[str.Length];
-            for (int i = 0; i < str.Length; i++) res[i] = float.Parse(str[i]);
+            for (int i = 0; i < str.Length; i++) res[i] = float.Parse(str[i], System.Globalization.CultureInfo.InvariantCulture);
             return res;
         }
         public string GetInt32Array(int count)

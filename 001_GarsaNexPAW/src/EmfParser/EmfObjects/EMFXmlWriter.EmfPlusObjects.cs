@@ -230,7 +230,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             ArrayList bnd1 = new ArrayList();
             foreach (string v in BlendedValues)
             {
-                float f = float.Parse(v);
+                float f = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
                 if (f > 0 && f < 1)
                     bnd1.Add(f);
 

@@ -39,7 +39,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                     string[] list = this["BlendPositions"].ToString().Split(splitter);
                     for (int n = 0; n < NumElements; n++)
                     {
-                        this.m_BlendPositions[n] = float.Parse(list[n]);
+                        this.m_BlendPositions[n] = float.Parse(list[n], System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 return this.m_BlendPositions;

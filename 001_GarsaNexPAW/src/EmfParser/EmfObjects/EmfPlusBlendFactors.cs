@@ -18,7 +18,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                     string[] list = this["BlendFactors"].ToString().Split(splitter);
                     for (int n = 0; n < NumElements; n++)
                     {
-                        this.m_belndFactors[n] = float.Parse(list[n]);
+                        this.m_belndFactors[n] = float.Parse(list[n], System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 return this.m_belndFactors;
