@@ -24,7 +24,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
             EmfObjects.EmfPlusPath path = this.GSObject.GetMetaObject(this.GetUINT32Attribute("ObjectId"), true) as EmfObjects.EmfPlusPath;
             EmfObjects.EmfPlusPen pen = this.GSObject.GetMetaObject(this.GetUINT32Attribute("PenId"), true) as EmfObjects.EmfPlusPen;
             EmfObjects.EmfPlusBrush penBrush = pen["BrushObject"] as EmfObjects.EmfPlusBrush;
-            if (penBrush != null &&(penBrush["BrushData"] as EmfObjects.EmfPlusARGB).Alpha==0){ return true;}
+            if (penBrush != null && penBrush["BrushData"] is EmfObjects.EmfPlusARGB && (penBrush["BrushData"] as EmfObjects.EmfPlusARGB).Alpha==0){ return true;}
             this.TagAt(path);
             pen.Select();
             if (GSObject.currentFillColor != null)
@@ -322,6 +322,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                     EmfObjects.EmfPlusARGB argb = this["BrushId"] as EmfObjects.EmfPlusARGB;
                     if (argb.Alpha == 0)
                     {
+                        EndTag();
                         return true;
                     }
                     if (argb.Alpha != 255)
