@@ -95,9 +95,9 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
       GSObject.Transform(ref x2, ref y2);
       image.SetAbsolutePosition(0f, 0f);
       if (CB != OW.DirectContent)
-        CB.AddImage(image, Math.Abs(x2 - x1), 0f, 0f, Math.Abs(y2 - y1), 0f, 0f);
+        CB.AddImage(image, Math.Abs(x2 - x1), 0f, 0f, Math.Abs(y2 - y1), Math.Min(x1, x2), Math.Min(y1, y2));
       else
-        OW.AddImage(image, Math.Abs(x2 - x1), 0f, 0f, Math.Abs(y2 - y1), 0f, 0f);
+        OW.AddImage(image, Math.Abs(x2 - x1), 0f, 0f, Math.Abs(y2 - y1), Math.Min(x1, x2), Math.Min(y1, y2));
       return true;
     }
   }
