@@ -98,7 +98,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                 string text = "";
                 if (txt.UseGlyphs)
                 {
-                    (PDF.GSObject.CurrentFont as LogFont).SelectUnicode();
+                    curF.SelectUnicode();
                     int[] glyphs = txt["Glyphs"] as int[];
                     foreach (int unicodeChar in PDF.writer.DirectContent.ConvertGlyphsToChars(glyphs))
                     {
@@ -391,7 +391,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                                 if (extraSpaces > 0)
                                 {
 
-                                    int sStart = tag.BeingSpaces - spacesStart;
+                                    int sStart = Math.Max(0, tag.BeingSpaces - spacesStart);
                                     int sEnd = tag.EndSapces - spacesEnd;
                                     float[] orgSpecing = new float[spacing.Length + extraSpaces];
                                     for (int x = 0; x < sStart; x++)
@@ -421,8 +421,9 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                     {
                         if (txS.Artifact)
                         {
+                            string sOrd = tag.Tag.GetXMLAttributeValue(enMetaTags.Order);
                             PDF.writer.BeginArtifact(tag.GetBounds(), "Pagination", "",
-                                int.Parse(tag.Tag.GetXMLAttributeValue(enMetaTags.Order)));
+                                string.IsNullOrEmpty(sOrd) ? 0 : int.Parse(sOrd));
                             PDF.OW.writeTextToBuffer(mtx, scaling, txS.PosX, txS.PosY, CB as PdfTemplate, txS.Text, txS.Spacing);
                             PDF.writer.EndMarkedContentSequence();
                         }
