@@ -25,6 +25,9 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                 case enModifyWorldTransformMode.MWT_IDENTITY:
                     PDF.GSObject.CTM = new Matrix(1, 0, 0, 1, 0, 0);
                     break;
+                case enModifyWorldTransformMode.MWT_LEFTMULTIPLY:
+                    PDF.GSObject.CTM = tMatrix * PDF.GSObject.CTM;
+                    break;
                 case enModifyWorldTransformMode.MWT_RIGHTMULTIPLY:
                     PDF.GSObject.CTM = PDF.GSObject.CTM * tMatrix;
                     break;
