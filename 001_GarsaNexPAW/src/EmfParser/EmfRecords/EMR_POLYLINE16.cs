@@ -33,7 +33,6 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                 }
                 else PDF.GSObject.LineTo(point.X, point.Y);
             }
-            PDF.GSObject.ClosePath();
             PDF.GSObject.Strock();
             return true;
         }
