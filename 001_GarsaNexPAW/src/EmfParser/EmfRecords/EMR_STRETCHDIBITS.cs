@@ -67,7 +67,7 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
                     pixelFormat = System.Drawing.Imaging.PixelFormat.Format16bppRgb555;
                     break;
                 case 32:
-                    pixelFormat = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
+                    pixelFormat = System.Drawing.Imaging.PixelFormat.Format32bppRgb;
                     break;
                 case 4:
                     pixelFormat = System.Drawing.Imaging.PixelFormat.Format4bppIndexed;
@@ -130,16 +130,15 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
             image.SetAbsolutePosition(0, 0);
             if (CB != OW.DirectContent)
             {
-                float height = (CB as PdfTemplate).Height;
                 CB.AddImage(image,
                     bounds.Width, 0, 0, bounds.Height,
-                    XDest, height - bounds.Height);
+                    XDest, Math.Min(YDest, Y1));
             }
             else
             {
                 OW.AddImage(image,
                     bounds.Width, 0, 0, bounds.Height,
-                    XDest, GSObject.PAGEHEIGHT - Y1);
+                    XDest, Math.Min(YDest, Y1));
             }
 
             return false;
