@@ -33,7 +33,6 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
             float startAngle = GetFloatAttribute("StartAngle");
             float sweepAngle = GetFloatAttribute("SweepAngle");
             GSObject.Arc(rect.X1, rect.Y1, rect.X2, rect.Y2, startAngle, sweepAngle);
-            GSObject.ClosePath();
             GSObject.Strock();
             return true;
         }
