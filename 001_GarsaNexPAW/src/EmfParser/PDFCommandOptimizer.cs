@@ -72,8 +72,7 @@ namespace GarsaNex.PAW.EmfParser
         public static ArrayList removeRedundantBeginEndText(ArrayList list)
         {
             ArrayList resultList = new ArrayList();
-            // With an empty list the loop does not run and the final Add reads index -1, so
-            // callers must pass at least one command.
+            // With an empty list the loop does not run and there is no last element to add.
             for (int i = 0; i < list.Count - 1; ++i)
             {
                 PDFBeginTextCommand cmd1 = list[i] as PDFBeginTextCommand;
@@ -92,7 +91,10 @@ namespace GarsaNex.PAW.EmfParser
                 }
                 resultList.Add(list[i]);
             }
-            resultList.Add(list[list.Count - 1]);
+            if (list.Count > 0)
+            {
+                resultList.Add(list[list.Count - 1]);
+            }
             return resultList;
         }
 
@@ -133,10 +135,13 @@ namespace GarsaNex.PAW.EmfParser
                     PDFRectangleCommand currRect = curr as PDFRectangleCommand;
                     PDFRGBStrokeCommand currRGB = curr as PDFRGBStrokeCommand;
                     PDFSetGrayStrokeCommand currGray = curr as PDFSetGrayStrokeCommand;
+                    PDFClosePathFillStrokeCommand currCloseFillStroke = curr as PDFClosePathFillStrokeCommand;
+                    PDFClosePathEoFillStrokeCommand currCloseEoFillStroke = curr as PDFClosePathEoFillStrokeCommand;
 
                     // Painting operators and n end the path, so tracking stops and the command is
                     // kept as is.
-                    if (currNew != null || currEoFill != null || currFill != null || currStroke != null || currCloseStroke != null)
+                    if (currNew != null || currEoFill != null || currFill != null || currStroke != null || currCloseStroke != null
+                        || currCloseFillStroke != null || currCloseEoFillStroke != null)
                     {
                         moveCmd = null;
                         result.Add(curr);
@@ -188,6 +193,12 @@ namespace GarsaNex.PAW.EmfParser
                 {
                     moveCommandIndex = i;
                     continue;
+                }
+                if (list[i] is PDFFillCommand || list[i] is PDFEoFillCommand || list[i] is PDFClosePathFillStrokeCommand
+                    || list[i] is PDFClosePathEoFillStrokeCommand || list[i] is PDFStrokeCommand
+                    || list[i] is PDFCommandClosePathStroke || list[i] is PDFNewPathCommand)
+                {
+                    moveCommandIndex = -1;
                 }
                 if (currFillCmd != null)
                 {
@@ -403,10 +414,11 @@ namespace GarsaNex.PAW.EmfParser
                 PDFEoFillCommand eofill = cmd as PDFEoFillCommand;
                 PDFBeginTextCommand beginText = cmd as PDFBeginTextCommand;
                 PDFClosePathEoFillStrokeCommand closeEoFillStroke = cmd as PDFClosePathEoFillStrokeCommand;
+                PDFClosePathFillStrokeCommand closeFillStroke = cmd as PDFClosePathFillStrokeCommand;
 
                 // Beginning text counts as a use of the fill colour, because text is painted with
                 // it.
-                if (fill != null || eofill != null || beginText != null || closeEoFillStroke != null || closeEoFillStroke != null)
+                if (fill != null || eofill != null || beginText != null || closeEoFillStroke != null || closeFillStroke != null)
                 {
                     if (currFillColor != null)
                     {
