@@ -197,17 +197,29 @@ namespace GarsaNex.PAW.EmfParser
             // A container holding only BDC and EMC has nothing to draw.
             if (nestedCommands.Count == 2)
                 return false;
-            foreach (PDFCommand cmd in nestedCommands)
+            foreach (object cmd in nestedCommands)
             {
                 PDFLinePaintingCommand line = cmd as PDFLinePaintingCommand;
                 PDFShowTextCommand text = cmd as PDFShowTextCommand;
-                if (line != null || text != null)
+                ArrayList arrCmd = cmd as ArrayList;
+                if (line != null || text != null || (arrCmd != null && listContainsDrawing(arrCmd)))
                 {
                     returnValue = true;
                     break;
                 }
             }
             return returnValue;
+        }
+
+        private static bool listContainsDrawing(ArrayList list)
+        {
+            foreach (object curr in list)
+            {
+                ArrayList arrCmd = curr as ArrayList;
+                if (curr is PDFLinePaintingCommand || curr is PDFShowTextCommand || (arrCmd != null && listContainsDrawing(arrCmd)))
+                    return true;
+            }
+            return false;
         }
 
         public void setGraphicsStateBefore(BuffGState state)
@@ -368,9 +380,8 @@ namespace GarsaNex.PAW.EmfParser
 
                 if (curr is PDFSaveStateCommand)
                 {
-                    // The current object itself is pushed, not a copy, so later setters also
-                    // change the saved entry.
-                    st.Push(currState);
+                    // Pushes a copy so that changes after q do not alter the saved state.
+                    st.Push(new BuffGState(currState));
                 }
                 if (curr is PDFRestoreStateCommand)
                 {
@@ -445,7 +456,7 @@ namespace GarsaNex.PAW.EmfParser
         {
             PDFEndMarkedContentCommand emc = null;
             ArrayList result = new ArrayList();
-            foreach (PDFCommand curr in nestedCommands)
+            foreach (object curr in nestedCommands)
             {
                 PDFBeginMarkedContentCommand bmc = curr as PDFBeginMarkedContentCommand;
                 // emc keeps only the last command's check; both BDC and EMC are left out of the
