@@ -548,7 +548,7 @@ namespace GarsaNex.PAW.EmfParser
         }
 		/// <summary>
 		/// This overload does not link the tag to a parent, so bookmark, table and Used lookups
-		/// stop at this tag. It also never assigns Tag.
+		/// stop at this tag.
 		/// </summary>
 		public TaggingInfo(enTagType type, AccessiblePDFDoc pdf, PdfStructureElement structElement, string artifactType, string artifactSubType, int order, bool bForceCreation,XmlNode xTag)
         {
@@ -561,6 +561,7 @@ namespace GarsaNex.PAW.EmfParser
             ArtifactSubType = artifactSubType;
             this.order = order;
             m_bForceCreate = bForceCreation;
+            Tag = xTag;
             CreateTagRegion(xTag);
         }
         public int ID { get; set; }
@@ -624,9 +625,8 @@ namespace GarsaNex.PAW.EmfParser
                     PageNo = int.Parse(xTag.GetXMLAttributeValue(enMetaTags.PAGE_NUMBER));
                 }
                 else {
-                    // The fallback reads Tag rather than xTag. The first constructor sets Tag
-                    // before calling this method. The second never assigns it, so there the
-                    // fallback throws and the exception is swallowed by the catch below.
+                    // The fallback reads Tag rather than xTag. Both constructors set Tag
+                    // before calling this method.
                     if (Tag.ChildNodes.Count > 0 && Tag.ChildNodes[0].Attributes["pageNo"] != null)
                     {
                         PageNo = int.Parse(Tag.ChildNodes[0].GetXMLAttributeValue(enMetaTags.PAGE_NUMBER));
