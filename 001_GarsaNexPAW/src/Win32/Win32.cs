@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 namespace Win32
 {
     /// <summary>
-    /// None of these structs carries a StructLayout attribute, so C# gives them sequential layout.
+    /// Unless a StructLayout attribute says otherwise, C# gives these structs sequential layout.
     /// Field order is the native field order, and reordering or retyping a field changes what is
     /// marshalled.
     /// </summary>
@@ -23,9 +23,9 @@ namespace Win32
     }
     public struct ABCFLOAT
     {
-        public double abcfA;
-        public double abcfB;
-        public double abcfC;
+        public float abcfA;
+        public float abcfB;
+        public float abcfC;
     }
     public struct BITMAPCOREHEADER
     {
@@ -40,6 +40,7 @@ namespace Win32
         public BITMAPCOREHEADER bmciHeader;
         public RGBTRIPLE bmciColors;
     }
+    [StructLayout(LayoutKind.Sequential, Pack = 2)]
     public struct BITMAPFILEHEADER
     {
         public short bfType;
@@ -51,6 +52,7 @@ namespace Win32
     public struct BITMAPINFO
     {
         public BITMAPINFOHEADER bmiHeader;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
         public RGBQUAD[] bmiColors;
     }
     public struct CHARSETINFO
@@ -79,6 +81,8 @@ namespace Win32
         public int cbSize;
         public string lpszDocName;
         public string lpszOutput;
+        public string lpszDatatype;
+        public int fwType;
     }
     public struct ENHMETARECORD
     {
@@ -132,9 +136,9 @@ namespace Win32
     public struct FONTSIGNATURE
     {
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
-        public int fsUsb;
+        public int[] fsUsb;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
-        public int fsCsb;
+        public int[] fsCsb;
     }
     public struct GLYPHMETRICS
     {
@@ -162,11 +166,11 @@ namespace Win32
     public struct LOCALESIGNATURE
     {
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
-        public int lsUsb;
+        public int[] lsUsb;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
-        public int lsCsbDefault;
+        public int[] lsCsbDefault;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
-        public int lsCsbSupported;
+        public int[] lsCsbSupported;
     }
     public struct LOGBRUSH
     {
@@ -233,8 +237,8 @@ namespace Win32
     }
     public struct POINT
     {
-        public long x;
-        public long y;
+        public int x;
+        public int y;
     }
     public struct POINTFX
     {
@@ -294,8 +298,8 @@ namespace Win32
     }
     public struct SIZE
     {
-        public long cx;
-        public long cy;
+        public int cx;
+        public int cy;
     }
     public struct TTPOLYCURVE
     {
@@ -314,11 +318,11 @@ namespace Win32
         /// <summary>
         /// This maps a point as x' = x * eM11 + y * eM21 + eDx and y' = x * eM12 + y * eM22 + eDy.
         /// </summary>
-        public double eM11;
-        public double eM12;
-        public double eM21;
-        public double eM22;
-        public double eDx;
-        public double eDy;
+        public float eM11;
+        public float eM12;
+        public float eM21;
+        public float eM22;
+        public float eDx;
+        public float eDy;
     }
 }
