@@ -30,6 +30,7 @@ namespace CLOUpdateFiles
                 if (checkProcess.ProcessName.ToLower() == "cloupdate")
                 {
                     checkProcess.Kill();
+                    checkProcess.WaitForExit();
                     break;
                 }
             }
