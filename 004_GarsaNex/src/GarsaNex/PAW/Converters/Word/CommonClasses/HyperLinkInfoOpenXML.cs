@@ -194,12 +194,13 @@ namespace GarsaNex.PAW.Converters.Word.CommonClasses
                     // Remove the existing relationship (if possible - it might have multiple hyperlinks pointing to it)
                     // Create a new relationship with the new URL
                     string relationshipId = hyperLink.Id.Value;
+                    // new Uri throws on a relative or malformed value; the catch then logs it and
+                    // leaves the old address cached.
+                    Uri newUri = new Uri(value);
                     // The same id is deleted and re-added so the w:id already on the hyperlink
                     // element keeps resolving to the new address.
                     _mainPart.DeleteReferenceRelationship(relationshipId);
-                    // new Uri throws on a relative or malformed value; the catch then logs it and
-                    // leaves the old address cached.
-                    _mainPart.AddHyperlinkRelationship(new Uri(value), true, relationshipId);
+                    _mainPart.AddHyperlinkRelationship(newUri, true, relationshipId);
                     _resolvedAddress = value;
                 }
                 catch (Exception ex)
