@@ -13,11 +13,17 @@ namespace GarsaNex.PAW.Converters.Word.CommonClasses
 
             var sb = new StringBuilder();
 
-            // Characters are tested one UTF-16 unit at a time, so each half of a surrogate pair
-            // falls outside every allowed range and is dropped.
-            foreach (char c in input)
+            // Surrogate pairs are kept together; a lone surrogate half falls outside every
+            // allowed range and is dropped.
+            for (int i = 0; i < input.Length; i++)
             {
-                if (IsValidXmlChar(c))
+                char c = input[i];
+                if (char.IsSurrogatePair(input, i))
+                {
+                    sb.Append(c).Append(input[i + 1]);
+                    i++;
+                }
+                else if (IsValidXmlChar(c))
                     sb.Append(c);
             }
 
