@@ -44,7 +44,7 @@ namespace GarsaNex.PAW.Converters.Word {
 						index++;
 					}
 
-					var endRange = range.Characters[index - 1].Start;
+					var endRange = range.Characters[index - 1].End;
 					var endPoint = bx.Right;
 
 					// A following run bounds this segment at that run's first character's
