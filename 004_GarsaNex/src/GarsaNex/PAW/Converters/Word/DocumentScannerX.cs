@@ -64,12 +64,12 @@ namespace GarsaNex.PAW.Converters.Word
                 if (range.End == range.Start) return false;
                 range.Start++;
             }
-            // Characters is read once before trimming, so end indexes the last character of the
-            // range as it was first passed in.
+            // end indexes the last character of the range and is read again after each trim.
             int end = chars.Count;
             while (range.End > range.Start && chars[end].Text != null && (IsControlChar(chars[end].Text[0]) || (bRemoveSpaces && Char.IsWhiteSpace(chars[end].Text[0])))) {
                 if(range.End == range.Start) return false;
                 range.End--;
+                end = chars.Count;
             }
 
             bool hasControlChar = false;
@@ -123,7 +123,7 @@ namespace GarsaNex.PAW.Converters.Word
                 if (text != null && (Char.IsWhiteSpace(text[0]) || text[0] == '\x0E' || text[0] == '\x0F'))
                 {
                     if (TrimRange(ref range, true) && range.Text != null) {
-                        DPs = GetDPsForRange(curretRectTop, storyID, range, copy);
+                        DPs = GetDPsForRange(int.MinValue, storyID, range, copy);
                     }
                 }
             }
