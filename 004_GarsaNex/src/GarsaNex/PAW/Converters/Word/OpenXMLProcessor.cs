@@ -151,12 +151,11 @@ namespace GarsaNex.PAW.Converters.Word
             var table = _tables.ElementAtOrDefault(tableIndex);
             if (table != null)
             {
-                // Descendants includes rows of nested tables, so the row index counts across them
-                // as well.
-                var tableRow = table.Descendants<TableRow>()?.ElementAtOrDefault(rowIndex);
+                // Only direct rows and cells are counted, so rows of nested tables are not included.
+                var tableRow = table.Elements<TableRow>()?.ElementAtOrDefault(rowIndex);
                 if (tableRow != null)
                 {
-                    var cell = tableRow.Descendants<TableCell>()?.ElementAtOrDefault(cellIndex);
+                    var cell = tableRow.Elements<TableCell>()?.ElementAtOrDefault(cellIndex);
                     return GetCellShapeColor(cell);
                 }
             }
@@ -189,8 +188,8 @@ namespace GarsaNex.PAW.Converters.Word
 
         /// <summary>
         /// Any failure falls back to black text or a white background: null, "auto", or text that
-        /// is not hex. A six-digit value such as "FF0000" parses to 0x00FF0000 with alpha 0, so the
-        /// resulting colour is fully transparent.
+        /// is not hex. A six-digit value such as "FF0000" parses to 0x00FF0000 and is given full
+        /// opacity.
         /// </summary>
         private System.Drawing.Color GetColorFromHex(string hexColor, bool isBackColor = false)
         {
@@ -198,7 +197,7 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 hexColor = hexColor.TrimStart('#');
                 var argb = int.Parse(hexColor, NumberStyles.HexNumber);
-                return System.Drawing.Color.FromArgb(argb);
+                return System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(argb));
             }
             catch
             {
