@@ -218,7 +218,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
             // With HideUnUsedStyle set, only styles whose usage list is non-empty for the active
             // document are listed. A null style list stays null.
             return WordConverter.HideUnUsedStyle
-                ? _styleUtilityOpens?.Where(p => { return GetStyleUsage(p, WordConverter.WDoc.FullName).Count > 0; })
+                ? _styleUtilityOpens?.Where(p => { return GetStyleUsage(p, WordConverter.WDoc.FullName)?.Count > 0; })
                     .ToList()
                 : _styleUtilityOpens;
         }
@@ -331,6 +331,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
 
                 // Process paragraph style
                 AddParagraphStyle(doc, docStyles, para, sectionIndex, paragraphIndex, ref documentCharPosition, isHeaderFooter);
+                documentCharPosition = startOfParagraph;
 
                 // Process run styles
                 AddRunStyles(doc, docStyles, para, sectionIndex, paragraphIndex, ref documentCharPosition, isHeaderFooter);
@@ -389,8 +390,8 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
         private static void AddRunStyles(WordprocessingDocument doc, DocumentStylesOpenXML docStyles, Paragraph para, int sectionIndex, int paragraphIndex, ref int documentCharPosition, bool isHeaderFooter)
         {
             int runIndex = 0;
-            // Run positions start at the paragraph's start. Only styled runs advance runCharStart,
-            // while runIndex counts every run, including unstyled ones.
+            // Run positions start at the paragraph's start. Every run advances runCharStart,
+            // and runIndex counts every run, including unstyled ones.
             int runCharStart = documentCharPosition;
             bool hasHeaderStyle = false;
 
@@ -407,6 +408,7 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
 
                 if (runStyle == null)
                 {
+                    runCharStart += run.InnerText.Length;
                     runIndex++;
                     continue;
                 }
@@ -420,10 +422,10 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                         runStyle.BaseStyle?.Name?.IndexOf("Heading", StringComparison.OrdinalIgnoreCase) >= 0;
 
                     // Retrieve or create StyleUsage
-                    if (!docStyles.Styles.TryGetValue(runStyle.Name, out StyleUsageOpenXML runStyleUsage))
+                    if (!docStyles.Styles.TryGetValue(runStyle.StyleId, out StyleUsageOpenXML runStyleUsage))
                     {
                         runStyleUsage = new StyleUsageOpenXML { Style = runStyle };
-                        docStyles.Styles[runStyle.Name] = runStyleUsage;
+                        docStyles.Styles[runStyle.StyleId] = runStyleUsage;
                     }
 
                     if (isParentTypeHeader) hasHeaderStyle = true;
@@ -579,9 +581,9 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                 // Try to retrieve style usage info
                 if (docStyles.Styles.TryGetValue(styleKey, out var styleUsage))
                 {
-                    // Ranges are returned only when HideUsedStyleForEmptySpaces is set and at
-                    // least one range has non-empty text. Every other case returns an empty list.
-                    if (WordConverter.HideUsedStyleForEmptySpaces &&
+                    // When HideUsedStyleForEmptySpaces is set, ranges are returned only if at
+                    // least one range has non-empty text. Otherwise they are always returned.
+                    if (!WordConverter.HideUsedStyleForEmptySpaces ||
                         styleUsage.StyleRangeList.Any(p => p.CachedText.Length > 0))
                     {
                         return styleUsage.StyleRangeList;
