@@ -48,7 +48,7 @@ namespace GarsaNex.PAW.Converters.Word
 			string text = _range.Text;
 
             XmlNode bkarkNode = _tagsDoc.CreateNode(XmlNodeType.Element, "bookmark", "");
-			bkarkNode.SetXMLAttributeValue(enMetaTags.enStartPosition, _name);
+			bkarkNode.SetXMLAttributeValue(enMetaTags.Name, _name);
 			bkarkNode.SetXMLAttributeValue(enMetaTags.enStart, start.ToString());
 			bkarkNode.SetXMLAttributeValue(enMetaTags.enEnd, end.ToString());
 			float x1;
