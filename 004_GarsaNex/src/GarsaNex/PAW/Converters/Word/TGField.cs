@@ -864,8 +864,8 @@ namespace GarsaNex.PAW.Converters.Word
             XmlNode node = null;
             string str = null;
             // _formField is always null on the content control path, so this branch is not taken.
-            // The else branch then calls _formField.GetID() on a null reference for text, rich
-            // text, combo box and drop-down controls.
+            // The else branch then looks up text, rich text, combo box and drop-down controls by
+            // the content control's metadata ID (GetID).
             if (((this._formField != null) && ((this._formField.Type == WdFieldType.wdFieldFormTextInput) || (this._formField.Type == WdFieldType.wdFieldFormDropDown))) || ((this._formField != null) && (this._formField.Type == WdFieldType.wdFieldFormCheckBox)))
             {
                 str = "//Object[@ID='" + this._formField.GetID() + "']";
@@ -890,7 +890,7 @@ namespace GarsaNex.PAW.Converters.Word
                     case WdContentControlType.wdContentControlRichText:
                     case WdContentControlType.wdContentControlComboBox:
                     case WdContentControlType.wdContentControlDropdownList:
-                        str = "//Object[@ID='" + this._formField.GetID() + "']";
+                        str = "//Object[@ID='" + this._contentControl.GetID() + "']";
                         break;
                 }
             }
@@ -1182,10 +1182,8 @@ namespace GarsaNex.PAW.Converters.Word
                 int num13 = 0;
                 if (str.StartsWith("forms.combobox."))
                 {
-                    // A combo box iterates ListRows, the visible row count, while a list box
-                    // iterates ListCount. A combo box with more entries than rows therefore emits
-                    // only the first ListRows items.
-                    num13 = (int)this._field.GetType().InvokeMember("ListRows", System.Reflection.BindingFlags.GetProperty, (System.Reflection.Binder)null, olef.Object, (object[])null);
+                    // A combo box iterates ListCount, the total entry count, as a list box does.
+                    num13 = (int)this._field.GetType().InvokeMember("ListCount", System.Reflection.BindingFlags.GetProperty, (System.Reflection.Binder)null, olef.Object, (object[])null);
                 }
                 if (str.StartsWith("forms.listbox."))
                 {
