@@ -67,6 +67,7 @@ namespace GarsaNex.PAW.Converters.Word
               figureTitle = GetNumbringText(endnote.Reference.EndnoteOptions.NumberStyle, endnote.Reference.EndnoteOptions.StartingNumber, endnote.Index);
             // Moving the range start past the label keeps the label text out of the paragraph
             // content tagged below.
+            structureNode.SetXMLAttributeValue(enMetaTags.End, (surroundingRange.End + 1).ToString());
             _range.Start = surroundingRange.Start;
             break;
           case WdStoryType.wdFootnotesStory: //wdFootnotesStory
