@@ -93,7 +93,7 @@ namespace GarsaNex.PAW.Converters.Word
       var boundingBoxCount = _boundingBoxes.Count;
       // The link span is split evenly across the bounding boxes; integer division drops any
       // remainder. For example, span 10 to 21 with 2 boxes gives 10–15 and 15–20.
-      var perItemIncrementor = (End - Start) / boundingBoxCount;
+      var perItemIncrementor = boundingBoxCount == 0 ? 0 : (End - Start) / boundingBoxCount;
       var href = _hyperlink.GetMetaAtt(enMetaTags.href).Encode();
       bool isShapeText = (Parent as TGShapeRectangle) != null || (Parent as InlineShape) != null;
       // _wordRange is always null here, so the label is null and the Content attribute is written
