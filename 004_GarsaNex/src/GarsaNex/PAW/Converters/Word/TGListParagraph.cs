@@ -37,8 +37,8 @@ namespace GarsaNex.PAW.Converters.Word
         var listString = listFormat.ListString;
         bool emptyListString = string.IsNullOrEmpty(listString);
 
-        // Empty paragraphs get no list label, only the base paragraph tagging.
-        if (emptyString)
+        // Empty paragraphs without a bullet figure get no list label, only the base paragraph tagging.
+        if (emptyString && !bulletLabel)
           return base.Tag();
 
         var rangeStart = _range.Start;
