@@ -1761,7 +1761,7 @@ namespace GarsaNex.PAW.Converters.Word
                             continue;
 
                         // javascript: addresses are skipped and get no link nodes.
-                        if (hyperlinkCOM.Address.ToLower().StartsWith("javascript:"))
+                        if ((hyperlinkCOM.Address ?? string.Empty).ToLower().StartsWith("javascript:"))
                         {
                             continue;
                         }
@@ -1864,10 +1864,13 @@ namespace GarsaNex.PAW.Converters.Word
         /// <returns> Bool value true for tag created . </returns>
         protected bool CreateHyperlinkTags(Microsoft.Office.Interop.Word.Hyperlink hyperlink, int inlineShapeStartIndex)
         {
+            return CreateHyperlinkTags(hyperlink, hyperlink?.Range, inlineShapeStartIndex);
+        }
+
+        private bool CreateHyperlinkTags(Microsoft.Office.Interop.Word.Hyperlink hyperlink, Microsoft.Office.Interop.Word.Range txtrg, int inlineShapeStartIndex)
+        {
             if (hyperlink == null)
                 return false;
-
-            var txtrg = hyperlink.Range;
 
             var displayUri = hyperlink.TextToDisplay;
 
@@ -2120,7 +2123,7 @@ namespace GarsaNex.PAW.Converters.Word
             if (end > displayEndIndex)
                 hyperlinkRange.End = displayEndIndex;
 
-            if (!CreateHyperlinkTags(hyperlink, inlineShapeStartIndex))
+            if (!CreateHyperlinkTags(hyperlink, hyperlinkRange, inlineShapeStartIndex))
                 return false;
 
             return true;
