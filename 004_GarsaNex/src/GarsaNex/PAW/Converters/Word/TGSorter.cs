@@ -526,12 +526,10 @@ namespace GarsaNex.PAW.Converters.Word
                                     _rootDataNode.SelectNodes(".//*[@ParentID='" + cm.GetXMLAttributeValue(enMetaTags.ID) + "']");
                                 foreach (XmlNode n in dataNodes)
                                 {
-                                    // Data children of the removed block get the partner's
-                                    // ParentID, not the partner's own ID. This is exactly what the
-                                    // code does and should be kept in mind when reading their
-                                    // ParentID afterwards.
+                                    // Data children of the removed block get the partner's own ID,
+                                    // so they stay inside the merged block.
                                     n.SetXMLAttributeValue(enMetaTags.ParentID,
-                                        mergingPartner.GetXMLAttributeValue(enMetaTags.ParentID));
+                                        mergingPartner.GetXMLAttributeValue(enMetaTags.ID));
                                 }
 
                                 // Remove the first block since it is now obsolete and we have merged it with the second block
@@ -547,10 +545,9 @@ namespace GarsaNex.PAW.Converters.Word
                 {
                     if (ml.ParentNode.Name != "Document")
                     {
-                        // The loop moves children out while iterating ChildNodes. Each move
-                        // removes a node from the live list, which affects which siblings are
-                        // visited.
-                        foreach (XmlNode n in ml.ChildNodes)
+                        // The children are copied into a list first, since each move removes a
+                        // node from the live ChildNodes list.
+                        foreach (XmlNode n in ml.ChildNodes.Cast<XmlNode>().ToList())
                         {
                             // Lifting the children in front of the list paragraph keeps their
                             // order relative to the surrounding content before the wrapper is
@@ -877,7 +874,7 @@ namespace GarsaNex.PAW.Converters.Word
                                                                       + m.GetXMLAttributeValue(enMetaTags.End)
                                                                       + " and @start!=@end and @type='"
                                                                       + type + "']");
-                        foreach (XmlNode span in spans)
+                        foreach (XmlNode span in spans.Cast<XmlNode>().ToList())
                         {
                             // Form data nodes inside empty cells are kept; everything else in the
                             // cell's range and type is deleted from Data.
@@ -1000,11 +997,11 @@ namespace GarsaNex.PAW.Converters.Word
                         float.TryParse(prev.GetXMLAttributeValue(enMetaTags.Right), out Prevleft);
 
                         float nextleft;
-                        // next is dereferenced without a null check. This branch runs only when a
-                        // following sibling exists.
-                        float.TryParse(next.GetXMLAttributeValue(enMetaTags.Left), out nextleft);
+                        // Without a following sibling these stay 0 and the preceding sibling is
+                        // used as the label.
+                        float.TryParse(next?.GetXMLAttributeValue(enMetaTags.Left), out nextleft);
                         float nextright;
-                        float.TryParse(next.GetXMLAttributeValue(enMetaTags.Right), out nextright);
+                        float.TryParse(next?.GetXMLAttributeValue(enMetaTags.Right), out nextright);
 
                         float formleft;
                         float.TryParse(form.GetXMLAttributeValue(enMetaTags.Left), out formleft);
@@ -1014,7 +1011,7 @@ namespace GarsaNex.PAW.Converters.Word
                         float distLeft = Math.Abs(formleft - Prevleft);
                         float distRight = Math.Abs(nextleft - formright);
                         // On a tie, the preceding sibling wins as the label.
-                        if (distLeft <= distRight)
+                        if (next == null || distLeft <= distRight)
                             label = prev;
                         else
                             label = next;
@@ -1132,6 +1129,7 @@ namespace GarsaNex.PAW.Converters.Word
                     // FindClosestLabel overrides the preceding sibling only when it finds a closer
                     // table label.
                     label = FindClosestLabel(form) ?? label;
+                    isLabelAfter = label != form.NextSibling;
 
                     var labelType = label.GetXMLAttributeValue(enMetaTags.FormFieldType);
                     if (labelType != null && (labelType.Contains("CheckBox") || labelType.Contains("OptionButton")))
@@ -1314,14 +1312,20 @@ namespace GarsaNex.PAW.Converters.Word
                                 {
                                     var endNode = _rootStructsNode.SelectNodes("//*[@ID != '" + parentID + "' and @start > " + formStart.ToString() + " ]").Cast<XmlNode>().Where(ndNode => ndNode.Name != "Form" && int.TryParse(ndNode.Attributes["ID"]?.Value, out _)).OrderBy(ndNode => int.Parse(ndNode.Attributes["start"].Value));
                                     var parent = endNode.FirstOrDefault();
-                                    parent.AppendChild(lbl);
+                                    if (parent != null)
+                                        parent.AppendChild(lbl);
+                                    else
+                                        _rootStructsNode.FirstChild.AppendChild(lbl);
                                 }
 
                                 else
                                 {
                                     var endNode = _rootStructsNode.SelectNodes("//*[@ID != '" + parentID + "' and @start<=" + formStart.ToString() + " ]").Cast<XmlNode>().Where(ndNode => ndNode.Name != "Form" && int.TryParse(ndNode.Attributes["ID"]?.Value, out _)).OrderBy(ndNode => int.Parse(ndNode.Attributes["start"].Value));
                                     var parent = endNode.FirstOrDefault();
-                                    parent.AppendChild(lbl);
+                                    if (parent != null)
+                                        parent.AppendChild(lbl);
+                                    else
+                                        _rootStructsNode.FirstChild.AppendChild(lbl);
                                 }
                             }
                             else
@@ -1412,7 +1416,7 @@ namespace GarsaNex.PAW.Converters.Word
                         string id = tn.GetXMLAttributeValue(enMetaTags.ID);
                         // Candidate containers are structure nodes of the first row's type whose
                         // range covers the table's range.
-                        XmlNodeList parentNodes = _rootStructsNode.SelectNodes("//*[@ID != '" + id + "' and @start<='" + start.ToString() + "' and @end>='" + end.ToString() + "' and @type ='" + type + "']");
+                        XmlNodeList parentNodes = _rootStructsNode.SelectNodes("//*[@ID != '" + id + "' and @start<='" + start.ToString() + "' and @end>='" + end.ToString() + "' and @type ='" + type + "' and not(ancestor::*[@ID='" + id + "'])]");
 
                         // if there are no parent nodes then move to the next table.
                         if (parentNodes.Count == 0)
@@ -2048,7 +2052,10 @@ namespace GarsaNex.PAW.Converters.Word
                     XmlNode addNode = nodeList[i];
 
                     if ((addNode.GetXMLAttributeValue(enMetaTags.pageNo) == null))
+                    {
+                        _rootDataNode.AppendChild(addNode);
                         continue;
+                    }
 
                     int addPageNo = int.Parse(addNode.GetXMLAttributeValue(enMetaTags.pageNo));
                     XmlNode afterNode = null;
@@ -2092,6 +2099,8 @@ namespace GarsaNex.PAW.Converters.Word
                         // footnote into index i.
                         i--;
                     }
+                    else
+                        _rootDataNode.PrependChild(addNode);
                 }
                 xPath =
              "/PAW/Data/*[@type='wdPrimaryHeaderStory' or @type='wdFirstPageHeaderStory' or @type='wdEvenPagesHeaderStory']";
@@ -2935,7 +2944,7 @@ namespace GarsaNex.PAW.Converters.Word
                         if (textIsBgCovered)
                         {//ignore covered textbox
                             XmlNodeList ignoredItems = _rootDataNode.SelectNodes("*[@type='" + storypage + "']");
-                            foreach(XmlNode item in ignoredItems)
+                            foreach(XmlNode item in ignoredItems.Cast<XmlNode>().ToList())
                             {
                                 _rootDataNode.RemoveChild(item);
                             }
