@@ -145,7 +145,7 @@ namespace GarsaNex.PAW.Converters.Word
         /// UniqueId must parse as an integer. AddTOC advances the counter, and the new value is
         /// written back in invariant culture.
         /// </summary>
-        public bool Tag()
+        public override bool Tag()
         {
             int tmp = int.Parse(Taggable.UniqueId);
             bool result = MSWordUtility.AddTOC(_tagsDoc, _rootStructsNode, _toc, CurrentPageNo, this.Rectangle, ref tmp);

@@ -144,7 +144,7 @@ namespace GarsaNex.PAW.Converters.Word
         /// AddTOC advances the shared integer UniqueId, and the new value is stored back as an
         /// invariant-culture string.
         /// </summary>
-        public bool Tag()
+        public override bool Tag()
         {
             int tmp = int.Parse(Taggable.UniqueId);
             bool result = MSWordUtility.AddTOC(_tagsDoc, _rootStructsNode, _toc, CurrentPageNo, this.Rectangle, ref tmp);
