@@ -454,7 +454,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 isReferanceRow = false;
                             }
                             else
-                                CalColumnSpan(cell, r, c);
+                                CalColumnSpan(cell, r, c - GetGridBefore(r));
                         }
                         index += cell.ColumnSpan;
                     }
@@ -968,7 +968,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 // header once per row.
                                 for (int i = RowIndex - 1; i > 0; i--)
                                 {
-                                    CellInformation headerCell = _tableInfo.LogicalCell(i, ColumnIndex);
+                                    CellInformation headerCell = _tableInfo.GetVirtualCell(i, ColumnIndex);
                                     if (headerCell != null && headerCell.Tag.Equals("TH"))
                                     {
                                         if (headerCell.Scope != "Column") continue;
@@ -986,7 +986,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 // headers.
                                 for (int i = ColumnIndex - 1; i > 0; i--)
                                 {
-                                    CellInformation headerCell = _tableInfo.LogicalCell(RowIndex, i);
+                                    CellInformation headerCell = _tableInfo.GetVirtualCell(RowIndex, i);
                                     if (headerCell != null && headerCell.Tag.Equals("TH"))
                                     {
                                         if (!headerCell.Scope.Equals("Row")) continue;
