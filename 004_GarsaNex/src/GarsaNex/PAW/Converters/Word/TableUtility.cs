@@ -67,7 +67,7 @@ namespace GarsaNex.PAW.Converters.Word
             // collide in the cache.
             string key = tableRange.StoryType == WdStoryType.wdMainTextStory ? wordTable.ID : MSWordUtility.GetStringHash(tableRange.StoryType + "," + wordTable.ID + "," + tableRange.Text);
             TableInformation ti = TablesCash[key] as TableInformation;
-            if (ti == null)
+            if (ti == null || forceReload)
             {
                 ti = _LoadTable(pageNo, tableRect, wordTable, forceReload, tableIndex, tablesCount);
                 TablesCash[key] = ti;
