@@ -2114,9 +2114,10 @@ namespace GarsaNex.PAW.Converters.Word
                         paragraph.SetXMLAttributeValue(enMetaTags.Type, StoryID);
                         paragraph.SetXMLAttributeValue(enMetaTags.Layer, Layer.ToString());
                         paragraph.SetXMLAttributeValue(enMetaTags.Display, "text");
-                        paragraph.SetXMLAttributeValue(enMetaTags.ShowStart, range.Start);
-                        paragraph.SetXMLAttributeValue(enMetaTags.ShowEnd, range.End);
-                        paragraph.SetXMLAttributeValue(enMetaTags.Alignment, range.ParagraphFormat.Alignment.ToString());
+                        paragraph.SetXMLAttributeValue(enMetaTags.ShowStart, range != null ? range.Start : startV);
+                        paragraph.SetXMLAttributeValue(enMetaTags.ShowEnd, range != null ? range.End : endV);
+                        if (range != null)
+                            paragraph.SetXMLAttributeValue(enMetaTags.Alignment, range.ParagraphFormat.Alignment.ToString());
                         lastChild = paragraph;
                         _rootStructsNode.AppendChild(lastChild);
                         RegisterStructNode(lastChild);
@@ -2181,6 +2182,7 @@ namespace GarsaNex.PAW.Converters.Word
             {
                 xmlNode.SetXMLAttributeValue(enMetaTags.Inline, "yes");
                 superNode.AppendChild(xmlNode);
+                RegisterStructNode(xmlNode);
                 // Only the heading case stretches the super node's end. A same-line merge keeps it
                 // unchanged.
                 if (currentObject.PdfTag.StartsWith("H") && currentObject.PdfTag == previousObject.PdfTag && nodeStart < lastChildEnd + 3)
