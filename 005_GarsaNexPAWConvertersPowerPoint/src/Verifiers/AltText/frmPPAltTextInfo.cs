@@ -740,9 +740,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
                     try
                     {
                         this._updatingImageListView = true;
-                        int selectedIndex = this.lstImages.SelectedIndex;
-                        // Only the row at SelectedIndex is redrawn, even when several items are
-                        // selected and this runs for each of them.
+                        int selectedIndex = this.lstImages.Items.IndexOf(taggableObject);
                         this.lstImages.Items.RemoveAt(selectedIndex);
                         this.lstImages.Items.Insert(selectedIndex, taggableObject);
                         this.lstImages.SetSelected(selectedIndex, true);

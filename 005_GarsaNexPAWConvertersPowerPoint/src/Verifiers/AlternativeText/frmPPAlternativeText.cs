@@ -895,7 +895,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
                     try
                     {
                         _updatingImageListView = true;
-                        var selectedIndex = lstImages.SelectedIndex;
+                        var selectedIndex = lstImages.Items.IndexOf(ishape);
                         // Remove and insert the item at the same index under the guard, for the
                         // same reason as in the alternative-text handler.
                         lstImages.Items.RemoveAt(selectedIndex);

@@ -382,7 +382,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
                                 // its text. The flag keeps the resulting selection change from
                                 // refilling the editors.
                                 _updatingImageListView = true;
-                                int selectedIndex = lstImages.SelectedIndex;
+                                int selectedIndex = lstImages.Items.IndexOf(si);
                                 lstImages.Items.RemoveAt(selectedIndex);
                                 lstImages.Items.Insert(selectedIndex, si);
                                 lstImages.SetSelected(selectedIndex, true);

@@ -357,7 +357,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 								// lstImages_SelectedValueChanged return early so the reinsert does
 								// not reload the editors from the shape.
 								_updatingImageListView = true;
-								int pos = lstImages.SelectedIndex;
+								int pos = lstImages.Items.IndexOf(si);
 
 								lstImages.Items.RemoveAt(pos);
 								lstImages.Items.Insert(pos, si);
