@@ -40,6 +40,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
             }
         }
         MathUtility.enMeasurementUnit _unit = MathUtility.enMeasurementUnit.Inches;
+        private bool _reloadingFromHandler = false;
         public frmDuplicateLabelsandHeadings()
         {
             base.InitializeComponent();
@@ -495,16 +496,17 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
         /// <returns>true if there a selected task (not first task).</returns>
         public override bool PreviousTask()
         {
-            // Moving back changes the form list only when the heading list also had a previous
-            // item. So with no heading selection past the first, the form list never moves back.
+            // Moving back steps through the form labels first, then through the headings. It
+            // returns false only when neither list has a previous item.
+            if (formsList.SelectedIndex > 0)
+            {
+                formsList.SelectedIndex -= 1;
+                return true;
+            }
             if (stylesList.SelectedIndex > 0)
             {
                 stylesList.SelectedIndex -= 1;
-                if (formsList.SelectedIndex > 0)
-                {
-                    formsList.SelectedIndex -= 1;
-                    return true;
-                }
+                return true;
             }
             return false;
         }
@@ -567,7 +569,18 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
             {
                 ErrorLogger.LogException(ex);
                 // The index might be out of date
-                LoadData();
+                if (!_reloadingFromHandler)
+                {
+                    _reloadingFromHandler = true;
+                    try
+                    {
+                        LoadData();
+                    }
+                    finally
+                    {
+                        _reloadingFromHandler = false;
+                    }
+                }
 
             }
             finally
@@ -579,17 +592,16 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.DuplicateLabelsandHeadings
 
         protected override void SelectCurrentTask()
         {
-            // CurrentTaskNo is clamped against the heading count first, and against the form count
-            // only when it is within the heading count. It is then applied to the heading list if
-            // that list has items, and otherwise to the form list.
+            // CurrentTaskNo is clamped against the count of the list it is applied to. It is
+            // applied to the heading list if that list has items, and otherwise to the form list.
             if (CurrentTaskNo < 0)
                 CurrentTaskNo = 0;
             else
             {
-                if (CurrentTaskNo >= stylesList.Items.Count)
+                if (stylesList.Items.Count > 0 && CurrentTaskNo >= stylesList.Items.Count)
                     CurrentTaskNo = stylesList.Items.Count - 1;
 
-                else if (CurrentTaskNo >= formsList.Items.Count)
+                else if (stylesList.Items.Count == 0 && CurrentTaskNo >= formsList.Items.Count)
                     CurrentTaskNo = formsList.Items.Count - 1;
             }
             if (stylesList.Items.Count > 0)
