@@ -185,7 +185,10 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             {
                 // Height is estimated as 110% of the font size in points before conversion.
                 // Example: 12 pt text gives 13.2 pt, about 0.183 inches.
-                wfi.Height = contentCtrl.Range.Font.Size * 1.1f;
+                float fontSize = contentCtrl.Range.Font.Size;
+                if (fontSize == (float)WdConstants.wdUndefined)
+                    fontSize = contentCtrl.Range.Characters.First.Font.Size;
+                wfi.Height = fontSize * 1.1f;
                 wfi.Height = (float)MathUtility.ConvertUnits(wfi.Height, MathUtility.enMeasurementUnit.Points, _unit);
                 contentCtrl.SetMetaAtt(enMetaTags.enHeight, wfi.Height.ToString());
             }
