@@ -93,6 +93,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksAnotherFile
         {
             this.Visible = true;
 
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop && WordConverter.WWin != null)
+                LoadData();
+
             return IsApplicable;
         }
 

@@ -92,6 +92,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.LinksDisplayText
         {
             this.Visible = true;
 
+            if (BrowseMode == VerifierBrowseMode.AlwaysStop && WordConverter.WWin != null)
+                LoadData();
+
             return IsApplicable;
         }
 
