@@ -36,6 +36,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NavigationLinks
         private void lsthyperlinks_SelectedValueChanged(object sender, EventArgs e)
         {
             HyperLinkInfo item = lsthyperlinks.SelectedItem as HyperLinkInfo;
+            if (item == null) return;
             Object startOfSelection = Word.WdCollapseDirection.wdCollapseStart;
             WordConverter.WordApp.Selection.Collapse(ref startOfSelection);
             SaveFocus();
