@@ -46,8 +46,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
 
             // Both handlers run on the same SelectionChanged event; one updates S2TMap for the
             // current style, the other writes all of S2TMap to the settings XML.
-            _wpfStylesMappingInfo.cmbPDFTags.SelectionChanged += CmbPDFTags_SelectedIndexChanged;
             _wpfStylesMappingInfo.cmbPDFTags.SelectionChanged += CmbPDFTags_SelectedValueChanged;
+            _wpfStylesMappingInfo.cmbPDFTags.SelectionChanged += CmbPDFTags_SelectedIndexChanged;
             _wpfStylesMappingInfo.cbCreateBookmark.Unchecked += CbCreateBookmark_CheckedChanged;
             _wpfStylesMappingInfo.cbCreateBookmark.Checked += CbCreateBookmark_CheckedChanged;
         }
@@ -71,6 +71,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
 
                 string setting = Common.Properties.Settings.Default.StyleMap;
                 S2TMap.Clear();
+                _styleUsageCache.Clear();
                 lstStylesMapping.Items.Clear();
                 lstStyleUsage.Items.Clear();
                 _wpfStylesMappingInfo.cmbPDFTags.Items.Clear();
@@ -526,10 +527,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
                     }
                     map.SetXMLAttributeValue(enMetaTags.Style, ti.Style);
                     map.SetXMLAttributeValue(enMetaTags.PDFTag, ti.Tag);
-                    // The bookmark attribute is only written as "yes", never cleared, so turning a
-                    // bookmark off is not recorded in the saved XML.
+                    // The bookmark attribute is written as "yes" or "no", so turning a bookmark
+                    // off is recorded in the saved XML.
                     if (ti.Bookmark)
                         map.SetXMLAttributeValue(enMetaTags.Bookmark, "yes");
+                    else
+                        map.SetXMLAttributeValue(enMetaTags.Bookmark, "no");
                 }
                 Common.Properties.Settings.Default.StyleMap = styleMapXmlDoc.InnerXml;
                 Common.Properties.Settings.Default.Save();
