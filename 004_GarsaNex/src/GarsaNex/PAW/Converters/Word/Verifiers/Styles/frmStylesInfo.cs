@@ -59,8 +59,8 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Styles
 
     private bool IsHeaderStyleUsed ( )
       {
-      // Relies on the field still holding its previous value: if it is already true, the heading
-      // checks below are skipped and the method returns true.
+      // The field starts from false on each call, so every style is checked again.
+      _documentUsesHeaderStyles = false;
       List<StyleUtilityOpenXML> docStyles = StyleUtilityOpenXML.GetDocumentStylesOpenXml(Converters.Word.WordConverter.WDocXMl);
         if( docStyles != null && docStyles.Count > 0 )
           docStyles.Sort(( StyleUtilityOpenXML x, StyleUtilityOpenXML y ) => { return string.Compare(x.StyleId, y.StyleId); });
@@ -87,6 +87,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Styles
               }
           }
 
+        lstStyles.Items.Clear();
         styles.ForEach(( StyleUtilityOpenXML t ) => { lstStyles.Items.Add(new StyleInfo(t, Converters.Word.WordConverter.WordApp)); });
 
         if( lstStyles.Items.Count > 0 )
