@@ -227,12 +227,12 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.TOC
                 if (xLi.Name == "TOCI")
                 {
                     TOCPartInfo listItem = new TOCPartInfo(WordConverter.WDoc, xLi, list);
-                    // firstTOCItem is never set to true here, and the assignment below keeps it
-                    // false, so every TOCI item at every nesting level gets FisrtTOCItem = true.
+                    // Only the first TOCI item reached gets FisrtTOCItem = true; the assignment
+                    // below sets the flag so later items, at this or nested levels, are not marked.
                     if (!firstTOCItem)
                     {
                         listItem.FisrtTOCItem = true;
-                        firstTOCItem = false;
+                        firstTOCItem = true;
                     }
                     TreeNode listItemTN = new TreeNode(listItem.Name, 1, 1);
                     listItemTN.Tag = listItem;
