@@ -18,10 +18,15 @@ public static class OpenXMLStoryTypeHelper
         OpenXmlElement rootElement = element;
 
         // A story is decided by its outermost ancestor, so the walk climbs to the root of the
-        // tree.
+        // tree; text in a text box is a text-frame story wherever the box stands.
         while (rootElement.Parent != null)
         {
             rootElement = rootElement.Parent;
+        }
+
+        if (element.Ancestors<DocumentFormat.OpenXml.Vml.TextBox>().FirstOrDefault() != null)
+        {
+            return WdStoryTypeOpenXML.wdTextFrameStory;
         }
 
         if (rootElement is W.Document)
@@ -47,10 +52,6 @@ public static class OpenXMLStoryTypeHelper
         else if (rootElement is W.Comments)
         {
             return WdStoryTypeOpenXML.wdCommentsStory;
-        }
-        else if (element.Ancestors<DocumentFormat.OpenXml.Vml.TextBox>().FirstOrDefault() != null)
-        {
-            return WdStoryTypeOpenXML.wdTextFrameStory;
         }
 
         return WdStoryTypeOpenXML.wdMainTextStory;
@@ -117,7 +118,7 @@ public static class OpenXMLStoryTypeHelper
     {
         var partId = mainPart.GetIdOfPart(part);
 
-        var sectionPropertiesEnumerable = mainPart.Document.Body.Elements<SectionProperties>();
+        var sectionPropertiesEnumerable = mainPart.Document.Body.Descendants<SectionProperties>();
         var lastSectionProperties = mainPart.Document.Body.Elements<SectionProperties>().LastOrDefault();
 
         // The last section's properties are appended a second time, so they are visited twice. The
