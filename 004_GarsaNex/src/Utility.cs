@@ -138,14 +138,16 @@ public static class Utility
         {
             string name = font.Name;
             float size = font.Size;
-            System.Drawing.Bitmap image = new System.Drawing.Bitmap(1, 1);
-            System.Drawing.Graphics graphic = System.Drawing.Graphics.FromImage(image);
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics graphic = System.Drawing.Graphics.FromImage(image))
+            using (System.Drawing.Font measureFont = new System.Drawing.Font(name, size, System.Drawing.GraphicsUnit.Point))
+            {
+                graphic.PageUnit = System.Drawing.GraphicsUnit.Point;
 
-            graphic.PageUnit = System.Drawing.GraphicsUnit.Point;
-
-            // The measured width is scaled by 72/300. For example, a measured width of 50 becomes
-            // 12.
-            ans = graphic.MeasureString(str, new System.Drawing.Font(name, size, System.Drawing.GraphicsUnit.Point)).Width * 72 / 300;
+                // The measured width is scaled by 72/300. For example, a measured width of 50 becomes
+                // 12.
+                ans = graphic.MeasureString(str, measureFont).Width * 72 / 300;
+            }
 
         }
         catch (Exception e)
