@@ -300,9 +300,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                     #region Loop through all paragraphs
 
                     TextRange par = shape.TextFrame.TextRange.Paragraphs(ParIndex++, 1);
-                    // The empty-length check also ends the scan on a shape with no text, where
+                    // The start check also ends the scan on a shape with no text, where
                     // every paragraph starts at the same position.
-                    if (par.Start == lastParStart && par.Length == 0)
+                    if (par.Start == lastParStart)
                         break;
                     lastParStart = par.Start;
 
