@@ -3,6 +3,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
@@ -32,7 +33,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             if (!IsTextContainer(shape))
             {
                 // Grouped shapes with cropped images need preservation
-                if (IsGroup(shape) && HasCrop(shape))
+                if (IsGroup(shape) && shape.GroupItems.Cast<Shape>().Any(HasCrop))
                     return true;
 
                 // Light gradient fills (where SVG support is limited)
@@ -94,68 +95,80 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
             // Copying puts the shape on the clipboard; if no image results, nothing is exported or
             // replaced and the shape stays.
-            shape.Copy();
-
-            if (Clipboard.ContainsImage())
+            shape.Rotation = 0;
+            try
             {
-                // In SVG-only mode the clipboard bitmap is used as is, at screen resolution,
-                // instead of exporting.
-                if (isSvgOnly)
+                shape.Copy();
+
+                if (Clipboard.ContainsImage())
                 {
-                    var img = Clipboard.GetImage();
-                    if (img != null)
+                    // In SVG-only mode the clipboard bitmap is used as is, at screen resolution,
+                    // instead of exporting.
+                    if (isSvgOnly)
                     {
-                        img.Save(tempFileName, System.Drawing.Imaging.ImageFormat.Png);
-                        img.Dispose();
-                        isImageLoaded = true;
+                        var img = Clipboard.GetImage();
+                        if (img != null)
+                        {
+                            img.Save(tempFileName, System.Drawing.Imaging.ImageFormat.Png);
+                            img.Dispose();
+                            isImageLoaded = true;
+                        }
                     }
+
+                    if (!isImageLoaded)
+                    {
+                        bool isPicture = shape.Type == MsoShapeType.msoPicture || IsPictureFill(shape);
+                        bool isNonRect = IsNonRectangularAutoShape(shape) || IsPictureWithNonRectangularClip(shape);
+
+                        if (isPicture)
+                        {
+                            // Oval-clipped pictures get 900 DPI so the curved edge stays smooth; a 72
+                            // pt wide oval becomes 900 pixels.
+                            float dpi = isNonRect ? 900 : TargetDpiForPictures;
+                            int width_dpi = (int)Math.Ceiling(width / 72f * dpi);
+                            // Ceiling avoids losing a partial pixel, so sizes round up.
+                            int height_dpi = (int)Math.Ceiling(height / 72f * dpi);
+
+                            shape.Export(tempFileName, PpShapeFormat.ppShapeFormatPNG, width_dpi, height_dpi, PpExportMode.ppScaleXY);
+                        }
+                        else
+                        {
+                            // Non-picture ovals use the picture DPI; other shapes use the lower one to
+                            // keep files small.
+                            float dpi = isNonRect ? TargetDpiForPictures : TargetDpiForNonPictures;
+
+                            int max_width = (int)Math.Ceiling(width / 72f * dpi);
+                            int max_height = (int)Math.Ceiling(height / 72f * dpi);
+
+                            shape.Export(tempFileName, PpShapeFormat.ppShapeFormatPNG, max_width, max_height, PpExportMode.ppScaleXY);
+                        }
+                    }
+
+                    shape.Delete();
+
+                    // Size and position come from the unrotated frame, then rotation is reapplied to
+                    // match the original.
+                    var picture = _slide.Shapes.AddPicture(tempFileName, MsoTriState.msoFalse, MsoTriState.msoTrue, left, top, width, height);
+                    picture.Rotation = rotation;
+                    picture.AlternativeText = altText;
+
+                    // Restore original z-order
+                    while (picture.ZOrderPosition > zOrderPosition)
+                        picture.ZOrder(MsoZOrderCmd.msoSendBackward);
+                    while (picture.ZOrderPosition < zOrderPosition)
+                        picture.ZOrder(MsoZOrderCmd.msoBringForward);
+
+                    // Failing to remove the temp file is ignored so the slide edit still succeeds.
+                    try { File.Delete(tempFileName); } catch { }
                 }
-
-                if (!isImageLoaded)
-                {
-                    bool isPicture = shape.Type == MsoShapeType.msoPicture || IsPictureFill(shape);
-                    bool isNonRect = IsNonRectangularAutoShape(shape) || IsPictureWithNonRectangularClip(shape);
-
-                    if (isPicture)
-                    {
-                        // Oval-clipped pictures get 900 DPI so the curved edge stays smooth; a 72
-                        // pt wide oval becomes 900 pixels.
-                        float dpi = isNonRect ? 900 : TargetDpiForPictures;
-                        int width_dpi = (int)Math.Ceiling(width / 72f * dpi);
-                        // Ceiling avoids losing a partial pixel, so sizes round up.
-                        int height_dpi = (int)Math.Ceiling(height / 72f * dpi);
-
-                        shape.Export(tempFileName, PpShapeFormat.ppShapeFormatPNG, width_dpi, height_dpi, PpExportMode.ppScaleXY);
-                    }
-                    else
-                    {
-                        // Non-picture ovals use the picture DPI; other shapes use the lower one to
-                        // keep files small.
-                        float dpi = isNonRect ? TargetDpiForPictures : TargetDpiForNonPictures;
-
-                        int max_width = (int)Math.Ceiling(width / 72f * dpi);
-                        int max_height = (int)Math.Ceiling(height / 72f * dpi);
-
-                        shape.Export(tempFileName, PpShapeFormat.ppShapeFormatPNG, max_width, max_height, PpExportMode.ppScaleXY);
-                    }
-                }
-
-                shape.Delete();
-
-                // Size and position come from the unrotated frame, then rotation is reapplied to
-                // match the original.
-                var picture = _slide.Shapes.AddPicture(tempFileName, MsoTriState.msoFalse, MsoTriState.msoTrue, left, top, width, height);
-                picture.Rotation = rotation;
-                picture.AlternativeText = altText;
-
-                // Restore original z-order
-                while (picture.ZOrderPosition > zOrderPosition)
-                    picture.ZOrder(MsoZOrderCmd.msoSendBackward);
-                while (picture.ZOrderPosition < zOrderPosition)
-                    picture.ZOrder(MsoZOrderCmd.msoBringForward);
-
-                // Failing to remove the temp file is ignored so the slide edit still succeeds.
-                try { File.Delete(tempFileName); } catch { }
+                else
+                    shape.Rotation = rotation;
+            }
+            catch
+            {
+                // A failed copy or export leaves the shape as it was, rotation included.
+                shape.Rotation = rotation;
+                throw;
             }
         }
 
