@@ -344,7 +344,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
             {
                 return false;
             }
-            if ((shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue) || (shape.TextFrame.HasText == Microsoft.Office.Core.MsoTriState.msoTrue))
+            if ((shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue) && (shape.TextFrame.HasText == Microsoft.Office.Core.MsoTriState.msoTrue))
             {
                 try
                 {
@@ -1114,6 +1114,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDPolish:
                     return "pl";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDPortuguese:
+                    return "pt";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDPunjabi:
                     return "pa";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDRhaetoRomanic:
@@ -2388,10 +2389,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                     if (classType.StartsWith("forms.combobox.") || classType.StartsWith("forms.listbox."))
                     {
                         int rows = 0;
-                        // Combo boxes are read up to ListRows and list boxes up to ListCount.
+                        // Combo boxes and list boxes are read up to ListCount.
                         // Items that cannot be read are skipped.
                         if (classType.StartsWith("forms.combobox."))
-                            rows = (int)shape.OLEFormat.Object.GetType().InvokeMember("ListRows", System.Reflection.BindingFlags.GetProperty, null, shape.OLEFormat.Object, null);
+                            rows = (int)shape.OLEFormat.Object.GetType().InvokeMember("ListCount", System.Reflection.BindingFlags.GetProperty, null, shape.OLEFormat.Object, null);
                         if (classType.StartsWith("forms.listbox."))
                             rows = (int)shape.OLEFormat.Object.GetType().InvokeMember("ListCount", System.Reflection.BindingFlags.GetProperty, null, shape.OLEFormat.Object, null);
 
