@@ -151,16 +151,17 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                 var (top, bottom, minLeft, maxRight) = bounds;
 
                                 // The tops and the bottoms must each agree within 0.001, while the
-                                // left edges must match exactly. Example: previous right 120.0 and
-                                // new left 120.0005 is not a gap, but 120.01 is.
+                                // new left edge may not lie before the previous left edge. Example:
+                                // previous right 120.0 and new left 120.0005 is not a gap, but
+                                // 120.01 is.
                                 bool isVerticalGap = Math.Abs(prevTop - top) > epsilon;
                                 bool bottomGap = Math.Abs(prevBottom - bottom) > epsilon;
                                 bool horGap = prevMaxRight + epsilon < minLeft;
-                                bool sameLeft = prevMinLeft == minLeft;
+                                bool leftNotBefore = minLeft + epsilon >= prevMinLeft;
 
                                 if (!isVerticalGap &&                  // valid vertical gap (top to top)
                                     !bottomGap &&                       // same bottom
-                                    !horGap && sameLeft)
+                                    !horGap && leftNotBefore)
                                 {
                                     // The new run's text is joined onto the previous node, whose
                                     // end moves to the new end; the new node is then skipped and
