@@ -342,6 +342,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 }
             }
 
+            Cursor++; //after appending set cursor value
 
             return true;
 
