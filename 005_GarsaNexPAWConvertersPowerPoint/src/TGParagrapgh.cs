@@ -345,7 +345,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                                                 var xBox = string.Format("{0},{1},{2},{3}", gg[0], crrRunBox.Right, crrRunBox.Right, gg[3]);
                                                 pnref.SetXMLAttributeValue(enMetaTags.BBox, xBox);
                                             }
-                                            pnref.SetXMLAttributeValue(enMetaTags.AT, pnref.GetXMLAttributeValue(enMetaTags.AT) + paratext);
+                                            pnref.SetXMLAttributeValue(enMetaTags.AT, pnref.GetXMLAttributeValue(enMetaTags.AT) + line.Text);
                                             pnref.SetXMLAttributeValue(enMetaTags.Text, hLinkNode.GetXMLAttributeValue(enMetaTags.Text));
                                             pnref.SetXMLAttributeValue(enMetaTags.Alt, hLinkNode.GetXMLAttributeValue(enMetaTags.Text));
                                             // Set after a continuation. When a new link starts, it
