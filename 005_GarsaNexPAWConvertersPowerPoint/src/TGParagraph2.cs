@@ -138,6 +138,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 				do
 				{
 					runText = paragraph.get_Runs(i++, 1);
+					int runStart = Cursor + runText.Start - paragraph.Start;
 
 					BoundingBox bbx = PPUtility.GetUnrotatedBB(runText, ParentShape, 0, 0);
 					if (!PPUtility.IsTextAsImage(ParentShape, runText))
@@ -149,8 +150,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 						campo.SetXMLAttributeValue(MetaTags.Page, PageNumber.ToString());
 						campo.SetXMLAttributeValue(MetaTags.ObjectID, ObjectID);
 						campo.SetXMLAttributeValue(MetaTags.Angle, ParentShape.Rotation.ToString());
-						campo.SetXMLAttributeValue(MetaTags.Start, Cursor.ToString());
-						campo.SetXMLAttributeValue(MetaTags.End, (Cursor + runText.Text.Length).ToString());
+						campo.SetXMLAttributeValue(MetaTags.Start, runStart.ToString());
+						campo.SetXMLAttributeValue(MetaTags.End, (runStart + runText.Text.Length).ToString());
 						campo.SetXMLAttributeValue(MetaTags.Level, "1");
 						campo.SetXMLAttributeValue(MetaTags.LevelName, "text");
 						campo.SetXMLAttributeValue(MetaTags.TextOnly, "yes");
@@ -179,8 +180,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 						campo.SetXMLAttributeValue(MetaTags.ID, UniqueId);
 						campo.SetXMLAttributeValue(MetaTags.Page, PageNumber.ToString());
 						campo.SetXMLAttributeValue(MetaTags.ObjectID, ObjectID);
-						campo.SetXMLAttributeValue(MetaTags.Start, Cursor.ToString());
-						campo.SetXMLAttributeValue(MetaTags.End, (Cursor + runText.Text.Length).ToString());
+						campo.SetXMLAttributeValue(MetaTags.Start, runStart.ToString());
+						campo.SetXMLAttributeValue(MetaTags.End, (runStart + runText.Text.Length).ToString());
 						campo.SetXMLAttributeValue(MetaTags.Level, "1");
 						campo.SetXMLAttributeValue(MetaTags.LevelName, "any");
 						campo.SetXMLAttributeValue(MetaTags.TextOnly, "yes");
@@ -228,7 +229,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 						#endregion
 					}
 
-				} while (runText.Start + runText.Length < paragraph.Length);
+				} while (runText.Start + runText.Length < paragraph.Start + paragraph.Length);
 			}
 
 			// Cursor is advanced by the whole paragraph length, not the sum of the emitted runs,
