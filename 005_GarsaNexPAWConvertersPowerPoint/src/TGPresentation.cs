@@ -243,7 +243,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 				XmlNode nodeShape = parentNode.ParentNode.ParentNode;
 				if (nodeShape != null)
 				{
-					var items = nodeList.SelectNodes("//*[name()='L' and @left =" + nodeShape.GetXMLAttributeValue(MetaTags.Left) + "]");
+					var items = nodeList.SelectNodes("descendant-or-self::*[name()='L' and @left =" + nodeShape.GetXMLAttributeValue(MetaTags.Left) + "]");
 
 					foreach (XmlNode item in items)
 					{
