@@ -313,7 +313,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 int cur = this.Cursor;
                 // The cursor span covers the text length for a linked shape with text and 1
                 // otherwise. Example: cursor 40 with 12 characters gives 40..52.
-                int curE = this.Cursor + (!ShapeInfo.IsGroup && _shape.TextFrame2.HasText == Microsoft.Office.Core.MsoTriState.msoTrue ? _shape.TextFrame2.TextRange.Length : 1);
+                int curE = this.Cursor + (!ShapeInfo.IsGroup && _shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue && _shape.TextFrame2.HasText == Microsoft.Office.Core.MsoTriState.msoTrue ? _shape.TextFrame2.TextRange.Length : 1);
 
                 // First writes a structure node: "artifact" for an artifact that is not a link,
                 // otherwise "P".
