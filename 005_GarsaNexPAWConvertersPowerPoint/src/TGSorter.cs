@@ -83,9 +83,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 {
                     XmlNode node = LBodyNodeList[i];
                     // Three levels up from an LBody child is the LI's parent, the L itself; the
-                    // content goes into the structure root ahead of it, and this assumes that L is
-                    // a direct child of the structure root.
-                    _rootStructsNode.InsertBefore(node, node.ParentNode.ParentNode.ParentNode);
+                    // content goes into the L's own parent ahead of it.
+                    XmlNode listNode = node.ParentNode.ParentNode.ParentNode;
+                    listNode.ParentNode.InsertBefore(node, listNode);
                 }
                 //	Remove the parent LBody nodes
                 XPathNavigator lxpn = ((XmlNode)_tagsDoc).CreateNavigator();
@@ -249,9 +249,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                     // The Paragraphs under Tables need to stay intact
                     if (node.ParentNode.Name == "TD" || node.ParentNode.Name == "TH")
                     {
-                        // This is an element lookup on the cell, not an attribute lookup, so it
-                        // finds an "Exclude" child element when one exists.
-                        if (node.ParentNode["Exclude"] == null || node.ParentNode["Exclude"].Value == "no")
+                        // This looks up the "Exclude" attribute on the cell.
+                        if (node.ParentNode.Attributes["Exclude"] == null || node.ParentNode.Attributes["Exclude"].Value == "no")
                         {
                             continue;
                         }
@@ -380,9 +379,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 nodeCount = trNodeList.Count;
                 for (int i = 0; i < nodeCount; i++)
                 {
-                    // This XPath starts with "//", so it finds every empty cell child in the
-                    // document on each pass, not only those in this table.
-                    XmlNodeList emptynodes = trNodeList[i].SelectNodes("//TR/*/*[@Empty='yes']");
+                    // This XPath is relative, so it finds only the empty cell children within
+                    // this table.
+                    XmlNodeList emptynodes = trNodeList[i].SelectNodes(".//TR/*/*[@Empty='yes']");
                     int n = emptynodes.Count;
                     for (int j = 0; j < n; j++)
                     {
