@@ -100,7 +100,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                         // The marked offsets assume the frame is a single paragraph.
                         return Parent.Rotation + 90;    // !!! We assume this textrame is an only paragraph
                     case MsoCore.MsoTextOrientation.msoTextOrientationUpward:
-                        return Parent.Rotation - 270;   // !!! We assume this textrame is an only paragraph
+                        return Parent.Rotation - 90;    // !!! We assume this textrame is an only paragraph
                     case MsoCore.MsoTextOrientation.msoTextOrientationVertical:
                         return Parent.Rotation - 90;    // !!! We assume this textrame is an only paragraph
                     case MsoCore.MsoTextOrientation.msoTextOrientationHorizontal:
