@@ -350,11 +350,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
                 }
                 else
                 {
-                    // ActualText is set first. Each assignment fires its TextChanged handler,
-                    // which writes the box values back into the item and recomputes the artifact
-                    // check.
+                    // ActualText is set first. The TextChanged handlers return early while the
+                    // flag is set, so showing the item does not change it.
+                    this._updatingImageListView = true;
                     _wpfPPAltTextInfo.mlActualText.Text = taggableObject.ActualText ?? "";
                     _wpfPPAltTextInfo.mlAltText.Text = taggableObject.AlternativeText ?? "";
+                    this._updatingImageListView = false;
                 }
                 this.chkInline.Checked = taggableObject.Inline;
                 this.CurrentTaskNo = this.lstImages.SelectedIndex;
@@ -416,7 +417,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
 
         public void mlAltText_MuliLnaguageTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (this.lstImages.SelectedItem == null)
+            if (this.lstImages.SelectedItem == null || this._updatingImageListView)
                 return;
 
             try
@@ -791,7 +792,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
 
         private void mlActualText_MuliLnaguageTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (this.lstImages.SelectedItem == null)
+            if (this.lstImages.SelectedItem == null || this._updatingImageListView)
                 return;
             try
             {
