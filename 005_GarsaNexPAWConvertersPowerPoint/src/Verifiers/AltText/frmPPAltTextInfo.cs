@@ -55,12 +55,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
         {
             System.Windows.Controls.TextBox textBox = sender as System.Windows.Controls.TextBox;
 
-            // Return adds a new line at the end and moves the caret there. It does not insert at
-            // the caret position.
+            // Return adds a new line at the caret and moves the caret after it.
             if (e.Key == System.Windows.Input.Key.Return)
             {
-                textBox.Text = textBox.Text + Environment.NewLine;
-                textBox.SelectionStart = textBox.Text.Length;
+                var caret = textBox.SelectionStart;
+                textBox.SelectedText = Environment.NewLine;
+                textBox.Select(caret + Environment.NewLine.Length, 0);
                 // Marking the event handled here stops the KeyDown handlers that would otherwise
                 // call NextTask on Return.
                 e.Handled = true;

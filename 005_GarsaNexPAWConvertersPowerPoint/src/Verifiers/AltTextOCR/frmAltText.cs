@@ -169,10 +169,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             TextBox textbox = sender as TextBox;
             if (e.Key == System.Windows.Input.Key.Return)
             {
-                // Enter is taken in the preview stage to append a line break at the end of the
-                // text, so the KeyDown handlers that move to the next task do not see it.
-                textbox.Text += Environment.NewLine;
-                textbox.SelectionStart = textbox.Text.Length;
+                // Enter is taken in the preview stage to insert a line break at the caret, so
+                // the KeyDown handlers that move to the next task do not see it.
+                var caret = textbox.SelectionStart;
+                textbox.SelectedText = Environment.NewLine;
+                textbox.Select(caret + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }
         }

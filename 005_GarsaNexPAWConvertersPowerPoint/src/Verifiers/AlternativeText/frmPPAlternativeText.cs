@@ -55,10 +55,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
             var tb = sender as TextBox;
             if (e.Key == Key.Return)
             {
-                // Appends exactly one line break at the end and moves the caret there. Marking the
+                // Inserts exactly one line break at the caret and moves the caret after it. Marking the
                 // key handled stops the TextBox from inserting its own line break as well.
-                tb.Text += Environment.NewLine; // One newline, not two
-                tb.SelectionStart = tb.Text.Length;
+                var caret = tb.SelectionStart;
+                tb.SelectedText = Environment.NewLine; // One newline, not two
+                tb.Select(caret + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }
         }
@@ -406,8 +407,18 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
                 }
                 else
                 {
-                    _wpfPPAltTextInfo.mlActualText.Text = ishape.ActualText ?? "";
-                    _wpfPPAltTextInfo.mlAltText.Text = ishape.AlternativeText ?? "";
+                    // The non-empty text is loaded first, so the other editor's handler never sees
+                    // both fields empty while switching items.
+                    if (string.IsNullOrEmpty(ishape.ActualText))
+                    {
+                        _wpfPPAltTextInfo.mlAltText.Text = ishape.AlternativeText ?? "";
+                        _wpfPPAltTextInfo.mlActualText.Text = ishape.ActualText ?? "";
+                    }
+                    else
+                    {
+                        _wpfPPAltTextInfo.mlActualText.Text = ishape.ActualText ?? "";
+                        _wpfPPAltTextInfo.mlAltText.Text = ishape.AlternativeText ?? "";
+                    }
                 }
 
                 chkInline.Checked = ishape.Inline;

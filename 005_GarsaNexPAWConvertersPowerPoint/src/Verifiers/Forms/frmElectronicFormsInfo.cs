@@ -151,8 +151,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
             System.Windows.Controls.TextBox textBox = sender as System.Windows.Controls.TextBox;
             if (e.Key == Key.Return)
             {
-                textBox.Text += Environment.NewLine;
-                textBox.SelectionStart = textBox.Text.Length;
+                var caret = textBox.SelectionStart;
+                textBox.SelectedText = Environment.NewLine;
+                textBox.Select(caret + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }
         }

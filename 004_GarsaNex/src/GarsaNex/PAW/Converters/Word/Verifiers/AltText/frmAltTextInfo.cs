@@ -64,8 +64,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
             var txtBox = sender as System.Windows.Controls.TextBox;
             if (e.Key == Key.Return)
             {
-                txtBox.Text += Environment.NewLine;
-                txtBox.SelectionStart = txtBox.Text.Length;
+                var caret = txtBox.SelectionStart;
+                txtBox.SelectedText = Environment.NewLine;
+                txtBox.Select(caret + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }
         }

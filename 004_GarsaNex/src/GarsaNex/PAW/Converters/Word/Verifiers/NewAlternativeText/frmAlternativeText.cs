@@ -61,8 +61,9 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 			var textBox = sender as System.Windows.Controls.TextBox;
 			if (e.Key == System.Windows.Input.Key.Return)
 			{
-				textBox.Text += Environment.NewLine;
-				textBox.SelectionStart = textBox.Text.Length;
+				var caret = textBox.SelectionStart;
+				textBox.SelectedText = Environment.NewLine;
+				textBox.Select(caret + Environment.NewLine.Length, 0);
 				e.Handled = true;
 			}
 		}

@@ -120,10 +120,10 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables
             System.Windows.Controls.TextBox txtBox = sender as System.Windows.Controls.TextBox;
             if(e.Key == System.Windows.Input.Key.Return)
             {
-                // Enter always adds the newline at the end of the text and moves the caret there,
-                // wherever the caret was.
-                txtBox.Text += Environment.NewLine;
-                txtBox.SelectionStart = txtBox.Text.Length;
+                // Enter adds the newline at the caret and moves the caret after it.
+                var caret = txtBox.SelectionStart;
+                txtBox.SelectedText = Environment.NewLine;
+                txtBox.Select(caret + Environment.NewLine.Length, 0);
                 e.Handled = true;
             }    
         }
