@@ -14,6 +14,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.DuplicateLabelsandHeading
     public class frmDuplicateLabelsandHeadings : VerifierBase
     {
         private MathUtility.enMeasurementUnit _unit;
+        private bool _reloadingAfterSelectError;
 
         public frmDuplicateLabelsandHeadings()
         {
@@ -282,7 +283,18 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.DuplicateLabelsandHeading
                 ErrorLogger.LogException(exc);
                 // After a selection failure the list is rebuilt from the presentation, because the
                 // shape behind the item may no longer exist.
-                LoadData();
+                if (!_reloadingAfterSelectError)
+                {
+                    _reloadingAfterSelectError = true;
+                    try
+                    {
+                        LoadData();
+                    }
+                    finally
+                    {
+                        _reloadingAfterSelectError = false;
+                    }
+                }
             }
             finally
             {
