@@ -301,9 +301,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.FormRequiredElements
             }
             
             // if action type is Submit, make sure submit type has value
-            if (this._wpfElectronicFormsInfo.comboBoxAction.Text == "Submit" &&
-                this._wpfElectronicFormsInfo.comboBoxSubmitType.Text == string.Empty)
+            if (fi.ActionType != null && fi.ActionType.Trim().Equals("Submit") &&
+                (fi.SubmitType == null || fi.SubmitType.Trim() == string.Empty))
             {
+                this.lstFromControls.SelectedIndex = fi.ListIndex;
 
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_NO_SUBMIT_TYPE"), ResourceManager.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this._wpfElectronicFormsInfo.comboBoxSubmitType.Focus();

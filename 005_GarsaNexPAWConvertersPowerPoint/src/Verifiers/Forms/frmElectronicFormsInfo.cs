@@ -303,10 +303,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
                 return false;
             }
 
-            // This check reads the editors, which only reflect the currently selected item.
-            // Validating other items therefore repeats the same combo values.
-            if (_wpfElectronicFormsInfo.comboBoxAction.Text == "Submit" && _wpfElectronicFormsInfo.comboBoxSubmitType.Text == string.Empty)
+            // if action type is Submit, make sure submit type has value
+            if (fi.ActionType != null && fi.ActionType.Trim().Equals("Submit") &&
+                (fi.SubmitType == null || fi.SubmitType.Trim() == string.Empty))
             {
+                lstFromControls.SelectedIndex = fi.ListIndex;
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_NO_SUBMIT_TYPE"), ResourceManager.ApplicationName,
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                 _wpfElectronicFormsInfo.comboBoxSubmitType.Focus();
