@@ -1547,7 +1547,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Tables
 			this.grdCellProperties.Size = new System.Drawing.Size(700, 268);
 			this.grdCellProperties.StandardTab = true;
 			this.grdCellProperties.TabIndex = 0;
-			this.grdCellProperties.SelectionChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
+			this.grdCellProperties.SelectionChanged += new System.EventHandler(this.grdCellProperties_SelectionChanged);
 			// 
 			// cmCellProp
 			// 
