@@ -61,21 +61,24 @@ namespace PAW.Tests
         {
             string[] tree = null;
             var selected = new List<string>();
-            string docx = MakeDocx(Toc("\\o \"1-3\" \\h", "Annual Report|0", "Details|240") + Toc("\\h \\c \"Figure\"", "Figure 1 Sales|0") +
-                P("Annual Report", "Heading1") + P("Details", "Heading2") + P("Figure 1 Sales"));
+            string docx = MakeDocx(Toc("\\o \"1-3\" \\h", "Annual Report|0", "Details|240", "Summary|0", "Notes|240") + Toc("\\h \\c \"Figure\"", "Figure 1 Sales|0") +
+                P("Annual Report", "Heading1") + P("Details", "Heading2") + P("Summary", "Heading1") + P("Notes", "Heading2") + P("Figure 1 Sales"));
             WithPanel(docx, "Content Preparation", new[] { "TOC" }, (panel, _) =>
             {
                 Assert.Equal("TOC", Selected(panel));
                 TreeView toc = Part<TreeView>(panel, "tvLists");
                 tree = Tree(toc.Nodes).ToArray();
-                foreach (TreeNode node in new[] { toc.Nodes[0].Nodes[0].Nodes[0].Nodes[0], toc.Nodes[1].Nodes[0] })
+                // Only the first entry is trimmed by a character; a later entry with children is selected whole.
+                foreach (TreeNode node in new[] { toc.Nodes[0].Nodes[0].Nodes[0].Nodes[0], toc.Nodes[0].Nodes[1], toc.Nodes[1].Nodes[0] })
                 {
                     toc.SelectedNode = node;
                     selected.Add(Selection().TrimEnd('\r'));
                 }
             }, screenReader: true);
-            Assert.Equal(new[] { "TOC", " TOCI", "  TOC", "   TOCI", "TOC", " TOCI" }, tree);
-            Assert.Equal(new[] { "Details", "Figure 1 Sales" }, selected);
+            Assert.Equal(new[] { "TOC", " TOCI", "  TOC", "   TOCI", " TOCI", "  TOC", "   TOCI", "TOC", " TOCI" }, tree);
+            Assert.Equal("Details", selected[0]);
+            Assert.StartsWith("Summary", selected[1]);
+            Assert.Equal("Figure 1 Sales", selected[2]);
         }
     
         private const string PageBreak = "<w:p><w:r><w:br w:type=\"page\"/></w:r></w:p>";
