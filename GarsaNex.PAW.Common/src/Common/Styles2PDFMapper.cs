@@ -233,7 +233,7 @@ namespace GarsaNex.PAW.Common
                 pdfTag = targetNode.GetXMLAttributeValue(enMetaTags.PDFTag);
                 if (!HasVisibleChar(pdfTag))
                 {
-                    // Invisible mapping (USER-29494): fall back to base style, same as the "not found" branch.
+                    // Invisible mapping: fall back to base style, same as the "not found" branch.
                     pdfTag = GetBaseStylePDFTag(mappingNodes, basicStyle, ref isBookmark);
                 }
             }
@@ -273,7 +273,7 @@ namespace GarsaNex.PAW.Common
                         pdfTag = targetNode.GetXMLAttributeValue(enMetaTags.PDFTag);
                         if (!HasVisibleChar(pdfTag))
                         {
-                            // Invisible mapping (USER-29494): use a plain paragraph.
+                            // Invisible mapping: use a plain paragraph.
                             // The original style gets its own "P" mapping entry below.
                             pdfTag = "P";
                             isBookmark = false;
@@ -351,7 +351,7 @@ namespace GarsaNex.PAW.Common
 
         /// <summary>
         /// Whether a PDF tag name has at least one char that causes the PDF tag to be rendered.
-        /// Skips invisible mapping entries (USER-29494): empty/whitespace/format/control chars
+        /// Skips invisible mapping entries: empty/whitespace/format/control chars
         /// (e.g. zero-width space).
         /// </summary>
         private static bool HasVisibleChar(string s)
@@ -393,7 +393,7 @@ namespace GarsaNex.PAW.Common
                         string tag = node.GetXMLAttributeValue(enMetaTags.PDFTag);
                         if (!HasVisibleChar(tag))
                         {
-                            // Invisible mapping (USER-29494): break out to the default 'P' tag.
+                            // Invisible mapping: break out to the default 'P' tag.
                             break;
                         }
                         isBookmark = node.GetXMLAttributeValue(enMetaTags.Bookmark) == "yes";

@@ -286,7 +286,7 @@ namespace GarsaNex.PAW.Emf2PDF
 
             XmlNode node = BuiltinFonts[searchName] as XmlNode;
             //Some builtin fonts doesn't have the style combination sush as Courier-BoldOblique, Courier-Bold, Times-BoldItalic, Times-Italic etc. 
-            //in the fonts.xml, hence we are looking for them match separately to drive style appropriate font file name. PAW-232
+            //in the fonts.xml, hence we are looking for them match separately to drive style appropriate font file name.
             XmlNode regularTypeNode = fontName.CompareTo("Symbol") == 0 ? null : BuiltinFonts[fontName] as XmlNode;
 
             // The font counts as Unicode-capable if either the styled entry or the plain entry has
@@ -337,7 +337,7 @@ namespace GarsaNex.PAW.Emf2PDF
                     fontFile = FontUtil.FindFontFileName(fontName, bold, italic, codePage, ref bRegulerStyleOnly);
                 }
 
-                // PAW-138 Check for fontFile instead of node
+                // Check for fontFile instead of node
                 if ((fontFile == null || fontFile == "")) // did not find the font --> default to courier
                 {
                     fontFile = FontUtil.GetFontFileName2("courier", bold, italic);
@@ -400,7 +400,7 @@ namespace GarsaNex.PAW.Emf2PDF
                             /*
                              * The itextsharp v5.1.2 library couldn't convert the ttc -> BaseFont.
                              * Altough the bug is fixed in itextsharp v5.1.2-rc10, it couldn't still convert the ttc into BaseFont.
-                             * Hence we register the ttc first then create the BaseFont. PAW-237
+                             * Hence we register the ttc first then create the BaseFont.
                              */
                             FontFactory.Register(fontFile);
                             // Looks the font up by fontName after the '-' and '@' stripping, not

@@ -118,7 +118,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.UseColor
                                     // lets the picture and table check run.
                                     try
                                     {
-                                        // Issue#451 - this property would return 1234567 if shape had no line (usually PICTURE shapes)
+                                        // This property would return 1234567 if shape had no line (usually PICTURE shapes)
                                         if (IsColored(shape.Line.ForeColor.RGB) && shape.Line.Visible == MsoTriState.msoTrue)
                                         {
                                             lstPages.Items.Add(new SlideInfo(slide, i));

@@ -750,7 +750,7 @@ namespace GarsaNex.PAW.Converters.Word
 	        // Only paragraphs holding 2 to 10 inline shapes are aligned; a paragraph with one
 	        // shape or more than ten keeps the plain box.
 	        int shapesCount = inlineShapes.Count;
-	        // As part of the fix for the ticket #2959, paras containing 2 to 10 inline shapes should also
+	        // Paras containing 2 to 10 inline shapes should also
 	        // be treated as inline shapes if the top co-rdinates of all the shapes lie along the same horizontal line.
             if (shapesCount > 1 && shapesCount <= 10)
             {
@@ -1464,12 +1464,11 @@ namespace GarsaNex.PAW.Converters.Word
         }
 
         /// <summary>
-        /// Fix for ticket #3602
         /// This functions creates a virtual subrange from the range offsets
-        /// a) The problem is that if someone modifies the document (like the ticket last time) followed by a
+        /// a) The problem is that if someone modifies the document followed by a
         /// a call to DocumentRange(). The terms like Start, End etc. are not precise as they are not collapsed
         /// properly. Because the offsets are not precise the subrange wont return the exact same text as we expect.
-        /// This is because of the ticket 3602 for which we have applied a fix to be not use Range.collapse(count)
+        /// This is because a fix was applied to not use Range.collapse(count)
         /// but to build virtual ranges by providing start/end offsets. The case for table continues as usual
         /// b) There is a strange case that the parent rect is not str of type textframestory. In that case we simply
         /// return the passed parentrange and revert to the old way of maintaining subranges using expand/collapse

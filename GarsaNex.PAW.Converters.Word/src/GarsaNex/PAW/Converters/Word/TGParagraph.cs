@@ -718,7 +718,7 @@ namespace GarsaNex.PAW.Converters.Word
             }
 
             // Don't tag if there is more than 2 chars between the range being tagged and its cell start/end
-            // These scenarios are covered in PTA-9570, the entry is getting added by an additional run whose text is not found in the source doc
+            // In these scenarios the entry is getting added by an additional run whose text is not found in the source doc
             if (_isTableRange && string.IsNullOrEmpty(subStr))
             {
                 var tableCellNode = TdNodeContaining(StoryID, rangeStart, rangeEnd);
@@ -853,7 +853,7 @@ namespace GarsaNex.PAW.Converters.Word
                     if (su != null)
                     {
                         var t = lp.Text;
-                        //skip first check for same char style multiple font family case - PTA-5921
+                        //skip first check for same char style multiple font family case
                         if (lpnd == "" || (charPos == 2 && t == null))
                             lpnd = su.StyleId;
 
@@ -879,7 +879,7 @@ namespace GarsaNex.PAW.Converters.Word
 
                 // The loop keeps going until some character has set a run style, except at the
                 // last character, which always gets a chance to emit.
-                if (lpnd == "" && charPos < ccount) //PTA-7278
+                if (lpnd == "" && charPos < ccount)
                     continue;
 
                 // The run normally ends one position before the current character. When the
@@ -1574,7 +1574,7 @@ namespace GarsaNex.PAW.Converters.Word
                                                     datanodePara.ParentNode.RemoveChild(datanodePara);
                                                 }
 
-                                                // PTA-8497: Update parent start/end to match child nodes after cleanup
+                                                // Update parent start/end to match child nodes after cleanup
                                                 // This prevents misalignment when content spans page boundaries
                                                 var parentNode = StructNodeById(parentId);
                                                 if (parentNode != null)
@@ -1626,7 +1626,7 @@ namespace GarsaNex.PAW.Converters.Word
                         // item.
                         if (structPageIndex < CurrentPageNo && CurrentPageNo != PageNumber)
                         {
-                            // PTA-9570: extend the parent structure node's end to the paragraph end when the
+                            // Extend the parent structure node's end to the paragraph end when the
                             // paragraph continues on a following page
                             if (int.TryParse(CurrentStrcturNode.GetXMLAttributeValue(enMetaTags.end), out var parentEnd) && paraEnd > parentEnd)
                             {

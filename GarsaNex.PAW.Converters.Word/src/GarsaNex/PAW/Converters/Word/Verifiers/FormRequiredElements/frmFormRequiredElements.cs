@@ -49,19 +49,19 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
                 InitializeComponent();
                 // Max length is committed when the box loses focus, not on each keystroke.
                 // Parsing, the Word update and the help-text rewrite therefore run once per edit.
-                this._wpfElectronicFormsInfo.tbMaxTextLength.LostFocus += new System.Windows.RoutedEventHandler(this.tbMaxTextLength_TextChanged); //PAW564
+                this._wpfElectronicFormsInfo.tbMaxTextLength.LostFocus += new System.Windows.RoutedEventHandler(this.tbMaxTextLength_TextChanged);
 				this._wpfElectronicFormsInfo.tbWidth.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.tbWidth_TextChanged);
 				this._wpfElectronicFormsInfo.tbHeight.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.tbHeight_TextChanged);
 				this._wpfElectronicFormsInfo.tbURL.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.tbURL_TextChanged);
 				this._wpfElectronicFormsInfo.txtHelpText.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.txtHelpText_TextChanged);  
 
-				this._wpfElectronicFormsInfo.comboBoxUnit.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxUnit_SelectedIndexChanged); //PAW462				
+				this._wpfElectronicFormsInfo.comboBoxUnit.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxUnit_SelectedIndexChanged);
 				this._wpfElectronicFormsInfo.comboBoxAction.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxAction_SelectedIndexChanged);
-                this._wpfElectronicFormsInfo.comboBoxSubmitType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxSubmitType_SelectedIndexChanged); //PAW456
+                this._wpfElectronicFormsInfo.comboBoxSubmitType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxSubmitType_SelectedIndexChanged);
 				// Return in the help text box is turned into a line break here and marked handled,
 				// so the key does not go on to the hosting form.
-				this._wpfElectronicFormsInfo.txtHelpText.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.PreviewKeyDown); //PAW475
-				this._wpfElectronicFormsInfo.buttonJScript.Click += new System.Windows.RoutedEventHandler(this.buttonJScript_Click); //PAW475
+				this._wpfElectronicFormsInfo.txtHelpText.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.PreviewKeyDown);
+				this._wpfElectronicFormsInfo.buttonJScript.Click += new System.Windows.RoutedEventHandler(this.buttonJScript_Click);
 				return;
 			}
 			//
@@ -97,7 +97,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 		{
             // The Word application is assigned before any metadata is read or written on the
             // field.
-            MSWordUtility.WordApp = WordConverter.WordApp; //PAW312
+            MSWordUtility.WordApp = WordConverter.WordApp;
 			// Value not stored in document - create an entry and store it
 			WordFieldInfo fi = new WordFieldInfo(field, lstFromControls);
 			// listIndex keeps the item's position in the list. ValidateItem uses it to reselect
@@ -137,7 +137,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             {
 				// calculateFormSize fills the size in points, which is then converted to _unit.
 				// For example, 144 points becomes 2 inches or 5.08 centimeters.
-				fi.calculateFormSize(); //PAW523
+				fi.calculateFormSize();
 				fi.Width = MathUtility.ConvertUnits(fi.Width,MathUtility.enMeasurementUnit.Points,_unit);
 				field.SetMetaAtt(enMetaTags.FieldWidth, fi.Width.ToString());
 			}
@@ -185,11 +185,11 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 
 		protected void LoadContentControl(Microsoft.Office.Interop.Word.ContentControl contentCtrl)
 		{
-			MSWordUtility.WordApp = WordConverter.WordApp; //PAW312
+			MSWordUtility.WordApp = WordConverter.WordApp;
 
 			// Picture content controls are skipped before anything is added to the list, so they
 			// are never validated for help text.
-			if (contentCtrl.Type == Microsoft.Office.Interop.Word.WdContentControlType.wdContentControlPicture) return; //PAW312
+			if (contentCtrl.Type == Microsoft.Office.Interop.Word.WdContentControlType.wdContentControlPicture) return;
 
 			// Value not stored in document - create an entry and store it
 			WordFieldInfo fi = new WordFieldInfo(contentCtrl, lstFromControls);
@@ -217,7 +217,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			}
 			else if(contentCtrl.Range.Characters.Count >= 1)
 			{
-				fi.calculateFormSize(); //PAW523
+				fi.calculateFormSize();
 				fi.Width = MathUtility.ConvertUnits(fi.Width,MathUtility.enMeasurementUnit.Points,_unit);
 				contentCtrl.SetMetaAtt(enMetaTags.FieldWidth, fi.Width.ToString());
 			}
@@ -466,7 +466,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 		/// </summary>
 		bool ValidateItem(WordFieldInfo fi)
 		{
-            //PAW456
             if (_wpfElectronicFormsInfo.txtHelpText == null) return true;
             if ( fi.HelpText == null || fi.HelpText == "")
 			{
@@ -475,7 +474,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 				// message blocks, and focus then goes to the help box.
 				lstFromControls.SelectedIndex = fi.listIndex;
 
-				//PAW334
 				SaveFocus();
 				fi.Select();
 				RestoreFocus();
@@ -560,7 +558,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 
 			if(lstFromControls.Items.Count > 0)
 			{
-                //PAW456
                 if (_wpfElectronicFormsInfo.comboBoxAction.Text == "Submit")
                 {
                     if (_wpfElectronicFormsInfo.comboBoxSubmitType.Text == string.Empty)
@@ -580,16 +577,13 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
                     if (_wpfElectronicFormsInfo.txtHelpText != null) _wpfElectronicFormsInfo.txtHelpText.Focus();
 					return true;
 				}
-                // END PAW456
 
-                // PAW457
                 if (lstFromControls.SelectedIndex < lstFromControls.Items.Count - 1)
                 {
                     lstFromControls.SelectedIndex++;
                     if (_wpfElectronicFormsInfo.txtHelpText != null) _wpfElectronicFormsInfo.txtHelpText.Focus();
 					return true;
 				}
-                // END PAW457
 			}
 
 			return false;
@@ -665,7 +659,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
                 {
                     // Word collections are indexed from 1, so the loop runs from 1 to Count
                     // inclusive.
-                    for (int i = 1; i <= fieldCount; i++)//PAW-888
+                    for (int i = 1; i <= fieldCount; i++)
                     {
                         Microsoft.Office.Interop.Word.Field @field = WordConverter.WDoc.Fields[i];
                         if (@field.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldOCX) 
@@ -959,7 +953,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			catch(Exception ex)
 			{
 				ErrorLogger.LogException(ex);
-				//PAW337 - Minor error msg. was overlapping text
 				TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName, 
 					MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.txtHelpText.Focus();
@@ -971,7 +964,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			}
 		}
 
-        //PAW564
         public void tbMaxTextLength_TextChanged(System.Object sender, System.Windows.RoutedEventArgs e)
         {
             if (_updatingFormControlsList) return;
@@ -1030,7 +1022,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             catch (Exception ex)
             {
                 ErrorLogger.LogException(ex);
-                //PAW337 - Minor error msg. was overlapping text
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName,
                     MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.tbMaxTextLength.Text = "";
@@ -1073,7 +1064,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             catch (Exception ex)
             {
                 ErrorLogger.LogException(ex);
-                //PAW337 - Minor error msg. was overlapping text
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName,
                     MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.tbWidth.Text = "";
@@ -1115,7 +1105,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			catch(Exception ex)
 			{
 				ErrorLogger.LogException(ex);
-				//PAW337 - Minor error msg. was overlapping text
 				TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName, 
 					MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.tbHeight.Text = "";
@@ -1123,7 +1112,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			}
 		}
 
-        //PAW462
         public void comboBoxUnit_SelectedIndexChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             if (_updatingFormControlsList) return;
@@ -1192,7 +1180,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             catch (Exception ex)
             {
                 ErrorLogger.LogException(ex);
-                //PAW337 - Minor error msg. was overlapping text
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName,
                     MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.tbHeight.Text = "";
@@ -1200,7 +1187,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             }
         }
 
-        //PAW456
         public void comboBoxAction_SelectedIndexChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
 		{
 			if (_updatingFormControlsList) return;
@@ -1236,7 +1222,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			catch(Exception ex)
 			{
 				ErrorLogger.LogException(ex);
-				//PAW337 - Minor error msg. was overlapping text
 				TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName, 
 					MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.comboBoxAction.Text = "";
@@ -1244,7 +1229,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			}
 		}
 
-        //PAW456
         public void comboBoxSubmitType_SelectedIndexChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             if (_updatingFormControlsList) return;
@@ -1260,7 +1244,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             catch (Exception ex)
             {
                 ErrorLogger.LogException(ex);
-                //PAW337 - Minor error msg. was overlapping text
                 TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName,
                     MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.comboBoxSubmitType.Text = "";
@@ -1282,7 +1265,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			catch(Exception ex)
 			{
 				ErrorLogger.LogException(ex);
-				//PAW337 - Minor error msg. was overlapping text
 				TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName, 
 					MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.tbURL.Text = "";
@@ -1321,7 +1303,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			catch(Exception ex)
 			{
 				ErrorLogger.LogException(ex);
-				//PAW337 - Minor error msg. was overlapping text
 				TopMostMessageBoxEx.Show(ResourceManager.GetString("ERROR_MINOR"), ResourceManager.ApplicationName, 
 					MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 _wpfElectronicFormsInfo.buttonJScript.Focus();
@@ -1330,7 +1311,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
             {
                 // Focus returns to the script button on every path, including after the error
                 // message.
-                _wpfElectronicFormsInfo.buttonJScript.Focus(); //PAW604
+                _wpfElectronicFormsInfo.buttonJScript.Focus();
             }
 		}
 

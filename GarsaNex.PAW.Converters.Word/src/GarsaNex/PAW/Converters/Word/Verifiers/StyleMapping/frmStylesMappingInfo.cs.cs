@@ -173,7 +173,6 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
                 if (lstStylesMapping.Items.Count > 0)
                     lstStylesMapping.SelectedItem = lstStylesMapping.Items[0];
 				
-				// Added to fix bug PAW-550
 				SelectCurrentTask();
             }
             catch (Exception ex)
@@ -420,7 +419,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.StyleMapping
 
                 // Keeps the task index in step with the selection whether it came from the user or
                 // from NextTask/PreviousTask.
-                CurrentTaskNo = lstStylesMapping.SelectedIndex; // to fix PAW-600
+                CurrentTaskNo = lstStylesMapping.SelectedIndex;
             }
             catch (Exception ex)
             {

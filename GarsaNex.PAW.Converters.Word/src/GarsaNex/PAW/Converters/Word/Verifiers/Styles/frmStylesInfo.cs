@@ -100,7 +100,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Styles
       }
 
     /// <summary>
-    /// Check for word document Index tag style in "Heading" KL-747
+    /// Check for word document Index tag style in "Heading"
     /// </summary>
     private bool CheckTagStyleContainsHeadings(StyleUtilityOpenXML style)
       {
