@@ -72,7 +72,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 // own start offset.
                 cursor = pTextRange.Start;
 
-                new TGParagrapgh(this, pTextRange).Tag();
+                new TGParagraph(this, pTextRange).Tag();
             }
             return true;
         }

@@ -11,12 +11,12 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 {
     using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
-    class TGParagrapgh : Taggable, ITagGenerator
+    class TGParagraph : Taggable, ITagGenerator
     {
         PowerPoint.TextRange paragraph;
         private BoundingBox BBox;
 
-        public TGParagrapgh(Taggable parent, PowerPoint.TextRange par)
+        public TGParagraph(Taggable parent, PowerPoint.TextRange par)
             : base(parent)
         {
             paragraph = par;
