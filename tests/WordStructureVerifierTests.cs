@@ -18,7 +18,7 @@ namespace PAW.Tests
     /// mapping, loaded by the panel from Verifiers.xml and driven on a stand-in document holding what they check.
     /// </summary>
     [Collection("Settings.xml")]
-    public class WordVerifierTests10
+    public class WordStructureVerifierTests
     {
         private static TreeView Tree(VerifierParent panel) { return Installation.Find<TreeView>(panel, "treVerifiers"); }
 

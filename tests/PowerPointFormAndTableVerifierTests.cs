@@ -12,12 +12,12 @@ using Xunit;
 namespace PAW.Tests
 {
     /// <summary>
-    /// The PowerPoint form, table and colour checkpoints (issue 13). The form and table editors (Forms,
+    /// The PowerPoint form, table and colour checkpoints. The form and table editors (Forms,
     /// FormRequiredElements, Tables) and StyleMapping are WPF panels that Mono cannot make: what they write is
     /// written here through the same objects their handlers use (FormField, PPTable), and the tagger reads it.
     /// </summary>
     [Collection("Settings.xml")]
-    public class PowerPointVerifierTests13
+    public class PowerPointFormAndTableVerifierTests
     {
         static string Deck(string name, params string[] slides)
             => Pptx.Make(System.IO.Path.Combine(PowerPointConverterTests.Dir, name), slides.Select(s => (false, s)).ToArray());
