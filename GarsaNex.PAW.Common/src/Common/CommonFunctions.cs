@@ -3,9 +3,20 @@ using System.Drawing;
 
 namespace GarsaNex.PAW.Common.CommonFunctions
 {
-    /// <summary>Checks shared by the Word and PowerPoint checkpoints.</summary>
+    /// <summary>Checks and helpers shared by the Word and PowerPoint checkpoints.</summary>
     public static class CommonFuntions
     {
+        /// <summary>
+        /// Puts one line break at the caret of a checkpoint's text box, in place of any selected
+        /// text, and leaves the caret after it.
+        /// </summary>
+        public static void InsertLineBreak(System.Windows.Controls.TextBox textBox)
+        {
+            int caret = textBox.SelectionStart;
+            textBox.SelectedText = Environment.NewLine;
+            textBox.Select(caret + Environment.NewLine.Length, 0);
+        }
+
         /// <summary>True when the WCAG 2.0 contrast ratio of the two colours is below 4.5:1.</summary>
         public static bool HasContrastIssue(Color fore, Color back)
         {

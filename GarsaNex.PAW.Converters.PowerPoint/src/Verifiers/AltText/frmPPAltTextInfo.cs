@@ -58,9 +58,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltText
             // Return adds a new line at the caret and moves the caret after it.
             if (e.Key == System.Windows.Input.Key.Return)
             {
-                var caret = textBox.SelectionStart;
-                textBox.SelectedText = Environment.NewLine;
-                textBox.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(textBox);
                 // Marking the event handled here stops the KeyDown handlers that would otherwise
                 // call NextTask on Return.
                 e.Handled = true;

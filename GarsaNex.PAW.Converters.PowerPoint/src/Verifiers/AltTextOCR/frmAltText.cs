@@ -171,9 +171,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AltTextOCR
             {
                 // Enter is taken in the preview stage to insert a line break at the caret, so
                 // the KeyDown handlers that move to the next task do not see it.
-                var caret = textbox.SelectionStart;
-                textbox.SelectedText = Environment.NewLine;
-                textbox.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(textbox);
                 e.Handled = true;
             }
         }

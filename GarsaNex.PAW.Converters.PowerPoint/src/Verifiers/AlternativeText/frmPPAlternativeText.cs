@@ -57,9 +57,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.AlternativeText
             {
                 // Inserts exactly one line break at the caret and moves the caret after it. Marking the
                 // key handled stops the TextBox from inserting its own line break as well.
-                var caret = tb.SelectionStart;
-                tb.SelectedText = Environment.NewLine; // One newline, not two
-                tb.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(tb); // One newline, not two
                 e.Handled = true;
             }
         }

@@ -151,9 +151,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.Forms
             System.Windows.Controls.TextBox textBox = sender as System.Windows.Controls.TextBox;
             if (e.Key == Key.Return)
             {
-                var caret = textBox.SelectionStart;
-                textBox.SelectedText = Environment.NewLine;
-                textBox.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(textBox);
                 e.Handled = true;
             }
         }

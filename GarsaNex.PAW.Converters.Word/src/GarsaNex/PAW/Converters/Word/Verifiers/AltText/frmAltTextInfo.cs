@@ -64,9 +64,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.AltText
             var txtBox = sender as System.Windows.Controls.TextBox;
             if (e.Key == Key.Return)
             {
-                var caret = txtBox.SelectionStart;
-                txtBox.SelectedText = Environment.NewLine;
-                txtBox.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(txtBox);
                 e.Handled = true;
             }
         }

@@ -61,9 +61,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 			var textBox = sender as System.Windows.Controls.TextBox;
 			if (e.Key == System.Windows.Input.Key.Return)
 			{
-				var caret = textBox.SelectionStart;
-				textBox.SelectedText = Environment.NewLine;
-				textBox.Select(caret + Environment.NewLine.Length, 0);
+				Common.CommonFunctions.CommonFuntions.InsertLineBreak(textBox);
 				e.Handled = true;
 			}
 		}

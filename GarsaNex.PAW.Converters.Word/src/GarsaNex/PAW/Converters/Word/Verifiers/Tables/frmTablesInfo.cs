@@ -121,9 +121,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Tables
             if(e.Key == System.Windows.Input.Key.Return)
             {
                 // Enter adds the newline at the caret and moves the caret after it.
-                var caret = txtBox.SelectionStart;
-                txtBox.SelectedText = Environment.NewLine;
-                txtBox.Select(caret + Environment.NewLine.Length, 0);
+                Common.CommonFunctions.CommonFuntions.InsertLineBreak(txtBox);
                 e.Handled = true;
             }    
         }
