@@ -379,6 +379,16 @@ namespace Microsoft.Office.Interop.Word
             return "ContentControl-" + fld.Range.Start + "," + fld.Range.End + "," + fld.Range.StoryType;
         }
 
+        /// <summary>
+        /// The control's font size in points. Word reports wdUndefined (9999999) for a range that
+        /// mixes sizes; the size of the first character is taken then.
+        /// </summary>
+        public static float FontSize(this ContentControl fld)
+        {
+            float fontSize = fld.Range.Font.Size;
+            return fontSize == (float)WdConstants.wdUndefined ? fld.Range.Characters.First.Font.Size : fontSize;
+        }
+
         public static string GetID(this InlineShape inlSh)
         {
             // A positive EditID replaces the range offsets. AnchorID is concatenated directly with

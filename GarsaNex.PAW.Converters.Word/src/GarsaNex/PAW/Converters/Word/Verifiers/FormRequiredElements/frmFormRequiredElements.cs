@@ -230,10 +230,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormRequiredElements
 			{
 				// The height is estimated as 1.1 times the font size in points. For example, 10 pt
 				// text gives 11 pt, about 0.153 inches.
-				float fontSize = contentCtrl.Range.Font.Size;
-				if (fontSize == (float)WdConstants.wdUndefined)
-					fontSize = contentCtrl.Range.Characters.First.Font.Size;
-				fi.Height = fontSize * 1.1F;
+				fi.Height = contentCtrl.FontSize() * 1.1F;
 				fi.Height = MathUtility.ConvertUnits(fi.Height,MathUtility.enMeasurementUnit.Points,_unit);
 				contentCtrl.SetMetaAtt(enMetaTags.FieldHeight, fi.Height.ToString());
 			}

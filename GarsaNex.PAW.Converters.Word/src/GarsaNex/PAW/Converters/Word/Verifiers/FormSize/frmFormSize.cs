@@ -158,10 +158,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.FormSize
                 // Height is estimated as 110% of the font size, so 12 pt text gives 13.2 pt before
                 // conversion. When the range mixes font sizes, Word reports wdUndefined (9999999)
                 // for Font.Size, so the size of the first character is used instead.
-                float fontSize = contentCtrl.Range.Font.Size;
-                if (fontSize == (float)WdConstants.wdUndefined)
-                    fontSize = contentCtrl.Range.Characters.First.Font.Size;
-                CCInfo.Height =  fontSize * 1.1f;
+                CCInfo.Height = contentCtrl.FontSize() * 1.1f;
                 CCInfo.Height = MathUtility.ConvertUnits(CCInfo.Height, MathUtility.enMeasurementUnit.Points, _unit);
                 contentCtrl.SetMetaAtt(enMetaTags.HEIGHT, CCInfo.Height.ToString());
             }

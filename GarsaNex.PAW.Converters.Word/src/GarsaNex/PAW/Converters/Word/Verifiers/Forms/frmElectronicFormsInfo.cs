@@ -185,10 +185,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.Forms
             {
                 // Height is estimated as 110% of the font size in points before conversion.
                 // Example: 12 pt text gives 13.2 pt, about 0.183 inches.
-                float fontSize = contentCtrl.Range.Font.Size;
-                if (fontSize == (float)WdConstants.wdUndefined)
-                    fontSize = contentCtrl.Range.Characters.First.Font.Size;
-                wfi.Height = fontSize * 1.1f;
+                wfi.Height = contentCtrl.FontSize() * 1.1f;
                 wfi.Height = (float)MathUtility.ConvertUnits(wfi.Height, MathUtility.enMeasurementUnit.Points, _unit);
                 contentCtrl.SetMetaAtt(enMetaTags.enHeight, wfi.Height.ToString());
             }
