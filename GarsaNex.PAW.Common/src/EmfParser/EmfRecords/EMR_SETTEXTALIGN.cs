@@ -27,34 +27,31 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
         {
 
             uint value = this.GetUINT32();
+            // Both the horizontal (left, center, right) and the vertical (top, baseline, bottom) flags
+            // are kept; the chain below only names the horizontal or, failing that, vertical one.
+            this["TextAlignmentModeID"] = (int)(value & (TextAlignmentMode.TA_CENTER | TextAlignmentMode.TA_BASELINE));
 
             // Order is important, need to check some value that include others more basic ones
             if ((value & TextAlignmentMode.TA_CENTER) == TextAlignmentMode.TA_CENTER)
             {
-                this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_CENTER;
                 this["TextAlignmentMode"] = "TA_CENTER";
             }
             else if ((value & TextAlignmentMode.TA_RIGHT) == TextAlignmentMode.TA_RIGHT)
             {
-                this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_RIGHT;
                 this["TextAlignmentMode"] = "TA_RIGHT";
             }
             else if ((value & TextAlignmentMode.TA_BASELINE) == TextAlignmentMode.TA_BASELINE)
             {
-                this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_BASELINE;
                 this["TextAlignmentMode"] = "TA_BASELINE";
             }
             else if ((value & TextAlignmentMode.TA_BOTTOM) == TextAlignmentMode.TA_BOTTOM)
             {
-                this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_BOTTOM;
                 this["TextAlignmentMode"] = "TA_BOTTOM";
             }
             else
             {
-                this["TextAlignmentModeID"] = (int)TextAlignmentMode.TA_LEFT;
                 this["TextAlignmentMode"] = "TA_LEFT";
             }
-            this["TextAlignmentModeID"] = (int)(value & (TextAlignmentMode.TA_CENTER | TextAlignmentMode.TA_BASELINE));
         }
         protected override bool WritePDF()
         {
