@@ -153,22 +153,22 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
 
             EmfPlusRectF rf = this["RectF"] as EmfPlusRectF;
             float x0 = (float)rf.X1;
-            float w = rf.Y1 + rf.Height / 2;
+            float y0 = rf.Y1 + rf.Height / 2;
             float x1 = x0 + rf.Width;
-            float dy = w;
+            float y1 = y0;
 
 
             Matrix DCTM = new Matrix((72.0f / GSObject.LogicalDpiX), 0, 0,
                 (72.0f / GSObject.LogicalDpiX), 0, 0);
             Matrix gsm = (tm == null) ? GSObject.DCTM : tm.Matrix * GSObject.DCTM;
 
-            gsm.Transform(ref x0, ref w);
-            gsm.Transform(ref x1, ref dy);
+            gsm.Transform(ref x0, ref y0);
+            gsm.Transform(ref x1, ref y1);
 
             pdfFunction = PdfFunction.Type0(PDF.writer, Bounds, Domain, BitsPerSample, 8, 1, Size, Encode, colorBDTA);
 
 
-            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, w, x1, dy }, null, pdfFunction, Extend);
+            pdfShading = PdfShading.Type2(PDF.writer, new iTextSharp.text.BaseColor(0, 0, 0), new float[] { x0, y0, x1, y1 }, null, pdfFunction, Extend);
             m_PDFShadingPattern = new PdfShadingPattern(pdfShading);
         }
 
