@@ -1312,20 +1312,14 @@ namespace GarsaNex.PAW.Converters.Word
                                 {
                                     var endNode = _rootStructsNode.SelectNodes("//*[@ID != '" + parentID + "' and @start > " + formStart.ToString() + " ]").Cast<XmlNode>().Where(ndNode => ndNode.Name != "Form" && int.TryParse(ndNode.Attributes["ID"]?.Value, out _)).OrderBy(ndNode => int.Parse(ndNode.Attributes["start"].Value));
                                     var parent = endNode.FirstOrDefault();
-                                    if (parent != null)
-                                        parent.AppendChild(lbl);
-                                    else
-                                        _rootStructsNode.FirstChild.AppendChild(lbl);
+                                    (parent ?? _rootStructsNode.FirstChild).AppendChild(lbl);
                                 }
 
                                 else
                                 {
                                     var endNode = _rootStructsNode.SelectNodes("//*[@ID != '" + parentID + "' and @start<=" + formStart.ToString() + " ]").Cast<XmlNode>().Where(ndNode => ndNode.Name != "Form" && int.TryParse(ndNode.Attributes["ID"]?.Value, out _)).OrderBy(ndNode => int.Parse(ndNode.Attributes["start"].Value));
                                     var parent = endNode.FirstOrDefault();
-                                    if (parent != null)
-                                        parent.AppendChild(lbl);
-                                    else
-                                        _rootStructsNode.FirstChild.AppendChild(lbl);
+                                    (parent ?? _rootStructsNode.FirstChild).AppendChild(lbl);
                                 }
                             }
                             else
