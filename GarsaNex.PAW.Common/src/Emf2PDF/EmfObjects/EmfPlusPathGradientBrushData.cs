@@ -153,7 +153,7 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
                     pgBrush.InterpolationColors = blend;
                 }
                 else if (!bPresetColors & bBlendFactors)
-                    pgBrush.Blend.Factors = (optionalData["BlendPattern"] as EmfPlusBlendFactors).BelndFactors;
+                    pgBrush.Blend = new Blend() { Factors = (optionalData["BlendPattern"] as EmfPlusBlendFactors).BelndFactors, Positions = (optionalData["BlendPattern"] as EmfPlusBlendFactors).GetFloatArrayAttribute("BlendPositions") };
             }
 
 			if (IsContains(nBrushFlags, enBrushDataFlags.BrushDataFocusScales))

@@ -151,7 +151,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                 }
                 else if ( !bPresetColors & bBlendFactorsH)
                 {
-                    PGBrush.Blend.Factors = (options["BlendPattern"] as EmfPlusBlendFactors).BelndFactors;
+                    PGBrush.Blend = new Blend() { Factors = (options["BlendPattern"] as EmfPlusBlendFactors).BelndFactors, Positions = (options["BlendPattern"] as EmfPlusBlendFactors).GetFloatArrayAttribute("BlendPositions") };
                 }
             }
             if (IsContains(Flags, enBrushDataFlags.BrushDataFocusScales))
