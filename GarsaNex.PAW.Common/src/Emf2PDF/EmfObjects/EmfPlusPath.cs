@@ -83,9 +83,12 @@ namespace GarsaNex.PAW.Emf2PDF.EmfObjects
 
             //prepare the byte array for point types
             byte[] arPtTypeBytes = new byte[nPointCount];
+            EmfPlusPathPointType ppt = null;
             for (int i = 0; i < nPointCount; i++)
             {
-                EmfPlusPathPointType ppt = (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
+                //RLE types stand only at the start of each run; the run's points share its type
+                if (this["PathPointType" + i.ToString()] != null)
+                    ppt = bRLE ? (EmfPlusPathPointType)((EmfPlusPathPointTypeRLE)this["PathPointType" + i.ToString()])["PointType"] : (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
                 arPtTypeBytes[i] = (byte)ppt.GetInt32Attribute("TypeID");
             }
 

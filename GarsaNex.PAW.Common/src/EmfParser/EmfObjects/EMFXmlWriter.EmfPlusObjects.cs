@@ -685,9 +685,12 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             Boolean relative_to_previous_point = GetBoolAttribute("relative_to_previous_point");
 
             Byte[] pntTypes = new Byte[PathPointCount];
+            EmfPlusPathPointType pptt = null;
             for (Int32 i = 0; i < PathPointCount; i++)
             {
-                EmfPlusPathPointType pptt = (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
+                // RLE types stand only at the start of each run; the run's points share its type
+                if (this["PathPointType" + i.ToString()] != null)
+                    pptt = RLE ? (EmfPlusPathPointType)((EmfPlusPathPointTypeRLE)this["PathPointType" + i.ToString()])["PointType"] : (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
                 pntTypes[i] = (Byte)pptt.GetInt32Attribute("TypeID");
             }
 
@@ -797,9 +800,12 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             Boolean relative_to_previous_point = GetBoolAttribute("relative_to_previous_point");
 
             Byte[] pntTypes = new Byte[PathPointCount];
+            EmfPlusPathPointType pptt = null;
             for (Int32 i = 0; i < PathPointCount; i++)
             {
-                EmfPlusPathPointType pptt = (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
+                // RLE types stand only at the start of each run; the run's points share its type
+                if (this["PathPointType" + i.ToString()] != null)
+                    pptt = RLE ? (EmfPlusPathPointType)((EmfPlusPathPointTypeRLE)this["PathPointType" + i.ToString()])["PointType"] : (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
                 pntTypes[i] = (Byte)pptt.GetInt32Attribute("TypeID");
             }
 
