@@ -987,8 +987,9 @@ namespace GarsaNex.PAW.EmfParser
             if (0 != m_sTmpBuffer.Length)
             {
                 // Only one BT is kept open at a time. The matching ET is written by
-                // flushExisitingTextBuffer or EndMarkedContentSequence.
-                if (!m_bTextOpen)
+                // flushExisitingTextBuffer or EndMarkedContentSequence. Without optimisation the
+                // caller's BeginText has already written BT, and its EndText closes it.
+                if (!m_bTextOpen && !m_bDisableOpt)
                 {
                     DirectContent.BeginText();
                     addToActiveCommands(new PDFBeginTextCommand());
@@ -1387,7 +1388,6 @@ namespace GarsaNex.PAW.EmfParser
             // The CTM is tracked in m_currentGState as well, because optimizeString uses it to
             // scale text.
             flushExisitingTextBuffer();
-            DirectContent.ConcatCtm(a, b, c, d, e, f);
             if (m_bDisableOpt)
             {
                 GraphicsContent.ConcatCtm(a, b, c, d, e, f);
