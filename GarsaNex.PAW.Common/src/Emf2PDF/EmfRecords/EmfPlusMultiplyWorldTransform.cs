@@ -16,7 +16,11 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
         protected override bool WritePDF()
         {
             Matrix m = (this["MatrixData"] as EmfPlusTransformMatrix).Matrix;
-            GSObject.ContactMatrix(m);
+            // A set: post-multiplied; A clear: pre-multiplied.
+            if (GetBoolAttribute("A"))
+                GSObject.ContactMatrix(m);
+            else
+                GSObject.CTM = m * GSObject.CTM;
             return true;
         }
     }

@@ -623,7 +623,11 @@ namespace GarsaNex.PAW.EmfParser.EmfRecords
         protected override bool WritePDF()
         {
             Matrix matrix = (this["MatrixData"] as EmfObjects.EmfPlusTransformMatrix).Matrix;
-            GSObject.ContactMatrix(matrix);
+            // A set: post-multiplied; A clear: pre-multiplied.
+            if (GetBoolAttribute("A"))
+                GSObject.ContactMatrix(matrix);
+            else
+                GSObject.CTM = matrix * GSObject.CTM;
             return true;
         }
     }
