@@ -507,8 +507,10 @@ namespace GarsaNex.PAW.Emf2PDF
                 m_parent.CB.CurveTo(pts[2], pts[3], pts[4], pts[5], pts[6], pts[7]);
             }
             m_parent.CB.LineTo(fx1, fy1);
-            // DrawPie always fills only, whatever strockAndFill says.
-            Fill();
+            if (strockAndFill)
+                StrockAndFill();
+            else
+                Fill();
         }
 
         public virtual void SetColorFill(iTextSharp.text.Color value)

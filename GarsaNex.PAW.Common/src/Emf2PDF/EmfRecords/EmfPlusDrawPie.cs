@@ -10,8 +10,8 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
         {
             bool compressed = EMFXmlWriter.GetBits3(Flags, 14, 1) == 1;
 
-            int PenId = (int)EMFXmlWriter.GetBits3(Flags, 0, 8);
-            
+            this["ObjectID"] = (UInt32)EMFXmlWriter.GetBits3(Flags, 0, 8);
+
 
             this["StartAngle"] = GetFloat();
             this["SweepAngle"] = GetFloat();
@@ -32,7 +32,9 @@ namespace GarsaNex.PAW.Emf2PDF.EmfRecords
             float SweepAngle = GetFloatAttribute("SweepAngle");
             RectBase recBase = this["RectData"] as RectBase;
 
-            GSObject.DrawPie(StartAngle, SweepAngle, recBase.X1, recBase.Y2, recBase.X2, recBase.Y1, false);
+            // The record's pen draws the outline.
+            GSObject.SelectMetaObject(GetUINT32Attribute("ObjectID"), true);
+            GSObject.DrawPie(StartAngle, SweepAngle, recBase.X1, recBase.Y2, recBase.X2, recBase.Y1, true);
             
 
             return true;
