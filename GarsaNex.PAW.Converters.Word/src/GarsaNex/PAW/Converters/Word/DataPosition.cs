@@ -79,6 +79,7 @@ namespace GarsaNex.PAW.Converters.Word {
 			// A copy gets a fresh ID, not the source's.
 			_id = Counter;
 			LineBoundingBox = new BoundingBox(src.LineBoundingBox);
+			RectBoundingBox = new BoundingBox(src.RectBoundingBox);
 			PageNumber = src.PageNumber;
 			RangeEnd = src.RangeEnd;
 			RangeStart = src.RangeStart;
@@ -93,8 +94,8 @@ namespace GarsaNex.PAW.Converters.Word {
 			} else if (RangeEnd - 1 == other.RangeEnd - 1 && RangeStart == other.RangeStart) {
 				return 0;
 			}
-			// Returns 2 when neither range lies wholly before, after or equal to the other.
-			return 2;
+			// Overlapping ranges order by start, then by end, so the order stays consistent.
+			return RangeStart != other.RangeStart ? RangeStart.CompareTo(other.RangeStart) : RangeEnd.CompareTo(other.RangeEnd);
 		}
 
 		/// <summary>

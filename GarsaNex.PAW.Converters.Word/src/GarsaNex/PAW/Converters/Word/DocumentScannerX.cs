@@ -141,6 +141,10 @@ namespace GarsaNex.PAW.Converters.Word
                 catch { }
             }
 
+			// With copy, the caller gets copies, so neither the shift below nor the caller changes
+			// the cached positions.
+			if (copy) DPs = DPs.ConvertAll(p => new DataPosition(p));
+
 			// Top and Bottom both move by 10, so each box keeps its height. Example: 100..112
 			// becomes 90..102.
 			if (curretRectTop != int.MinValue) {
