@@ -211,8 +211,6 @@ namespace GarsaNex.PAW.Converters.Word.OpenXMLProcessors
                                     this.End = searchRange.End;
                                 else
                                     this.End = this.Start + CachedText.Length;
-
-                                ComCleanup.ReleaseComObject(searchRange);
                             }
                         }
 
