@@ -360,10 +360,26 @@ namespace PAW.Tests
         }
 
         [Fact]
+        public void TaggingStoppedByAnUnverifiedTableTurnsWordsPaginationBackOn()
+        {
+            bool screenUpdating = false, pagination = false;
+            WithConverter(MakeDocx(P("Intro") + Table(new[] { "Year", "Sales" }, new[] { "2024", "10" })), c =>
+            {
+                c.Initialize();
+                using (var pd = Progress())
+                    c.TagDocument(pd);
+                screenUpdating = WordConverter.WordApp.ScreenUpdating;
+                pagination = WordConverter.WordApp.Options.Pagination;
+            });
+            Assert.Contains(Installation.Dialogs, d => d.EndsWith("The document contains content that is not supported."));
+            Assert.True(screenUpdating && pagination);
+        }
+
+        [Fact]
         public void TaggingRulesForHeadingsHeaderRowsListLevelsAndArtifacts()
         {
             XmlDocument tag = Tag(MakeDocx(P("Title", "Heading1") + P("Section", "Heading2") + P("Detail", "Heading3") +
-                Table(new[] { "Year", "Sales" }, new[] { "Unit", "Euro" }, new[] { "2024", "10" }) +
+                Table(new[] { "Year", "Sales" }, new[] { "Unit", "Euro" }, new[] { "2024", "10" }).Replace(Cell("2024"), Cell("2024").Replace("</w:tcPr>", "<w:shd w:val=\"clear\" w:color=\"auto\" w:fill=\"FF8000\"/></w:tcPr>")) +
                 Item("One", 0) + Item("Two", 1) + Item("Three", 2) + Item("Four", 0)), headingRows: 2);
             XmlNode doc = tag.SelectSingleNode("/PAW/Structure/Document");
             // Heading styles give heading levels, each a bookmark of its text.
@@ -377,6 +393,8 @@ namespace PAW.Tests
             Assert.Equal("Column", Attr(rows[1].FirstChild, "CellHeaderScope"));
             Assert.Equal(Attr(rows[1].FirstChild, "CellID"), Attr(rows[2].FirstChild, "HeaderIDs"));
             Assert.Equal(Attr(rows[0].LastChild, "CellID"), Attr(rows[1].LastChild, "HeaderIDs"));
+            // A shaded cell keeps its fill, as a BGR number (FF8000 -> 0080FF).
+            Assert.Equal("33023", Attr(rows[2].FirstChild, "BackgroundColor"));
             // Three list levels, each nested list inside the item before it, after that item's text.
             XmlNode level1 = doc.SelectSingleNode("L/LI/LBody");
             Assert.Equal(new[] { "P", "L" }, Names(level1));

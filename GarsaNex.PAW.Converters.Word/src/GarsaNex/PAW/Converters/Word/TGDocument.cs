@@ -393,7 +393,8 @@ namespace GarsaNex.PAW.Converters.Word
                 // sizing its tables) forces, for the whole time the document is under analysis. These only
                 // feed screen display / auto body-text recognition, none of which is needed while tagging,
                 // so this makes every GetTextRectangleForRange() call below cheaper, which matters for
-                // very large documents. Pagination and ScreenUpdating are switched back on further down.
+                // very large documents. Pagination and ScreenUpdating are switched back on further down;
+                // on an early return, pagination in the finally block and ScreenUpdating by DocumentTagger.
                 WordConverter.WordApp.Options.Pagination = false;
                 // The flag is set to false here and again when restoring below, so revision
                 // tracking stays off after tagging.
@@ -812,9 +813,11 @@ namespace GarsaNex.PAW.Converters.Word
 
             finally
             {
-                // Runs on every exit, including aborts, so the status display is cleared and the
+                // Runs on every exit, including aborts, so the status display is cleared, Word's
+                // pagination is back on (DocumentTagger turns screen updating back on), and the
                 // pane and pages wrappers are released.
                 Globals.StatusEvent?.Invoke(-1, -1, null);
+                WordConverter.WordApp.Options.Pagination = true;
                 ComCleanup.ReleaseComObject(ref pages);
                 ComCleanup.ReleaseComObject(ref pane);
                 // ensure there is no more out of memory issue

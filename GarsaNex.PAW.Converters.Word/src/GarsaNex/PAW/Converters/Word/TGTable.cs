@@ -61,6 +61,7 @@ namespace GarsaNex.PAW.Converters.Word
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(_tableRange.WordOpenXML);
                 XmlNodeList xmlRowNodes = doc.DocumentElement.SelectNodes("//w:tr", XMLUtilities.OfficeXmlNameSpaceManager);
+                _rowXmlNodeList = xmlRowNodes;
                 if (xmlRowNodes != null)
                 {
                     foreach (XmlNode xmlRowNode in xmlRowNodes)
