@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Office.Interop.Word;
@@ -1048,11 +1049,12 @@ namespace GarsaNex.PAW.Converters.Word
 
                                 colorIdx++;
 
-                                // The checkbox is looked up by exact story, start and end. A
-                                // checkbox whose range moved since PrePDFGeneration keeps its
-                                // current value, and checkIdx does not advance for it.
-                                var key = (cbRange.StoryType, cbRange.Start, cbRange.End);
-                                if (formFieldsByRange.TryGetValue(key, out FormField formField))
+                                // The checkbox is looked up, as in PrePDFGeneration, by the form
+                                // field whose range in the same story encloses the result. A
+                                // checkbox with no such form field keeps its current value, and
+                                // checkIdx does not advance for it.
+                                FormField formField = formFieldsByRange.FirstOrDefault(f => f.Key.Item1 == cbRange.StoryType && f.Key.Item2 <= cbRange.Start && f.Key.Item3 >= cbRange.End).Value;
+                                if (formField != null)
                                 {
                                     if (checkIdx < origCheckboxStatusList.Count)
                                     {
