@@ -244,6 +244,7 @@ namespace GarsaNex.PAW.Converters.Word.Verifiers.NewAlternativeText
 				// covers si.Select().
 				_stopAction = Utilities.ScreenReaderMode == PropertiesForm.enYesNo.No;
 				si.Select();
+				_stopAction = true;
 				_wpfAltTextInfo.ChkArtifact.IsChecked = si.shape.IsMetaAttOn(enMetaTags.MetaArtifact);
 				// Formula and artifact exclude each other: an artifact shape shows the formula box
 				// disabled and unchecked.
