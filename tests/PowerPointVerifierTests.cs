@@ -52,7 +52,8 @@ namespace PAW.Tests
         internal static void Theme(string path)
         {
             const string colors = "dk1=000000 lt1=FFFFFF dk2=44546A lt2=E7E6E6 accent1=4472C4 accent2=ED7D31 accent3=A5A5A5 accent4=FFC000 accent5=5B9BD5 accent6=70AD47 hlink=0563C1 folHlink=954F72";
-            string scheme = string.Concat(colors.Split(' ').Select(c => c.Split('=')).Select(c => $"<a:{c[0]}><a:srgbClr val=\"{c[1]}\"/></a:{c[0]}>"));
+            string scheme = string.Concat(colors.Split(' ').Select(c => c.Split('=')).Select(c => $"<a:{c[0]}><a:srgbClr val=\"{c[1]}\"/></a:{c[0]}>"))
+                .Replace("<a:lt1><a:srgbClr val=\"FFFFFF\"/>", "<a:lt1><a:sysClr val=\"window\" lastClr=\"FFFFFF\"/>");
             string font = "<a:latin typeface=\"Calibri\"/><a:ea typeface=\"\"/><a:cs typeface=\"\"/>";
             string fill = "<a:solidFill><a:schemeClr val=\"phClr\"/></a:solidFill>";
             string line = "<a:ln><a:solidFill><a:schemeClr val=\"phClr\"/></a:solidFill></a:ln>";
@@ -311,7 +312,15 @@ namespace PAW.Tests
             List<string> listed = null;
             Installation.Run(() =>
             {
-                string deck = Deck("contrast.pptx", Pptx.Title(2, "Contrast") + TextBox(3, "Pale", "Arial", "FFFF66") + TextBox(4, "Dark", "Arial", "000000"));
+                // Scheme colours go through the default colour map: tx1 on bg2 is dark on light, and
+                // black on lt1 (the system window colour) is black on white.
+                string fill = "<a:solidFill><a:schemeClr val=\"{0}\"/></a:solidFill>";
+                string scheme = TextBox(5, "Scheme", "Arial").Replace("</p:spPr>", string.Format(fill, "bg2") + "</p:spPr>").Replace("<a:latin", string.Format(fill, "tx1") + "<a:latin")
+                    + TextBox(6, "Window", "Arial", "000000").Replace("</p:spPr>", string.Format(fill, "lt1") + "</p:spPr>");
+                // Pale text with no fill over a pale box away from the slide's left edge.
+                string overBox = $"<p:sp><p:nvSpPr><p:cNvPr id=\"7\" name=\"Rectangle 7\"/><p:cNvSpPr/><p:nvPr/></p:nvSpPr><p:spPr>{Pptx.Xfrm(400, 300, 200, 40)}<a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom>" +
+                    "<a:solidFill><a:srgbClr val=\"FFFF99\"/></a:solidFill></p:spPr></p:sp>" + TextBox(8, "Over", "Arial", "FFFF66").Replace(Pptx.Xfrm(36, 300, 200, 40), Pptx.Xfrm(400, 300, 200, 40));
+                string deck = Deck("contrast.pptx", Pptx.Title(2, "Contrast") + TextBox(3, "Pale", "Arial", "FFFF66") + TextBox(4, "Dark", "Arial", "000000") + scheme + overBox);
                 Theme(deck);
                 var nodes = Panel(deck, "WCAG 2.0", out var panel, out _);
                 using (panel)
@@ -321,7 +330,7 @@ namespace PAW.Tests
                     listed = Installation.Find<ListBox>(contrast, "lstStyles").Items.Cast<PPUtility.ShapeInfo>().Select(i => i.shape.Name).ToList();
                 }
             });
-            Assert.Equal(new[] { "TextBox 3" }, listed);
+            Assert.Equal(new[] { "TextBox 3", "TextBox 8" }, listed);
         }
 
         static string FormDeck(string name)

@@ -218,23 +218,24 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         private string SchemeColorMapping(string schemeName)
         {
-            // bg1, bg2, tx1 and tx2 are mapped onto theme slot names before lookup. Any other
+            // bg1, bg2, tx1 and tx2 are mapped onto theme slot names before lookup, as the default
+            // colour map does (bg1 lt1, tx1 dk1, bg2 lt2, tx2 dk2). Any other
             // name, including a hex string, passes through unchanged.
             if (schemeName == EnumColorsSchemeMapping.bg1.ToString())
             {
-                return EnumColorsScheme.lt2.ToString();
+                return EnumColorsScheme.lt1.ToString();
             }
             if (schemeName == EnumColorsSchemeMapping.bg2.ToString())
             {
-                return EnumColorsScheme.dk1.ToString();
+                return EnumColorsScheme.lt2.ToString();
             }
             if (schemeName == EnumColorsSchemeMapping.tx1.ToString())
             {
-                return EnumColorsScheme.lt1.ToString();
+                return EnumColorsScheme.dk1.ToString();
             }
             if (schemeName == EnumColorsSchemeMapping.tx2.ToString())
             {
-                return EnumColorsScheme.dk1.ToString();
+                return EnumColorsScheme.dk2.ToString();
             }
 
             return schemeName.ToString();
@@ -242,10 +243,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint
 
         private Color ConvertHexToRGB(string hexColor)
         {
-            // "window" is checked before the hex test and also yields black.
+            // "window" (the system window colour) is checked before the hex test and yields white.
             if (hexColor == "window")
             {
-                return Color.Black;
+                return Color.FromArgb(255, 255, 255);
             }
 
             if (!Regex.IsMatch(hexColor, "^[0-9a-fA-F]{6}$"))

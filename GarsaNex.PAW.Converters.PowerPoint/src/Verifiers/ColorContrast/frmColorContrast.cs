@@ -216,13 +216,13 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
                                                             backShape_.Export(backImageFile, PpShapeFormat.ppShapeFormatJPG, 0, 0, PpExportMode.ppRelativeToSlide);
                                                             using (Bitmap backImage = new Bitmap(backImageFile))
                                                             {
-                                                                // The sample rectangle starts at the shape's Left
-                                                                // and at the vertical distance between the two tops,
+                                                                // The sample rectangle starts at the horizontal and
+                                                                // the vertical distance between the two shapes,
                                                                 // taken as absolute values. It has the shape's own
                                                                 // width and height, in slide points truncated to
                                                                 // int. GetDominantColor clips it to the bitmap.
                                                                 backgroundColor = GetDominantColor(backImage, 
-                                                                    Math.Abs(Convert.ToInt32(shape.Left)),
+                                                                    Math.Abs(Convert.ToInt32(shape.Left - backShape_.Left)),
                                                                     Math.Abs(Convert.ToInt32(backShape_.Top - shape.Top)),
                                                                     Convert.ToInt32(shape.Width),
                                                                     Convert.ToInt32(shape.Height)
