@@ -677,13 +677,8 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             }
         }
 
-        private void CreateGraphicPath()
+        private Byte[] GetPathPointTypes(Int32 PathPointCount, Boolean RLE)
         {
-            Int32 PathPointCount = GetInt32Attribute("PathPointCount");
-            Boolean absolute_locations = GetBoolAttribute("absolute_locations");
-            Boolean RLE = GetBoolAttribute("RLE");
-            Boolean relative_to_previous_point = GetBoolAttribute("relative_to_previous_point");
-
             Byte[] pntTypes = new Byte[PathPointCount];
             EmfPlusPathPointType pptt = null;
             for (Int32 i = 0; i < PathPointCount; i++)
@@ -693,6 +688,17 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
                     pptt = RLE ? (EmfPlusPathPointType)((EmfPlusPathPointTypeRLE)this["PathPointType" + i.ToString()])["PointType"] : (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
                 pntTypes[i] = (Byte)pptt.GetInt32Attribute("TypeID");
             }
+            return pntTypes;
+        }
+
+        private void CreateGraphicPath()
+        {
+            Int32 PathPointCount = GetInt32Attribute("PathPointCount");
+            Boolean absolute_locations = GetBoolAttribute("absolute_locations");
+            Boolean RLE = GetBoolAttribute("RLE");
+            Boolean relative_to_previous_point = GetBoolAttribute("relative_to_previous_point");
+
+            Byte[] pntTypes = GetPathPointTypes(PathPointCount, RLE);
 
             float TBWidth = Single.MinValue;
             float TBLeft = Single.MaxValue;
@@ -799,15 +805,7 @@ namespace GarsaNex.PAW.EmfParser.EmfObjects
             Boolean RLE = GetBoolAttribute("RLE");
             Boolean relative_to_previous_point = GetBoolAttribute("relative_to_previous_point");
 
-            Byte[] pntTypes = new Byte[PathPointCount];
-            EmfPlusPathPointType pptt = null;
-            for (Int32 i = 0; i < PathPointCount; i++)
-            {
-                // RLE types stand only at the start of each run; the run's points share its type
-                if (this["PathPointType" + i.ToString()] != null)
-                    pptt = RLE ? (EmfPlusPathPointType)((EmfPlusPathPointTypeRLE)this["PathPointType" + i.ToString()])["PointType"] : (EmfPlusPathPointType)this["PathPointType" + i.ToString()];
-                pntTypes[i] = (Byte)pptt.GetInt32Attribute("TypeID");
-            }
+            Byte[] pntTypes = GetPathPointTypes(PathPointCount, RLE);
 
             float TBWidth = Single.MinValue;
             float TBLeft = Single.MaxValue;
