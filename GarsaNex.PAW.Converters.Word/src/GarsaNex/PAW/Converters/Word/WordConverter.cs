@@ -994,13 +994,12 @@ namespace GarsaNex.PAW.Converters.Word
                     allFields.Add(fields[i]);
                 }
 
-                // Form fields are keyed by range. If two form fields share the same range, the
-                // later one overwrites the earlier.
-                var formFieldsByRange = new Dictionary<(WdStoryType, int, int), FormField>();
+                // Each form field's story, start and end, read once as in PrePDFGeneration.
+                var formFieldRanges = new List<(WdStoryType story, int start, int end, FormField ff)>();
                 foreach (FormField ff in WDoc.FormFields)
                 {
                     var r = ff.Range;
-                    formFieldsByRange[(r.StoryType, r.Start, r.End)] = ff;
+                    formFieldRanges.Add((r.StoryType, r.Start, r.End, ff));
                     ComCleanup.ReleaseComObject(r);
                 }
 
@@ -1053,7 +1052,7 @@ namespace GarsaNex.PAW.Converters.Word
                                 // field whose range in the same story encloses the result. A
                                 // checkbox with no such form field keeps its current value, and
                                 // checkIdx does not advance for it.
-                                FormField formField = formFieldsByRange.FirstOrDefault(f => f.Key.Item1 == cbRange.StoryType && f.Key.Item2 <= cbRange.Start && f.Key.Item3 >= cbRange.End).Value;
+                                FormField formField = formFieldRanges.FirstOrDefault(f => f.story == cbRange.StoryType && f.start <= cbRange.Start && f.end >= cbRange.End).ff;
                                 if (formField != null)
                                 {
                                     if (checkIdx < origCheckboxStatusList.Count)
