@@ -93,7 +93,7 @@ namespace GarsaNex.PAW.Emf2PDF
                     break;
 
                 // Records that copy or stretch bitmaps count as pictures. This covers both the EMF
-                // and the WMF forms, plus the EMF+ DrawImagePoints record.
+                // and the WMF forms, plus the EMF+ DrawImage and DrawImagePoints records.
                 case EmfPlusRecordType.EmfAlphaBlend:
                 case EmfPlusRecordType.EmfBitBlt:
                 case EmfPlusRecordType.EmfMaskBlt:
@@ -101,6 +101,7 @@ namespace GarsaNex.PAW.Emf2PDF
                 case EmfPlusRecordType.EmfStretchBlt:
                 case EmfPlusRecordType.EmfStretchDIBits:
                 case EmfPlusRecordType.EmfTransparentBlt:
+                case EmfPlusRecordType.DrawImage:
                 case EmfPlusRecordType.DrawImagePoints:
                 case EmfPlusRecordType.WmfPatBlt:
                 case EmfPlusRecordType.WmfBitBlt:
@@ -111,8 +112,8 @@ namespace GarsaNex.PAW.Emf2PDF
                     _containeImages = true;
                     break;
 
-                // Path, shape, line and region records count as drawn shapes. DrawImage and
-                // DrawDriverString are counted here as shapes, not as pictures or text.
+                // Path, shape, line and region records count as drawn shapes. DrawDriverString is
+                // counted here as a shape, not as text.
                 case EmfPlusRecordType.EmfAngleArc:
                 case EmfPlusRecordType.EmfArcTo:
                 case EmfPlusRecordType.EmfBeginPath:
@@ -166,7 +167,6 @@ namespace GarsaNex.PAW.Emf2PDF
                 case EmfPlusRecordType.DrawClosedCurve:
                 case EmfPlusRecordType.DrawCurve:
                 case EmfPlusRecordType.DrawBeziers:
-                case EmfPlusRecordType.DrawImage:
                 case EmfPlusRecordType.DrawDriverString:
                 case EmfPlusRecordType.WmfArc:
                 case EmfPlusRecordType.WmfExtFloodFill:

@@ -86,6 +86,7 @@ namespace GarsaNex.PAW.EmfParser
                 case EmfPlusRecordType.EmfPlgBlt:
                 case EmfPlusRecordType.EmfStretchDIBits:
                 case EmfPlusRecordType.EmfMaskBlt:
+                case EmfPlusRecordType.DrawImage:
                 case EmfPlusRecordType.DrawImagePoints:
                 case EmfPlusRecordType.EmfBitBlt:
                 case EmfPlusRecordType.EmfAlphaBlend:
@@ -150,7 +151,6 @@ namespace GarsaNex.PAW.EmfParser
                 case EmfPlusRecordType.WmfArc:
                 case EmfPlusRecordType.WmfPie:
                 case EmfPlusRecordType.DrawBeziers:
-                case EmfPlusRecordType.DrawImage:
                 case EmfPlusRecordType.DrawPie:
                 case EmfPlusRecordType.DrawArc:
                 case EmfPlusRecordType.FillPie:
