@@ -24,8 +24,8 @@ namespace GarsaNex.PAW.EmfParser
 		Matrix m_Matrix = Matrix.IdentityMatrix(3,3);
 		float m_size = 1.0F;
 		/// <summary>
-		/// NaN means no gray value is set; NaN never equals NaN, so two unset gray values still
-		/// count as changed in comparisons.
+		/// NaN means no gray value is set; isEqual compares them with Equals, so two unset gray
+		/// values count as equal.
 		/// </summary>
 		float m_fGrayFillValue = float.NaN;
 		float m_fGrayStrokeValue = float.NaN;
@@ -527,12 +527,12 @@ namespace GarsaNex.PAW.EmfParser
 				return false;
 			}
 
-			if (gs1.m_fGrayFillValue != gs2.m_fGrayFillValue)
+			if (!gs1.m_fGrayFillValue.Equals(gs2.m_fGrayFillValue))
 			{
 				return false;
 			}
 
-			if (gs1.m_fGrayStrokeValue != gs2.m_fGrayStrokeValue)
+			if (!gs1.m_fGrayStrokeValue.Equals(gs2.m_fGrayStrokeValue))
 			{
 				return false;
 			}

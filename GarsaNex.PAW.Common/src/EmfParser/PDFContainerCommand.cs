@@ -274,8 +274,8 @@ namespace GarsaNex.PAW.EmfParser
 
             BuffGState beginState = m_Buff;
             BuffGState endState = getEndState();
-            // This compares references, and getEndState always creates a new object, so the result
-            // is true whenever a starting state exists.
+            // BuffGState's != compares the states' values (isEqual), so a new end state equal to the
+            // start reports no change.
             if (beginState != endState)
             {
                 return true;
