@@ -74,7 +74,7 @@ namespace PAW.Tests
         }
 
         /// <summary>Writes a .docx with the given body (styles, numbering, picture, link, header and footer parts) and returns its path.</summary>
-        internal static string MakeDocx(string body, bool comment = false)
+        internal static string MakeDocx(string body, bool comment = false, string headerXml = null, string styles = "")
         {
             Directory.CreateDirectory(Dir);
             string path = Path.Combine(Dir, Guid.NewGuid().ToString("N").Substring(0, 8) + ".docx");
@@ -84,7 +84,7 @@ namespace PAW.Tests
                 main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles("<w:styles " + WNs + ">" +
                     Style("paragraph", "Normal", "Normal", null, true) + Style("paragraph", "Heading1", "heading 1", "Normal") +
                     Style("paragraph", "Heading2", "heading 2", "Normal") + Style("paragraph", "Heading3", "heading 3", "Normal") + Style("paragraph", "ListParagraph", "List Paragraph", "Normal") +
-                    Style("character", "Hyperlink", "Hyperlink", null) + "</w:styles>");
+                    Style("character", "Hyperlink", "Hyperlink", null) + styles + "</w:styles>");
                 main.AddNewPart<NumberingDefinitionsPart>().Numbering = new W.Numbering("<w:numbering " + WNs + "><w:abstractNum w:abstractNumId=\"0\">" +
                     "<w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.\"/><w:pPr><w:ind w:left=\"720\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
                     "<w:lvl w:ilvl=\"1\"><w:start w:val=\"1\"/><w:numFmt w:val=\"lowerLetter\"/><w:lvlText w:val=\"%2.\"/><w:pPr><w:ind w:left=\"1440\" w:hanging=\"360\"/></w:pPr></w:lvl>" +
@@ -99,7 +99,7 @@ namespace PAW.Tests
                 }
                 main.AddHyperlinkRelationship(new Uri("http://example.com/"), true, "rIdLink");
                 HeaderPart header = main.AddNewPart<HeaderPart>("rIdHeader");
-                header.Header = new W.Header("<w:hdr " + WNs + ">" + P("Report header") + "</w:hdr>");
+                header.Header = new W.Header("<w:hdr " + WNs + ">" + (headerXml ?? P("Report header")) + "</w:hdr>");
                 FooterPart footer = main.AddNewPart<FooterPart>("rIdFooter");
                 footer.Footer = new W.Footer("<w:ftr " + WNs + ">" + P("Report footer") + "</w:ftr>");
                 if (comment)
@@ -188,13 +188,14 @@ namespace PAW.Tests
         }
 
         /// <summary>Initialize then TagDocument, as the add-in's generation does; returns the .tag file read back.</summary>
-        internal static XmlDocument Tag(string docx, int headingRows = 1)
+        internal static XmlDocument Tag(string docx, int headingRows = 1, Action verify = null)
         {
             XmlDocument tag = new XmlDocument();
             WithConverter(docx, c =>
             {
                 c.Initialize();
                 VerifyTables(headingRows);
+                verify?.Invoke();
                 using (var pd = Progress())
                     c.TagDocument(pd);
                 Assert.True(File.Exists(Globals.TempDocName + ".tag"), string.Join("\n", Installation.Dialogs));
@@ -407,6 +408,37 @@ namespace PAW.Tests
             Assert.Equal("yes", Attr(footer, "PageArtifact"));
             Assert.Equal("Report header", Attr(header, "Content").Trim());
             Assert.Null(doc.SelectSingleNode(".//*[@type='wdPrimaryHeaderStory' or @type='wdPrimaryFooterStory']"));
+        }
+
+        [Fact]
+        public void TaggingReadsHeaderPageLabelsTheTextLanguageAndType3HeaderCells()
+        {
+            // A Kannada document whose header holds a PAGE field, with a character style linked to a style it lacks.
+            string docx = MakeDocx("<w:p><w:r><w:rPr><w:lang w:val=\"kn-IN\"/></w:rPr><w:t>Kannada text</w:t></w:r></w:p>" + Table(new[] { "Year", "Sales" }, new[] { "2024", "10" }),
+                headerXml: "<w:p><w:fldSimple w:instr=\" PAGE \"><w:r><w:t>iv</w:t></w:r></w:fldSimple></w:p>",
+                styles: "<w:style w:type=\"character\" w:styleId=\"NoteChar\"><w:name w:val=\"Note Char\"/><w:link w:val=\"Note\"/></w:style>");
+            XmlDocument tag = Tag(docx, verify: () =>
+            {
+                // A type 3 table as the Tables checkpoint stores it: per-cell data, the header cells without a scope.
+                var table = WordConverter.WDoc.Tables[1];
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.ntype, "3");
+                Microsoft.Office.Interop.Word.ObjectExtension.SetMetaAtt(table, System.Xml.enMetaTags.GenerateSpeakText, "yes");
+                XmlNode meta = Microsoft.Office.Interop.Word.ObjectExtension.GetMetaData(table);
+                foreach (int row in new[] { 1, 2 })
+                    foreach (int col in new[] { 1, 2 })
+                    {
+                        XmlElement cell = meta.OwnerDocument.CreateElement("cell");
+                        cell.SetAttribute("Row", row.ToString());
+                        cell.SetAttribute("Col", col.ToString());
+                        cell.SetAttribute("HeaderCell", row == 1 ? "yes" : "no");
+                        meta.AppendChild(cell);
+                    }
+            });
+            Assert.Equal("kn", Attr(tag.SelectSingleNode("/PAW/MetaData"), "language"));
+            Assert.Equal("iv", Attr(tag.SelectSingleNode("/PAW/PageLabels/Section"), "PageLabel"));
+            XmlNodeList rows = tag.SelectNodes("/PAW/Structure/Document/Table/TR");
+            Assert.Equal(new[] { "TH", "TH" }, Names(rows[0]));
+            Assert.NotNull(Attr(rows[0].FirstChild, "SpeakText"));
         }
     }
 }

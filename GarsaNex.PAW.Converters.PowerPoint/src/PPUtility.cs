@@ -1069,7 +1069,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDJapanese:
                     return "ja";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDKannada:
-                    return "ka";
+                    return "kn";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDKashmiri:
                     return "ks";
                 case Microsoft.Office.Core.MsoLanguageID.msoLanguageIDKazakh:

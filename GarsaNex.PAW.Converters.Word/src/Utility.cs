@@ -262,8 +262,8 @@ public static class Utility
     }
 
     /// <summary>
-    /// The last "character" index here is taken from the word count, not the character count.
-    /// pageNumber ends up with the page of the last character queried.
+    /// The last character measured is the range's last one, less a trailing "\n" or cell mark
+    /// word. pageNumber ends up with the page of the last character queried.
     /// </summary>
     public static void GetRangeCoordinates(Range range, out float left, out float right, out float top, out float bottom, out int pageNumber)
     {
@@ -272,7 +272,7 @@ public static class Utility
         var numChars = range.Characters.Count;
         GetCharacterCoordinates(range, 1, out float lChar, out float rChar, out float tChar, out float bChar, out pageNumber);
 
-        var numCharsToCheck = numWords;
+        var numCharsToCheck = numChars;
         if (numChars > 1)
         {
             Range lastRange = words[numWords];

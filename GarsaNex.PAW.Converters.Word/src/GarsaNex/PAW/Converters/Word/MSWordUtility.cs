@@ -520,10 +520,9 @@ namespace GarsaNex.PAW.Converters.Word
                         if (!string.IsNullOrWhiteSpace(item.LinkedStyleName))
                         {
                             // Takes the display name of the style it is linked to. A linked id
-                            // that is not in the list gives null here, and reading Name then
-                            // throws.
+                            // that is not in the list leaves the style's own name.
                             StyleUtility linkedStyle = _stylesList.FirstOrDefault(t => t.StyleId == item.LinkedStyleName);
-                            item.Name = linkedStyle.Name;
+                            item.Name = linkedStyle?.Name ?? item.Name;
                         }
                         if (!string.IsNullOrWhiteSpace(item.Name))
                         {
@@ -881,7 +880,7 @@ namespace GarsaNex.PAW.Converters.Word
                 case WdLanguageID.wdInuktitut: return "iu";
                 case WdLanguageID.wdItalian: return "it-IT";
                 case WdLanguageID.wdJapanese: return "ja-JP";
-                case WdLanguageID.wdKannada: return "ka";
+                case WdLanguageID.wdKannada: return "kn";
                 case WdLanguageID.wdKashmiri: return "ks";
                 case WdLanguageID.wdKazakh: return "kk";
                 case WdLanguageID.wdKirghiz: return "ky";
@@ -904,8 +903,8 @@ namespace GarsaNex.PAW.Converters.Word
                 case WdLanguageID.wdOromo: return "om";
                 case WdLanguageID.wdPashto: return "ps";
                 case WdLanguageID.wdPolish: return "pl-PL";
-                case WdLanguageID.wdPortuguese: return "pt-BR";
-                case WdLanguageID.wdPortugueseBrazil: return "pt-PT";
+                case WdLanguageID.wdPortuguese: return "pt-PT";
+                case WdLanguageID.wdPortugueseBrazil: return "pt-BR";
                 case WdLanguageID.wdPunjabi: return "pa-IN";
                 case WdLanguageID.wdRhaetoRomanic: return "rm";
                 case WdLanguageID.wdRomanian: return "ro-RO";
@@ -954,7 +953,7 @@ namespace GarsaNex.PAW.Converters.Word
                 case WdLanguageID.wdTelugu: return "te-IN";
                 case WdLanguageID.wdThai: return "th-TH";
                 case WdLanguageID.wdTibetan: return "bo";
-                case WdLanguageID.wdTraditionalChinese: return "zh-CN";
+                case WdLanguageID.wdTraditionalChinese: return "zh-TW";
                 case WdLanguageID.wdTsonga: return "ts";
                 case WdLanguageID.wdTurkish: return "tr-TR";
                 case WdLanguageID.wdTurkmen: return "tk";
@@ -3670,10 +3669,10 @@ namespace GarsaNex.PAW.Converters.Word
                     }
                     prvSibling = node;
                 }
-                // When every child starts later, prvSibling falls back to the last child, so the
-                // node is appended at the end and not placed first.
+                // When every child starts later, the node goes before the first of them (InsertAfter
+                // a null sibling places it first); with no children to compare, it goes last.
                 if (prvSibling == null)
-                    prvSibling = XParent.LastChild;
+                    prvSibling = nodes.Count > 0 ? nodes[0].PreviousSibling : XParent.LastChild;
                 if(prvSibling != null && prvSibling.Name == "LI" && XChild.Name != "LI")
                 {
                     InsertRangeNode(prvSibling, XChild, false);

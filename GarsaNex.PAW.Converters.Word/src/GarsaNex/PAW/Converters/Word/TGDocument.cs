@@ -886,11 +886,10 @@ namespace GarsaNex.PAW.Converters.Word
 
         private void GetPageLabelInfo(Dictionary<int, string> pageLabels, Range pageLabelRange,  Microsoft.Office.Interop.Word.HeaderFooter hf)
         {
-            // The header object is only tested for null; the fields searched are those in the
-            // section's body range.
-            if (hf != null && pageLabelRange.Fields.Count > 0)
+            // The fields searched are those in the header; the page comes from the section's range.
+            if (hf != null && hf.Range.Fields.Count > 0)
             {
-                foreach (Microsoft.Office.Interop.Word.Field fld in pageLabelRange.Fields)
+                foreach (Microsoft.Office.Interop.Word.Field fld in hf.Range.Fields)
                 {
                     if (fld.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldPage)
                     {

@@ -101,7 +101,7 @@ namespace GarsaNex.PAW.Converters.Word
     }
 
     /// <summary>
-    /// Stays 0 when the constructor gets an invalid rectangle.
+    /// The page number given to the constructor, with or without a valid rectangle.
     /// </summary>
     private int _pageNo;
     /// <summary>
@@ -124,11 +124,11 @@ namespace GarsaNex.PAW.Converters.Word
     {
       _List = list;
       _rect = rect;
+      _pageNo = pageNo;
       // With no valid rectangle, the range and cached metrics stay unset; Tag still runs using the
       // list's own range.
       if (rect == null || !MSWordUtility.IsValidRect(rect)) return;
 
-      _pageNo = pageNo;
       _range = rect.Range; //used for tagging
       //set values to use for refreshRectangle if the PRIMARY metric for comparison, the range object is null
       rectTop = rect.Top; rectWidth = rect.Width; rectHeight = rect.Height; rectLeft = rect.Left; rectRangeEnd = _range.End; rectRangeStart = _range.Start;

@@ -742,9 +742,9 @@ namespace GarsaNex.PAW.Converters.Word
 
             if (tableType > 0 && genSpeakText)
             {
-                // Column-scoped header cells get no SpeakText. Scope can be null for a TH cell in
-                // type 3, and then Equals throws.
-                if (!cellInfo.Tag.Equals("TH") || !cellInfo.Scope.Equals("Column"))
+                // Column-scoped header cells get no SpeakText. A type 3 TH cell may have no scope,
+                // and then it gets one.
+                if (!cellInfo.Tag.Equals("TH") || cellInfo.Scope != "Column")
                 {
                     node.SetXMLAttributeValue(enMetaTags.SpeakText, cellInfo.SpeakText.Encode());
                 }
