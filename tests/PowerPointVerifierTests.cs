@@ -320,17 +320,20 @@ namespace PAW.Tests
                 // Pale text with no fill over a pale box away from the slide's left edge.
                 string overBox = $"<p:sp><p:nvSpPr><p:cNvPr id=\"7\" name=\"Rectangle 7\"/><p:cNvSpPr/><p:nvPr/></p:nvSpPr><p:spPr>{Pptx.Xfrm(400, 300, 200, 40)}<a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom>" +
                     "<a:solidFill><a:srgbClr val=\"FFFF99\"/></a:solidFill></p:spPr></p:sp>" + TextBox(8, "Over", "Arial", "FFFF66").Replace(Pptx.Xfrm(36, 300, 200, 40), Pptx.Xfrm(400, 300, 200, 40));
-                string deck = Deck("contrast.pptx", Pptx.Title(2, "Contrast") + TextBox(3, "Pale", "Arial", "FFFF66") + TextBox(4, "Dark", "Arial", "000000") + scheme + overBox);
+                // Pale text after paragraph properties, and a plain table with a pale cell.
+                string aligned = TextBox(9, "Centred", "Arial", "FFFF66").Replace("<a:p><a:r>", "<a:p><a:pPr algn=\"ctr\"/><a:r>").Replace(Pptx.Xfrm(36, 300, 200, 40), Pptx.Xfrm(36, 450, 200, 40));
+                string table = Pptx.Table(10, new[,] { { "Low", "High" } }).Replace("<a:r><a:t>Low", "<a:r><a:rPr><a:solidFill><a:srgbClr val=\"FFFF66\"/></a:solidFill></a:rPr><a:t>Low");
+                string deck = Deck("contrast.pptx", Pptx.Title(2, "Contrast") + TextBox(3, "Pale", "Arial", "FFFF66") + TextBox(4, "Dark", "Arial", "000000") + scheme + overBox + aligned + table);
                 Theme(deck);
                 var nodes = Panel(deck, "WCAG 2.0", out var panel, out _);
                 using (panel)
                 {
                     var contrast = Checkpoint<GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast.frmColorContrast>(nodes);
                     contrast.LoadData();
-                    listed = Installation.Find<ListBox>(contrast, "lstStyles").Items.Cast<PPUtility.ShapeInfo>().Select(i => i.shape.Name).ToList();
+                    listed = Installation.Find<ListBox>(contrast, "lstStyles").Items.Cast<PPUtility.ShapeInfo>().Select(i => i.PDFTag == "[Table Cell]" ? i.shape.TextFrame.TextRange.Text : i.shape.Name).ToList();
                 }
             });
-            Assert.Equal(new[] { "TextBox 3", "TextBox 8" }, listed);
+            Assert.Equal(new[] { "TextBox 3", "TextBox 8", "TextBox 9", "Low" }, listed);
         }
 
         static string FormDeck(string name)

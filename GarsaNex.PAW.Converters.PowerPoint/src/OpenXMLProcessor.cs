@@ -331,10 +331,10 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                     {
                         var shapes = shapeTree.Elements<DocumentFormat.OpenXml.Presentation.Shape>();
                         // A shape is chosen by its text first: the first shape whose text contains
-                        // the interop shape's text. Empty interop text matches the first shape.
+                        // the interop shape's text. Empty interop text matches no shape by text.
                         // Reading TextFrame throws for shapes without a text frame, and that
                         // exception is logged by the catch below.
-                        var currentShape = shapes.FirstOrDefault(t => t.InnerText.Contains(shape.TextFrame.TextRange.Text));
+                        var currentShape = shapes.FirstOrDefault(t => shape.TextFrame.TextRange.Text.Length > 0 && t.InnerText.Contains(shape.TextFrame.TextRange.Text));
                         var shape2 = shapes.ElementAtOrDefault(shapeIndex - 1);
                         // && binds tighter than ||, so the text match replaces the index match
                         // whenever a text match exists. The index result is kept only when no
@@ -500,12 +500,11 @@ namespace GarsaNex.PAW.Converters.PowerPoint
         {
             if (textPargraph != null)
             {
-                var paragrapChildElements = textPargraph.FirstChild;
-                // Colours are read only when the paragraph's first child is a run; a paragraph
-                // starting with paragraph properties is left unchanged.
+                var paragrapChildElements = textPargraph.GetFirstChild<DocumentFormat.OpenXml.Drawing.Run>();
+                // Colours are read from the paragraph's first run, after any paragraph properties.
                 if (paragrapChildElements != null && paragrapChildElements is DocumentFormat.OpenXml.Drawing.Run)
                 {
-                    var firstChild = (DocumentFormat.OpenXml.Drawing.Run)textPargraph.FirstChild;
+                    var firstChild = (DocumentFormat.OpenXml.Drawing.Run)paragrapChildElements;
 
                     if (shapeColorSceme == null)
                     {

@@ -132,7 +132,7 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
                                 {
                                     continue;
                                 }
-                                if (shape.Type == MsoShapeType.msoPlaceholder || shape.Type == MsoShapeType.msoTextBox || shape.Type == MsoShapeType.msoTextEffect)
+                                if (shape.Type == MsoShapeType.msoPlaceholder || shape.Type == MsoShapeType.msoTextBox || shape.Type == MsoShapeType.msoTextEffect || shape.Type == MsoShapeType.msoTable)
                                 {
                                     CommonFunctions.ShapeColorScheme shapeColorScheme = null;
 
@@ -181,9 +181,9 @@ namespace GarsaNex.PAW.Converters.PowerPoint.Verifiers.ColorContrast
                                         {
                                             foreach (Shape backShape_ in slide.Shapes)
                                             {
-                                                // Placeholders are never used as the sample source,
-                                                // even when they overlap the shape.
-                                                if (backShape_.Type == MsoShapeType.msoPlaceholder)
+                                                // Placeholders and the shape itself are never used
+                                                // as the sample source, even when they overlap it.
+                                                if (backShape_.Type == MsoShapeType.msoPlaceholder || backShape_.Id == shape.Id)
                                                 {
                                                     continue;
                                                 }
