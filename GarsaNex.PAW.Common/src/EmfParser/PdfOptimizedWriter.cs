@@ -282,15 +282,16 @@ namespace GarsaNex.PAW.EmfParser
             // Each separator is the advance from the start of the string to the next character. A
             // non-zero gap between a character's natural width and its separator either becomes a
             // TJ adjustment or starts a new text object.
-            if (seperators.Length != 0)
+            if (seperators.Length != 0 || sText.Length != 0)
             {
                 int[] scalarArray = StringUtility.ExtractScalars(sText);
 
                 // The first scalar seeds the run. Surrogate pairs count as one scalar, which keeps
                 // the indices aligned with the separators.
                 m_sActiveText = (char.ConvertFromUtf32(scalarArray[0]));
-                // A single character needs no gap computation and is shown as one string.
-                if (scalarArray.Length == 1)
+                // A single character, or text without separators, needs no gap computation and is
+                // shown as one string.
+                if (scalarArray.Length == 1 || seperators.Length == 0)
                 {
                     m_sTmpBuffer = sText;
 
@@ -1900,6 +1901,10 @@ namespace GarsaNex.PAW.EmfParser
                 return;
             }
 
+            // Saves still open at the end of the page are restored, so the page's commands
+            // balance and no nested list stays active for the next page.
+            while (m_GraphicalStates.Count > 0)
+                RestoreState();
             DirectContent.Reset();
             optimizeGraphicsBuffer(ref m_DrawingCommands);
 
@@ -1907,9 +1912,7 @@ namespace GarsaNex.PAW.EmfParser
             {
                 int iSave = 0;
                 int iRestore = 0;
-                // The buffered commands are replayed only when saves and restores balance. An
-                // unbalanced page writes none of the buffered commands, because the list is
-                // cleared by Reset and not executed.
+                // The buffered commands are replayed only when saves and restores balance.
                 if (getSaveRestore(m_DrawingCommands, ref iSave, ref iRestore))
                 {
                     seperateCommands(ref m_DrawingCommands);

@@ -89,7 +89,7 @@ namespace Win32
         public int iType;
         public int nSize;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-        public int dParm;
+        public int[] dParm;
     }
     public struct ENUMLOGFONT
     {
