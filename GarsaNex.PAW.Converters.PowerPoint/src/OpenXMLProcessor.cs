@@ -334,7 +334,8 @@ namespace GarsaNex.PAW.Converters.PowerPoint
                         // the interop shape's text. Empty interop text matches no shape by text.
                         // Reading TextFrame throws for shapes without a text frame, and that
                         // exception is logged by the catch below.
-                        var currentShape = shapes.FirstOrDefault(t => shape.TextFrame.TextRange.Text.Length > 0 && t.InnerText.Contains(shape.TextFrame.TextRange.Text));
+                        string text = shape.TextFrame.TextRange.Text;
+                        var currentShape = text.Length > 0 ? shapes.FirstOrDefault(t => t.InnerText.Contains(text)) : null;
                         var shape2 = shapes.ElementAtOrDefault(shapeIndex - 1);
                         // && binds tighter than ||, so the text match replaces the index match
                         // whenever a text match exists. The index result is kept only when no
